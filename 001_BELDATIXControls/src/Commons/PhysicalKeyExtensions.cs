@@ -1,0 +1,104 @@
+using System;
+using Avalonia.Input;
+
+namespace BELDATIX.Controls.Commons;
+
+/// <summary>
+/// Short on-screen labels for physical keys. Keys not listed map to an empty string.
+/// </summary>
+public static class PhysicalKeyExtensions
+{
+    public static string GetName(this PhysicalKey key)
+    {
+        #region A-Z 0-9
+
+        // The range checks assume each group is declared contiguously and in order in PhysicalKey.
+        // Digit0..Digit9 then map to "0".."9", for example Digit7 gives "7".
+        if (key >= PhysicalKey.Digit0 && key <= PhysicalKey.Digit9)
+            return ((char)('0' + (key - PhysicalKey.Digit0))).ToString();
+
+        // Numpad digits get an "NP" prefix, so Numpad3 gives "NP3", which keeps them apart from
+        // the top-row digits.
+        if (key >= PhysicalKey.Numpad0 && key <= PhysicalKey.Numpad9)
+            return "NP" + (char)('0' + (key - PhysicalKey.Numpad0));
+
+        // Letter and function-key names equal their labels once the "Key" prefix is absent from
+        // the enum name. KeyA, however, prints as "KeyA" through ToString.
+        if (key >= PhysicalKey.KeyA && key <= PhysicalKey.KeyZ)
+            return key.ToString();
+
+        if (key >= PhysicalKey.F1 && key <= PhysicalKey.F24)
+            return key.ToString();
+
+        #endregion
+
+        // This check has to come before the switch below, because that switch labels MetaLeft and
+        // MetaRight as WIN keys on every platform.
+        if (OperatingSystem.IsMacOS())
+        {
+            switch (key)
+            {
+                case PhysicalKey.MetaLeft: return "L-⌘";
+                case PhysicalKey.MetaRight: return "R-⌘";
+            }
+        }
+
+        return key switch
+        {
+            PhysicalKey.Backquote => "`",
+            PhysicalKey.Backslash => "\\",
+            PhysicalKey.BracketLeft => "{",
+            PhysicalKey.BracketRight => "}",
+            PhysicalKey.Comma => ",",
+            PhysicalKey.Equal => "=",
+            PhysicalKey.IntlBackslash => "\\",
+            PhysicalKey.IntlRo => "/",
+            PhysicalKey.IntlYen => "¥",
+            PhysicalKey.Minus => "-",
+            PhysicalKey.Period => ".",
+            PhysicalKey.Quote => "'",
+            PhysicalKey.Semicolon => ";",
+            PhysicalKey.Slash => "/",
+
+            PhysicalKey.AltLeft => "L-ALT",
+            PhysicalKey.AltRight => "R-ALT",
+            PhysicalKey.ControlLeft => "L-CTRL",
+            PhysicalKey.ControlRight => "R-CTRL",
+            PhysicalKey.ShiftLeft => "L-SFT",
+            PhysicalKey.ShiftRight => "R-SFT",
+            PhysicalKey.MetaLeft => "L-WIN",
+            PhysicalKey.MetaRight => "R-WIN",
+            PhysicalKey.Backspace => "⌫",
+            PhysicalKey.CapsLock => "⇪",
+            PhysicalKey.ContextMenu => "MENU",
+            PhysicalKey.Enter => "↵",
+            PhysicalKey.Space => "SPACE",
+            PhysicalKey.Tab => "TAB",
+            PhysicalKey.Delete => "DEL",
+            PhysicalKey.End => "END",
+            PhysicalKey.Home => "HOME",
+            PhysicalKey.Insert => "INS",
+            PhysicalKey.PageDown => "PG DN",
+            PhysicalKey.PageUp => "PG UP",
+            PhysicalKey.ArrowDown => "↓",
+            PhysicalKey.ArrowLeft => "←",
+            PhysicalKey.ArrowRight => "→",
+            PhysicalKey.ArrowUp => "↑",
+            PhysicalKey.NumLock => "LOCK",
+            PhysicalKey.NumpadAdd => "NP+",
+            PhysicalKey.NumpadClear => "LOCK",
+            PhysicalKey.NumpadComma => "NP,",
+            PhysicalKey.NumpadDecimal => "NP.",
+            PhysicalKey.NumpadDivide => "NP/",
+            PhysicalKey.NumpadEnter => "NP↵",
+            PhysicalKey.NumpadEqual => "NP=",
+            PhysicalKey.NumpadMultiply => "NP*",
+            PhysicalKey.NumpadSubtract => "NP-",
+            PhysicalKey.Escape => "ESC",
+            PhysicalKey.PrintScreen => "PRINT",
+            PhysicalKey.ScrollLock => "SCRLK",
+            PhysicalKey.Pause => "PAUSE",
+            _ => "",
+        };
+    }
+}

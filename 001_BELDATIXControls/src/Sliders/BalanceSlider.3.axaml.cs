@@ -1,0 +1,8 @@
+using Avalonia.Controls;
+
+namespace BELDATIX.Controls.Sliders
+{
+    public partial class BalanceSlider : Slider
+    {
+    }
+}

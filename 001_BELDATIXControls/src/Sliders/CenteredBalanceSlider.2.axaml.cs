@@ -1,0 +1,7 @@
+using Avalonia.Controls;
+
+namespace BELDATIX.Controls.Sliders;
+
+public partial class CenteredBalanceSlider : Slider
+{
+}

@@ -1,0 +1,216 @@
+using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Templates;
+using Avalonia.Markup.Xaml.MarkupExtensions;
+using Avalonia.Media;
+using Avalonia.Media.Immutable;
+using Avalonia.Styling;
+using System;
+using System.Linq;
+using Avalonia;
+
+namespace BELDATIX.Controls.Sliders;
+
+public partial class CenteredBalanceSlider : Slider
+{
+    private partial class XamlClosure_66
+    {
+        /// <summary>
+        /// Each Build method returns a new object per call, so no brush or theme instance is shared
+        /// between slider instances.
+        /// </summary>
+        public static object Build_24(IServiceProvider serviceProvider)
+        {
+            return new SolidColorBrush
+            {
+                Color = Color.FromUInt32(0xFF191919u),
+            };
+        }
+
+        public static object Build_25(IServiceProvider serviceProvider)
+        {
+            // The Color is bound rather than assigned, so the brush follows the resource when the
+            // theme or resource dictionary changes at runtime.
+            SolidColorBrush brush = new SolidColorBrush();
+            var color = new DynamicResourceExtension("ColorBrandBlack").ProvideValue(serviceProvider);
+            brush.Bind(SolidColorBrush.ColorProperty, color);
+            return brush;
+        }
+
+        public static object Build_26(IServiceProvider serviceProvider)
+        {
+            SolidColorBrush brush = new SolidColorBrush();
+            var color = new DynamicResourceExtension("SystemAccentColor").ProvideValue(serviceProvider);
+            brush.Bind(SolidColorBrush.ColorProperty, color);
+            // Opacity is set on the brush, not baked into the color, so it still applies after the
+            // bound accent color changes.
+            brush.Opacity = 0.4;
+            return brush;
+        }
+
+        public static object Build_27(IServiceProvider serviceProvider)
+        {
+            return new SolidColorBrush
+            {
+                Color = Color.FromUInt32(0xFF787878u),
+            };
+        }
+
+        public static object Build_28(IServiceProvider serviceProvider)
+        {
+            // Same pattern as the accent brush: a dynamic color binding with a fixed opacity of
+            // 0.4.
+            SolidColorBrush brush = new SolidColorBrush();
+            var color = new DynamicResourceExtension("ColorShadesBlack40").ProvideValue(serviceProvider);
+            brush.Bind(SolidColorBrush.ColorProperty, color);
+            brush.Opacity = 0.4;
+            return brush;
+        }
+
+        public static object Build_29(IServiceProvider serviceProvider)
+        {
+            ControlTheme controlTheme = new ControlTheme
+            {
+                TargetType = typeof(RepeatButton)
+            };
+            controlTheme.Setters.Add(new Setter(TemplatedControl.TemplateProperty,
+                new FuncControlTemplate((_, nameScope) => Build_30(nameScope))));
+            return controlTheme;
+        }
+
+        /// <summary>
+        /// The negative top and bottom margins let the focus target reach 10 units above and below
+        /// the button, so the hit area exceeds the drawn track height.
+        /// </summary>
+        public static Control Build_30(INameScope nameScope)
+        {
+            return BuildTrackButtonGrid(nameScope, new Thickness(0.0, -10.0, 0.0, -10.0));
+        }
+
+        public static object Build_31(IServiceProvider serviceProvider)
+        {
+            ControlTheme controlTheme = new ControlTheme
+            {
+                TargetType = typeof(RepeatButton)
+            };
+            controlTheme.Setters.Add(new Setter(TemplatedControl.TemplateProperty,
+                new FuncControlTemplate((_, nameScope) => Build_32(nameScope))));
+            return controlTheme;
+        }
+
+        public static Control Build_32(INameScope nameScope)
+        {
+            return BuildTrackButtonGrid(nameScope, new Thickness(0.0, -10.0, 0.0, -10.0));
+        }
+
+        public static object Build_33(IServiceProvider serviceProvider)
+        {
+            ControlTheme controlTheme = new ControlTheme
+            {
+                TargetType = typeof(RepeatButton)
+            };
+            controlTheme.Setters.Add(new Setter(TemplatedControl.TemplateProperty,
+                new FuncControlTemplate((_, nameScope) => Build_34(nameScope))));
+            return controlTheme;
+        }
+
+        /// <summary>
+        /// A zero margin keeps this focus target at exactly the button's bounds, unlike the other
+        /// two track-button templates.
+        /// </summary>
+        public static Control Build_34(INameScope nameScope)
+        {
+            return BuildTrackButtonGrid(nameScope, new Thickness(0.0, 0.0, 0.0, 0.0));
+        }
+
+        public static object Build_35(IServiceProvider serviceProvider)
+        {
+            ControlTheme controlTheme = new ControlTheme
+            {
+                TargetType = typeof(RepeatButton)
+            };
+            controlTheme.Setters.Add(new Setter(TemplatedControl.TemplateProperty,
+                new FuncControlTemplate((_, nameScope) => Build_36(nameScope))));
+            return controlTheme;
+        }
+
+        public static Control Build_36(INameScope nameScope)
+        {
+            return BuildTrackButtonGrid(nameScope, new Thickness(0.0, 0.0, 0.0, 0.0));
+        }
+
+        /// <summary>
+        /// Both borders share one Grid cell; TrackBackground is added second, so it draws above
+        /// FocusTarget.
+        /// </summary>
+        private static Control BuildTrackButtonGrid(INameScope nameScope, Thickness focusTargetMargin)
+        {
+            Grid grid = new Grid();
+
+            // A fully transparent brush, with alpha 0x00, still counts as a background in
+            // Avalonia, so the border receives pointer input while drawing nothing. A null
+            // background would let clicks pass through.
+            Border focusTarget = new Border
+            {
+                Name = "FocusTarget",
+                Margin = focusTargetMargin,
+                Background = new ImmutableSolidColorBrush(0x00FFFFFFu),
+            };
+            grid.Children.Add(focusTarget);
+            // nameScope can be null when the template is built outside a templated parent; then
+            // the parts are created but not registered by name.
+            nameScope?.Register("FocusTarget", focusTarget);
+
+            Border trackBackground = new Border
+            {
+                Name = "TrackBackground",
+                Background = new ImmutableSolidColorBrush(0x00FFFFFFu),
+            };
+            grid.Children.Add(trackBackground);
+            nameScope?.Register("TrackBackground", trackBackground);
+
+            return grid;
+        }
+
+        public static object Build_37(IServiceProvider serviceProvider)
+        {
+            ControlTheme controlTheme = new ControlTheme
+            {
+                TargetType = typeof(Thumb)
+            };
+            controlTheme.Setters.Add(new Setter(TemplatedControl.TemplateProperty,
+                new FuncControlTemplate((_, nameScope) => (Control)Build_38(nameScope))));
+
+            // The disabled style is nested in the theme, so it applies only to thumbs using this
+            // theme and only while they have the :disabled pseudo-class.
+            Style disabledStyle = new Style(x => x.Nesting().Class(":disabled"));
+
+            // These selectors match Borders by name inside the thumb template. If the template
+            // built by Build_38 renames PART_OuterBorder, PART_InnerBorder or PART_Core, the
+            // disabled brushes silently stop applying.
+            Style outerBorderStyle = new Style(x => x.Nesting().Template().OfType<Border>().Name("PART_OuterBorder"));
+            outerBorderStyle.Setters.Add(new Setter(Border.BackgroundProperty,
+                new DynamicResourceExtension("CenteredBalanceSliderThumbOuterBorderBackgroundDisabledBrush").ProvideValue(serviceProvider)));
+            outerBorderStyle.Setters.Add(new Setter(Border.BorderBrushProperty,
+                new DynamicResourceExtension("SliderThumbOuterBorderBorderDisabledBrush").ProvideValue(serviceProvider)));
+            disabledStyle.Children.Add(outerBorderStyle);
+
+            Style innerBorderStyle = new Style(x => x.Nesting().Template().OfType<Border>().Name("PART_InnerBorder"));
+            innerBorderStyle.Setters.Add(new Setter(Border.BorderBrushProperty,
+                new DynamicResourceExtension("SliderThumbInnerBorderBordeDisabledrBrush").ProvideValue(serviceProvider)));
+            innerBorderStyle.Setters.Add(new Setter(Border.BackgroundProperty,
+                new DynamicResourceExtension("CenteredBalanceSliderThumbInnerBorderBackgroundDisabledBrush").ProvideValue(serviceProvider)));
+            disabledStyle.Children.Add(innerBorderStyle);
+
+            // Only the core's border brush is overridden here, so the core background keeps its
+            // enabled value while disabled.
+            Style coreStyle = new Style(x => x.Nesting().Template().OfType<Border>().Name("PART_Core"));
+            coreStyle.Setters.Add(new Setter(Border.BorderBrushProperty,
+                new DynamicResourceExtension("SliderThumbCoreBorderDisabledBrush").ProvideValue(serviceProvider)));
+            disabledStyle.Children.Add(coreStyle);
+
+            controlTheme.Children.Add(disabledStyle);
+            return controlTheme;
+        }
+    }
+}

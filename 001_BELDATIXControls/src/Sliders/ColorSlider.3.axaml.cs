@@ -1,0 +1,19 @@
+using Avalonia.Controls;
+using System;
+
+namespace BELDATIX.Controls.Sliders
+{
+    public partial class ColorSlider : Slider
+    {
+        public ColorSlider()
+        {
+            // Loads the AXAML resources and styles that restyle the stock template.
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Reuses the stock Slider theme; without this the subclass gets no template.
+        /// </summary>
+        protected override Type StyleKeyOverride => typeof(Slider);
+    }
+}

@@ -1,0 +1,6 @@
+using Avalonia.Controls;
+
+namespace BELDATIX.Controls.Sliders;
+
+public partial class SpatialVUSlider : Slider {
+}

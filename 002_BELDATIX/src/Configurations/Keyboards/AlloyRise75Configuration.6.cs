@@ -1,0 +1,182 @@
+using Avalonia;
+using CommunicationHub;
+using CommunicationHub.Keyboard;
+using BELDATIX.Commons;
+using BELDATIX.Common.Interfaces;
+using BELDATIX.Controls.Previews.Models;
+using System.Collections.ObjectModel;
+
+namespace BELDATIX.Configurations.Keyboards;
+
+public partial class AlloyRise75Configuration :
+    ILightConfiguration,
+    IKeyConfiguration,
+    IGeneralConfiguration
+{
+    #region IKeyConfiguration Implementation
+
+    /// <summary>
+    /// Appends the preview keys to result in six rows, each row left to right. Entries already in
+    /// result are kept, and the collection is never replaced, so passing it by ref changes nothing
+    /// about which instance the caller holds. countryCode only affects the labels of the EQUALS and
+    /// bracket keys, which ask KeyboardSymbolHelper for a layout-specific symbol. Every other label
+    /// is fixed and does not depend on countryCode.
+    /// </summary>
+    public void Layout87Key(ref ObservableCollection<KeyElement> result, CountryCode countryCode)
+    {
+        #region Line 1
+        // Row 1 sits at y 45, and the next row starts at 154. That 109 px step is larger than the
+        // roughly 80 px step between the lower rows, which sets the function row apart. Keys are
+        // 78 px square and placed about 80 to 81 px apart, leaving a gap of 2 to 3 px. Escape at
+        // 286 and F1 at 386 are 100 px apart, which separates the groups. F4 to F5 and F8 to F9
+        // have similar wider steps.
+        result.Add(CommonUtils.CreateKeyElement(new Point(286,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_ESC, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(386,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F1, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(467,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F2, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(548,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F3, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(628,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F4, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(730,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F5, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(810,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F6, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(890,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F7, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(971,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F8, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1071,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F9, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1152,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F10, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1233,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F11, false, false)));
+        // F12 is the only function row key that shows a function-layer icon. The label comes from
+        // the key code because no text is passed.
+        result.Add(CommonUtils.CreateKeyElement(new Point(1314,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F12, false, false, fnIconPath: "avares://NGENUITY/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
+        // Mute takes the last column of the top row at x 1415, sitting above the right-hand column
+        // of the rows below rather than in it.
+        result.Add(CommonUtils.CreateKeyElement(new Point(1415,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.M_MUTE, false, false)));
+        #endregion
+
+        #region Line 2
+        result.Add(CommonUtils.CreateKeyElement(new Point(286,154), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.OEM_TILDE, false, false)));
+        // The digit keys are the only keys in this row created with the second flag set. They also
+        // pass an explicit text label instead of relying on the key code.
+        result.Add(CommonUtils.CreateKeyElement(new Point(367,154), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.ONE, false, true, "1")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(448,154), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.TWO, false, true, "2")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(529,154), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.THREE, false, true, "3")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(610,154), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FOUR, false, true, "4")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(690,154), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FIVE, false, true, "5")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(770,154), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SIX, false, true, "6")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(851,154), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SEVEN, false, true, "7")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(932,154), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.EIGHT, false, true, "8")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1012,154), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.NINE, false, true, "9")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1092,154), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.ZERO, false, true, "0")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1173,154), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.HYPHEN, false, false)));
+        // This overload takes a symbol name looked up for the layout, so the printed character
+        // follows countryCode.
+        result.Add(CommonUtils.CreateKeyElement(new Point(1253,154), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.EQUALS, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.EQUALS, countryCode), false, false)));
+        // Backspace is two units wide: 2 × 78 = 156. The explicit "DEL" text replaces the default
+        // label for this key code.
+        result.Add(CommonUtils.CreateKeyElement(new Point(1334,154), new Size(156, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.BACKSPACE, false, false, "DEL")));
+        // Rows 2 to 4 end in a separate column at x 1514 or 1515, after the main block ends at
+        // 1490 or 1492.
+        result.Add(CommonUtils.CreateKeyElement(new Point(1514,154), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.END, false, false, "END")));
+        #endregion
+
+        #region Line 3
+        // Tab is 117 px, about one and a half units, so Q starts at 408 instead of 367. The row
+        // keeps its 80 to 81 px pitch after that.
+        result.Add(CommonUtils.CreateKeyElement(new Point(286,235), new Size(117, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.TAB, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(408,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Q, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(488, 235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.W, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(569, 235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(649, 235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.R, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(729,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.T, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(809, 235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Y, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(890,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.U, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(971,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.I, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1052,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.O, false, false)));
+        // P and the two bracket keys carry the brightness function-layer icons.
+        result.Add(CommonUtils.CreateKeyElement(new Point(1132,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.P, false, false, fnIconPath: "avares://NGENUITY/Assets/Icons/icon-key-brightness-auto-fn-layer.svg")));
+        // The label is looked up per layout, and this key also carries a function-layer icon.
+        result.Add(CommonUtils.CreateKeyElement(new Point(1213,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.OPEN_BRACKET, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.OPEN_BRACKET, countryCode), false, false, fnIconPath: "avares://NGENUITY/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1294,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.CLOSE_BRACKET, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.CLOSE_BRACKET, countryCode), false, false, fnIconPath: "avares://NGENUITY/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
+        // The backslash key is 117 px wide, matching Tab, and ends at 1492, flush with Backspace
+        // above.
+        result.Add(CommonUtils.CreateKeyElement(new Point(1375,235), new Size(117, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_BACKSLASH, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1514,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.INSERT, false, false, "INS")));
+        #endregion
+
+        #region Line 4
+        // Caps Lock is 136 px, so A starts at 428, which is 142 px after the row start.
+        result.Add(CommonUtils.CreateKeyElement(new Point(286,315), new Size(136, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.CAPSLOCK_LEGACY, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(428,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.A, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(508,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.S, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(588,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.D, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(669,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(750,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.G, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(830,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.H, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(911,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.J, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(991,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.K, false, false)));
+        // L, semicolon and apostrophe carry the media function-layer icons for previous,
+        // play/pause and next.
+        result.Add(CommonUtils.CreateKeyElement(new Point(1072,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.L, false, false, fnIconPath: "avares://NGENUITY/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1152,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SEMI_COLON, false, false, fnIconPath: "avares://NGENUITY/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1233,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.APOSTROPHE, false, false, fnIconPath: "avares://NGENUITY/Assets/Icons/icon-key-media-next-fn-layer.svg")));
+        // Enter is 178 px and ends at 1492, lining up with the right edge of Backspace and
+        // backslash.
+        result.Add(CommonUtils.CreateKeyElement(new Point(1314,315), new Size(178, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_ENTER, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1515,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.PRT_SCR, false, false, "PRNT")));
+        #endregion
+
+        #region Line 5
+        // Left Shift is 178 px, so Z starts at 468.
+        result.Add(CommonUtils.CreateKeyElement(new Point(286,395), new Size(178, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_LEFT_SHIFT, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(468,395), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Z, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(548,395), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.X, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(629,395), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.C, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(710,395), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.V, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(790,395), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.B, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(870,395), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.N, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(951,395), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.M, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1031,395), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.COMA, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1112,395), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.PERIOD, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1193,395), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SLASH, false, false)));
+        // Right Shift is 136 px and has the second flag set. It also carries the profile
+        // function-layer icon. It ends at 1409, leaving the up arrow at 1415 above the down arrow
+        // at 1414.
+        result.Add(CommonUtils.CreateKeyElement(new Point(1273,395), new Size(136, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_RIGHT_SHIFT, false, true, fnIconPath: "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1415,395), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.ARROW_UP, false, false)));
+        #endregion
+
+        #region Line 6
+        // The bottom modifiers are 97 px each and placed 101 px apart.
+        result.Add(CommonUtils.CreateKeyElement(new Point(286,476), new Size(97, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_LEFT_CONTROL, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(387,476), new Size(97, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_LEFT_WINDOWS, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(488,476), new Size(97, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_LEFT_ALT, false, false)));
+        // The spacebar is 500 px, spanning 589 to 1089. It has the second flag set and shows the
+        // explicit "SPACE" text.
+        result.Add(CommonUtils.CreateKeyElement(new Point(589,476), new Size(500, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SPACEBAR, false, true, "SPACE")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1092,476), new Size(97, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_RIGHT_ALT, false, false)));
+        // FN is the only key created with the first flag set. It ends at 1290, leaving a 44 px gap
+        // before the arrow cluster at 1334.
+        result.Add(CommonUtils.CreateKeyElement(new Point(1193,476), new Size(97, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FUNCTION_KEY, true, true, "FN")));
+        // The left, down and right arrows use an 80 px pitch, with down at 1414 under up at 1415.
+        result.Add(CommonUtils.CreateKeyElement(new Point(1334,476), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.ARROW_LEFT, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1414,476), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.ARROW_DOWN, false, false)));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1494,476), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.ARROW_RIGHT, false, false)));
+        #endregion
+    }
+
+    #endregion IKeyConfiguration Implementation
+
+    #region IKeyConfiguration Implementation
+
+    /// <summary>
+    /// Lists every action type a key on this model can be assigned: single key, command, sequence,
+    /// macro and text list. A new collection is built on each call, so a caller that edits the
+    /// result does not affect later calls.
+    /// </summary>
+    public ObservableCollection<BELDATIX.Common.Keys.KeyActionType> GetSupportedKeyActionTypes() => [
+        BELDATIX.Common.Keys.KeyActionType.SingleKey,
+        BELDATIX.Common.Keys.KeyActionType.CommandKey,
+        BELDATIX.Common.Keys.KeyActionType.SequenceKey,
+        BELDATIX.Common.Keys.KeyActionType.MacroKey,
+        BELDATIX.Common.Keys.KeyActionType.TextListKey
+    ];
+
+    #endregion IKeyConfiguration Implementation
+}

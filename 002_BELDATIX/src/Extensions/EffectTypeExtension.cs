@@ -1,0 +1,203 @@
+using Avalonia.Controls;
+using BELDATIX.Assets.Languages;
+using BELDATIX.Common.Items;
+using BELDATIX.Common.Lights;
+using BELDATIX.Configurations;
+using BELDATIX.Controls.Previews.Models;
+using BELDATIX.ViewModels.Effects.Hardware;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace BELDATIX.Extensions;
+
+/// <summary>
+/// Maps an EffectType to its icon, display label and settings view model, and builds the effect
+/// lists shown to the user. Software (SW) and hardware (HW) effects have separate name and
+/// view-model tables, so one type can have a label on one side only.
+/// </summary>
+internal static class EffectTypeExtension
+{
+    /// <summary>
+    /// Every effect type in the SW or HW name tables has an icon here; any other value throws.
+    /// VUMeter reuses the sunrise icon, and MirrorWave reuses the swipe icon.
+    /// </summary>
+    internal static string GetSvgPath(this EffectType effectType)
+    {
+        return effectType switch
+        {
+            EffectType.Alternating => "avares://NGENUITY/Assets/Icons/icon-effect-alternating.svg",
+            EffectType.Breathing => "avares://NGENUITY/Assets/Icons/icon-effect-breathing.svg",
+            EffectType.Confetti => "avares://NGENUITY/Assets/Icons/icon-effect-confetti.svg",
+            EffectType.Solid => "avares://NGENUITY/Assets/Icons/icon-effect-solid.svg",
+            EffectType.SpectrumWave => "avares://NGENUITY/Assets/Icons/icon-effect-wave.svg",
+            EffectType.Sunrise => "avares://NGENUITY/Assets/Icons/icon-effect-sunrise.svg",
+            EffectType.Swipe => "avares://NGENUITY/Assets/Icons/icon-effect-swipe.svg",
+            EffectType.Explosion => "avares://NGENUITY/Assets/Icons/icon-effect-explosion.svg",
+            EffectType.Flame => "avares://NGENUITY/Assets/Icons/icon-effect-flame.svg",
+            EffectType.Twilight => "avares://NGENUITY/Assets/Icons/icon-effect-twilight.svg",
+            EffectType.Wave => "avares://NGENUITY/Assets/Icons/icon-effect-wave.svg",
+            EffectType.AIImage => "avares://NGENUITY/Assets/Icons/icon-effect-ai-image.svg",
+            EffectType.VUMeter => "avares://NGENUITY/Assets/Icons/icon-effect-sunrise.svg",
+            EffectType.MirrorWave => "avares://NGENUITY/Assets/Icons/icon-effect-swipe.svg",
+            _ => throw new ArgumentOutOfRangeException(nameof(effectType), $"No SVG path defined for {effectType}")
+        };
+    }
+
+    /// <summary>
+    /// Labels for software effects. SpectrumWave shows as calming waves, Twilight as twinkle and
+    /// Wave as surging waves. Cycle, VUMeter and MirrorWave are not listed and throw, so they must
+    /// never reach the software list.
+    /// </summary>
+    internal static string GetSWEffectName(this EffectType effectType)
+    {
+        return effectType switch
+        {
+            EffectType.Alternating => Resources.Alternating,
+            EffectType.Breathing => Resources.Breathing,
+            EffectType.Confetti => Resources.Confetti,
+            EffectType.Solid => Resources.Solid,
+            EffectType.SpectrumWave => Resources.CalmingWaves,
+            EffectType.Sunrise => Resources.Sunrise,
+            EffectType.Swipe => Resources.Swipe,
+            EffectType.Explosion => Resources.Explosion,
+            EffectType.Flame => Resources.Flame,
+            EffectType.Twilight => Resources.Twinkle,
+            EffectType.Wave => Resources.SurgingWaves,
+            EffectType.AIImage => Resources.AIImage,
+            _ => throw new ArgumentOutOfRangeException(nameof(effectType), $"No name defined for {effectType}")
+        };
+    }
+
+    /// <summary>
+    /// Labels for hardware effects. Cycle, VU Meter and Mirror Wave are fixed English text and are
+    /// not taken from Resources, so they stay untranslated. Software-only types such as Confetti
+    /// throw here.
+    /// </summary>
+    internal static string GetHWEffectName(this EffectType effectType)
+    {
+        return effectType switch
+        {
+            EffectType.Alternating => Resources.Alternating,
+            EffectType.Breathing => Resources.Breathing,
+            EffectType.Solid => Resources.Solid,
+            EffectType.Cycle => "Cycle",
+            EffectType.Wave => Resources.SurgingWaves,
+            EffectType.VUMeter => "VU Meter",
+            EffectType.MirrorWave => "Mirror Wave",
+            _ => throw new ArgumentOutOfRangeException(nameof(effectType), $"No name defined for {effectType}")
+        };
+    }
+
+    /// <summary>
+    /// Returns null for types with no software screen. This includes Explosion and Flame, even
+    /// though both have an icon and a name, so their list item has no Content.
+    /// </summary>
+    internal static object? GetSWViewModel(this EffectType effectType,
+        Dictionary<LightKeyCode, bool> selectedKeys, ulong baseId)
+    {
+        return effectType switch
+        {
+            EffectType.Alternating => new ViewModels.Effects.Software.AlternatingViewModel { SelectedKeys = selectedKeys, BaseId = baseId },
+            EffectType.Breathing => new ViewModels.Effects.Software.BreathingViewModel { SelectedKeys = selectedKeys, BaseId = baseId },
+            EffectType.Confetti => new ViewModels.Effects.Software.ConfettiViewModel { SelectedKeys = selectedKeys, BaseId = baseId },
+            EffectType.Solid => new ViewModels.Effects.Software.SolidViewModel { SelectedKeys = selectedKeys, BaseId = baseId },
+            EffectType.SpectrumWave => new ViewModels.Effects.Software.SpectrumWaveViewModel { SelectedKeys = selectedKeys, BaseId = baseId },
+            EffectType.Sunrise => new ViewModels.Effects.Software.SunriseViewModel { SelectedKeys = selectedKeys, BaseId = baseId },
+            EffectType.Swipe => new ViewModels.Effects.Software.SwipeViewModel { SelectedKeys = selectedKeys, BaseId = baseId },
+            EffectType.Twilight => new ViewModels.Effects.Software.TwilightViewModel { SelectedKeys = selectedKeys, BaseId = baseId },
+            EffectType.Wave => new ViewModels.Effects.Software.WaveViewModel { SelectedKeys = selectedKeys, BaseId = baseId },
+            EffectType.AIImage => new ViewModels.Effects.Software.AIImageViewModel { SelectedKeys = selectedKeys, BaseId = baseId },
+            _ => null
+        };
+    }
+
+    /// <summary>
+    /// Each hardware view model is built by its own Create from the shared configuration
+    /// dictionary. Types without a hardware screen return null and do not throw.
+    /// </summary>
+    internal static object? GetHWViewModel(this EffectType effectType,
+        ulong baseId, Dictionary<EffectType, ILightConfiguration.HWEffectConfiguration>
+            effectConfs)
+    {
+        return effectType switch
+        {
+            EffectType.Alternating => AlternatingViewModel.Create(baseId, effectConfs),
+            EffectType.Breathing => BreathingViewModel.Create(baseId, effectConfs),
+            EffectType.Solid => SolidViewModel.Create(baseId, effectConfs),
+            EffectType.Cycle => CycleViewModel.Create(baseId, effectConfs),
+            EffectType.Wave => WaveViewModel.Create(baseId, effectConfs),
+            EffectType.VUMeter => VUMeterViewModel.Create(baseId, effectConfs),
+            EffectType.MirrorWave => MirrorWaveViewModel.Create(baseId, effectConfs),
+            _ => null
+        };
+    }
+
+    /// <summary>
+    /// Builds one list item for each effect type, in the order given. An empty input gives an empty
+    /// collection. A type with no software name throws, and nothing is returned in that case.
+    /// </summary>
+    internal static ObservableCollection<ListItemInfo> CreateSWEffectItems(this IReadOnlyList<EffectType> effectTypes, ObservableCollection<LightElement> keyLayouts, ulong baseId)
+    {
+        var effectItems = new ObservableCollection<ListItemInfo>();
+        
+
+        foreach (EffectType effectType in effectTypes)
+        {
+            // A new key dictionary is built for each effect. This keeps the effects from sharing
+            // one selection, so changing the keys for one effect leaves the others unchanged.
+            Dictionary<LightKeyCode, bool> selectedKeys = keyLayouts.CreateLightKeyCodeDic();
+            ListItemInfo effect = new ListItemInfo()
+            {
+                IconPath = GetSvgPath(effectType),
+                Name = GetSWEffectName(effectType),
+                Content = GetSWViewModel(effectType, selectedKeys, baseId)
+            };
+            effectItems.Add(effect);
+        }
+
+        return effectItems;
+    }
+        
+    /// <summary>
+    /// This is the hardware version of CreateSWEffectItems. All items share the same effectConfs
+    /// dictionary, and a type without a hardware name throws.
+    /// </summary>
+    internal static ObservableCollection<ListItemInfo> CreateHWEffectItems(this IReadOnlyList<EffectType> effectTypes, ulong baseId, Dictionary<EffectType, ILightConfiguration.HWEffectConfiguration> effectConfs)
+    {
+        var effectItems = new ObservableCollection<ListItemInfo>();
+
+        foreach (EffectType effectType in effectTypes)
+        {
+            ListItemInfo effect = new ListItemInfo()
+            {
+                IconPath = GetSvgPath(effectType),
+                Name = GetHWEffectName(effectType),
+                Content = GetHWViewModel(effectType, baseId, effectConfs)
+            };
+            effectItems.Add(effect);
+        }
+
+        return effectItems;
+    }       
+    
+    /// <summary>
+    /// Starts with every light element that carries a LightKeyCode marked as selected (true).
+    /// Elements whose Context is not a LightKeyCode are skipped. If two elements share one key
+    /// code, Dictionary.Add throws.
+    /// </summary>
+    public static Dictionary<LightKeyCode, bool> CreateLightKeyCodeDic(this ObservableCollection<LightElement> keyLayouts)
+    {
+        Dictionary<LightKeyCode, bool> selectedKeys = new Dictionary<LightKeyCode, bool>();
+        foreach (LightElement keyLayout in keyLayouts)
+        {
+            LightKeyCode? keyCode = keyLayout.Context as LightKeyCode;
+            if (keyCode != null)
+            {
+                selectedKeys.Add(keyCode, true);
+            }
+        }
+
+        return selectedKeys;
+    }
+}

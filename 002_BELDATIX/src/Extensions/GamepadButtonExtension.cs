@@ -1,0 +1,45 @@
+using BELDATIX.Controls.Previews.Models;
+
+namespace BELDATIX.Extensions;
+
+/// <summary>
+/// Display text and icons for gamepad destination buttons. Each method covers only part of the enum
+/// and returns null for the rest.
+/// </summary>
+internal static class GamepadButtonExtension
+{
+    /// <summary>
+    /// Only face buttons, bumpers and triggers have text. The direction pad and any other button
+    /// return null, and their icon comes from GetIconPath instead.
+    /// </summary>
+    internal static string ToNormalString(this CommunicationHub.GamePadDestinationKeyCode button)
+    {
+        return button switch
+        {
+            CommunicationHub.GamePadDestinationKeyCode.A => "A",
+            CommunicationHub.GamePadDestinationKeyCode.B => "B",
+            CommunicationHub.GamePadDestinationKeyCode.X => "X",
+            CommunicationHub.GamePadDestinationKeyCode.Y => "Y",
+            CommunicationHub.GamePadDestinationKeyCode.Rb => "RB",
+            CommunicationHub.GamePadDestinationKeyCode.Lb => "LB",
+            CommunicationHub.GamePadDestinationKeyCode.Rt => "RT",
+            CommunicationHub.GamePadDestinationKeyCode.Lt => "LT",
+            _ => null
+        };
+    }
+    /// <summary>
+    /// Only the four direction buttons have an icon. Callers get null for every other button.
+    /// </summary>
+    internal static string GetIconPath(this CommunicationHub.GamePadDestinationKeyCode button)
+    {
+        return button switch
+        {
+            CommunicationHub.GamePadDestinationKeyCode.Up => "avares://NGENUITY/Assets/Icons/icon-button-up.svg",
+            CommunicationHub.GamePadDestinationKeyCode.Down => "avares://NGENUITY/Assets/Icons/icon-button-down.svg",
+            CommunicationHub.GamePadDestinationKeyCode.Left => "avares://NGENUITY/Assets/Icons/icon-button-left.svg",
+            CommunicationHub.GamePadDestinationKeyCode.Right => "avares://NGENUITY/Assets/Icons/icon-button-right.svg",
+            _ => null
+        };
+    }
+   
+}

@@ -1,0 +1,47 @@
+using Avalonia.Media;
+using CommunicationHub;
+
+namespace BELDATIX.Extensions;
+
+/// <summary>
+/// Icons and accent colours for media DAC source codes. Both methods fall back instead of throwing,
+/// so new codes render blank rather than crash.
+/// </summary>
+internal static class MediaDACSourceKeyCodeExtension
+{
+    internal static string? GetIconPath(this MediaDACSourceKeyCode value)
+    {
+        // These paths reuse the destination icons, so a source and its matching destination look
+        // alike in the interface.
+        return value switch
+        {
+            MediaDACSourceKeyCode.MediaDACSource_MIC_GAIN => "avares://NGENUITY/Assets/Icons/icon-key-dac-mic-gain-page.svg",
+            MediaDACSourceKeyCode.MediaDACSource_BG_VOLUME => "avares://NGENUITY/Assets/Icons/icon-audio-game-chat.svg",
+            MediaDACSourceKeyCode.MediaDACSource_SIDETONE_GAIN => "avares://NGENUITY/Assets/Icons/icon-key-dac-sidetone-page.svg",
+            MediaDACSourceKeyCode.MediaDACSource_PLAYBACK_VOLUME => "avares://NGENUITY/Assets/Icons/icon-key-dac-playback-mute.svg",
+            MediaDACSourceKeyCode.MediaDACSource_EQUALIZER => "avares://NGENUITY/Assets/Icons/icon-key-dac-eq-page.svg",
+            MediaDACSourceKeyCode.MediaDACSource_PLAY_PAUSE => "avares://NGENUITY/Assets/Icons/icon-key-dac-play-pause.svg",
+            _ => null
+        };
+    }
+
+    /// <summary>
+    /// Color arguments are alpha, red, green, blue; every listed colour is fully opaque (alpha
+    /// 0xFF).
+    /// </summary>
+    internal static Color GetOriginColor(this MediaDACSourceKeyCode value)
+    {
+        // Unlisted codes get alpha 0, a fully transparent colour, so they draw nothing instead of
+        // showing black.
+        return value switch
+        {
+            MediaDACSourceKeyCode.MediaDACSource_MIC_GAIN => new Color(0xFF, 0x3C, 0x0A, 0x5A),
+            MediaDACSourceKeyCode.MediaDACSource_BG_VOLUME => new Color(0xFF, 0x00, 0x1E, 0xC8),
+            MediaDACSourceKeyCode.MediaDACSource_SIDETONE_GAIN => new Color(0xFF, 0x18, 0xFF, 0xF0),
+            MediaDACSourceKeyCode.MediaDACSource_PLAYBACK_VOLUME => new Color(0xFF, 0xC8, 0x14, 0x00),
+            MediaDACSourceKeyCode.MediaDACSource_EQUALIZER => new Color(0xFF, 0xF7, 0xAD, 0x00),
+            MediaDACSourceKeyCode.MediaDACSource_PLAY_PAUSE => new Color(0xFF, 0x3C, 0xDC, 0x14),
+            _ => new Color(0, 0, 0, 0)
+        };
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+using CommunicationHub;
+using BELDATIX.Assets.Languages;
+
+namespace BELDATIX.Extensions;
+
+/// <summary>
+/// Labels for mouse buttons and wheel directions. Unlisted codes fall back to the upper-cased enum
+/// name, so they never throw.
+/// </summary>
+internal static class MouseKeyCodeExtension
+{
+    /// <summary>
+    /// The wheel has no separate long label; the normal form is the short one.
+    /// </summary>
+    internal static string ToNormalString(this MouseWheelCode value) => value.ToShortString();
+
+    internal static string ToShortString(this MouseWheelCode value)
+    {
+        return value switch
+        {
+            MouseWheelCode.MouseWheel_Up => Resources.ScrollUpShort,
+            MouseWheelCode.MouseWheel_Down => Resources.ScrollDownShort,
+            _ => value.ToString().ToUpper()
+        };
+    }
+
+    /// <summary>
+    /// Long labels come from localized resources; "DPI" stays literal in every language.
+    /// </summary>
+    internal static string ToNormalString(this MouseKeyCode value)
+    {
+        return value switch
+        {
+            MouseKeyCode.MouseButton_LEFT => Resources.MouseLeftTitle,
+            MouseKeyCode.MouseButton_RIGHT => Resources.MouseRightTitle,
+            MouseKeyCode.MouseButton_MIDDLE => Resources.MouseMiddleTitle,
+            MouseKeyCode.MouseButton_4 => Resources.Mouse4Title,
+            MouseKeyCode.MouseButton_5 => Resources.Mouse5Title,
+            MouseKeyCode.MouseButton_DPI => "DPI",
+            _ => value.ToString().ToUpper()
+        };
+    }
+
+    /// <summary>
+    /// Short counterparts of ToNormalString, with the same fallback to the upper-cased enum name.
+    /// </summary>
+    internal static string ToShortString(this MouseKeyCode value)
+    {
+        return value switch
+        {
+            MouseKeyCode.MouseButton_LEFT => Resources.MouseLeftShort,
+            MouseKeyCode.MouseButton_RIGHT => Resources.MouseRightShort,
+            MouseKeyCode.MouseButton_MIDDLE => Resources.MouseMiddleShort,
+            MouseKeyCode.MouseButton_4 => Resources.Mouse4Short,
+            MouseKeyCode.MouseButton_5 => Resources.Mouse5Short,
+            MouseKeyCode.MouseButton_DPI => "DPI",
+            _ => value.ToString().ToUpper()
+        };
+    }
+}

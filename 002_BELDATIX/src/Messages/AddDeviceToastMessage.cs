@@ -1,0 +1,14 @@
+using BELDATIX.Common;
+
+namespace BELDATIX.Messages;
+
+/// <summary>
+/// Message to add toast information for display purposes
+/// </summary>
+public class AddDeviceToastMessage
+{
+    /// <summary>
+    /// Toast
+    /// </summary>
+    public ToastMessage Toast { get; set; }
+}

@@ -1,0 +1,8 @@
+using CommunityToolkit.Mvvm.Messaging.Messages;
+
+namespace BELDATIX.Messages.AudioEngine;
+
+/// <summary>
+/// The int travels with the input gain array; the array is shared by reference, not copied.
+/// </summary>
+public class AudioEngineInputEQGainsMessage(ValueTuple<int, float[]> value) : ValueChangedMessage<(int, float[])>(value);

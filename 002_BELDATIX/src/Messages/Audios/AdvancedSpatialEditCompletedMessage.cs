@@ -1,0 +1,6 @@
+namespace BELDATIX.Messages.Audios;
+
+/// <summary>
+/// Carries no data; its arrival alone signals that the advanced spatial edit finished.
+/// </summary>
+public class AdvancedSpatialEditCompletedMessage;

@@ -1,0 +1,8 @@
+namespace BELDATIX.Messages;
+
+/// <summary>
+/// Message for moving page to HomeMain.
+/// </summary>
+public class ChangeDeviceContentMessage
+{
+}

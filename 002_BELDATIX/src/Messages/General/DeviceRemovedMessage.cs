@@ -1,0 +1,11 @@
+using CommunityToolkit.Mvvm.Messaging.Messages;
+using BELDATIX.Devices;
+
+
+namespace BELDATIX.Messages.General;
+
+/// <summary>
+/// Message indicating device has removed.
+/// Value object is removed device.
+/// </summary>
+internal class DeviceRemovedMessage(NordeDor value) : ValueChangedMessage<NordeDor>(value);

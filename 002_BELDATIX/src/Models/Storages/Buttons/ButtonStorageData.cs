@@ -1,0 +1,14 @@
+using BELDATIX.Common.Device;
+
+namespace BELDATIX.Models.Storages.Buttons
+{
+    /// <summary>
+    /// Buttons keep no stored state; Init is a no-op.
+    /// </summary>
+    public class ButtonStorageData : IStorage
+    {
+        public void Init(DeviceInformation deviceInfo)
+        {
+        }
+    }
+}

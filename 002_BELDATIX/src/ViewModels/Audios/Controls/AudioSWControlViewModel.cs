@@ -1,0 +1,112 @@
+using Avalonia;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunicationHub;
+using BELDATIX.Common.Device;
+using BELDATIX.Models.Storages.Audios;
+using BELDATIX.ViewModels.Audios;
+using BELDATIX.ViewModels.Audios.Controls.Devices;
+
+namespace BELDATIX.ViewModels.Audios.Controls;
+
+public partial class AudioSWControlViewModel : ObservableObject, IDeviceTabViewModel
+{
+    /// <summary>
+    /// Builds the tab wrapper for a device: picks the audio panel by DeviceModel and copies the
+    /// panel's size limits onto the wrapper.
+    /// </summary>
+    public static AudioSWControlViewModel Create(DeviceInformation deviceInformation, AudioStorageData audioStorage)
+    {
+        // Stays null when the model has no case below, and the wrapper is still built with null
+        // Content.
+        object content = null!;
+        switch (deviceInformation.DeviceModel)
+        {
+            case Products.QuadCast2S:
+                content = QuadCast2SAudioViewModel.Create(deviceInformation, audioStorage);
+                break;
+
+            case Products.SoloCast2:
+                content = SoloCast2AudioViewModel.Create(deviceInformation, audioStorage);
+                break;
+
+            case Products.CloudAlpha2Wireless:
+                content = CloudAlpha2WirelessAudioViewModel.Create(deviceInformation, audioStorage);
+                break;
+
+            case Products.FlipCast:
+                content = FlipCastAudioViewModel.Create(deviceInformation, audioStorage);
+                break;
+
+            // Colour and size variants of one model share a single panel, so these cases fall
+            // through to the same Create call.
+            case Products.Cloud3SWireless_Black_42:
+            case Products.Cloud3SWireless_Black_20:
+            case Products.Cloud3SWireless_Green:
+                content = Cloud3SWirelessAudioViewModel.Create(deviceInformation, audioStorage);
+                break;
+
+            case Products.CloudFlight2_Black_42:
+            case Products.CloudFlight2_Black_20:
+            case Products.CloudFlight2_Green:
+                content = CloudFlight2AudioViewModel.Create(deviceInformation, audioStorage);
+                break;
+
+            case Products.Cloud3_Black_42:
+            case Products.Cloud3_Black_20:
+            case Products.Cloud3_Green:
+                content = Cloud3AudioViewModel.Create(deviceInformation, audioStorage);
+                break;
+
+            case Products.Cloud3Wireless_White:
+            case Products.Cloud3Wireless_Black:
+                content = Cloud3WirelessAudioViewModel.Create(deviceInformation, audioStorage);
+                break;
+            case Products.CloudStinger3Wireless_Black_42:
+            case Products.CloudStinger3Wireless_Black_20:
+            case Products.CloudStinger3Wireless_Green:
+                content = CloudStinger3WirelessAudioViewModel.Create(deviceInformation, audioStorage);
+                break;
+            case Products.SoloCast2Pro:
+                content = SoloCast2ProAudioViewModel.Create(deviceInformation, audioStorage);
+                break;
+            case Products.CloudAlphaAir:
+                content = CloudAlphaAirAudioViewModel.Create(deviceInformation, audioStorage);
+                break;
+        }
+
+        // Defaults for a model with no panel: zero minimum, and NaN in both dimensions, which
+        // Avalonia treats as no maximum.
+        Size minSize = new(0, 0);
+        Size maxSize = new(double.NaN, double.NaN);
+        if (content != null)
+        {
+            // Every panel type above must implement IDeviceTabViewModel, or this cast throws
+            // InvalidCastException.
+            minSize = ((IDeviceTabViewModel)content).MinSize;
+            maxSize = ((IDeviceTabViewModel)content).MaxSize;
+        }
+
+        return new AudioSWControlViewModel
+        {
+            BaseId = deviceInformation.BaseId,
+            Content = content,
+            MinSize = minSize,
+            MaxSize = maxSize
+        };
+    }
+
+    [ObservableProperty]
+    private ulong _baseId;
+
+    /// <summary>
+    /// A change to Content raises change notices for MinSize and MaxSize too, but their values are
+    /// only copied from the panel in Create, not when Content is set.
+    /// </summary>
+    [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(MinSize))]
+    [NotifyPropertyChangedFor(nameof(MaxSize))]
+    private object _content;
+
+    [ObservableProperty] public Size _minSize;
+    [ObservableProperty] public Size _maxSize;
+}

@@ -1,0 +1,50 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+using Avalonia.Media;
+using CommunicationHub;
+using BELDATIX.IPC.Managers;
+using BELDATIX.ViewModels;
+using BELDATIX.Controls.Colors;
+using BELDATIX.Common.Locale;
+using BELDATIX.Common.Lights;
+using BELDATIX.Configurations;
+
+namespace BELDATIX.ViewModels.Effects.Hardware;
+
+internal class BreathingViewModel: HWEffectViewModelBase
+{
+    public override LightingPresetMode PresetMode => LightingPresetMode.PresetBreathing;
+
+    /// <summary>
+    /// Single-colour preset: only the current palette colour is sent, always with forward
+    /// direction.
+    /// </summary>
+    public override CommunicationHubManager.LayerConfig PresetModeConfig => new()
+    {
+        Duration = DurationSpeedMapper.FromSpeedPercent(SpeedPercentage, DurationRange),
+        Direction =  LightingPresetDirection.PresetDirectionForward,
+        ColorType =  LightingPresetColorType.ColorTypeSingle,
+        Colors = [PaletteCurrentColor.SolidColor]
+    };
+    
+    /// <summary>
+    /// Reads only the first colour; an empty Colors list throws here.
+    /// </summary>
+    public override void UpdateLayout(CommunicationHubManager.LayerConfig config)
+    {
+        SpeedPercentage = DurationSpeedMapper.ToSpeedPercent(config.Duration, DurationRange);
+        PaletteCurrentColor.SolidColor = config.Colors[0];
+    }
+
+    /// <summary>
+    /// Each property repeats the same lookup; a missing PresetBreathing entry gives a default pair
+    /// rather than an error from the lookup itself.
+    /// </summary>
+    public static BreathingViewModel Create(ulong baseId, Dictionary<EffectType, ILightConfiguration.HWEffectConfiguration> effectConfs) =>
+        new()
+        {
+            BaseId = baseId,
+            IsSupportColorChanged = effectConfs.FirstOrDefault(e => e.Key == EffectType.PresetBreathing).Value.IsSupportColorChanged,
+            IsSupportSpeedChanged = effectConfs.FirstOrDefault(e => e.Key == EffectType.PresetBreathing).Value.IsSupportSpeedChanged,
+            DurationRange = effectConfs.FirstOrDefault(e => e.Key == EffectType.PresetBreathing).Value.DurationRange
+        };
+}

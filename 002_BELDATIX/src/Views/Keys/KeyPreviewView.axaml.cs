@@ -1,0 +1,29 @@
+using System.Windows.Input;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Input;
+
+namespace BELDATIX.Views.Keys;
+
+public partial class KeyPreviewView : UserControl
+{
+    /// <summary>
+    /// Bound in the XAML to the view model's ClickCommand, so a press anywhere on the preview runs
+    /// it.
+    /// </summary>
+    public static readonly StyledProperty<ICommand?> ClickCommandProperty =
+        AvaloniaProperty.Register<KeyPreviewView, ICommand?>(nameof(ClickCommand));
+
+    public ICommand? ClickCommand
+    {
+        get => GetValue(ClickCommandProperty);
+        set => SetValue(ClickCommandProperty, value);
+    }
+
+    void KeyPreviewView_PointerPressed(object? sender, PointerPressedEventArgs e)
+    {
+        // Null command or CanExecute false makes the press a no-op.
+        if (ClickCommand?.CanExecute(null) == true)
+            ClickCommand.Execute(null);
+    }
+}

@@ -1,0 +1,16 @@
+using Avalonia.Controls;
+using BELDATIX.Common.Views;
+
+namespace BELDATIX.Views.Settings.Subpanels;
+
+public partial class NotificationsPanelView : UserControl
+{
+    /// <summary>
+    /// Loads the XAML first, then enables the activation behavior on this control.
+    /// </summary>
+    public NotificationsPanelView()
+    {
+        InitializeComponent();
+        ViewModelActivationBehavior.SetEnableAutoIsActive(this, true);
+    }
+}

@@ -1,0 +1,20 @@
+namespace BELDATIX.Common.Keys
+{
+  /// <summary>
+  /// Implicit values start at DeviceSpecific = 0, which is also the default.
+  /// </summary>
+  public enum KeyActionType
+  {
+    DeviceSpecific,
+
+    KeysAndButtons,
+
+    Macro,
+
+    Text,
+
+    Launcher,
+
+    GameMode
+  }
+}
