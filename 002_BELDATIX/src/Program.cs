@@ -17,7 +17,7 @@ internal sealed class Program
 {
     private const string PROCESS_MUTEX = "HadoukenMainProcessMutex";
 
-    private const string PIPE_NAME = "HyperXNGENUITY.Activate";
+    private const string PIPE_NAME = "HyperXBELDATIX.Activate";
 
     private static bool _isRunning = true;
 
@@ -32,7 +32,7 @@ internal sealed class Program
         // it; later launches only signal that one and exit.
         _mutex = new Mutex(true, PROCESS_MUTEX, out bool createNew);
 
-        // Mutex is locked, another instance of NGENUITY is running
+        // Mutex is locked, another instance of BELDATIX is running
         if (!createNew)
         {
             SendActivationSignal();
@@ -43,7 +43,7 @@ internal sealed class Program
         {
             InitLogger();
 
-            Log.Information("SelviTec NGENUITY Start");
+            Log.Information("SelviTec BELDATIX Start");
 
             // Velopack
             VelopackApp
@@ -89,7 +89,7 @@ internal sealed class Program
             // the listener started.
             _isRunning = false;
             _cts?.Cancel();
-            Log.Information("SelviTec NGENUITY ended");
+            Log.Information("SelviTec BELDATIX ended");
             Log.CloseAndFlush();
             // Released by the thread that created it, since Main both acquires and releases it on
             // the STA thread.
@@ -124,7 +124,7 @@ internal sealed class Program
         try
         {
             string logDirRootPath = CommonUtils.GetAppDataRootPath();
-            string fullLogPath = Path.Combine(logDirRootPath, "Logs", "NGENUITY-log-.txt");
+            string fullLogPath = Path.Combine(logDirRootPath, "Logs", "BELDATIX-log-.txt");
 
             Log.Logger = config
                 .Enrich.WithThreadId()
@@ -181,7 +181,7 @@ internal sealed class Program
                             if (desktop.MainWindow is not { } window)
                                 return;
 
-                            Log.Information("SelviTec NGENUITY is requested to be active by another instance.");
+                            Log.Information("SelviTec BELDATIX is requested to be active by another instance.");
 
                             if (window.IsVisible)
                             {

@@ -269,10 +269,10 @@ public partial class Navigation : UserControl
         Grid.SetRow(pairedDevicesHeaderPanel, 1);
         pairedDevicesSection.Children.Add(pairedDevicesHeaderPanel);
 
-        var instantPairIcon = new SvgControl(new Uri("avares://NGENUITY.Controls/Composed/Navigation.axaml"))
+        var instantPairIcon = new SvgControl(new Uri("avares://BELDATIX.Controls/Composed/Navigation.axaml"))
         {
             Margin = new Thickness(8, 0, 8, 0),
-            Path = "avares://NGENUITY.Controls/Assets/Icons/icon-instant-pair.svg",
+            Path = "avares://BELDATIX.Controls/Assets/Icons/icon-instant-pair.svg",
             Width = 22,
             Height = 14,
             VerticalAlignment = VerticalAlignment.Center

@@ -18,15 +18,15 @@ internal static class MacroConverters
             {
                 return v switch
                 {
-                    KeyCode.MouseLeft => "avares://NGENUITY.Controls/Assets/Icons/Macro/icon-mouse-left.svg",
-                    KeyCode.MouseRight => "avares://NGENUITY.Controls/Assets/Icons/Macro/icon-mouse-right.svg",
-                    KeyCode.MouseWheel => "avares://NGENUITY.Controls/Assets/Icons/Macro/icon-mouse-wheel.svg",
-                    KeyCode.MouseWheelUp => "avares://NGENUITY.Controls/Assets/Icons/Macro/icon-mouse-wheel-up.svg",
-                    KeyCode.MouseWheelDown => "avares://NGENUITY.Controls/Assets/Icons/Macro/icon-mouse-wheel-down.svg",
-                    KeyCode.MouseBackward => "avares://NGENUITY.Controls/Assets/Icons/Macro/icon-mouse-button4.svg",
-                    KeyCode.MouseForward => "avares://NGENUITY.Controls/Assets/Icons/Macro/icon-mouse-button5.svg",
-                    KeyCode.MouseDPI => "avares://NGENUITY.Controls/Assets/Icons/Macro/icon-mouse-dpi.svg",
-                    _ => "avares://NGENUITY.Controls/Assets/Icons/Macro/icon-mouse-left.svg",
+                    KeyCode.MouseLeft => "avares://BELDATIX.Controls/Assets/Icons/Macro/icon-mouse-left.svg",
+                    KeyCode.MouseRight => "avares://BELDATIX.Controls/Assets/Icons/Macro/icon-mouse-right.svg",
+                    KeyCode.MouseWheel => "avares://BELDATIX.Controls/Assets/Icons/Macro/icon-mouse-wheel.svg",
+                    KeyCode.MouseWheelUp => "avares://BELDATIX.Controls/Assets/Icons/Macro/icon-mouse-wheel-up.svg",
+                    KeyCode.MouseWheelDown => "avares://BELDATIX.Controls/Assets/Icons/Macro/icon-mouse-wheel-down.svg",
+                    KeyCode.MouseBackward => "avares://BELDATIX.Controls/Assets/Icons/Macro/icon-mouse-button4.svg",
+                    KeyCode.MouseForward => "avares://BELDATIX.Controls/Assets/Icons/Macro/icon-mouse-button5.svg",
+                    KeyCode.MouseDPI => "avares://BELDATIX.Controls/Assets/Icons/Macro/icon-mouse-dpi.svg",
+                    _ => "avares://BELDATIX.Controls/Assets/Icons/Macro/icon-mouse-left.svg",
                 };
             });
 

@@ -65,9 +65,9 @@ namespace BELDATIX.Controls.Previews
         {
             ResourceDictionary AppResources = (ResourceDictionary)AvaloniaXamlLoader.Load(
                 new Uri(
-                    "avares://NGENUITY.Controls/GlobalResources.axaml"));
+                    "avares://BELDATIX.Controls/GlobalResources.axaml"));
             ResourceDictionary Resource = (ResourceDictionary)AvaloniaXamlLoader.Load(
-                new Uri("avares://NGENUITY.Controls/Previews/PreviewResource.axaml"));
+                new Uri("avares://BELDATIX.Controls/Previews/PreviewResource.axaml"));
             base.Resources.MergedDictionaries.Add(AppResources);
             base.Resources.MergedDictionaries.Add(Resource);
             ResourcesChanged += (sender, e) =>
@@ -157,9 +157,9 @@ namespace BELDATIX.Controls.Previews
                 _contextMenu.Styles.Add(disabledSvgMenuItemStyle);
                 var forceColorMenuItem = new MenuItem();
                 forceColorMenuItem.Header = Localizer.Get("Preview_ContextMenu_ChangeColor");
-                forceColorMenuItem.Icon = new Avalonia.Svg.Svg(new Uri("avares://NGENUITY.Controls/Assets/Icons/icon-action-change-color.svg"))
+                forceColorMenuItem.Icon = new Avalonia.Svg.Svg(new Uri("avares://BELDATIX.Controls/Assets/Icons/icon-action-change-color.svg"))
                 {
-                    Path = "avares://NGENUITY.Controls/Assets/Icons/icon-action-change-color.svg"
+                    Path = "avares://BELDATIX.Controls/Assets/Icons/icon-action-change-color.svg"
                 };
                 forceColorMenuItem.Click += (s, args) =>
                 {
@@ -179,9 +179,9 @@ namespace BELDATIX.Controls.Previews
 
                 var disableMenuItem = new MenuItem();
                 disableMenuItem.Header = DISABLE_KEY;
-                disableMenuItem.Icon = new Avalonia.Svg.Svg(new Uri("avares://NGENUITY.Controls/Assets/Icons/icon-action-disable.svg"))
+                disableMenuItem.Icon = new Avalonia.Svg.Svg(new Uri("avares://BELDATIX.Controls/Assets/Icons/icon-action-disable.svg"))
                 {
-                    Path = "avares://NGENUITY.Controls/Assets/Icons/icon-action-disable.svg"
+                    Path = "avares://BELDATIX.Controls/Assets/Icons/icon-action-disable.svg"
                 };
                 disableMenuItem.Click += (s, args) =>
                 {
@@ -202,9 +202,9 @@ namespace BELDATIX.Controls.Previews
                 _contextMenu.Items.Add(disableMenuItem);
                 var resetMenu = new MenuItem();
                 resetMenu.Header = Localizer.Get("Preview_ContextMenu_ResetKey");
-                resetMenu.Icon = new Avalonia.Svg.Svg(new Uri("avares://NGENUITY.Controls/Assets/Icons/icon-action-reset.svg"))
+                resetMenu.Icon = new Avalonia.Svg.Svg(new Uri("avares://BELDATIX.Controls/Assets/Icons/icon-action-reset.svg"))
                 {
-                    Path = "avares://NGENUITY.Controls/Assets/Icons/icon-action-reset.svg"
+                    Path = "avares://BELDATIX.Controls/Assets/Icons/icon-action-reset.svg"
                 };
                 resetMenu.Click += (s, args) =>
                 {
@@ -421,17 +421,17 @@ namespace BELDATIX.Controls.Previews
                                 if (_menuTargetKey.IsDisable)
                                 {
                                     disableOrEnableMenu.Header = ENABLE_KEY;
-                                    disableOrEnableMenu.Icon = new Avalonia.Svg.Svg(new Uri("avares://NGENUITY.Controls/Assets/Icons/icon-action-disable.svg"))
+                                    disableOrEnableMenu.Icon = new Avalonia.Svg.Svg(new Uri("avares://BELDATIX.Controls/Assets/Icons/icon-action-disable.svg"))
                                     {
-                                        Path = "avares://NGENUITY.Controls/Assets/Icons/icon-action-enable.svg"
+                                        Path = "avares://BELDATIX.Controls/Assets/Icons/icon-action-enable.svg"
                                     };
                                 }
                                 else
                                 {
                                     disableOrEnableMenu.Header = DISABLE_KEY;
-                                    disableOrEnableMenu.Icon = new Avalonia.Svg.Svg(new Uri("avares://NGENUITY.Controls/Assets/Icons/icon-action-disable.svg"))
+                                    disableOrEnableMenu.Icon = new Avalonia.Svg.Svg(new Uri("avares://BELDATIX.Controls/Assets/Icons/icon-action-disable.svg"))
                                     {
-                                        Path = "avares://NGENUITY.Controls/Assets/Icons/icon-action-disable.svg"
+                                        Path = "avares://BELDATIX.Controls/Assets/Icons/icon-action-disable.svg"
                                     };
                                 }
                             }
@@ -467,7 +467,7 @@ namespace BELDATIX.Controls.Previews
                         RenderKeyColorBackground(context, rect, item);
                         if (item.IsDisable)
                         {
-                            RenderKeyIcon(context, rect, "avares://NGENUITY.Controls/Assets/Icons/icon-action-key-disable.svg",
+                            RenderKeyIcon(context, rect, "avares://BELDATIX.Controls/Assets/Icons/icon-action-key-disable.svg",
                                 new SolidColorBrush(_textColor));
                             // In color mode a disabled key shows only the disable icon and skips
                             // its name and selection border.
@@ -595,7 +595,7 @@ namespace BELDATIX.Controls.Previews
             // Each newline starts a separate centered line, and the whole block is centered
             // vertically. A null DisplayName throws here.
             string[] split = keyLayout.DisplayName.Split('\n');
-            var typeface = new Typeface("avares://NGENUITY.Controls/Assets/Fonts/RBNo3.1-Book.otf#RBNo3.1");
+            var typeface = new Typeface("avares://BELDATIX.Controls/Assets/Fonts/RBNo3.1-Book.otf#RBNo3.1");
 
             var aspectRatio = rect.Height / rect.Width;
             // Shaped keys with a height-to-width ratio between 1.25 and 1.35 lose 20% of their

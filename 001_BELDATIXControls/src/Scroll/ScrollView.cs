@@ -14,9 +14,9 @@ public class ScrollView : ScrollViewer
     {
         // Each instance adds its own StyleInclude, so the styles load per control, not once per
         // app.
-        Styles.Add(new Avalonia.Markup.Xaml.Styling.StyleInclude(new Uri("avares://NGENUITY.Controls/Scroll/Styles/ScrollViewStyles.axaml"))
+        Styles.Add(new Avalonia.Markup.Xaml.Styling.StyleInclude(new Uri("avares://BELDATIX.Controls/Scroll/Styles/ScrollViewStyles.axaml"))
         {
-            Source = new Uri("avares://NGENUITY.Controls/Scroll/Styles/ScrollViewStyles.axaml")
+            Source = new Uri("avares://BELDATIX.Controls/Scroll/Styles/ScrollViewStyles.axaml")
         });
     }
 }

@@ -1,4 +1,4 @@
-using BELDATIX.Controls.NGENUITY_Style;
+using BELDATIX.Controls.BELDATIX_Style;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Data;

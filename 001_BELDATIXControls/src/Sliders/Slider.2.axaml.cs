@@ -8,8 +8,8 @@ using Avalonia.Media;
 using Avalonia.Styling;
 using BELDATIX.Controls.Converters;
 using BELDATIX.Controls.Sliders.Converters;
-using NGENUITY.Interfaces;
-using NGENUITY.ViewModels.Controls;
+using BELDATIX.Interfaces;
+using BELDATIX.ViewModels.Controls;
 using System;
 using System.Linq;
 

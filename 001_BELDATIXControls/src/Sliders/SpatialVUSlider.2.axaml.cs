@@ -15,7 +15,7 @@ using Avalonia.Media.Immutable;
 using Avalonia.Styling;
 using Avalonia.VisualTree;
 using Avalonia.Controls.Mixins;
-using NGENUITY.Extensions;
+using BELDATIX.Extensions;
 using Color = Avalonia.Media.Color;
 using Brushes = Avalonia.Media.Brushes;
 

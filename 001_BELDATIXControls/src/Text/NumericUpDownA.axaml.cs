@@ -99,7 +99,7 @@ namespace BELDATIX.Controls.Text {
 
                 var increaseIcon = new ThemedSvg((System.IServiceProvider)context);
                 increaseButton.Content = increaseIcon;
-                increaseIcon.SetValue(Avalonia.Svg.Svg.PathProperty, "avares://NGENUITY.Controls/Assets/Icons/NumericUpDown/icon-up.svg", BindingPriority.Template);
+                increaseIcon.SetValue(Avalonia.Svg.Svg.PathProperty, "avares://BELDATIX.Controls/Assets/Icons/NumericUpDown/icon-up.svg", BindingPriority.Template);
                 // Bound as a resource observable rather than resolved once, so the icon colours
                 // follow a theme change at runtime.
                 increaseIcon.Bind(ThemedSvg.CssProperty, increaseIcon.GetResourceObservable("IconCssThemeDefault"));
@@ -121,7 +121,7 @@ namespace BELDATIX.Controls.Text {
 
                 var decreaseIcon = new ThemedSvg((System.IServiceProvider)context);
                 decreaseButton.Content = decreaseIcon;
-                decreaseIcon.SetValue(Avalonia.Svg.Svg.PathProperty, "avares://NGENUITY.Controls/Assets/Icons/NumericUpDown/icon-down.svg", BindingPriority.Template);
+                decreaseIcon.SetValue(Avalonia.Svg.Svg.PathProperty, "avares://BELDATIX.Controls/Assets/Icons/NumericUpDown/icon-down.svg", BindingPriority.Template);
                 decreaseIcon.Bind(ThemedSvg.CssProperty, decreaseIcon.GetResourceObservable("IconCssThemeDefault"));
                 decreaseIcon.SetValue(Visual.OpacityProperty, 0.8, BindingPriority.Template);
                 decreaseIcon.SetValue(Layoutable.HeightProperty, 16d, BindingPriority.Template);

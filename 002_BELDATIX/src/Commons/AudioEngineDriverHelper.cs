@@ -368,7 +368,7 @@ namespace BELDATIX.Commons
             string? driverVersion = null;
             // Returns null if the asset is missing or contains no "DriverVer = " line. The match
             // is case-sensitive and needs the exact spacing shown.
-            var uri = new Uri("avares://NGENUITY/Assets/Drivers/AudioEngine/vac/vachpxkd.inf");
+            var uri = new Uri("avares://BELDATIX/Assets/Drivers/AudioEngine/vac/vachpxkd.inf");
             if (Avalonia.Platform.AssetLoader.Exists(uri))
             {
                 using var stream = Avalonia.Platform.AssetLoader.Open(uri);

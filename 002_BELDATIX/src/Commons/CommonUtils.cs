@@ -51,7 +51,7 @@ internal class CommonUtils
         PrimaryFirmwareVersion: 1008, 
         SecondaryFirmwareVersion: 2967, 
         Category: ProductCategory.Mouse, 
-        Product: Products.NGENUITY_Command, 
+        Product: Products.BELDATIX_Command, 
         SKUCountryCode: CountryCode.SE, 
         SKUColor: SKUColor.Black, 
         Features: [
@@ -103,7 +103,7 @@ internal class CommonUtils
         PrimaryFirmwareVersion: 1008, 
         SecondaryFirmwareVersion: 3008, 
         Category: ProductCategory.Microphone, 
-        Product: Products.NGENUITY_NS500, 
+        Product: Products.BELDATIX_NS500, 
         SKUCountryCode: CountryCode.Unknown, 
         SKUColor: SKUColor.Black, 
         Features: [
@@ -311,14 +311,14 @@ internal class CommonUtils
 
     public static string GetAppDataRootPath()
     {
-        return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "NGENUITY");
+        return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BELDATIX");
     }
 
     public static string GetAppDataRoamingPath()
     {
         // The roaming folder is created on first use. The local root path below is returned
         // without checking that the folder exists.
-        var path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "NGENUITY");
+        var path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BELDATIX");
         if (!Directory.Exists(path))
         {
             Directory.CreateDirectory(path);
@@ -562,7 +562,7 @@ internal class CommonUtils
                 {
                     Action = QuickSelectAction.Reset,
                     SupportHighlight = false,
-                    IconPath = "avares://NGENUITY/Assets/Icons/icon-button-selection.svg"
+                    IconPath = "avares://BELDATIX/Assets/Icons/icon-button-selection.svg"
                 },
                 new()
                 {

@@ -7,7 +7,7 @@ namespace BELDATIX.Controls {
 		/// Defaults to the bundled add icon when no path is set.
 		/// </summary>
 		public static readonly StyledProperty<string> IconPathProperty = 
-			AvaloniaProperty.Register<AddButton, string>("IconPath", "avares://NGENUITY/Assets/Icons/icon-action-add.svg");
+			AvaloniaProperty.Register<AddButton, string>("IconPath", "avares://BELDATIX/Assets/Icons/icon-action-add.svg");
 
 		public string IconPath {
 			get => GetValue(IconPathProperty);

@@ -154,7 +154,7 @@ namespace BELDATIX.Devices {
 				// Hardware-mode-only devices get an extra hardware-mode icon on their navigation
 				// item.
 				if (isHardwareModeOnly) {
-					var icon = "avares://NGENUITY/Assets/Icons/icon-device-config-hardware-mode.svg";
+					var icon = "avares://BELDATIX/Assets/Icons/icon-device-config-hardware-mode.svg";
 					return new DeviceNavigationItem(DeviceInfo.BaseId, first.FeatureType, disaplyName, DeviceInfo.Category.GetSvgPath(), c, icon);
 				} else {
 					return new DeviceNavigationItem(DeviceInfo.BaseId, first.FeatureType, disaplyName, DeviceInfo.Category.GetSvgPath(), c);

@@ -38,14 +38,14 @@ namespace BELDATIX.Extensions
         {
             return feature switch
             {
-                ConfigFeature.Audio => "avares://NGENUITY/Assets/Icons/icon-device-config-audios.svg",
-                ConfigFeature.SpatialAudio => "avares://NGENUITY/Assets/Icons/icon-device-config-spatial-audio.svg",
-                ConfigFeature.Light => "avares://NGENUITY/Assets/Icons/icon-device-config-lights.svg",
-                ConfigFeature.Key => "avares://NGENUITY/Assets/Icons/icon-device-config-keys.svg",
-                ConfigFeature.Sensor => "avares://NGENUITY/Assets/Icons/icon-device-config-sensor.svg",
-                ConfigFeature.Button => "avares://NGENUITY/Assets/Icons/icon-device-config-buttons.svg",
-                ConfigFeature.Calibration => "avares://NGENUITY/Assets/Icons/icon-device-config-calibration.svg",
-                ConfigFeature.Setting => "avares://NGENUITY/Assets/Icons/icon-device-config-settings.svg",
+                ConfigFeature.Audio => "avares://BELDATIX/Assets/Icons/icon-device-config-audios.svg",
+                ConfigFeature.SpatialAudio => "avares://BELDATIX/Assets/Icons/icon-device-config-spatial-audio.svg",
+                ConfigFeature.Light => "avares://BELDATIX/Assets/Icons/icon-device-config-lights.svg",
+                ConfigFeature.Key => "avares://BELDATIX/Assets/Icons/icon-device-config-keys.svg",
+                ConfigFeature.Sensor => "avares://BELDATIX/Assets/Icons/icon-device-config-sensor.svg",
+                ConfigFeature.Button => "avares://BELDATIX/Assets/Icons/icon-device-config-buttons.svg",
+                ConfigFeature.Calibration => "avares://BELDATIX/Assets/Icons/icon-device-config-calibration.svg",
+                ConfigFeature.Setting => "avares://BELDATIX/Assets/Icons/icon-device-config-settings.svg",
                 _ => throw new ArgumentOutOfRangeException(nameof(feature), $"No SVG path defined for {feature}")
             };
         }

@@ -13,19 +13,19 @@ internal static class ConsumerKeyCodeExtension
         switch (value)
         {
             case ConsumerKeyCode.SEL_MEDPLAY:
-                return "avares://NGENUITY/Assets/Icons/icon-key-media-play.svg";
+                return "avares://BELDATIX/Assets/Icons/icon-key-media-play.svg";
             case ConsumerKeyCode.SEL_MEDBACK:
-                return "avares://NGENUITY/Assets/Icons/icon-key-media-prev.svg";
+                return "avares://BELDATIX/Assets/Icons/icon-key-media-prev.svg";
             case ConsumerKeyCode.SEL_MEDNEXT:
-                return "avares://NGENUITY/Assets/Icons/icon-key-media-next.svg";
+                return "avares://BELDATIX/Assets/Icons/icon-key-media-next.svg";
             case ConsumerKeyCode.SEL_MEDSTOP:
-                return "avares://NGENUITY/Assets/Icons/icon-key-media-stop.svg";
+                return "avares://BELDATIX/Assets/Icons/icon-key-media-stop.svg";
             case ConsumerKeyCode.SEL_VOLUP:
-                return "avares://NGENUITY/Assets/Icons/icon-key-volume-add.svg";
+                return "avares://BELDATIX/Assets/Icons/icon-key-volume-add.svg";
             case ConsumerKeyCode.SEL_VOLDWN:
-                return "avares://NGENUITY/Assets/Icons/icon-key-volume-sub.svg";
+                return "avares://BELDATIX/Assets/Icons/icon-key-volume-sub.svg";
             case ConsumerKeyCode.SEL_MUTE:
-                return "avares://NGENUITY/Assets/Icons/icon-key-volume-mute.svg";
+                return "avares://BELDATIX/Assets/Icons/icon-key-volume-mute.svg";
             default:
                 return null;
         }

@@ -26,20 +26,20 @@ internal static class EffectTypeExtension
     {
         return effectType switch
         {
-            EffectType.Alternating => "avares://NGENUITY/Assets/Icons/icon-effect-alternating.svg",
-            EffectType.Breathing => "avares://NGENUITY/Assets/Icons/icon-effect-breathing.svg",
-            EffectType.Confetti => "avares://NGENUITY/Assets/Icons/icon-effect-confetti.svg",
-            EffectType.Solid => "avares://NGENUITY/Assets/Icons/icon-effect-solid.svg",
-            EffectType.SpectrumWave => "avares://NGENUITY/Assets/Icons/icon-effect-wave.svg",
-            EffectType.Sunrise => "avares://NGENUITY/Assets/Icons/icon-effect-sunrise.svg",
-            EffectType.Swipe => "avares://NGENUITY/Assets/Icons/icon-effect-swipe.svg",
-            EffectType.Explosion => "avares://NGENUITY/Assets/Icons/icon-effect-explosion.svg",
-            EffectType.Flame => "avares://NGENUITY/Assets/Icons/icon-effect-flame.svg",
-            EffectType.Twilight => "avares://NGENUITY/Assets/Icons/icon-effect-twilight.svg",
-            EffectType.Wave => "avares://NGENUITY/Assets/Icons/icon-effect-wave.svg",
-            EffectType.AIImage => "avares://NGENUITY/Assets/Icons/icon-effect-ai-image.svg",
-            EffectType.VUMeter => "avares://NGENUITY/Assets/Icons/icon-effect-sunrise.svg",
-            EffectType.MirrorWave => "avares://NGENUITY/Assets/Icons/icon-effect-swipe.svg",
+            EffectType.Alternating => "avares://BELDATIX/Assets/Icons/icon-effect-alternating.svg",
+            EffectType.Breathing => "avares://BELDATIX/Assets/Icons/icon-effect-breathing.svg",
+            EffectType.Confetti => "avares://BELDATIX/Assets/Icons/icon-effect-confetti.svg",
+            EffectType.Solid => "avares://BELDATIX/Assets/Icons/icon-effect-solid.svg",
+            EffectType.SpectrumWave => "avares://BELDATIX/Assets/Icons/icon-effect-wave.svg",
+            EffectType.Sunrise => "avares://BELDATIX/Assets/Icons/icon-effect-sunrise.svg",
+            EffectType.Swipe => "avares://BELDATIX/Assets/Icons/icon-effect-swipe.svg",
+            EffectType.Explosion => "avares://BELDATIX/Assets/Icons/icon-effect-explosion.svg",
+            EffectType.Flame => "avares://BELDATIX/Assets/Icons/icon-effect-flame.svg",
+            EffectType.Twilight => "avares://BELDATIX/Assets/Icons/icon-effect-twilight.svg",
+            EffectType.Wave => "avares://BELDATIX/Assets/Icons/icon-effect-wave.svg",
+            EffectType.AIImage => "avares://BELDATIX/Assets/Icons/icon-effect-ai-image.svg",
+            EffectType.VUMeter => "avares://BELDATIX/Assets/Icons/icon-effect-sunrise.svg",
+            EffectType.MirrorWave => "avares://BELDATIX/Assets/Icons/icon-effect-swipe.svg",
             _ => throw new ArgumentOutOfRangeException(nameof(effectType), $"No SVG path defined for {effectType}")
         };
     }

@@ -34,10 +34,10 @@ internal static class GamepadButtonExtension
     {
         return button switch
         {
-            CommunicationHub.GamePadDestinationKeyCode.Up => "avares://NGENUITY/Assets/Icons/icon-button-up.svg",
-            CommunicationHub.GamePadDestinationKeyCode.Down => "avares://NGENUITY/Assets/Icons/icon-button-down.svg",
-            CommunicationHub.GamePadDestinationKeyCode.Left => "avares://NGENUITY/Assets/Icons/icon-button-left.svg",
-            CommunicationHub.GamePadDestinationKeyCode.Right => "avares://NGENUITY/Assets/Icons/icon-button-right.svg",
+            CommunicationHub.GamePadDestinationKeyCode.Up => "avares://BELDATIX/Assets/Icons/icon-button-up.svg",
+            CommunicationHub.GamePadDestinationKeyCode.Down => "avares://BELDATIX/Assets/Icons/icon-button-down.svg",
+            CommunicationHub.GamePadDestinationKeyCode.Left => "avares://BELDATIX/Assets/Icons/icon-button-left.svg",
+            CommunicationHub.GamePadDestinationKeyCode.Right => "avares://BELDATIX/Assets/Icons/icon-button-right.svg",
             _ => null
         };
     }

@@ -25,11 +25,11 @@ internal static class KeyActionTypeExtension
         return actionType switch
         {
             KeyActionType.DeviceSpecific => GetDeviceSpecificSvgPath(deviceModel),
-            KeyActionType.KeyBoard => "avares://NGENUITY/Assets/Icons/icon-key-keyboard.svg",
-            KeyActionType.Macro => "avares://NGENUITY/Assets/Icons/icon-key-macro.svg",
-            KeyActionType.Text => "avares://NGENUITY/Assets/Icons/icon-key-message.svg",
-            KeyActionType.Launcher => "avares://NGENUITY/Assets/Icons/icon-key-launcher.svg",
-            KeyActionType.GameMode => "avares://NGENUITY/Assets/Icons/icon-key-gamemode.svg",
+            KeyActionType.KeyBoard => "avares://BELDATIX/Assets/Icons/icon-key-keyboard.svg",
+            KeyActionType.Macro => "avares://BELDATIX/Assets/Icons/icon-key-macro.svg",
+            KeyActionType.Text => "avares://BELDATIX/Assets/Icons/icon-key-message.svg",
+            KeyActionType.Launcher => "avares://BELDATIX/Assets/Icons/icon-key-launcher.svg",
+            KeyActionType.GameMode => "avares://BELDATIX/Assets/Icons/icon-key-gamemode.svg",
             _ => throw new ArgumentOutOfRangeException(nameof(actionType), $"No SVG path defined for {actionType}")
         };
     }
@@ -41,9 +41,9 @@ internal static class KeyActionTypeExtension
     {
         return deviceModel switch
         {
-            CommunicationHub.Products.Alpha2Wireless => "avares://NGENUITY/Assets/Icons/icon-key-dac.svg",
-            CommunicationHub.Products.ClutchTachi => "avares://NGENUITY/Assets/Icons/icon-button-gamepad.svg",
-            CommunicationHub.Products.ClutchTalon => "avares://NGENUITY/Assets/Icons/icon-button-gamepad.svg",
+            CommunicationHub.Products.Alpha2Wireless => "avares://BELDATIX/Assets/Icons/icon-key-dac.svg",
+            CommunicationHub.Products.ClutchTachi => "avares://BELDATIX/Assets/Icons/icon-button-gamepad.svg",
+            CommunicationHub.Products.ClutchTalon => "avares://BELDATIX/Assets/Icons/icon-button-gamepad.svg",
             _ => throw new ArgumentOutOfRangeException(nameof(deviceModel), $"No SVG path defined for {deviceModel}")
         };
     }

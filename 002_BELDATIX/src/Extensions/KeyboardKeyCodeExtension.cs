@@ -15,12 +15,12 @@ internal static class KeyboardKeyCodeExtension
     {
         return value switch
         {
-            CommunicationHub.KeyboardKeyCode.Left => "avares://NGENUITY/Assets/Icons/icon-key-left.svg",
-            CommunicationHub.KeyboardKeyCode.Up => "avares://NGENUITY/Assets/Icons/icon-key-up.svg",
-            CommunicationHub.KeyboardKeyCode.Right => "avares://NGENUITY/Assets/Icons/icon-key-right.svg",
-            CommunicationHub.KeyboardKeyCode.Down => "avares://NGENUITY/Assets/Icons/icon-key-down.svg",
-            CommunicationHub.KeyboardKeyCode.Noconvert => "avares://NGENUITY/Assets/Icons/icon-key-nonconvert.svg",
-            CommunicationHub.KeyboardKeyCode.Convert => "avares://NGENUITY/Assets/Icons/icon-key-convert.svg",
+            CommunicationHub.KeyboardKeyCode.Left => "avares://BELDATIX/Assets/Icons/icon-key-left.svg",
+            CommunicationHub.KeyboardKeyCode.Up => "avares://BELDATIX/Assets/Icons/icon-key-up.svg",
+            CommunicationHub.KeyboardKeyCode.Right => "avares://BELDATIX/Assets/Icons/icon-key-right.svg",
+            CommunicationHub.KeyboardKeyCode.Down => "avares://BELDATIX/Assets/Icons/icon-key-down.svg",
+            CommunicationHub.KeyboardKeyCode.Noconvert => "avares://BELDATIX/Assets/Icons/icon-key-nonconvert.svg",
+            CommunicationHub.KeyboardKeyCode.Convert => "avares://BELDATIX/Assets/Icons/icon-key-convert.svg",
             _ => null
         };
     }

@@ -15,12 +15,12 @@ internal static class MediaDACSourceKeyCodeExtension
         // alike in the interface.
         return value switch
         {
-            MediaDACSourceKeyCode.MediaDACSource_MIC_GAIN => "avares://NGENUITY/Assets/Icons/icon-key-dac-mic-gain-page.svg",
-            MediaDACSourceKeyCode.MediaDACSource_BG_VOLUME => "avares://NGENUITY/Assets/Icons/icon-audio-game-chat.svg",
-            MediaDACSourceKeyCode.MediaDACSource_SIDETONE_GAIN => "avares://NGENUITY/Assets/Icons/icon-key-dac-sidetone-page.svg",
-            MediaDACSourceKeyCode.MediaDACSource_PLAYBACK_VOLUME => "avares://NGENUITY/Assets/Icons/icon-key-dac-playback-mute.svg",
-            MediaDACSourceKeyCode.MediaDACSource_EQUALIZER => "avares://NGENUITY/Assets/Icons/icon-key-dac-eq-page.svg",
-            MediaDACSourceKeyCode.MediaDACSource_PLAY_PAUSE => "avares://NGENUITY/Assets/Icons/icon-key-dac-play-pause.svg",
+            MediaDACSourceKeyCode.MediaDACSource_MIC_GAIN => "avares://BELDATIX/Assets/Icons/icon-key-dac-mic-gain-page.svg",
+            MediaDACSourceKeyCode.MediaDACSource_BG_VOLUME => "avares://BELDATIX/Assets/Icons/icon-audio-game-chat.svg",
+            MediaDACSourceKeyCode.MediaDACSource_SIDETONE_GAIN => "avares://BELDATIX/Assets/Icons/icon-key-dac-sidetone-page.svg",
+            MediaDACSourceKeyCode.MediaDACSource_PLAYBACK_VOLUME => "avares://BELDATIX/Assets/Icons/icon-key-dac-playback-mute.svg",
+            MediaDACSourceKeyCode.MediaDACSource_EQUALIZER => "avares://BELDATIX/Assets/Icons/icon-key-dac-eq-page.svg",
+            MediaDACSourceKeyCode.MediaDACSource_PLAY_PAUSE => "avares://BELDATIX/Assets/Icons/icon-key-dac-play-pause.svg",
             _ => null
         };
     }

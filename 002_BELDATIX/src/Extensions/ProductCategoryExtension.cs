@@ -17,13 +17,13 @@ internal static class ProductCategoryExtension
     {
         return category switch
         {
-            ProductCategory.Category_Keyboard => "avares://NGENUITY/Assets/Icons/icon-device-keyboard.svg",
-            ProductCategory.Category_Mouse => "avares://NGENUITY/Assets/Icons/icon-device-mouse.svg",
-            ProductCategory.Category_Microphone => "avares://NGENUITY/Assets/Icons/icon-device-microphone.svg",
-            ProductCategory.Category_HeadsetDock => "avares://NGENUITY/Assets/Icons/icon-device-headset.svg",
-            ProductCategory.Category_Headset => "avares://NGENUITY/Assets/Icons/icon-device-headset.svg",
-            ProductCategory.Category_RemoteControl => "avares://NGENUITY/Assets/Icons/icon-device-gamepad.svg",
-            ProductCategory.Category_InstantPair => "avares://NGENUITY/Assets/Icons/icon-device-instant-pair.svg",
+            ProductCategory.Category_Keyboard => "avares://BELDATIX/Assets/Icons/icon-device-keyboard.svg",
+            ProductCategory.Category_Mouse => "avares://BELDATIX/Assets/Icons/icon-device-mouse.svg",
+            ProductCategory.Category_Microphone => "avares://BELDATIX/Assets/Icons/icon-device-microphone.svg",
+            ProductCategory.Category_HeadsetDock => "avares://BELDATIX/Assets/Icons/icon-device-headset.svg",
+            ProductCategory.Category_Headset => "avares://BELDATIX/Assets/Icons/icon-device-headset.svg",
+            ProductCategory.Category_RemoteControl => "avares://BELDATIX/Assets/Icons/icon-device-gamepad.svg",
+            ProductCategory.Category_InstantPair => "avares://BELDATIX/Assets/Icons/icon-device-instant-pair.svg",
             _ => throw new ArgumentOutOfRangeException(nameof(category), $"No SVG path defined for {category}")
         };
     }

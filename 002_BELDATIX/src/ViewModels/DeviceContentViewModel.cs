@@ -139,19 +139,19 @@ public partial class DeviceContentViewModel : ObservableRecipient
             CurrentShownToast = ToastList[0];
             TabItems.Add(new DeviceTabItem() {
                 BaseId = BaseId,
-                IconPath = "avares://NGENUITY/Assets/Icons/icon-device-config-lights.svg",
+                IconPath = "avares://BELDATIX/Assets/Icons/icon-device-config-lights.svg",
                 Content = new LightsSWControlViewModel(),
                 PreviewContentViewModel = new LightPreviewViewModel()
             });
             TabItems.Add(new DeviceTabItem() {
                 BaseId = BaseId,
-                IconPath = "avares://NGENUITY/Assets/Icons/icon-device-config-keys.svg",
+                IconPath = "avares://BELDATIX/Assets/Icons/icon-device-config-keys.svg",
                 Content = new KeysControlViewModel(),
                 PreviewContentViewModel = new KeyPreviewViewModel()
             });
             TabItems.Add(new DeviceTabItem() {
                 BaseId = BaseId,
-                IconPath = "avares://NGENUITY/Assets/Icons/icon-device-config-audios.svg",
+                IconPath = "avares://BELDATIX/Assets/Icons/icon-device-config-audios.svg",
                 Content = new LightsSWControlViewModel(),
                 PreviewContentViewModel = new AudioPreviewViewModel()
             });

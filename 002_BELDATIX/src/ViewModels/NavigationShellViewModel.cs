@@ -261,13 +261,13 @@ public partial class NavigationShellViewModel : ObservableRecipient
 
         var homeItem = new AppNavigationItem(
             BELDATIX.Assets.Languages.Resources.Home,
-            "avares://NGENUITY/Assets/Icons/icon-general-home.svg",
+            "avares://BELDATIX/Assets/Icons/icon-general-home.svg",
             typeof(HomeViewModel));
         NavigationGeneral.Add(homeItem);
 
         var deviceDemoItem = new AppNavigationItem(
             BELDATIX.Assets.Languages.Resources.DeviceDemo,
-            "avares://NGENUITY/Assets/Icons/icon-device-virtual.svg",
+            "avares://BELDATIX/Assets/Icons/icon-device-virtual.svg",
             typeof(VirtualDemoViewModel));
         NavigationApps.Add(deviceDemoItem);
 
@@ -802,7 +802,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
             {
                BaseId = device.DeviceInfo.BaseId,
                Title = title,
-               IconPath = "avares://NGENUITY/Assets/Icons/icon-device-microphone.svg"
+               IconPath = "avares://BELDATIX/Assets/Icons/icon-device-microphone.svg"
             });
         }
         else
@@ -811,14 +811,14 @@ public partial class NavigationShellViewModel : ObservableRecipient
             {
                 BaseId = device.DeviceInfo.BaseId,
                 Title = title,
-                IconPath = "avares://NGENUITY/Assets/Icons/icon-device-headset.svg"
+                IconPath = "avares://BELDATIX/Assets/Icons/icon-device-headset.svg"
             });
 
             InputSoundDevices.Add(new SoundDeviceItem()
             {
                 BaseId = device.DeviceInfo.BaseId,
                 Title = title,
-                IconPath = "avares://NGENUITY/Assets/Icons/icon-device-microphone.svg"
+                IconPath = "avares://BELDATIX/Assets/Icons/icon-device-microphone.svg"
             });
         }
      

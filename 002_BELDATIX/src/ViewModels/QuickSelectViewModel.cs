@@ -22,7 +22,7 @@ namespace BELDATIX.ViewModels
                 // Reset never stays highlighted, because SupportHighlight is false.
                 Action = QuickSelectAction.Reset,
                 SupportHighlight = false,
-                IconPath = "avares://NGENUITY/Assets/Icons/icon-button-selection.svg"
+                IconPath = "avares://BELDATIX/Assets/Icons/icon-button-selection.svg"
             },
             new QuickSelectItem { IsIntervalLine = true },
             new QuickSelectItem { Action = QuickSelectAction.All },

@@ -7,15 +7,15 @@ using Avalonia.Threading;
 using BELDATIX.Common;
 using BELDATIX.Common.Views;
 using BELDATIX.ViewModels;
-using NGENUITY.Controls;
+using BELDATIX.Controls;
 
 
 namespace BELDATIX.Views;
 
 public partial class PresetComboboxView : UserControl
 {
-    private static readonly Uri PresetIconUri = new Uri("avares://NGENUITY/Assets/Icons/icon-action-config.svg");
-    private const string PresetIconPath = "avares://NGENUITY/Assets/Icons/icon-action-config.svg";
+    private static readonly Uri PresetIconUri = new Uri("avares://BELDATIX/Assets/Icons/icon-action-config.svg");
+    private const string PresetIconPath = "avares://BELDATIX/Assets/Icons/icon-action-config.svg";
     public PresetComboboxView()
     {
         this.InitializeComponent();

@@ -449,7 +449,7 @@ public partial class AdvancedEqualizerPanel : UserControl
         {
             Name = "PART_ButtonAdd",
             IsPrimary = true,
-            IconPath = "avares://NGENUITY.Controls/Assets/Icons/Audio/icon-add.svg",
+            IconPath = "avares://BELDATIX.Controls/Assets/Icons/Audio/icon-add.svg",
             Margin = new Thickness(4, 0, 0, 0),
         };
         nameScope.Register("PART_ButtonAdd", addButton);
@@ -462,7 +462,7 @@ public partial class AdvancedEqualizerPanel : UserControl
         {
             Name = "PART_ButtonDelete",
             IsVisible = false,
-            IconPath = "avares://NGENUITY.Controls/Assets/Icons/Audio/icon-delete.svg",
+            IconPath = "avares://BELDATIX.Controls/Assets/Icons/Audio/icon-delete.svg",
             Margin = new Thickness(4, 0, 0, 0),
         };
         nameScope.Register("PART_ButtonDelete", deleteButton);
@@ -474,7 +474,7 @@ public partial class AdvancedEqualizerPanel : UserControl
             IsPrimary = true,
             Name = "PART_ButtonCancel",
             IsVisible = false,
-            IconPath = "avares://NGENUITY.Controls/Assets/Icons/Audio/icon-cancel.svg",
+            IconPath = "avares://BELDATIX.Controls/Assets/Icons/Audio/icon-cancel.svg",
             Margin = new Thickness(4, 0, 0, 0),
         };
         nameScope.Register("PART_ButtonCancel", cancelButton);

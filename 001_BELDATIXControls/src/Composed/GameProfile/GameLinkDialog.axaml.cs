@@ -269,12 +269,12 @@ namespace BELDATIX.Controls.Composed.GameProfile
             {
                 PART_ButtonApply.IsEnabled = false;
                 PART_ButtonScan.Text = Controls.Localizable.Localizer.Get("GameLink_CancelScan");
-                PART_ButtonScan.IconPath = "avares://NGENUITY.Controls/Assets/Icons/icon-action-clear.svg";
+                PART_ButtonScan.IconPath = "avares://BELDATIX.Controls/Assets/Icons/icon-action-clear.svg";
             }
             else
             {
                 PART_ButtonScan.Text = Controls.Localizable.Localizer.Get("GameLink_RescanGames");
-                PART_ButtonScan.IconPath = "avares://NGENUITY.Controls/Assets/Icons/GameProfile/icon-action-search.svg";
+                PART_ButtonScan.IconPath = "avares://BELDATIX.Controls/Assets/Icons/GameProfile/icon-action-search.svg";
                 UpdateButtonApplyStatus();
             }
         }
@@ -415,12 +415,12 @@ namespace BELDATIX.Controls.Composed.GameProfile
                 var menuItemLocate = _contextMenu.Items[index++] as MenuItem;
                 menuItemLocate.Tag = MenuItemType.LocateExecutable;
                 menuItemLocate.Header = Controls.Localizable.Localizer.Get("GameLink_ContextMenu_LocateGameExecutable");
-                menuItemLocate.Icon = new Avalonia.Svg.Svg(new Uri("avares://NGENUITY.Controls/Assets/Icons/GameProfile/icon-action-locate-game.svg")) { Path = "avares://NGENUITY.Controls/Assets/Icons/GameProfile/icon-action-locate-game.svg" };
+                menuItemLocate.Icon = new Avalonia.Svg.Svg(new Uri("avares://BELDATIX.Controls/Assets/Icons/GameProfile/icon-action-locate-game.svg")) { Path = "avares://BELDATIX.Controls/Assets/Icons/GameProfile/icon-action-locate-game.svg" };
 
                 var menuItemRemove = _contextMenu.Items[index++] as MenuItem;
                 menuItemRemove.Tag = MenuItemType.RemoveGame;
                 menuItemRemove.Header = Controls.Localizable.Localizer.Get("GameLink_ContextMenu_RemoveGame");
-                menuItemRemove.Icon = new Avalonia.Svg.Svg(new Uri("avares://NGENUITY.Controls/Assets/Icons/icon-action-delete.svg")) { Path = "avares://NGENUITY.Controls/Assets/Icons/icon-action-delete.svg" };
+                menuItemRemove.Icon = new Avalonia.Svg.Svg(new Uri("avares://BELDATIX.Controls/Assets/Icons/icon-action-delete.svg")) { Path = "avares://BELDATIX.Controls/Assets/Icons/icon-action-delete.svg" };
 
                 // The item is remembered by index, not by reference, so if AvailableGameLinks
                 // changes before a menu item is clicked the index may name a different game;

@@ -414,12 +414,12 @@ public partial class GameLinkPanel : UserControl
                     MenuItem locateExecutableMenuItem = (_contextMenu.Items[mutableCount++] as MenuItem)!;
                     locateExecutableMenuItem.Tag = MenuItemType.LocateExecutable;
                     locateExecutableMenuItem.Header = Localizer.Get("GameLink_ContextMenu_LocateGameExecutable");
-                    locateExecutableMenuItem.Icon = new Avalonia.Svg.Svg(new Uri("avares://NGENUITY.Controls/Assets/Icons/GameProfile/icon-action-locate-game.svg")) { Path = "avares://NGENUITY.Controls/Assets/Icons/GameProfile/icon-action-locate-game.svg" };
+                    locateExecutableMenuItem.Icon = new Avalonia.Svg.Svg(new Uri("avares://BELDATIX.Controls/Assets/Icons/GameProfile/icon-action-locate-game.svg")) { Path = "avares://BELDATIX.Controls/Assets/Icons/GameProfile/icon-action-locate-game.svg" };
 
                     MenuItem removeGameMenuItem = (_contextMenu.Items[mutableCount++] as MenuItem)!;
                     removeGameMenuItem.Tag = MenuItemType.RemoveGame;
                     removeGameMenuItem.Header = Localizer.Get("GameLink_ContextMenu_RemoveGame");
-                    removeGameMenuItem.Icon = new Avalonia.Svg.Svg(new Uri("avares://NGENUITY.Controls/Assets/Icons/icon-action-delete.svg")) { Path = "avares://NGENUITY.Controls/Assets/Icons/icon-action-delete.svg" };
+                    removeGameMenuItem.Icon = new Avalonia.Svg.Svg(new Uri("avares://BELDATIX.Controls/Assets/Icons/icon-action-delete.svg")) { Path = "avares://BELDATIX.Controls/Assets/Icons/icon-action-delete.svg" };
                 }
                 else
                 {
@@ -428,20 +428,20 @@ public partial class GameLinkPanel : UserControl
                         MenuItem setThumbnailMenuItem = (_contextMenu.Items[mutableCount++] as MenuItem)!;
                         setThumbnailMenuItem.Tag = MenuItemType.RemoveThumbnail;
                         setThumbnailMenuItem.Header = Localizer.Get("GameLink_ContextMenu_RemoveProfileThumbnail");
-                        setThumbnailMenuItem.Icon = new Avalonia.Svg.Svg(new Uri("avares://NGENUITY.Controls/Assets/Icons/icon-action-delete.svg")) { Path = "avares://NGENUITY.Controls/Assets/Icons/icon-action-delete.svg" };
+                        setThumbnailMenuItem.Icon = new Avalonia.Svg.Svg(new Uri("avares://BELDATIX.Controls/Assets/Icons/icon-action-delete.svg")) { Path = "avares://BELDATIX.Controls/Assets/Icons/icon-action-delete.svg" };
                     }
                     else
                     {
                         MenuItem setThumbnailMenuItem = (_contextMenu.Items[mutableCount++] as MenuItem)!;
                         setThumbnailMenuItem.Tag = MenuItemType.SetThumbnail;
                         setThumbnailMenuItem.Header = Localizer.Get("GameLink_ContextMenu_SetProfileThumbnail");
-                        setThumbnailMenuItem.Icon = new Avalonia.Svg.Svg(new Uri("avares://NGENUITY.Controls/Assets/Icons/GameProfile/icon-action-set-thumbnail.svg")) { Path = "avares://NGENUITY.Controls/Assets/Icons/GameProfile/icon-action-set-thumbnail.svg" };
+                        setThumbnailMenuItem.Icon = new Avalonia.Svg.Svg(new Uri("avares://BELDATIX.Controls/Assets/Icons/GameProfile/icon-action-set-thumbnail.svg")) { Path = "avares://BELDATIX.Controls/Assets/Icons/GameProfile/icon-action-set-thumbnail.svg" };
                     }
 
                     MenuItem unlinkMenuItem = (_contextMenu.Items[mutableCount++] as MenuItem)!;
                     unlinkMenuItem.Tag = MenuItemType.Unlink;
                     unlinkMenuItem.Header = Localizer.Get("GameLink_ContextMenu_UnlinkGame");
-                    unlinkMenuItem.Icon = new Avalonia.Svg.Svg(new Uri("avares://NGENUITY.Controls/Assets/Icons/GameProfile/icon-action-unlink.svg")) { Path = "avares://NGENUITY.Controls/Assets/Icons/GameProfile/icon-action-unlink.svg" };
+                    unlinkMenuItem.Icon = new Avalonia.Svg.Svg(new Uri("avares://BELDATIX.Controls/Assets/Icons/GameProfile/icon-action-unlink.svg")) { Path = "avares://BELDATIX.Controls/Assets/Icons/GameProfile/icon-action-unlink.svg" };
                 }
 
                 // The clicked item is stored by index because the menu's Click handler receives

@@ -26,10 +26,10 @@ internal static class BatteryStatusConverters
         new FuncValueConverter<BatteryStatusType, string>(status => status switch
         {
             BatteryStatusType.Charging =>
-                "avares://NGENUITY.Controls/Assets/Icons/Status/icon-battery-charging.svg",
+                "avares://BELDATIX.Controls/Assets/Icons/Status/icon-battery-charging.svg",
             BatteryStatusType.NotCharging =>
-                "avares://NGENUITY.Controls/Assets/Icons/Status/icon-battery-uncharging.svg",
-            _ => "avares://NGENUITY.Controls/Assets/Icons/Status/icon-battery-unknown.svg"
+                "avares://BELDATIX.Controls/Assets/Icons/Status/icon-battery-uncharging.svg",
+            _ => "avares://BELDATIX.Controls/Assets/Icons/Status/icon-battery-unknown.svg"
         });
 
     /// <summary>

@@ -17,13 +17,13 @@ internal class StatusIconImageConverter : IValueConverter
                 // Unchanged shares the success icon, so no change reads as success.
                 case StatusIconType.Unchanged:
                 case StatusIconType.Success:
-                    return "avares://NGENUITY.Controls/Assets/Icons/Status/icon-status-success.svg";
+                    return "avares://BELDATIX.Controls/Assets/Icons/Status/icon-status-success.svg";
                 case StatusIconType.Warning:
-                    return "avares://NGENUITY.Controls/Assets/Icons/Status/icon-status-warning.svg";
+                    return "avares://BELDATIX.Controls/Assets/Icons/Status/icon-status-warning.svg";
                 case StatusIconType.Busy:
-                    return "avares://NGENUITY.Controls/Assets/Icons/Status/icon-status-busy.svg";
+                    return "avares://BELDATIX.Controls/Assets/Icons/Status/icon-status-busy.svg";
                 case StatusIconType.Fail:
-                    return "avares://NGENUITY.Controls/Assets/Icons/Status/icon-status-fail.svg";
+                    return "avares://BELDATIX.Controls/Assets/Icons/Status/icon-status-fail.svg";
             }
         }
 

@@ -1796,15 +1796,15 @@ namespace BELDATIX.Assets.Languages {
             }
         }
         
-        public static string NgenuityProfilesSubtitle {
+        public static string BeldatixProfilesSubtitle {
             get {
-                return ResourceManager.GetString("NgenuityProfilesSubtitle", resourceCulture);
+                return ResourceManager.GetString("BeldatixProfilesSubtitle", resourceCulture);
             }
         }
         
-        public static string NgenuityProfilesTitle {
+        public static string BeldatixProfilesTitle {
             get {
-                return ResourceManager.GetString("NgenuityProfilesTitle", resourceCulture);
+                return ResourceManager.GetString("BeldatixProfilesTitle", resourceCulture);
             }
         }
         

@@ -164,7 +164,7 @@ namespace BELDATIX.Configurations.Gamepads
         public Bitmap GetCalibrationLayoutImage(CountryCode countryCode, SKUColor skuColor)
         {
             // The same front image is returned for every country code and SKU colour.
-            return Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Gamepads/ClutchTalon/Front.png"));
+            return Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Gamepads/ClutchTalon/Front.png"));
         }
 
         /// <summary>
@@ -197,8 +197,8 @@ namespace BELDATIX.Configurations.Gamepads
             // mirrored.
             return new ObservableCollection<KeyElement>
             {
-                CommonUtils.CreateKeyElement(new Point((353.65 - _centerOffsetX) * _scaleRatio, 193.87 * _scaleRatio), new Size(130.70 * _scaleRatio, 113.45 * _scaleRatio), CommonUtils.CreateKeyAssignment(GamePadSourceKeyCode.LpkR1, false), "avares://NGENUITY/Assets/Icons/icon-button-rightpaddle.svg"),
-                CommonUtils.CreateKeyElement(new Point((526d - _centerOffsetX) * _scaleRatio, 193.87 * _scaleRatio), new Size(130.70 * _scaleRatio, 113.45 * _scaleRatio), CommonUtils.CreateKeyAssignment(GamePadSourceKeyCode.LpkL1, false), "avares://NGENUITY/Assets/Icons/icon-button-leftpaddle.svg"),
+                CommonUtils.CreateKeyElement(new Point((353.65 - _centerOffsetX) * _scaleRatio, 193.87 * _scaleRatio), new Size(130.70 * _scaleRatio, 113.45 * _scaleRatio), CommonUtils.CreateKeyAssignment(GamePadSourceKeyCode.LpkR1, false), "avares://BELDATIX/Assets/Icons/icon-button-rightpaddle.svg"),
+                CommonUtils.CreateKeyElement(new Point((526d - _centerOffsetX) * _scaleRatio, 193.87 * _scaleRatio), new Size(130.70 * _scaleRatio, 113.45 * _scaleRatio), CommonUtils.CreateKeyAssignment(GamePadSourceKeyCode.LpkL1, false), "avares://BELDATIX/Assets/Icons/icon-button-leftpaddle.svg"),
             };
         }
 
@@ -211,7 +211,7 @@ namespace BELDATIX.Configurations.Gamepads
         public Bitmap GetKeyLayoutImage(CountryCode countryCode, SKUColor skuColor)
         {
             // The same back image is returned for every country code and SKU colour.
-            return Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Gamepads/ClutchTalon/Back.png"));
+            return Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Gamepads/ClutchTalon/Back.png"));
         }
 
         /// <summary>
@@ -498,7 +498,7 @@ namespace BELDATIX.Configurations.Gamepads
         /// </summary>
         /// <param name="height">The height</param>
         /// <returns>The virtual demo image</returns>
-        public Bitmap GetVirtualDemoImage(int height) => CommonUtils.DecodeBitmapFromAsset(new Uri($"avares://NGENUITY.Assets/Gamepads/ClutchTalon/RGB.png"), height);
+        public Bitmap GetVirtualDemoImage(int height) => CommonUtils.DecodeBitmapFromAsset(new Uri($"avares://BELDATIX.Assets/Gamepads/ClutchTalon/RGB.png"), height);
         #endregion
     }
 }

@@ -48,15 +48,15 @@ namespace BELDATIX.Configurations.Headsets
         public Bitmap GetAudioLayoutImage(CommunicationHub.SKUColor colorCode) =>
             colorCode switch
             {
-                CommunicationHub.SKUColor.Color_Black => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Headsets/Cloud3/BlackBlack.png")),
-                CommunicationHub.SKUColor.Color_White => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Headsets/Cloud3/WhiteWhite.png")),
-                CommunicationHub.SKUColor.Color_Red => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Headsets/Cloud3/BlackRed.png")),
-                CommunicationHub.SKUColor.Color_Blue => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Headsets/Cloud3/BlackBlue.png")),
-                CommunicationHub.SKUColor.Color_Pink => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Headsets/Cloud3/WhitePink.png")),
-                CommunicationHub.SKUColor.Color_GRAY_RED => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Headsets/Cloud3/GrayRed.png")),
-                CommunicationHub.SKUColor.Color_SQUAD_BLUE => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Headsets/Cloud3/WhiteBlue.png")),
-                CommunicationHub.SKUColor.Color_SQUAD_PURPLE => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Headsets/Cloud3/BlackPurple.png")),
-                _ => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Headsets/Cloud3/BlackBlack.png")),
+                CommunicationHub.SKUColor.Color_Black => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackBlack.png")),
+                CommunicationHub.SKUColor.Color_White => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/WhiteWhite.png")),
+                CommunicationHub.SKUColor.Color_Red => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackRed.png")),
+                CommunicationHub.SKUColor.Color_Blue => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackBlue.png")),
+                CommunicationHub.SKUColor.Color_Pink => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/WhitePink.png")),
+                CommunicationHub.SKUColor.Color_GRAY_RED => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/GrayRed.png")),
+                CommunicationHub.SKUColor.Color_SQUAD_BLUE => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/WhiteBlue.png")),
+                CommunicationHub.SKUColor.Color_SQUAD_PURPLE => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackPurple.png")),
+                _ => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackBlack.png")),
             };
 
         public ObservableCollection<LightElement> GetAudioLightLayout()
@@ -79,7 +79,7 @@ namespace BELDATIX.Configurations.Headsets
 
         public Bitmap GetVirtualDemoImage(int height)
         {
-            return CommonUtils.DecodeBitmapFromAsset(new("avares://NGENUITY.Assets/Headsets/Cloud3/RGB.png"), height);
+            return CommonUtils.DecodeBitmapFromAsset(new("avares://BELDATIX.Assets/Headsets/Cloud3/RGB.png"), height);
         }
 
         public Avalonia.Media.Color GetMuteIndicatorColor(CommunicationHub.SKUColor colorCode)

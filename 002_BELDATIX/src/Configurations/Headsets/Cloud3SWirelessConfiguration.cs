@@ -100,13 +100,13 @@ namespace BELDATIX.Configurations.Headsets
         public Bitmap GetAudioLayoutImage(CommunicationHub.SKUColor skuColor) =>
             skuColor switch
             {
-                CommunicationHub.SKUColor.Color_Black => Extension.GetBitmap(new("avares://NGENUITY.Assets/Headsets/Cloud3SWireless/Black.png")),
-                CommunicationHub.SKUColor.Color_Red => Extension.GetBitmap(new("avares://NGENUITY.Assets/Headsets/Cloud3SWireless/Red.png")),
-                CommunicationHub.SKUColor.Color_White => Extension.GetBitmap(new("avares://NGENUITY.Assets/Headsets/Cloud3SWireless/White.png")),
-                CommunicationHub.SKUColor.Color_Blue => Extension.GetBitmap(new("avares://NGENUITY.Assets/Headsets/Cloud3SWireless/Blue.png")),
-                CommunicationHub.SKUColor.Color_Pink => Extension.GetBitmap(new("avares://NGENUITY.Assets/Headsets/Cloud3SWireless/Pink.png")),
-                CommunicationHub.SKUColor.Color_Purple => Extension.GetBitmap(new("avares://NGENUITY.Assets/Headsets/Cloud3SWireless/Purple.png")),
-                _ => Extension.GetBitmap(new("avares://NGENUITY.Assets/Headsets/Cloud3SWireless/Black.png")),
+                CommunicationHub.SKUColor.Color_Black => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Black.png")),
+                CommunicationHub.SKUColor.Color_Red => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Red.png")),
+                CommunicationHub.SKUColor.Color_White => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/White.png")),
+                CommunicationHub.SKUColor.Color_Blue => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Blue.png")),
+                CommunicationHub.SKUColor.Color_Pink => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Pink.png")),
+                CommunicationHub.SKUColor.Color_Purple => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Purple.png")),
+                _ => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Black.png")),
             };
 
         public ObservableRecipient GetPreviewViewModel(DeviceInformation deviceInfo)
@@ -132,7 +132,7 @@ namespace BELDATIX.Configurations.Headsets
 
         public Bitmap GetVirtualDemoImage(int height)
         {
-            return CommonUtils.DecodeBitmapFromAsset(new("avares://NGENUITY.Assets/Headsets/Cloud3SWireless/RGB.png"), height);
+            return CommonUtils.DecodeBitmapFromAsset(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/RGB.png"), height);
         }
 
         public Avalonia.Media.Color GetMuteIndicatorColor(CommunicationHub.SKUColor colorCode)

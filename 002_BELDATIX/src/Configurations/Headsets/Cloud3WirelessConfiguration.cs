@@ -74,9 +74,9 @@ namespace BELDATIX.Configurations.Headsets
         public Bitmap GetAudioLayoutImage(CommunicationHub.SKUColor colorCode) =>
                 colorCode switch
                 {
-                    CommunicationHub.SKUColor.Color_Black => Extension.GetBitmap(new("avares://NGENUITY.Assets/Headsets/Cloud3Wireless/Black.png")),
-                    CommunicationHub.SKUColor.Color_Red => Extension.GetBitmap(new("avares://NGENUITY.Assets/Headsets/Cloud3Wireless/Red.png")),
-                    _ => Extension.GetBitmap(new("avares://NGENUITY.Assets/Headsets/Cloud3Wireless/Black.png")),
+                    CommunicationHub.SKUColor.Color_Black => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3Wireless/Black.png")),
+                    CommunicationHub.SKUColor.Color_Red => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3Wireless/Red.png")),
+                    _ => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3Wireless/Black.png")),
                 };
 
         public ObservableCollection<LightElement> GetAudioLightLayout()
@@ -103,7 +103,7 @@ namespace BELDATIX.Configurations.Headsets
 
         public Bitmap GetVirtualDemoImage(int height)
         {
-            return CommonUtils.DecodeBitmapFromAsset(new("avares://NGENUITY.Assets/Headsets/Cloud3Wireless/RGB.png"), height);
+            return CommonUtils.DecodeBitmapFromAsset(new("avares://BELDATIX.Assets/Headsets/Cloud3Wireless/RGB.png"), height);
         }
 
         public Avalonia.Media.Color GetMuteIndicatorColor(CommunicationHub.SKUColor colorCode)

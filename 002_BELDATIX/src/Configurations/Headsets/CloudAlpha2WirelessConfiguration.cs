@@ -51,7 +51,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
   /// </summary>
   public Bitmap GetAudioLayoutImage(CommunicationHub.SKUColor colorCode)
   {
-    return new Uri("avares://NGENUITY.Assets/Headsets/CloudAlpha2Wireless/Audio_Black.png").GetBitmap();
+    return new Uri("avares://BELDATIX.Assets/Headsets/CloudAlpha2Wireless/Audio_Black.png").GetBitmap();
   }
 
   /// <summary>
@@ -332,7 +332,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
     CommunicationHub.CountryCode countryCode,
     CommunicationHub.SKUColor skuColor)
   {
-    return new Uri("avares://NGENUITY.Assets/Headsets/CloudAlpha2Wireless/Light_Black.png").GetBitmap();
+    return new Uri("avares://BELDATIX.Assets/Headsets/CloudAlpha2Wireless/Light_Black.png").GetBitmap();
   }
 
   /// <summary>
@@ -380,7 +380,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
     CommunicationHub.CountryCode countryCode,
     CommunicationHub.SKUColor skuColor)
   {
-    return new Uri("avares://NGENUITY.Assets/Headsets/CloudAlpha2Wireless/Key_Black.png").GetBitmap();
+    return new Uri("avares://BELDATIX.Assets/Headsets/CloudAlpha2Wireless/Key_Black.png").GetBitmap();
   }
 
   /// <summary>
@@ -466,6 +466,6 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
   /// </summary>
   public Bitmap GetVirtualDemoImage(int height)
   {
-    return new Uri("avares://NGENUITY.Assets/Headsets/CloudAlpha2Wireless/RGB.png").DecodeBitmapFromAsset(height);
+    return new Uri("avares://BELDATIX.Assets/Headsets/CloudAlpha2Wireless/RGB.png").DecodeBitmapFromAsset(height);
   }
 }

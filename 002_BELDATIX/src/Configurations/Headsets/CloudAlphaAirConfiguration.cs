@@ -34,7 +34,7 @@ internal class CloudAlphaAirConfiguration : IAudioConfiguration, IGeneralConfigu
   /// </summary>
   public Bitmap GetAudioLayoutImage(CommunicationHub.SKUColor colorCode)
   {
-    return new Uri("avares://NGENUITY.Assets/Headsets/CloudAlphaAir/Black.png").GetBitmap();
+    return new Uri("avares://BELDATIX.Assets/Headsets/CloudAlphaAir/Black.png").GetBitmap();
   }
 
   public ObservableCollection<LightElement> GetAudioLightLayout() => [];
@@ -74,7 +74,7 @@ internal class CloudAlphaAirConfiguration : IAudioConfiguration, IGeneralConfigu
 
   public Bitmap GetVirtualDemoImage(int height)
   {
-    return new Uri("avares://NGENUITY.Assets/Headsets/CloudAlphaAir/RGB.png").DecodeBitmapFromAsset(height);
+    return new Uri("avares://BELDATIX.Assets/Headsets/CloudAlphaAir/RGB.png").DecodeBitmapFromAsset(height);
   }
 
   /// <summary>

@@ -140,10 +140,10 @@ namespace BELDATIX.Configurations.Headsets
         {
             return colorCode switch
             {
-                CommunicationHub.SKUColor.Black => new Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/Audios_Black.png").GetBitmap(),
-                CommunicationHub.SKUColor.White => new Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/Audios_White.png").GetBitmap(),
-                CommunicationHub.SKUColor.Purple => new Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/Audios_Purple.png").GetBitmap(),
-                _ => new Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/Audios_Black.png").GetBitmap()
+                CommunicationHub.SKUColor.Black => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_Black.png").GetBitmap(),
+                CommunicationHub.SKUColor.White => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_White.png").GetBitmap(),
+                CommunicationHub.SKUColor.Purple => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_Purple.png").GetBitmap(),
+                _ => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_Black.png").GetBitmap()
             };
         }
 
@@ -245,10 +245,10 @@ namespace BELDATIX.Configurations.Headsets
         {
             return skuColor switch
             {
-                CommunicationHub.SKUColor.Black => new Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/Lights_Black.png").GetBitmap(),
-                CommunicationHub.SKUColor.White => new Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/Lights_White.png").GetBitmap(),
-                CommunicationHub.SKUColor.Purple => new Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/Lights_Purple.png").GetBitmap(),
-                _ => new Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/Lights_Black.png").GetBitmap()
+                CommunicationHub.SKUColor.Black => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_Black.png").GetBitmap(),
+                CommunicationHub.SKUColor.White => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_White.png").GetBitmap(),
+                CommunicationHub.SKUColor.Purple => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_Purple.png").GetBitmap(),
+                _ => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_Black.png").GetBitmap()
             };
         }
 
@@ -328,7 +328,7 @@ namespace BELDATIX.Configurations.Headsets
 
         #endregion ILightConfiguration
 
-        public Bitmap GetVirtualDemoImage(int height) => CommonUtils.DecodeBitmapFromAsset(new Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/RGB.png"), height);
+        public Bitmap GetVirtualDemoImage(int height) => CommonUtils.DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/RGB.png"), height);
     }
 
     /// <summary>

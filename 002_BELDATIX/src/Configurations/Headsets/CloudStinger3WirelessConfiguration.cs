@@ -120,10 +120,10 @@ namespace BELDATIX.Configurations.Headsets
         {
             return _pid switch
             {
-                PID_STINGER_3_WIRELESS_PC => new Uri("avares://NGENUITY.Assets/Headsets/CloudStinger3Wireless/Black.png").GetBitmap(),
-                PID_STINGER_3_WIRELESS_XBOX => new Uri("avares://NGENUITY.Assets/Headsets/CloudStinger3Wireless/BlackWhite.png").GetBitmap(),
-                PID_STINGER_3_WIRELESS_PS => new Uri("avares://NGENUITY.Assets/Headsets/CloudStinger3Wireless/White.png").GetBitmap(),
-                _ => new Uri("avares://NGENUITY.Assets/Headsets/CloudStinger3Wireless/Black.png").GetBitmap()
+                PID_STINGER_3_WIRELESS_PC => new Uri("avares://BELDATIX.Assets/Headsets/CloudStinger3Wireless/Black.png").GetBitmap(),
+                PID_STINGER_3_WIRELESS_XBOX => new Uri("avares://BELDATIX.Assets/Headsets/CloudStinger3Wireless/BlackWhite.png").GetBitmap(),
+                PID_STINGER_3_WIRELESS_PS => new Uri("avares://BELDATIX.Assets/Headsets/CloudStinger3Wireless/White.png").GetBitmap(),
+                _ => new Uri("avares://BELDATIX.Assets/Headsets/CloudStinger3Wireless/Black.png").GetBitmap()
             };
         }
 
@@ -149,10 +149,10 @@ namespace BELDATIX.Configurations.Headsets
             // The default arm cannot be reached, for the same reason as in GetAudioLayoutImage.
             Uri uriAssets = _pid switch
             {
-                PID_STINGER_3_WIRELESS_PC => new Uri("avares://NGENUITY.Assets/Headsets/CloudStinger3Wireless/PC_RGB.png"),
-                PID_STINGER_3_WIRELESS_XBOX => new Uri("avares://NGENUITY.Assets/Headsets/CloudStinger3Wireless/XBOX_RGB.png"),
-                PID_STINGER_3_WIRELESS_PS => new Uri("avares://NGENUITY.Assets/Headsets/CloudStinger3Wireless/PS_RGB.png"),
-                _ => new Uri("avares://NGENUITY.Assets/Headsets/CloudStinger3Wireless/PC_RGB.png")
+                PID_STINGER_3_WIRELESS_PC => new Uri("avares://BELDATIX.Assets/Headsets/CloudStinger3Wireless/PC_RGB.png"),
+                PID_STINGER_3_WIRELESS_XBOX => new Uri("avares://BELDATIX.Assets/Headsets/CloudStinger3Wireless/XBOX_RGB.png"),
+                PID_STINGER_3_WIRELESS_PS => new Uri("avares://BELDATIX.Assets/Headsets/CloudStinger3Wireless/PS_RGB.png"),
+                _ => new Uri("avares://BELDATIX.Assets/Headsets/CloudStinger3Wireless/PC_RGB.png")
             };
             return CommonUtils.DecodeBitmapFromAsset(uriAssets, height);
         }

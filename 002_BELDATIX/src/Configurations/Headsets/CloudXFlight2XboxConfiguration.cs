@@ -81,9 +81,9 @@ namespace BELDATIX.Configurations.Headsets
         {
             return colorCode switch
             {
-                SKUColor.Black => Extension.GetBitmap(new System.Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/Audios_Black.png")),
-                SKUColor.White => Extension.GetBitmap(new System.Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/Audios_White.png")),
-                _ => Extension.GetBitmap(new System.Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/Audios_Black.png")),
+                SKUColor.Black => Extension.GetBitmap(new System.Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_Black.png")),
+                SKUColor.White => Extension.GetBitmap(new System.Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_White.png")),
+                _ => Extension.GetBitmap(new System.Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_Black.png")),
             };
         }
 
@@ -195,14 +195,14 @@ namespace BELDATIX.Configurations.Headsets
         {
             if (skuColor == SKUColor.Black)
             {
-                return Extension.GetBitmap(new System.Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/Lights_Black.png"));
+                return Extension.GetBitmap(new System.Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_Black.png"));
             }
             if (skuColor == SKUColor.White)
             {
-                return Extension.GetBitmap(new System.Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/Lights_White.png"));
+                return Extension.GetBitmap(new System.Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_White.png"));
             }
 
-            return Extension.GetBitmap(new System.Uri("avares://NGENUITY.Assets/Headsets/CloudFlight2/Lights_Black.png"));
+            return Extension.GetBitmap(new System.Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_Black.png"));
         }
 
         public ObservableRecipient GetPreviewViewModel(DeviceInformation deviceInfo)
@@ -307,7 +307,7 @@ namespace BELDATIX.Configurations.Headsets
         public Bitmap GetVirtualDemoImage(int height)
         {
             // The demo image is decoded to the requested height rather than loaded at full size.
-            return CommonUtils.DecodeBitmapFromAsset( new System.Uri(@"avares://NGENUITY.Assets/Headsets/CloudFlight2/RGB.png"), height );
+            return CommonUtils.DecodeBitmapFromAsset( new System.Uri(@"avares://BELDATIX.Assets/Headsets/CloudFlight2/RGB.png"), height );
         }
     }
 }

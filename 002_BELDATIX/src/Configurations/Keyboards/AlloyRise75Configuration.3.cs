@@ -42,8 +42,8 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         result.Add( CreateKeyElement(new(1152, 45), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.F10, false, false, "", null ), true));
         result.Add( CreateKeyElement(new(1233, 45), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.F11, false, false, "", null ), true));
         // Of the function row, only F12 carries an icon. Each icon is an avares resource path, so
-        // it must name an asset that exists in the NGENUITY assembly under exactly this path.
-        result.Add( CreateKeyElement(new(1314, 45), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.F12, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-game-mode-fn-layer.svg" ), true));
+        // it must name an asset that exists in the BELDATIX assembly under exactly this path.
+        result.Add( CreateKeyElement(new(1314, 45), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.F12, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg" ), true));
         result.Add( CreateKeyElement(new(1415, 45), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.F13, false, false, "", null ), true));
         // Row 2: ~ 1 2 3 4 5 6 7 8 9 0 - = YEN BACKSPACE HOME
         result.Add( CreateKeyElement(new(286, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.GRAVE_TILDE, false, false, "", null ), true));
@@ -87,9 +87,9 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         result.Add( CreateKeyElement(new(1052, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.O, false, false, "", null ), true));
         // P and the two square-bracket keys carry the brightness icons (auto, down, up). Each icon
         // is tied to its key code here, so reordering these entries does not move the icons.
-        result.Add( CreateKeyElement(new(1132, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.P, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-brightness-auto-fn-layer.svg" ), true));
-        result.Add( CreateKeyElement(new(1213, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.OPEN_SQUARE_BRACKET, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.OPEN_SQUARE_BRACKET, countryCode), false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-brightness-down-fn-layer.svg" ), true));
-        result.Add( CreateKeyElement(new(1294, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.CLOSE_SQUARE_BRACKET, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.CLOSE_SQUARE_BRACKET, countryCode), false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-brightness-up-fn-layer.svg" ), true));
+        result.Add( CreateKeyElement(new(1132, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.P, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-auto-fn-layer.svg" ), true));
+        result.Add( CreateKeyElement(new(1213, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.OPEN_SQUARE_BRACKET, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.OPEN_SQUARE_BRACKET, countryCode), false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg" ), true));
+        result.Add( CreateKeyElement(new(1294, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.CLOSE_SQUARE_BRACKET, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.CLOSE_SQUARE_BRACKET, countryCode), false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg" ), true));
         // ENTER is 116 wide and 157 high, so it spans rows 3 and 4: 235 + 157 = 392, matching the
         // bottom of row 4 at 315 + 78 = 393. For this reason row 4 adds no Enter entry of its own.
         result.Add( CreateKeyElement(new(1374, 235), new(116, 157), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.ENTER, false, false, "", null ), true));
@@ -106,9 +106,9 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         result.Add( CreateKeyElement(new(991, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.K, false, false, "", null ), true));
         // L, the semicolon key and the quote key carry the media icons for previous, play/pause
         // and next, in that order from left to right.
-        result.Add( CreateKeyElement(new(1072, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.L, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-media-prev-fn-layer.svg" ), true));
-        result.Add( CreateKeyElement(new(1152, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.SEMICOLON_COLON, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-media-play-pause-fn-layer.svg" ), true));
-        result.Add( CreateKeyElement(new(1233, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.SINGLE_QUOTE_DOUBLE_QUOTE, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-media-next-fn-layer.svg" ), true));
+        result.Add( CreateKeyElement(new(1072, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.L, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg" ), true));
+        result.Add( CreateKeyElement(new(1152, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.SEMICOLON_COLON, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg" ), true));
+        result.Add( CreateKeyElement(new(1233, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.SINGLE_QUOTE_DOUBLE_QUOTE, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg" ), true));
         result.Add( CreateKeyElement(new(1313, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.NON_US_HASH_TILDE, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.NON_US_HASH_TILDE, countryCode), false, false, "", null ), true));
         result.Add( CreateKeyElement(new(1515, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.PAGE_DOWN, false, false, "PRNT", null ), true));
         // Row 5: LSHIFT Z X C V B N M , . / RO RSHIFT UP
@@ -126,7 +126,7 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         result.Add( CreateKeyElement(new(1253, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.RO, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.RO, countryCode), false, false, "", null ), true));
         // RIGHT_SHIFT here is a single 78-wide key, because UP follows directly at x 1414. It
         // carries the profile icon.
-        result.Add( CreateKeyElement(new(1333, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.RIGHT_SHIFT, false, true, "", "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg" ), true));
+        result.Add( CreateKeyElement(new(1333, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.RIGHT_SHIFT, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg" ), true));
         result.Add( CreateKeyElement(new(1414, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.UP, false, false, "", null ), true));
         // Row 6: LCTRL LSYSTEM LALT MUHENKAN SPACE HENKAN KATAKANA_HIRAGANA FN LEFT DOWN RIGHT
         result.Add( CreateKeyElement(new(286, 476), new(97, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.LEFT_CONTROL, false, false, "", null ), true));

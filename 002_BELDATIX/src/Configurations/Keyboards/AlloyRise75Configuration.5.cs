@@ -50,7 +50,7 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         // code.
         result.Add(CommonUtils.CreateKeyElement(new Point(1314, 45), new Size(78, 78),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F12,
-                iconUrl: "avares://NGENUITY/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
+                iconUrl: "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1415, 45), new Size(78, 78),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F13)));
 
@@ -117,13 +117,13 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_O)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1132, 235), new Size(78, 78),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_P,
-                iconUrl: "avares://NGENUITY/Assets/Icons/icon-key-brightness-auto-fn-layer.svg")));
+                iconUrl: "avares://BELDATIX/Assets/Icons/icon-key-brightness-auto-fn-layer.svg")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1213, 235), new Size(78, 78),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_LEFTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.KEY_LEFTBRACE, countryCode),
-                iconUrl: "avares://NGENUITY/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
+                iconUrl: "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1294, 235), new Size(78, 78),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_RIGHTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.KEY_RIGHTBRACE, countryCode),
-                iconUrl: "avares://NGENUITY/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
+                iconUrl: "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
         // Enter is 157 px tall and starts at y 235, so it reaches 392. That covers this row and
         // the next one, whose keys run from 315 to 393. For this reason the fourth row has no key
         // in Enter's column, and the next item there is at x 1515.
@@ -153,13 +153,13 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_K)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1072, 315), new Size(78, 78),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_L,
-                iconUrl: "avares://NGENUITY/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
+                iconUrl: "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1152, 315), new Size(78, 78),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_SEMICOLON,
-                iconUrl: "avares://NGENUITY/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
+                iconUrl: "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1233, 315), new Size(78, 78),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_APOSTROPHE,
-                iconUrl: "avares://NGENUITY/Assets/Icons/icon-key-media-next-fn-layer.svg")));
+                iconUrl: "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg")));
         // This key takes its symbol from the country lookup, like the other layout-dependent keys.
         result.Add(CommonUtils.CreateKeyElement(new Point(1314, 315), new Size(78, 78),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_NON_US_HASH, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.KEY_NON_US_HASH, countryCode))));
@@ -198,7 +198,7 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         // at 1415.
         result.Add(CommonUtils.CreateKeyElement(new Point(1273, 395), new Size(136, 78),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_RIGHTSHIFT, false, true, "",
-                "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"
+                "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"
             )));
         // Up sits at x 1415, in line with Down at 1414 in the last row, so the arrow cluster forms
         // an inverted T.

@@ -13,7 +13,7 @@ namespace BELDATIX.Configurations.Keyboards
         public Bitmap GetVirtualDemoImage(int height)
         {
             // Avalonia resource URI; the asset must be embedded in that assembly.
-            return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/RGB.png"), height);
+            return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/RGB.png"), height);
         }
     }
 }

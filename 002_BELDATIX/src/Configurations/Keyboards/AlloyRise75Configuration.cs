@@ -42,23 +42,23 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         // with the 87-key default used for the light and key layouts.
         var uri = countryCode switch
         {
-            CommunicationHub.CountryCode.US_87 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/US_87_LIGHT.png"),
-            CommunicationHub.CountryCode.RU_87 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/RU_87_LIGHT.png"),
-            CommunicationHub.CountryCode.KR_87 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/KR_87_LIGHT.png"),
-            CommunicationHub.CountryCode.TW_87 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/TW_87_LIGHT.png"),
-            CommunicationHub.CountryCode.TH_87 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/TH_87_LIGHT.png"),
-            CommunicationHub.CountryCode.AR_87 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/AR_87_LIGHT.png"),
-            CommunicationHub.CountryCode.UK_88 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/UK_88_LIGHT.png"),
-            CommunicationHub.CountryCode.LA_88 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/LA_88_LIGHT.png"),
-            CommunicationHub.CountryCode.DE_88 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/DE_88_LIGHT.png"),
-            CommunicationHub.CountryCode.NO_88 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/NO_88_LIGHT.png"),
-            CommunicationHub.CountryCode.FR_88 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/FR_88_LIGHT.png"),
-            CommunicationHub.CountryCode.BR_89 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/BR_89_LIGHT.png"),
-            CommunicationHub.CountryCode.SW_88 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/SW_88_LIGHT.png"),
-            CommunicationHub.CountryCode.TU_88 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/TU_88_LIGHT.png"),
-            CommunicationHub.CountryCode.ES_88 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/ES_88_LIGHT.png"),
-            CommunicationHub.CountryCode.JP_91 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/JP_91_LIGHT.png"),
-            _ => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/US_87_LIGHT.png")
+            CommunicationHub.CountryCode.US_87 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/US_87_LIGHT.png"),
+            CommunicationHub.CountryCode.RU_87 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/RU_87_LIGHT.png"),
+            CommunicationHub.CountryCode.KR_87 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/KR_87_LIGHT.png"),
+            CommunicationHub.CountryCode.TW_87 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/TW_87_LIGHT.png"),
+            CommunicationHub.CountryCode.TH_87 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/TH_87_LIGHT.png"),
+            CommunicationHub.CountryCode.AR_87 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/AR_87_LIGHT.png"),
+            CommunicationHub.CountryCode.UK_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/UK_88_LIGHT.png"),
+            CommunicationHub.CountryCode.LA_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/LA_88_LIGHT.png"),
+            CommunicationHub.CountryCode.DE_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/DE_88_LIGHT.png"),
+            CommunicationHub.CountryCode.NO_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/NO_88_LIGHT.png"),
+            CommunicationHub.CountryCode.FR_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/FR_88_LIGHT.png"),
+            CommunicationHub.CountryCode.BR_89 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/BR_89_LIGHT.png"),
+            CommunicationHub.CountryCode.SW_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/SW_88_LIGHT.png"),
+            CommunicationHub.CountryCode.TU_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/TU_88_LIGHT.png"),
+            CommunicationHub.CountryCode.ES_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/ES_88_LIGHT.png"),
+            CommunicationHub.CountryCode.JP_91 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/JP_91_LIGHT.png"),
+            _ => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/US_87_LIGHT.png")
         };
 
         return uri.GetBitmap();
@@ -76,7 +76,7 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
                 CommunicationHub.CountryCode.KR_87 or
                 CommunicationHub.CountryCode.TW_87 or
                 CommunicationHub.CountryCode.TH_87 or
-                CommunicationHub.CountryCode.AR_87 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/KEY_87.png"),
+                CommunicationHub.CountryCode.AR_87 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/KEY_87.png"),
             CommunicationHub.CountryCode.UK_88 or
                 CommunicationHub.CountryCode.LA_88 or
                 CommunicationHub.CountryCode.DE_88 or
@@ -85,9 +85,9 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
                 CommunicationHub.CountryCode.BR_89 or
                 CommunicationHub.CountryCode.SW_88 or
                 CommunicationHub.CountryCode.TU_88 or
-                CommunicationHub.CountryCode.ES_88 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/KEY_88.png"),
-            CommunicationHub.CountryCode.JP_91 => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/KEY_91.png"),
-            _ => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75/KEY_87.png")
+                CommunicationHub.CountryCode.ES_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/KEY_88.png"),
+            CommunicationHub.CountryCode.JP_91 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/KEY_91.png"),
+            _ => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/KEY_87.png")
         };
 
         return uri.GetBitmap();

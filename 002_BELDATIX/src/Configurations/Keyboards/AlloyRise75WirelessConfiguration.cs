@@ -41,23 +41,23 @@ internal partial class AlloyRise75WirelessConfiguration : ILightConfiguration, I
         // picture per region.
         var url = countryCode switch
         {
-            CountryCode.KR => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_87_KR.png"),
-            CountryCode.RU => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_87_RU.png"),
-            CountryCode.TH => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_87_TH.png"),
-            CountryCode.TW => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_87_TW.png"),
-            CountryCode.US => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_87_US.png"),
-            CountryCode.AR => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_87_AR.png"),
-            CountryCode.DE => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_DE.png"),
-            CountryCode.ES => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_ES.png"),
-            CountryCode.FR => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_FR.png"),
-            CountryCode.LA => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_LA.png"),
-            CountryCode.NO => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_NO.png"),
-            CountryCode.SW => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_SW.png"),
-            CountryCode.UK => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_UK.png"),
-            CountryCode.TU => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_TU.png"),
-            CountryCode.BR => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_89_BR.png"),
-            CountryCode.JP => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_91_JP.png"),
-            _ => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/LIGHT_87_US.png"),
+            CountryCode.KR => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_87_KR.png"),
+            CountryCode.RU => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_87_RU.png"),
+            CountryCode.TH => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_87_TH.png"),
+            CountryCode.TW => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_87_TW.png"),
+            CountryCode.US => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_87_US.png"),
+            CountryCode.AR => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_87_AR.png"),
+            CountryCode.DE => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_DE.png"),
+            CountryCode.ES => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_ES.png"),
+            CountryCode.FR => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_FR.png"),
+            CountryCode.LA => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_LA.png"),
+            CountryCode.NO => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_NO.png"),
+            CountryCode.SW => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_SW.png"),
+            CountryCode.UK => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_UK.png"),
+            CountryCode.TU => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_88_TU.png"),
+            CountryCode.BR => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_89_BR.png"),
+            CountryCode.JP => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_91_JP.png"),
+            _ => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/LIGHT_87_US.png"),
         };
         // The URI is never null here, since every switch arm, including the default, creates one.
         // Any null result can therefore only come from GetBitmap.
@@ -355,7 +355,7 @@ internal partial class AlloyRise75WirelessConfiguration : ILightConfiguration, I
     /// </summary>
     public Bitmap? GetKeyLayoutImage(CountryCode countryCode, SKUColor skuColor)
     {
-        var url = new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/KEY_87_88_91.png");
+        var url = new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/KEY_87_88_91.png");
         return url.GetBitmap();
     }
 
@@ -383,8 +383,8 @@ internal partial class AlloyRise75WirelessConfiguration : ILightConfiguration, I
         keys.Add(CommonUtils.CreateKeyElement(new Point(1233, 47), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F11, false, false, "", null), true));           // F11
         // F12 and F13 carry a second icon path, shown for their Fn-layer function. Keys with no
         // Fn-layer function pass null in that position.
-        keys.Add(CommonUtils.CreateKeyElement(new Point(1313, 47), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F12, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-game-mode-fn-layer.svg"), true));           // F12
-        keys.Add(CommonUtils.CreateKeyElement(new Point(1415, 47), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F13, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-dac-bluetooth-page.svg"), true));          // F13
+        keys.Add(CommonUtils.CreateKeyElement(new Point(1313, 47), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F12, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg"), true));           // F12
+        keys.Add(CommonUtils.CreateKeyElement(new Point(1415, 47), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F13, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-dac-bluetooth-page.svg"), true));          // F13
 
         // Row 2
         if (Is91Keys(countryCode))
@@ -449,11 +449,11 @@ internal partial class AlloyRise75WirelessConfiguration : ILightConfiguration, I
         keys.Add(CommonUtils.CreateKeyElement(new Point(1047, 235), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.O, false, false, "", null), true));           // O
         // P, the two brackets, L, semicolon and apostrophe carry Fn-layer icons for brightness and
         // media control. The icon is independent of the region.
-        keys.Add(CommonUtils.CreateKeyElement(new Point(1127, 235), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.P, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-brightness-auto-fn-layer.svg"), true));           // P
+        keys.Add(CommonUtils.CreateKeyElement(new Point(1127, 235), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.P, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-auto-fn-layer.svg"), true));           // P
         // Brackets, equal, hash, ISO backslash, Ro and Katakana/Hiragana take a caption from
         // KeyboardSymbolHelper because their printed symbol differs by country.
-        keys.Add(CommonUtils.CreateKeyElement(new Point(1207, 235), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.LEFTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.LEFTBRACE, countryCode), false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-brightness-down-fn-layer.svg"), true)); // [
-        keys.Add(CommonUtils.CreateKeyElement(new Point(1287, 235), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.RIGHTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.RIGHTBRACE, countryCode), false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-brightness-up-fn-layer.svg"), true));   // ]
+        keys.Add(CommonUtils.CreateKeyElement(new Point(1207, 235), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.LEFTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.LEFTBRACE, countryCode), false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg"), true)); // [
+        keys.Add(CommonUtils.CreateKeyElement(new Point(1287, 235), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.RIGHTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.RIGHTBRACE, countryCode), false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg"), true));   // ]
 
         // Only the 87-key regions get a backslash at the end of this row. Every other region,
         // Japanese included, gets the tall ISO Enter in the same place.
@@ -487,9 +487,9 @@ internal partial class AlloyRise75WirelessConfiguration : ILightConfiguration, I
         keys.Add(CommonUtils.CreateKeyElement(new Point(827, 316), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.H, false, false, "", null), true));            // H
         keys.Add(CommonUtils.CreateKeyElement(new Point(907, 316), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.J, false, false, "", null), true));            // J
         keys.Add(CommonUtils.CreateKeyElement(new Point(987, 316), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.K, false, false, "", null), true));            // K
-        keys.Add(CommonUtils.CreateKeyElement(new Point(1067, 316), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.L, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-media-prev-fn-layer.svg"), true));           // L
-        keys.Add(CommonUtils.CreateKeyElement(new Point(1147, 316), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.SEMICOLON, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-media-play-pause-fn-layer.svg"), true));       // ;
-        keys.Add(CommonUtils.CreateKeyElement(new Point(1227, 316), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.APOSTROPHE, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-media-next-fn-layer.svg"), true));               // '
+        keys.Add(CommonUtils.CreateKeyElement(new Point(1067, 316), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.L, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg"), true));           // L
+        keys.Add(CommonUtils.CreateKeyElement(new Point(1147, 316), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.SEMICOLON, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg"), true));       // ;
+        keys.Add(CommonUtils.CreateKeyElement(new Point(1227, 316), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.APOSTROPHE, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg"), true));               // '
 
         if (Is87Keys(countryCode))
         {
@@ -522,12 +522,12 @@ internal partial class AlloyRise75WirelessConfiguration : ILightConfiguration, I
             keys.Add(CommonUtils.CreateKeyElement(new Point(1094, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.DOT, false, false, "", null), true));        // .
             // Slash carries the battery icon and right Shift the profile icon on every layout
             // branch, so a change to one branch should be repeated in the other two.
-            keys.Add(CommonUtils.CreateKeyElement(new Point(1174, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.SLASH, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-battery-fn-layer.svg"), true));                         // /
+            keys.Add(CommonUtils.CreateKeyElement(new Point(1174, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.SLASH, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-battery-fn-layer.svg"), true));                         // /
             keys.Add(CommonUtils.CreateKeyElement(new Point(1254, 396), new Size(78, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.RO, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.RO, countryCode), false, false, "", null), true));              // Ro
             // The Japanese right Shift is a single key width, because Ro takes the slot before it.
             // Its last argument is false here, while the wider right Shift of the other layouts
             // passes true.
-            keys.Add(CommonUtils.CreateKeyElement(new Point(1335, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.RIGHTSHIFT, false, true, "", "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"), false));                      // Right Shift
+            keys.Add(CommonUtils.CreateKeyElement(new Point(1335, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.RIGHTSHIFT, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), false));                      // Right Shift
             keys.Add(CommonUtils.CreateKeyElement(new Point(1416, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.UP, false, false, "", null), true));                // Up
         }
         else if (Is87Keys(countryCode))
@@ -542,10 +542,10 @@ internal partial class AlloyRise75WirelessConfiguration : ILightConfiguration, I
             keys.Add(CommonUtils.CreateKeyElement(new Point(948, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.M, false, false, "", null), true));           // M
             keys.Add(CommonUtils.CreateKeyElement(new Point(1028, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.COMMA, false, false, "", null), true));      // ,
             keys.Add(CommonUtils.CreateKeyElement(new Point(1108, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.DOT, false, false, "", null), true));        // .
-            keys.Add(CommonUtils.CreateKeyElement(new Point(1188, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.SLASH, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-battery-fn-layer.svg"), true));                         // /
+            keys.Add(CommonUtils.CreateKeyElement(new Point(1188, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.SLASH, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-battery-fn-layer.svg"), true));                         // /
             // Right Shift ends at 1412 on every layout (1268 + 144, 1269 + 143, 1335 + 77),
             // leaving Up at 1416 in the same place.
-            keys.Add(CommonUtils.CreateKeyElement(new Point(1268, 396), new Size(144, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.RIGHTSHIFT, false, true, "", "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"), true));                        // Right Shift
+            keys.Add(CommonUtils.CreateKeyElement(new Point(1268, 396), new Size(144, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.RIGHTSHIFT, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), true));                        // Right Shift
             keys.Add(CommonUtils.CreateKeyElement(new Point(1416, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.UP, false, false, "", null), true));                // Up
         }
         else
@@ -561,8 +561,8 @@ internal partial class AlloyRise75WirelessConfiguration : ILightConfiguration, I
             keys.Add(CommonUtils.CreateKeyElement(new Point(949, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.M, false, false, "", null), true));            // M
             keys.Add(CommonUtils.CreateKeyElement(new Point(1029, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.COMMA, false, false, "", null), true));       // ,
             keys.Add(CommonUtils.CreateKeyElement(new Point(1109, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.DOT, false, false, "", null), true));         // .
-            keys.Add(CommonUtils.CreateKeyElement(new Point(1189, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.SLASH, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-battery-fn-layer.svg"), true));                            // /
-            keys.Add(CommonUtils.CreateKeyElement(new Point(1269, 396), new Size(143, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.RIGHTSHIFT, false, true, "", "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"), true));                        // Right Shift
+            keys.Add(CommonUtils.CreateKeyElement(new Point(1189, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.SLASH, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-battery-fn-layer.svg"), true));                            // /
+            keys.Add(CommonUtils.CreateKeyElement(new Point(1269, 396), new Size(143, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.RIGHTSHIFT, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), true));                        // Right Shift
             keys.Add(CommonUtils.CreateKeyElement(new Point(1416, 396), new Size(77, 77), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.UP, false, false, "", null), true));                // Up
         }
 
@@ -629,7 +629,7 @@ internal partial class AlloyRise75WirelessConfiguration : ILightConfiguration, I
     /// </summary>
     public Bitmap? GetVirtualDemoImage(int height)
     {
-        return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise75Wireless/RGB.png"), height);
+        return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75Wireless/RGB.png"), height);
     }
 
     #endregion

@@ -28,23 +28,23 @@ namespace BELDATIX.Configurations.Keyboards
             // affect the choice.
             Uri? imageUri = countryCode switch
             {
-                CommunicationHub.CountryCode.ArabicPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_104_AR.png"),
-                CommunicationHub.CountryCode.KoreaPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_104_KR.png"),
-                CommunicationHub.CountryCode.RUPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_104_RU.png"),
-                CommunicationHub.CountryCode.ThailandPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_104_TH.png"),
-                CommunicationHub.CountryCode.TraditionalChinese => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_104_TW.png"),
-                CommunicationHub.CountryCode.US => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_104_US.png"),
-                CommunicationHub.CountryCode.GermanPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_105_DE.png"),
-                CommunicationHub.CountryCode.LatamSpanish => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_105_ES.png"),
-                CommunicationHub.CountryCode.FrenchPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_105_FR.png"),
-                CommunicationHub.CountryCode.LatamPortuguese => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_105_LA.png"),
-                CommunicationHub.CountryCode.NorwayPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_105_NO.png"),
-                CommunicationHub.CountryCode.SWePC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_105_SW.png"),
-                CommunicationHub.CountryCode.TurkeyPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_105_TU.png"),
-                CommunicationHub.CountryCode.BritishPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_105_UK.png"),
-                CommunicationHub.CountryCode.LatamSpanishBrazil => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_106_BR.png"),
-                CommunicationHub.CountryCode.Japan => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_108_JP.png"),
-                _ => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/LIGHT_104_US.png"),
+                CommunicationHub.CountryCode.ArabicPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_AR.png"),
+                CommunicationHub.CountryCode.KoreaPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_KR.png"),
+                CommunicationHub.CountryCode.RUPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_RU.png"),
+                CommunicationHub.CountryCode.ThailandPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_TH.png"),
+                CommunicationHub.CountryCode.TraditionalChinese => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_TW.png"),
+                CommunicationHub.CountryCode.US => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_US.png"),
+                CommunicationHub.CountryCode.GermanPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_DE.png"),
+                CommunicationHub.CountryCode.LatamSpanish => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_ES.png"),
+                CommunicationHub.CountryCode.FrenchPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_FR.png"),
+                CommunicationHub.CountryCode.LatamPortuguese => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_LA.png"),
+                CommunicationHub.CountryCode.NorwayPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_NO.png"),
+                CommunicationHub.CountryCode.SWePC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_SW.png"),
+                CommunicationHub.CountryCode.TurkeyPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_TU.png"),
+                CommunicationHub.CountryCode.BritishPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_UK.png"),
+                CommunicationHub.CountryCode.LatamSpanishBrazil => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_106_BR.png"),
+                CommunicationHub.CountryCode.Japan => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_108_JP.png"),
+                _ => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_US.png"),
             };
 
             // The switch always produces a Uri, so the null return below is not reached by the
@@ -1035,7 +1035,7 @@ namespace BELDATIX.Configurations.Keyboards
             keyElements.Add(CommonUtils.CreateKeyElement(new Point(643, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_F11)));
             // F12, P and the two bracket keys also pass an icon path. Their Fn-layer role is shown
             // only through the icon, and the key code stays the plain key.
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(691, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(keyboardKeyCode: CommunicationHub.KeyboardKeyCode.KK_F12, iconPath: "avares://NGENUITY/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(691, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(keyboardKeyCode: CommunicationHub.KeyboardKeyCode.KK_F12, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new Point(754, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KX_A)));
             keyElements.Add(CommonUtils.CreateKeyElement(new Point(802, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KX_B)));
             keyElements.Add(CommonUtils.CreateKeyElement(new Point(850, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KX_C)));
@@ -1089,9 +1089,9 @@ namespace BELDATIX.Configurations.Keyboards
             keyElements.Add(CommonUtils.CreateKeyElement(new Point(381, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_U)));
             keyElements.Add(CommonUtils.CreateKeyElement(new Point(428, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_I)));
             keyElements.Add(CommonUtils.CreateKeyElement(new Point(476, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_O)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(523, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_P, iconPath: "avares://NGENUITY/Assets/Icons/icon-key-brightness-auto-fn-layer.svg")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(569, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_LEFTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.KK_LEFTBRACE, countryCode), iconPath: "avares://NGENUITY/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(618, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_RIGHTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.KK_RIGHTBRACE, countryCode), iconPath: "avares://NGENUITY/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(523, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_P, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-auto-fn-layer.svg")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(569, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_LEFTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.KK_LEFTBRACE, countryCode), iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(618, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_RIGHTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.KK_RIGHTBRACE, countryCode), iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
             // The branch follows the lighting layout: Backslash on 104-key regions, otherwise the
             // ISO Enter. The Enter is 90 tall, from y 140 to 230, which equals the bottom of row 3
             // (187 + 43). The path is assigned after creation because CreateKeyElement does not
@@ -1170,12 +1170,12 @@ namespace BELDATIX.Configurations.Keyboards
             // Both branches end at x 734, the same right edge as Backspace and Enter.
             if (Is104Key(countryCode) || Is105Key(countryCode))
             {
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(608, 234), new Size(126, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_RSHIFT, false, true, iconPath: "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg")));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(608, 234), new Size(126, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_RSHIFT, false, true, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg")));
             }
             else
             {
                 keyElements.Add(CommonUtils.CreateKeyElement(new Point(608, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_JP_UND, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.KK_JP_UND, countryCode))));
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(655, 234), new Size(79, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_RSHIFT, false, true, iconPath: "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg")));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(655, 234), new Size(79, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_RSHIFT, false, true, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg")));
             }
             keyElements.Add(CommonUtils.CreateKeyElement(new Point(802, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_UP)));
             keyElements.Add(CommonUtils.CreateKeyElement(new Point(916, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_1)));
@@ -1296,23 +1296,23 @@ namespace BELDATIX.Configurations.Keyboards
             // them as non-104.
             Uri? imageUri = countryCode switch
             {
-                CommunicationHub.CountryCode.ArabicPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_104_AR.png"),
-                CommunicationHub.CountryCode.KoreaPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_104_KR.png"),
-                CommunicationHub.CountryCode.RUPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_104_RU.png"),
-                CommunicationHub.CountryCode.ThailandPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_104_TH.png"),
-                CommunicationHub.CountryCode.TraditionalChinese => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_104_TW.png"),
-                CommunicationHub.CountryCode.US => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_104_US.png"),
-                CommunicationHub.CountryCode.GermanPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_105_DE.png"),
-                CommunicationHub.CountryCode.LatamSpanish => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_105_ES.png"),
-                CommunicationHub.CountryCode.FrenchPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_105_FR.png"),
-                CommunicationHub.CountryCode.LatamPortuguese => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_105_LA.png"),
-                CommunicationHub.CountryCode.NorwayPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_105_NO.png"),
-                CommunicationHub.CountryCode.SWePC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_105_SW.png"),
-                CommunicationHub.CountryCode.TurkeyPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_105_TU.png"),
-                CommunicationHub.CountryCode.BritishPC => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_105_UK.png"),
-                CommunicationHub.CountryCode.LatamSpanishBrazil => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_106_BR.png"),
-                CommunicationHub.CountryCode.Japan => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_108_JP.png"),
-                _ => new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_104_US.png"),
+                CommunicationHub.CountryCode.ArabicPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_AR.png"),
+                CommunicationHub.CountryCode.KoreaPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_KR.png"),
+                CommunicationHub.CountryCode.RUPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_RU.png"),
+                CommunicationHub.CountryCode.ThailandPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_TH.png"),
+                CommunicationHub.CountryCode.TraditionalChinese => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_TW.png"),
+                CommunicationHub.CountryCode.US => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_US.png"),
+                CommunicationHub.CountryCode.GermanPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_DE.png"),
+                CommunicationHub.CountryCode.LatamSpanish => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_ES.png"),
+                CommunicationHub.CountryCode.FrenchPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_FR.png"),
+                CommunicationHub.CountryCode.LatamPortuguese => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_LA.png"),
+                CommunicationHub.CountryCode.NorwayPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_NO.png"),
+                CommunicationHub.CountryCode.SWePC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_SW.png"),
+                CommunicationHub.CountryCode.TurkeyPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_TU.png"),
+                CommunicationHub.CountryCode.BritishPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_UK.png"),
+                CommunicationHub.CountryCode.LatamSpanishBrazil => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_106_BR.png"),
+                CommunicationHub.CountryCode.Japan => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_108_JP.png"),
+                _ => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_US.png"),
             };
 
             if (imageUri != null)
@@ -1330,7 +1330,7 @@ namespace BELDATIX.Configurations.Keyboards
         {
             return
                 CommonUtils.DecodeBitmapFromAsset(
-                    new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/RGB.png"),
+                    new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/RGB.png"),
                     height);
         }
     }

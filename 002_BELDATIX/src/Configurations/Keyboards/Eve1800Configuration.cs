@@ -28,23 +28,23 @@ namespace BELDATIX.Configurations.Keyboards
             // Any code not listed, including RU and CN, falls back to the US image.
             Uri? uri = countryCode switch
             {
-                CountryCode.US => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_97_US.png"),
-                CountryCode.KO => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_97_KO.png"),
-                CountryCode.TW => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_97_TW.png"),
-                CountryCode.TH => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_97_TH.png"),
-                CountryCode.AR => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_97_AR.png"),
-                CountryCode.UK => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_98_UK.png"),
-                CountryCode.LA => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_98_LA.png"),
-                CountryCode.DE => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_98_DE.png"),
-                CountryCode.NO => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_98_NO.png"),
-                CountryCode.FR => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_98_FR.png"),
-                CountryCode.BR => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_98_BR.png"),
-                CountryCode.SW => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_98_SW.png"),
-                CountryCode.TU => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_98_TU.png"),
-                CountryCode.ES => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_98_ES.png"),
-                CountryCode.PT => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_98_PT.png"),
-                CountryCode.JP => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_101_JP.png"),
-                _ => new("avares://NGENUITY.Assets/Keyboards/Eve1800/LIGHT_97_US.png"),
+                CountryCode.US => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_US.png"),
+                CountryCode.KO => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_KO.png"),
+                CountryCode.TW => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_TW.png"),
+                CountryCode.TH => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_TH.png"),
+                CountryCode.AR => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_AR.png"),
+                CountryCode.UK => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_UK.png"),
+                CountryCode.LA => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_LA.png"),
+                CountryCode.DE => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_DE.png"),
+                CountryCode.NO => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_NO.png"),
+                CountryCode.FR => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_FR.png"),
+                CountryCode.BR => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_BR.png"),
+                CountryCode.SW => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_SW.png"),
+                CountryCode.TU => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_TU.png"),
+                CountryCode.ES => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_ES.png"),
+                CountryCode.PT => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_PT.png"),
+                CountryCode.JP => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_101_JP.png"),
+                _ => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_US.png"),
             };
             // The uri is never null here, since every arm, including the default, builds one, so
             // the null check on uri has no effect.
@@ -160,7 +160,7 @@ namespace BELDATIX.Configurations.Keyboards
         /// </summary>
         public Bitmap? GetKeyLayoutImage(CountryCode countryCode, SKUColor skuColor)
         {
-            Uri uri = new("avares://NGENUITY.Assets/Keyboards/Eve1800/KEY_ALL.png");
+            Uri uri = new("avares://BELDATIX.Assets/Keyboards/Eve1800/KEY_ALL.png");
             return uri?.GetBitmap();
         }
 
@@ -208,7 +208,7 @@ namespace BELDATIX.Configurations.Keyboards
                     false,
                     false,
                     "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-game-mode-fn-layer.svg"
+                    "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg"
                     )));
             result.Add(CommonUtils.CreateKeyElement(new(776, 18), new(42, 42),
                  CommonUtils.CreateKeyAssignment((KeyboardKeyCode)KeyboardScanCode.Delete, false, false, "")));
@@ -370,7 +370,7 @@ namespace BELDATIX.Configurations.Keyboards
                         false,
                         false,
                         "",
-                        "avares://NGENUITY/Assets/Icons/icon-key-brightness-down-fn-layer.svg"
+                        "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg"
                         )));
                 result.Add(CommonUtils.CreateKeyElement(new(636, 126), new(42, 42),
                      CommonUtils.CreateKeyAssignment(
@@ -379,7 +379,7 @@ namespace BELDATIX.Configurations.Keyboards
                          false,
                          false,
                          "",
-                         "avares://NGENUITY/Assets/Icons/icon-key-brightness-up-fn-layer.svg"
+                         "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg"
                          )));
                 result.Add(CommonUtils.CreateKeyElement(new(681, 126), new(69, 42),
                      CommonUtils.CreateKeyAssignment((KeyboardKeyCode)KeyboardScanCode.OEM_5, false, false, "")));
@@ -416,7 +416,7 @@ namespace BELDATIX.Configurations.Keyboards
                         false,
                         false,
                         "",
-                        "avares://NGENUITY/Assets/Icons/icon-key-brightness-down-fn-layer.svg"
+                        "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg"
                         )));
                 result.Add(CommonUtils.CreateKeyElement(new(636, 126), new(42, 42),
                      CommonUtils.CreateKeyAssignment(
@@ -425,7 +425,7 @@ namespace BELDATIX.Configurations.Keyboards
                          false,
                          false,
                          "",
-                         "avares://NGENUITY/Assets/Icons/icon-key-brightness-up-fn-layer.svg"
+                         "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg"
                          )));
                 // The Return key here is 87 high, spanning the rows at 126 and 171 (126 + 87 =
                 // 213, the bottom of the home row), so no separate Return is added on the home row
@@ -492,7 +492,7 @@ namespace BELDATIX.Configurations.Keyboards
                     false,
                     false,
                     "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-media-prev-fn-layer.svg"
+                    "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg"
                     )));
                 result.Add(
                     CommonUtils.CreateKeyElement(new(560, 171), new(42, 42),
@@ -501,7 +501,7 @@ namespace BELDATIX.Configurations.Keyboards
                     false,
                     false,
                     "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-media-play-pause-fn-layer.svg"
+                    "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg"
                     )));
                 result.Add(
                     CommonUtils.CreateKeyElement(new(605, 171), new(42, 42),
@@ -510,7 +510,7 @@ namespace BELDATIX.Configurations.Keyboards
                     false,
                     false,
                     "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-media-next-fn-layer.svg"
+                    "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg"
                     )));
                 result.Add(
                     CommonUtils.CreateKeyElement(new(650, 171), new(100, 42),
@@ -552,7 +552,7 @@ namespace BELDATIX.Configurations.Keyboards
                     false,
                     false,
                     "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-media-prev-fn-layer.svg"
+                    "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg"
                     )));
                 result.Add(
                     CommonUtils.CreateKeyElement(new(560, 171), new(42, 42),
@@ -561,7 +561,7 @@ namespace BELDATIX.Configurations.Keyboards
                     false,
                     false,
                     "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-media-play-pause-fn-layer.svg"
+                    "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg"
                     )));
                 result.Add(
                     CommonUtils.CreateKeyElement(new(605, 171), new(42, 42),
@@ -570,7 +570,7 @@ namespace BELDATIX.Configurations.Keyboards
                     false,
                     false,
                     "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-media-next-fn-layer.svg"
+                    "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg"
                     )));
                 result.Add(
                     CommonUtils.CreateKeyElement(new(650, 171), new(42, 42),
@@ -641,7 +641,7 @@ namespace BELDATIX.Configurations.Keyboards
                 // CreateKeyElement.
                 result.Add(
                     CommonUtils.CreateKeyElement(new(663, 216), new(42, 42),
-                     CommonUtils.CreateKeyAssignment((KeyboardKeyCode)KeyboardScanCode.RightShift, false, true, "", "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"), false));
+                     CommonUtils.CreateKeyAssignment((KeyboardKeyCode)KeyboardScanCode.RightShift, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), false));
 
             }
             else if (Is97Keys(countryCode))
@@ -681,7 +681,7 @@ namespace BELDATIX.Configurations.Keyboards
                     CommonUtils.CreateKeyAssignment((KeyboardKeyCode)KeyboardScanCode.OEM_2, false, false, "")));
                 result.Add(
                     CommonUtils.CreateKeyElement(new(626, 216), new(79, 42),
-                     CommonUtils.CreateKeyAssignment((KeyboardKeyCode)KeyboardScanCode.RightShift, false, true, "", "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"))
+                     CommonUtils.CreateKeyAssignment((KeyboardKeyCode)KeyboardScanCode.RightShift, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"))
                     );
             }
             else
@@ -731,7 +731,7 @@ namespace BELDATIX.Configurations.Keyboards
                 result.Add(
                     CommonUtils.CreateKeyElement(new(627, 216), new(78, 42),
                      CommonUtils.CreateKeyAssignment((KeyboardKeyCode)KeyboardScanCode.RightShift, false, true, "",
-                        "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"))
+                        "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"))
                     );
             }
             result.Add(
@@ -880,7 +880,7 @@ namespace BELDATIX.Configurations.Keyboards
         /// </summary>
         public Bitmap? GetVirtualDemoImage(int height)
         {
-            return CommonUtils.DecodeBitmapFromAsset(new("avares://NGENUITY.Assets/Keyboards/Eve1800/RGB.png"), height);
+            return CommonUtils.DecodeBitmapFromAsset(new("avares://BELDATIX.Assets/Keyboards/Eve1800/RGB.png"), height);
         }
     }
 }

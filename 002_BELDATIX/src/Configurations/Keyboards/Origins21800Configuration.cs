@@ -40,22 +40,22 @@ namespace BELDATIX.Configurations.Keyboards
             // image and the rectangles are chosen independently.
             return countryCode switch
             {
-                CountryCode.US => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_97_US.png")),
-                CountryCode.SG => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_97_RU.png")),
-                CountryCode.KO => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_97_KO.png")),
-                CountryCode.TW => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_97_TW.png")),
-                CountryCode.TH => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_97_TH.png")),
-                CountryCode.VN => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_97_AR.png")),
-                CountryCode.GB => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_98_UK.png")),
-                CountryCode.DE => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_98_DE.png")),
-                CountryCode.NO => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_98_NO.png")),
-                CountryCode.FR => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_98_FR.png")),
-                CountryCode.SE => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_98_SW.png")),
-                CountryCode.TR => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_98_TU.png")),
-                CountryCode.ES => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_98_ES.png")),
-                CountryCode.PT => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_98_PT.png")),
-                CountryCode.JP => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_101_JP.png")),
-                _ => Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/LIGHT_97_US.png")),
+                CountryCode.US => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_97_US.png")),
+                CountryCode.SG => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_97_RU.png")),
+                CountryCode.KO => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_97_KO.png")),
+                CountryCode.TW => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_97_TW.png")),
+                CountryCode.TH => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_97_TH.png")),
+                CountryCode.VN => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_97_AR.png")),
+                CountryCode.GB => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_98_UK.png")),
+                CountryCode.DE => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_98_DE.png")),
+                CountryCode.NO => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_98_NO.png")),
+                CountryCode.FR => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_98_FR.png")),
+                CountryCode.SE => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_98_SW.png")),
+                CountryCode.TR => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_98_TU.png")),
+                CountryCode.ES => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_98_ES.png")),
+                CountryCode.PT => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_98_PT.png")),
+                CountryCode.JP => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_101_JP.png")),
+                _ => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/LIGHT_97_US.png")),
             };
         }
 
@@ -379,7 +379,7 @@ namespace BELDATIX.Configurations.Keyboards
         /// </summary>
         public Bitmap? GetKeyLayoutImage(CountryCode countryCode, SKUColor skuColor)
         {
-            return Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/KEY_ALL.png"));
+            return Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/KEY_ALL.png"));
         }
 
         /// <summary>
@@ -413,7 +413,7 @@ namespace BELDATIX.Configurations.Keyboards
             layout.Add(CommonUtils.CreateKeyElement(new Point(632, 24), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F11), true));
             // The last string argument is an icon resource path for the fn-layer action shown on
             // this key. Keys with no fn-layer action use the shorter overloads.
-            layout.Add(CommonUtils.CreateKeyElement(new Point(680, 24), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F12, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-game-mode-fn-layer.svg"), true));
+            layout.Add(CommonUtils.CreateKeyElement(new Point(680, 24), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F12, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg"), true));
 
             // These four share grid positions with F13..F16 in the light layout. Only the
             // assignment differs between the two views.
@@ -490,8 +490,8 @@ namespace BELDATIX.Configurations.Keyboards
                 layout.Add(CommonUtils.CreateKeyElement(new Point(514, 131), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.P), true));
                 // Both families share the fn-layer brightness icons on the bracket keys. Their
                 // legends come from the country-specific symbol lookup.
-                layout.Add(CommonUtils.CreateKeyElement(new Point(561, 131), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LEFTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.LEFTBRACE, countryCode), false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-brightness-down-fn-layer.svg"), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(608, 131), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RIGHTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.RIGHTBRACE, countryCode), false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-brightness-up-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(561, 131), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LEFTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.LEFTBRACE, countryCode), false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(608, 131), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RIGHTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.RIGHTBRACE, countryCode), false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg"), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(655, 131), new Size(69, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.BACKSLASH), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(741, 131), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KP_7), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(789, 131), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KP_8), true));
@@ -513,8 +513,8 @@ namespace BELDATIX.Configurations.Keyboards
                 layout.Add(CommonUtils.CreateKeyElement(new Point(420, 131), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.I), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(467, 131), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.O), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(514, 131), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.P), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(561, 131), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LEFTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.LEFTBRACE, countryCode), false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-brightness-down-fn-layer.svg"), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(608, 131), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RIGHTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.RIGHTBRACE, countryCode), false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-brightness-up-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(561, 131), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LEFTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.LEFTBRACE, countryCode), false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(608, 131), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RIGHTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.RIGHTBRACE, countryCode), false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg"), true));
                 // ISO-style Enter spanning two rows. Its 71x92 box is larger than the 44-high keys
                 // so that it reaches into row 179, where NONUSHASH sits to its left at 622.
                 var keyElement = CommonUtils.CreateKeyElement(new Point(655, 131), new Size(71, 92), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.ENTER), true);
@@ -543,9 +543,9 @@ namespace BELDATIX.Configurations.Keyboards
                 layout.Add(CommonUtils.CreateKeyElement(new Point(434, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.K), true));
                 // Fn-layer media icons go on L, SEMICOLON and APOSTROPHE in every family. Only the
                 // Enter or NONUSHASH slot after them differs.
-                layout.Add(CommonUtils.CreateKeyElement(new Point(481, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.L, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-media-prev-fn-layer.svg"), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(528, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SEMICOLON, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-media-play-pause-fn-layer.svg"), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(575, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.APOSTROPHE, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-media-next-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(481, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.L, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(528, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SEMICOLON, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(575, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.APOSTROPHE, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg"), true));
                 // Single-row 97-key ENTER, 102 wide: 622+102 = 724.
                 layout.Add(CommonUtils.CreateKeyElement(new Point(622, 179), new Size(102, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.ENTER), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(741, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KP_4), true));
@@ -563,9 +563,9 @@ namespace BELDATIX.Configurations.Keyboards
                 layout.Add(CommonUtils.CreateKeyElement(new Point(340, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.H), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(387, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.J), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(434, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.K), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(481, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.L, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-media-prev-fn-layer.svg"), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(528, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SEMICOLON, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-media-play-pause-fn-layer.svg"), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(575, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.APOSTROPHE, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-media-next-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(481, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.L, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(528, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SEMICOLON, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(575, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.APOSTROPHE, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg"), true));
                 // NONUSHASH fills the slot left of the ISO Enter's lower part, so it gets the
                 // country-specific legend.
                 layout.Add(CommonUtils.CreateKeyElement(new Point(622, 179), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.NONUSHASH, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.NONUSHASH, countryCode)), true));
@@ -586,12 +586,12 @@ namespace BELDATIX.Configurations.Keyboards
                 layout.Add(CommonUtils.CreateKeyElement(new Point(314, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.B), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(361, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.N), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(408, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.M), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(455, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.COMMA, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-volume-down-fn-layer.svg"), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(502, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.PERIOD, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-volume-up-fn-layer.svg"), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(549, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SLASH, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-volume-mute-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(455, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.COMMA, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(502, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.PERIOD, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(549, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SLASH, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg"), true));
                 // RIGHTSHIFT carries the profile fn-layer icon in every family. It is the only key
                 // here that combines that icon with the true/true flag pair.
-                layout.Add(CommonUtils.CreateKeyElement(new Point(596, 227), new Size(82, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RIGHTSHIFT, false, true, "", "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(596, 227), new Size(82, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RIGHTSHIFT, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), true));
             }
             else if (Is101Keys(countryCode))
             {
@@ -605,11 +605,11 @@ namespace BELDATIX.Configurations.Keyboards
                 layout.Add(CommonUtils.CreateKeyElement(new Point(305, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.B), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(352, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.N), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(399, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.M), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(446, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.COMMA, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-volume-down-fn-layer.svg"), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(493, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.PERIOD, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-volume-up-fn-layer.svg"), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(540, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SLASH, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-volume-mute-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(446, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.COMMA, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(493, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.PERIOD, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(540, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SLASH, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg"), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(587, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.INTERNATIONAL1, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.INTERNATIONAL1, countryCode)), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(634, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RIGHTSHIFT, false, true, "", "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"), false));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(634, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RIGHTSHIFT, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), false));
             }
             else
             {
@@ -624,10 +624,10 @@ namespace BELDATIX.Configurations.Keyboards
                 layout.Add(CommonUtils.CreateKeyElement(new Point(318, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.B), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(365, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.N), true));
                 layout.Add(CommonUtils.CreateKeyElement(new Point(412, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.M), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(459, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.COMMA, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-volume-down-fn-layer.svg"), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(506, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.PERIOD, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-volume-up-fn-layer.svg"), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(553, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SLASH, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-volume-mute-fn-layer.svg"), true));
-                layout.Add(CommonUtils.CreateKeyElement(new Point(600, 227), new Size(78, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RIGHTSHIFT, false, true, "", "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(459, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.COMMA, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(506, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.PERIOD, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(553, 227), new Size(44, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SLASH, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg"), true));
+                layout.Add(CommonUtils.CreateKeyElement(new Point(600, 227), new Size(78, 44), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RIGHTSHIFT, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), true));
             }
 
             // The arrow-up and keypad 1..3 cells are identical for all families, so they are added
@@ -730,7 +730,7 @@ namespace BELDATIX.Configurations.Keyboards
         /// </summary>
         public Bitmap? GetVirtualDemoImage(int height)
         {
-            return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_1800/RGB.png"), height);
+            return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_1800/RGB.png"), height);
         }
     }
 }

@@ -35,22 +35,22 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
         // image. The skuColor parameter does not change the result.
         Uri? uri = countryCode switch
         {
-            CountryCode.US => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_67_US.png"),
-            CountryCode.RU => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_67_RU.png"),
-            CountryCode.KR => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_67_KR.png"),
-            CountryCode.TW => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_67_TW.png"),
-            CountryCode.TH => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_67_TH.png"),
-            CountryCode.AR => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_67_AR.png"),
-            CountryCode.UK => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_68_UK.png"),
-            CountryCode.DE => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_68_DE.png"),
-            CountryCode.NO => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_68_NO.png"),
-            CountryCode.FR => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_68_FR.png"),
-            CountryCode.SW => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_68_SW.png"),
-            CountryCode.TU => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_68_TU.png"),
-            CountryCode.ES => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_68_ES.png"),
-            CountryCode.PT => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_68_PT.png"),
-            CountryCode.JP => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_71_JP.png"),
-            _ => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/LIGHT_67_US.png"),
+            CountryCode.US => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_US.png"),
+            CountryCode.RU => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_RU.png"),
+            CountryCode.KR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_KR.png"),
+            CountryCode.TW => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_TW.png"),
+            CountryCode.TH => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_TH.png"),
+            CountryCode.AR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_AR.png"),
+            CountryCode.UK => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_UK.png"),
+            CountryCode.DE => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_DE.png"),
+            CountryCode.NO => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_NO.png"),
+            CountryCode.FR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_FR.png"),
+            CountryCode.SW => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_SW.png"),
+            CountryCode.TU => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_TU.png"),
+            CountryCode.ES => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_ES.png"),
+            CountryCode.PT => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_PT.png"),
+            CountryCode.JP => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_71_JP.png"),
+            _ => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_US.png"),
         };
         return uri?.GetBitmap();
     }
@@ -313,7 +313,7 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
     /// </summary>
     public Bitmap? GetKeyLayoutImage(CountryCode countryCode, SKUColor skuColor)
     {
-        var uri = new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/KEY_ALL.png");
+        var uri = new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/KEY_ALL.png");
         return uri?.GetBitmap();
     }
 
@@ -365,7 +365,7 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             // Delete shows an icon for its Fn layer instead of a text label, so the caption string
             // is left empty.
             keyElements.Add(CommonUtils.CreateKeyElement(new(895, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Delete, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Delete, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
         }
         else
         {
@@ -400,7 +400,7 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             keyElements.Add(CommonUtils.CreateKeyElement(new(781, 28.5f), new(111, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Backspace)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(895, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Delete, false, false, "", "avares://NGENUITY/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Delete, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
         }
         
         if (Is67Keys(countryCode))
@@ -431,10 +431,10 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             // layer.
             keyElements.Add(CommonUtils.CreateKeyElement(new(689f, 86.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LeftBrackets, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.LeftBrackets, countryCode), false, false,
-                    "", "avares://NGENUITY/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
+                    "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(747f, 86.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RightBrackets, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.RightBrackets, countryCode), false, false,
-                    "", "avares://NGENUITY/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
+                    "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(805, 86.5f), new(87, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Backslash)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(895, 86.5f), new(55f, 55f),
@@ -466,10 +466,10 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.P)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(689, 86.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LeftBrackets, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.LeftBrackets, countryCode), false, false,
-                    "", "avares://NGENUITY/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
+                    "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(747, 86.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RightBrackets, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.RightBrackets, countryCode), false, false,
-                    "", "avares://NGENUITY/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
+                    "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
             // On the ISO and JP layouts, the 113-pixel-tall Enter reaches into the home row, so
             // the home row puts NonUS_Hash at x 766 instead of Enter. The GeometryPath is set on
             // the element after it is created because CreateKeyElement takes no outline argument.
@@ -505,13 +505,13 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             // the Fn layer.
             keyElements.Add(CommonUtils.CreateKeyElement(new(592f, 144.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.L, false, false, "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
+                    "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(650f, 144.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Semicolon, false, false, "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
+                    "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(708f, 144.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Quote, false, false, "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-media-next-fn-layer.svg")));
+                    "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg")));
             // On the 67-key layout, Enter is 126 pixels wide and fills x 766 to 892.
             keyElements.Add(CommonUtils.CreateKeyElement(new(766, 144.5f), new(126, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Enter)));
@@ -540,13 +540,13 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.K)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(592f, 144.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.L, false, false, "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
+                    "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(650f, 144.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Semicolon, false, false, "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
+                    "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(708f, 144.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Quote, false, false, "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-media-next-fn-layer.svg")));
+                    "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(766, 144.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.NonUS_Hash, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.NonUS_Hash, countryCode), false,
                     false, "")));
@@ -576,18 +576,18 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             // family.
             keyElements.Add(CommonUtils.CreateKeyElement(new(546, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Comma, false, false, "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
+                    "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(604, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Period, false, false, "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
+                    "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(662, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Slash, false, false,
-                    "", "avares://NGENUITY/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
+                    "", "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
             // On JP, International_1 takes x 720, so Right_Shift shrinks to 56 pixels.
             keyElements.Add(CommonUtils.CreateKeyElement(new(720, 202.5f), new(55, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.International_1, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.International_1, countryCode))));
             keyElements.Add(CommonUtils.CreateKeyElement(new(778, 202.5f), new(56, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Right_Shift, false, true, "", "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"), false));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Right_Shift, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), false));
             keyElements.Add(CommonUtils.CreateKeyElement(new(837, 202.5f), new(55, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Up)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(895, 202.5f), new(55f, 55f),
@@ -613,15 +613,15 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.M)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(558, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Comma, false, false, "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
+                    "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(616, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Period, false, false, "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
+                    "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(674, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Slash, false, false,
-                    "", "avares://NGENUITY/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
+                    "", "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(732, 202.5f), new(102, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Right_Shift, false, true, "", "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"), false));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Right_Shift, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), false));
             keyElements.Add(CommonUtils.CreateKeyElement(new(837, 202.5f), new(55, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Up)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(895, 202.5f), new(55f, 55f),
@@ -652,15 +652,15 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.M)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(564, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Comma, false, false, "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
+                    "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(622.5f, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Period, false, false, "",
-                    "avares://NGENUITY/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
+                    "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(680.5f, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Slash, false, false,
-                    "", "avares://NGENUITY/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
+                    "", "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(738.5f, 202.5f), new(95.5, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Right_Shift, false, true, "", "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"), true));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Right_Shift, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), true));
             keyElements.Add(CommonUtils.CreateKeyElement(new(837, 202.5f), new(55, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Up)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(895, 202.5f), new(55f, 55f),
@@ -766,7 +766,7 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
     /// </summary>
     public Bitmap? GetVirtualDemoImage(int height)
     {
-        return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2_65/RGB.png"),height);
+        return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/RGB.png"),height);
     }
     
 }

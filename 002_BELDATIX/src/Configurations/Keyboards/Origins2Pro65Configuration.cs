@@ -105,22 +105,22 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
    {
       var uri = countryCode switch
       {
-         CountryCode.US => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_67_US.png"),
-         CountryCode.RU => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_67_RU.png"),
-         CountryCode.KR => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_67_KR.png"),
-         CountryCode.TW => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_67_TW.png"),
-         CountryCode.TH => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_67_TH.png"),
-         CountryCode.AR => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_67_AR.png"),
-         CountryCode.UK => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_68_UK.png"),
-         CountryCode.DE => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_68_DE.png"),
-         CountryCode.NO => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_68_NO.png"),
-         CountryCode.FR => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_68_FR.png"),
-         CountryCode.SW => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_68_SW.png"),
-         CountryCode.TU => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_68_TU.png"),
-         CountryCode.ES => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro5/LIGHT_68_ES.png"),
-         CountryCode.PT => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_68_PT.png"),
-         CountryCode.JP => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_71_JP.png"),
-         _ => new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/LIGHT_67_US.png")
+         CountryCode.US => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_US.png"),
+         CountryCode.RU => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_RU.png"),
+         CountryCode.KR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_KR.png"),
+         CountryCode.TW => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_TW.png"),
+         CountryCode.TH => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_TH.png"),
+         CountryCode.AR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_AR.png"),
+         CountryCode.UK => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_UK.png"),
+         CountryCode.DE => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_DE.png"),
+         CountryCode.NO => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_NO.png"),
+         CountryCode.FR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_FR.png"),
+         CountryCode.SW => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_SW.png"),
+         CountryCode.TU => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_TU.png"),
+         CountryCode.ES => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro5/LIGHT_68_ES.png"),
+         CountryCode.PT => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_PT.png"),
+         CountryCode.JP => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_71_JP.png"),
+         _ => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_US.png")
       };
 
       return uri != null ? uri.GetBitmap() : null;
@@ -1457,7 +1457,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
    /// </summary>
    public Bitmap? GetKeyLayoutImage(CountryCode countryCode, SKUColor skuColor)
    {
-      var uri = new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/KEY_ALL.png");
+      var uri = new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/KEY_ALL.png");
 
       return uri != null ? uri.GetBitmap() : null;
    }
@@ -1555,7 +1555,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             new Point(895, 28.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.DELETE, false, false, 
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
       }
       else
       {
@@ -1634,7 +1634,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             new Point(895, 28.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.DELETE, false, false, 
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
       }
 
       if (Is67Keys(countryCode))
@@ -1699,14 +1699,14 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.OPENING_BRACE, 
                KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.OPENING_BRACE, countryCode), false, false,
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(747, 86.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.CLOSING_BRACE, 
                KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.CLOSING_BRACE, countryCode), false, false,
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(805, 86.5), 
@@ -1780,14 +1780,14 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.OPENING_BRACE, 
                KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.OPENING_BRACE, countryCode), false, false,
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(747, 86.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.CLOSING_BRACE, 
                KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.CLOSING_BRACE, countryCode), false, false,
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
 
          // This ENTER is 113 high, which is 55 plus the 58 px row step, so it spans this row and
          // the home row. The home-row branch below therefore emits NON_US_HASH instead of an
@@ -1857,19 +1857,19 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             new Point(592, 144.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.L, false, false,
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(650, 144.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SEMICOLON, false, false,
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(708, 144.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.QUOTE, false, false,
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-media-next-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(766, 144.5), 
@@ -1932,19 +1932,19 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             new Point(592, 144.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.L, false, false, 
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(650, 144.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SEMICOLON, false, false,
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(708, 144.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.QUOTE, false, false,
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-media-next-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg")));
 
          // NON_US_HASH occupies 766 to 821, which overlaps the left edge of the tall ENTER's
          // bounding box from the row above. The geometry path is what keeps the two drawn shapes
@@ -2008,19 +2008,19 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             new Point(546, 202.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LCOMMA, false, false, 
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(604, 202.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FULLSTOP, false, false, 
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(662, 202.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FORWARD_SLASH, false, false, 
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(720, 202.5), 
@@ -2032,7 +2032,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             new Point(778, 202.5), 
             new Size(56, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RSHIFT, false, true,
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"),
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"),
             false));
 
          layouts.Add(CommonUtils.CreateKeyElement(
@@ -2091,25 +2091,25 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             new Point(558, 202.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LCOMMA, false, false, 
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(616, 202.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FULLSTOP, false, false, 
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(674, 202.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FORWARD_SLASH, false, false, 
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(732, 202.5), 
             new Size(102, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RSHIFT, false, true,
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg"),
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"),
             false));
 
          layouts.Add(CommonUtils.CreateKeyElement(
@@ -2174,7 +2174,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             new Point(564, 202.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LCOMMA, false, false, 
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
 
          // From here on the ISO keys move by half pixels: 564 + 58.5 = 622.5. This lets the
          // narrower RSHIFT still end at 834.
@@ -2182,19 +2182,19 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             new Point(622.5, 202.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FULLSTOP, false, false, 
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(680.5, 202.5), 
             new Size(55, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FORWARD_SLASH, false, false, 
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(738.5, 202.5), 
             new Size(95.5, 55),
             CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RSHIFT, false, true,
-               iconPath: "avares://NGENUITY/Assets/Icons/icon-key-profile-fn-layer.svg")));
+               iconPath: "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(837, 202.5), 
@@ -3521,7 +3521,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
    /// </summary>
    public Bitmap? GetVirtualDemoImage(int height)
    {
-      return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://NGENUITY.Assets/Keyboards/Origins2Pro65/RGB.png"), height);
+      return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/RGB.png"), height);
    }
 
    #endregion

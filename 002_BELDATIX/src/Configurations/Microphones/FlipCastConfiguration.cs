@@ -144,17 +144,17 @@ namespace BELDATIX.Configurations.Microphones
         {
             return skuColor switch
             {
-                SKUColor.BlackSand => new Uri("avares://NGENUITY.Assets/Microphones/FlipCast/Lights_Black.png"
+                SKUColor.BlackSand => new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/Lights_Black.png"
 #if DEBUG
                     , UriKind.RelativeOrAbsolute
 #endif
                 ).GetBitmap(),
-                SKUColor.WhiteMist => new Uri("avares://NGENUITY.Assets/Microphones/FlipCast/Lights_White.png"
+                SKUColor.WhiteMist => new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/Lights_White.png"
 #if DEBUG
                     , UriKind.RelativeOrAbsolute
 #endif
                 ).GetBitmap(),
-                _ => new Uri("avares://NGENUITY.Assets/Microphones/FlipCast/Lights_Black.png"
+                _ => new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/Lights_Black.png"
 #if DEBUG
                     , UriKind.RelativeOrAbsolute
 #endif
@@ -186,17 +186,17 @@ namespace BELDATIX.Configurations.Microphones
         {
             return colorCode switch
             {
-                SKUColor.BlackSand => new Uri("avares://NGENUITY.Assets/Microphones/FlipCast/Audios_Black.png"
+                SKUColor.BlackSand => new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/Audios_Black.png"
 #if DEBUG
                     , UriKind.RelativeOrAbsolute
 #endif
                 ).GetBitmap(),
-                SKUColor.WhiteMist => new Uri("avares://NGENUITY.Assets/Microphones/FlipCast/Audios_White.png"
+                SKUColor.WhiteMist => new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/Audios_White.png"
 #if DEBUG
                     , UriKind.RelativeOrAbsolute
 #endif
                 ).GetBitmap(),
-                _ => new Uri("avares://NGENUITY.Assets/Microphones/FlipCast/Audios_Black.png"
+                _ => new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/Audios_Black.png"
 #if DEBUG
                     , UriKind.RelativeOrAbsolute
 #endif
@@ -258,7 +258,7 @@ namespace BELDATIX.Configurations.Microphones
 
         public Bitmap GetVirtualDemoImage(int height)
         {
-            return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://NGENUITY.Assets/Microphones/FlipCast/RGB.png"
+            return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/RGB.png"
 #if DEBUG
                     , UriKind.RelativeOrAbsolute
 #endif

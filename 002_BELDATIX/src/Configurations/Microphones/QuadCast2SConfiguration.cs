@@ -99,7 +99,7 @@ namespace BELDATIX.Configurations.Microphones
         /// </summary>
         public Bitmap GetLightLayoutImage(CountryCode countryCode, SKUColor skuColor)
         {
-            return Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Microphones/QuadCast2S/Lights_Black.png"));
+            return Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Microphones/QuadCast2S/Lights_Black.png"));
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace BELDATIX.Configurations.Microphones
         /// </summary>
         public Bitmap GetAudioLayoutImage(SKUColor skuColor)
         {
-            return Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Microphones/QuadCast2S/Audios_black.png"));
+            return Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Microphones/QuadCast2S/Audios_black.png"));
         }
 
         /// <summary>
@@ -248,7 +248,7 @@ namespace BELDATIX.Configurations.Microphones
         /// </summary>
         public Bitmap GetVirtualDemoImage(int height)
         {
-            return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://NGENUITY.Assets/Microphones/QuadCast2S/RGB.png"), height);
+            return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Microphones/QuadCast2S/RGB.png"), height);
         }
     }
 }

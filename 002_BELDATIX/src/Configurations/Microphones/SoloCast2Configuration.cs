@@ -43,9 +43,9 @@ public class SoloCast2Configuration : IAudioConfiguration , IGeneralConfiguratio
         // Any colour other than White falls back to the Black artwork.
         return colorCode switch
         {
-            SKUColor.Black => Extension.GetBitmap(new Uri($"avares://NGENUITY.Assets/Microphones/SoloCast2/Audios_Black.png")),
-            SKUColor.White => Extension.GetBitmap(new Uri($"avares://NGENUITY.Assets/Microphones/SoloCast2/Audios_WhiteBlue.png")),
-            _ => Extension.GetBitmap(new Uri($"avares://NGENUITY.Assets/Microphones/SoloCast2/Audios_Black.png"))
+            SKUColor.Black => Extension.GetBitmap(new Uri($"avares://BELDATIX.Assets/Microphones/SoloCast2/Audios_Black.png")),
+            SKUColor.White => Extension.GetBitmap(new Uri($"avares://BELDATIX.Assets/Microphones/SoloCast2/Audios_WhiteBlue.png")),
+            _ => Extension.GetBitmap(new Uri($"avares://BELDATIX.Assets/Microphones/SoloCast2/Audios_Black.png"))
         };
     }
 
@@ -67,7 +67,7 @@ public class SoloCast2Configuration : IAudioConfiguration , IGeneralConfiguratio
 
     public Bitmap GetVirtualDemoImage(int height)
     {
-        return CommonUtils.DecodeBitmapFromAsset(new Uri($"avares://NGENUITY.Assets/Microphones/SoloCast2/RGB.png"), height);
+        return CommonUtils.DecodeBitmapFromAsset(new Uri($"avares://BELDATIX.Assets/Microphones/SoloCast2/RGB.png"), height);
     }
 
     public Color GetMuteIndicatorColor(SKUColor colorCode)

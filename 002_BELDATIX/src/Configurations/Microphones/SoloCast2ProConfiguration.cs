@@ -163,7 +163,7 @@ public class SoloCast2ProConfiguration : ILightConfiguration, IAudioConfiguratio
     /// </summary>
     public Bitmap GetLightLayoutImage(CountryCode countryCode, SKUColor skuColor)
     {
-        return Extension.GetBitmap(new Uri($"avares://NGENUITY.Assets/Microphones/SoloCast2Pro/Lights_Black.png"));
+        return Extension.GetBitmap(new Uri($"avares://BELDATIX.Assets/Microphones/SoloCast2Pro/Lights_Black.png"));
     }
 
     public ObservableCollection<EffectType> GetSupportSWEffects()
@@ -184,7 +184,7 @@ public class SoloCast2ProConfiguration : ILightConfiguration, IAudioConfiguratio
     /// </summary>
     public Bitmap GetAudioLayoutImage(SKUColor colorCode)
     {
-        return Extension.GetBitmap(new Uri($"avares://NGENUITY.Assets/Microphones/SoloCast2Pro/Audios_Black.png"));
+        return Extension.GetBitmap(new Uri($"avares://BELDATIX.Assets/Microphones/SoloCast2Pro/Audios_Black.png"));
     }
 
     public ObservableCollection<LightElement> GetAudioLightLayout()
@@ -220,7 +220,7 @@ public class SoloCast2ProConfiguration : ILightConfiguration, IAudioConfiguratio
 
     public Bitmap GetVirtualDemoImage(int height)
     {
-        return CommonUtils.DecodeBitmapFromAsset(new Uri($"avares://NGENUITY.Assets/Microphones/SoloCast2Pro/RGB.png"), height);
+        return CommonUtils.DecodeBitmapFromAsset(new Uri($"avares://BELDATIX.Assets/Microphones/SoloCast2Pro/RGB.png"), height);
     }
 
     public Color GetMuteIndicatorColor(SKUColor colorCode)

@@ -50,7 +50,7 @@ namespace BELDATIX.Configurations.Mouses
         /// </summary>
         public Avalonia.Media.Imaging.Bitmap GetLightLayoutImage(CountryCode countryCode, SKUColor skuColor)
         {
-            return GetBitmap(new Uri("avares://NGENUITY.Assets/Mouses/PulsefireHaste3WirelessSeries/BlackBlack.png"));
+            return GetBitmap(new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste3WirelessSeries/BlackBlack.png"));
         }
 
         public ObservableCollection<KeyElement> GetKeyLayout(CountryCode countryCode)
@@ -97,7 +97,7 @@ namespace BELDATIX.Configurations.Mouses
 
             // This uses the same asset as the layout image, but it is decoded at the requested
             // height rather than loaded at full size.
-            return DecodeBitmapFromAsset(new Uri("avares://NGENUITY.Assets/Mouses/PulsefireHaste3WirelessSeries/BlackBlack.png"), height);
+            return DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste3WirelessSeries/BlackBlack.png"), height);
         }
     }
 
@@ -132,7 +132,7 @@ namespace BELDATIX.Configurations.Mouses
 
         public Avalonia.Media.Imaging.Bitmap GetLightLayoutImage(CountryCode countryCode, SKUColor skuColor)
         {
-            return GetBitmap(new Uri("avares://NGENUITY.Assets/Mouses/PulsefireSagaSeries/Black.png"));
+            return GetBitmap(new Uri("avares://BELDATIX.Assets/Mouses/PulsefireSagaSeries/Black.png"));
         }
 
         public ObservableCollection<KeyActionType> GetSupportedKeyActionTypes()
@@ -188,7 +188,7 @@ namespace BELDATIX.Configurations.Mouses
         public Avalonia.Media.Imaging.Bitmap GetVirtualDemoImage(int height)
         {
             // The demo uses the RGB render, while the layout views use the plain black image.
-            return DecodeBitmapFromAsset(new Uri("avares://NGENUITY.Assets/Mouses/PulsefireSagaSeries/RGB.png"), height);
+            return DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Mouses/PulsefireSagaSeries/RGB.png"), height);
         }
     }
 
@@ -215,7 +215,7 @@ namespace BELDATIX.Configurations.Mouses
 
         public Avalonia.Media.Imaging.Bitmap GetLightLayoutImage(CountryCode countryCode, SKUColor skuColor)
         {
-            return GetBitmap(new Uri("avares://NGENUITY.Assets/Mouses/PulsefireSagaProSeries/Black.png"));
+            return GetBitmap(new Uri("avares://BELDATIX.Assets/Mouses/PulsefireSagaProSeries/Black.png"));
         }
         public ObservableCollection<EffectType> GetSupportSWEffects()
         {
@@ -257,7 +257,7 @@ namespace BELDATIX.Configurations.Mouses
         public Avalonia.Media.Imaging.Bitmap GetVirtualDemoImage(int height)
         {
 
-            return DecodeBitmapFromAsset(new Uri("avares://NGENUITY.Assets/Mouses/PulsefireSagaProSeries/RGB.png"), height);
+            return DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Mouses/PulsefireSagaProSeries/RGB.png"), height);
         }
     }
 

@@ -41,9 +41,9 @@ class PulsefireHaste2Configuration:ILightConfiguration,IKeyConfiguration,ISensor
         // SKU colors not listed fall back to the black image.
         return skuColor switch
         {
-            SKUColor.Black => GetBitmap(new Uri($"avares://NGENUITY.Assets/Mouses/PulsefireHaste2Series/Black.png")),
-            SKUColor.White => GetBitmap(new Uri($"avares://NGENUITY.Assets/Mouses/PulsefireHaste2Series/White.png")),
-            _ => GetBitmap(new Uri($"avares://NGENUITY.Assets/Mouses/PulsefireHaste2Series/Black.png"))
+            SKUColor.Black => GetBitmap(new Uri($"avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/Black.png")),
+            SKUColor.White => GetBitmap(new Uri($"avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/White.png")),
+            _ => GetBitmap(new Uri($"avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/Black.png"))
         };
     }
 
@@ -107,6 +107,6 @@ class PulsefireHaste2Configuration:ILightConfiguration,IKeyConfiguration,ISensor
     }
     public Bitmap GetVirtualDemoImage(int height)
     {
-        return DecodeBitmapFromAsset(new Uri("avares://NGENUITY.Assets/Mouses/PulsefireHaste2Series/RGB.png"), height);
+        return DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/RGB.png"), height);
     }
 }

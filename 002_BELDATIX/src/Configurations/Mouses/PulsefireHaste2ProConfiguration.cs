@@ -46,10 +46,10 @@ class PulsefireHaste2ProConfiguration:ILightConfiguration,IKeyConfiguration,ISen
         // and other colors fall back to black.
         return skuColor switch
         {
-            SKUColor.Black =>  GetBitmap(new Uri($"avares://NGENUITY.Assets/Mouses/PulsefireHaste2Series/Black.png")),
-            SKUColor.White =>  GetBitmap(new Uri($"avares://NGENUITY.Assets/Mouses/PulsefireHaste2Series/White.png")),
-            SKUColor.SilverBlack =>  GetBitmap(new Uri($"avares://NGENUITY.Assets/Mouses/PulsefireHaste2ProSeries/SilverBlack.png")),
-            _ =>  GetBitmap(new Uri($"avares://NGENUITY.Assets/Mouses/PulsefireHaste2Series/Black.png"))
+            SKUColor.Black =>  GetBitmap(new Uri($"avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/Black.png")),
+            SKUColor.White =>  GetBitmap(new Uri($"avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/White.png")),
+            SKUColor.SilverBlack =>  GetBitmap(new Uri($"avares://BELDATIX.Assets/Mouses/PulsefireHaste2ProSeries/SilverBlack.png")),
+            _ =>  GetBitmap(new Uri($"avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/Black.png"))
         };
     }
 
@@ -98,6 +98,6 @@ class PulsefireHaste2ProConfiguration:ILightConfiguration,IKeyConfiguration,ISen
     
     public Bitmap GetVirtualDemoImage(int height)
     {
-        return DecodeBitmapFromAsset(new Uri("avares://NGENUITY.Assets/Mouses/PulsefireHaste2Series/RGB.png"), height);
+        return DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/RGB.png"), height);
     }
 }

@@ -56,13 +56,13 @@ internal class PulsefireHaste2SConfiguration
         skuColor switch
         {
             CommunicationHub.SKUColor.Silver_Black => Extension.GetBitmap(
-                new Uri("avares://NGENUITY.Assets/Mouses/PulsefireHaste2SSeries/SilverBlack.png")
+                new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2SSeries/SilverBlack.png")
             ),
             CommunicationHub.SKUColor.Blue_Black => Extension.GetBitmap(
-                new Uri("avares://NGENUITY.Assets/Mouses/PulsefireHaste2SSeries/BlueBlack.png")
+                new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2SSeries/BlueBlack.png")
             ),
             _ => Extension.GetBitmap(
-                new Uri("avares://NGENUITY.Assets/Mouses/PulsefireHaste2SSeries/SilverBlack.png")
+                new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2SSeries/SilverBlack.png")
             ),
         };
 
@@ -203,7 +203,7 @@ internal class PulsefireHaste2SConfiguration
     /// </summary>
     public Bitmap GetVirtualDemoImage(int height) =>
         CommonUtils.DecodeBitmapFromAsset(
-            new Uri("avares://NGENUITY.Assets/Mouses/PulsefireHaste2SSeries/RGB.png"),
+            new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2SSeries/RGB.png"),
             height
         );
 }

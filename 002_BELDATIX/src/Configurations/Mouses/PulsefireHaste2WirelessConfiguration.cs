@@ -57,13 +57,13 @@ internal class PulsefireHaste2WirelessConfiguration
         skuColor switch
         {
             CommunicationHub.SKUColor.Black => Extension.GetBitmap(
-                new Uri("avares://NGENUITY.Assets/Mouses/PulsefireHaste2Series/Black.png")
+                new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/Black.png")
             ),
             CommunicationHub.SKUColor.White => Extension.GetBitmap(
-                new Uri("avares://NGENUITY.Assets/Mouses/PulsefireHaste2Series/White.png")
+                new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/White.png")
             ),
             _ => Extension.GetBitmap(
-                new Uri("avares://NGENUITY.Assets/Mouses/PulsefireHaste2Series/Black.png")
+                new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/Black.png")
             ),
         };
 
@@ -197,7 +197,7 @@ internal class PulsefireHaste2WirelessConfiguration
 
     public Bitmap GetVirtualDemoImage(int height) =>
         CommonUtils.DecodeBitmapFromAsset(
-            new Uri("avares://NGENUITY.Assets/Mouses/PulsefireHaste2Series/RGB.png"),
+            new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/RGB.png"),
             height
         );
 }

@@ -71,7 +71,7 @@ internal class PulsefireHaste3Configuration
         CommunicationHub.SKUColor skuColor
     ) =>
         Extension.GetBitmap(
-            new Uri("avares://NGENUITY.Assets/Mouses/PulsefireHaste3WirelessSeries/BlackBlack.png")
+            new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste3WirelessSeries/BlackBlack.png")
         );
 
     #endregion
@@ -172,7 +172,7 @@ internal class PulsefireHaste3Configuration
     public Bitmap GetVirtualDemoImage(int height) =>
         CommonUtils.DecodeBitmapFromAsset(
             new Uri(
-                "avares://NGENUITY.Assets/Mouses/PulsefireHaste3WirelessSeries/BlackBlack.png"
+                "avares://BELDATIX.Assets/Mouses/PulsefireHaste3WirelessSeries/BlackBlack.png"
             ),
             height
         );

@@ -63,7 +63,7 @@ internal class PulsefireHaste3ProConfiguration
         CommunicationHub.SKUColor skuColor
     ) =>
         Extension.GetBitmap(
-            new Uri("avares://NGENUITY.Assets/Mouses/PulsefireHaste3ProSeries/BlackBlack.png")
+            new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste3ProSeries/BlackBlack.png")
         );
 
     #endregion
@@ -163,7 +163,7 @@ internal class PulsefireHaste3ProConfiguration
     public Bitmap GetVirtualDemoImage(int height) =>
         CommonUtils.DecodeBitmapFromAsset(
             new Uri(
-                "avares://NGENUITY.Assets/Mouses/PulsefireHaste3ProSeries/BlackBlack.png"
+                "avares://BELDATIX.Assets/Mouses/PulsefireHaste3ProSeries/BlackBlack.png"
             ),
             height
         );

@@ -13,7 +13,7 @@ public partial class WallPaperInfo : ObservableObject
     /// (device will reference path)
     /// </summary>
     [ObservableProperty]
-    private string _path = """avares://NGENUITY.Assets/Images/Wallpapers/dark-01.png""";
+    private string _path = """avares://BELDATIX.Assets/Images/Wallpapers/dark-01.png""";
 
     /// <summary>
     /// Wallpaper blur effect.
@@ -50,7 +50,7 @@ public partial class WallPaperInfo : ObservableObject
             // Defaults always have blur on and dim off.
             return new()
             {
-                Path = $"avares://NGENUITY.Assets/Images/{assetPath}/dark-01.png",
+                Path = $"avares://BELDATIX.Assets/Images/{assetPath}/dark-01.png",
                 Blur = true,
             };
         }
@@ -58,7 +58,7 @@ public partial class WallPaperInfo : ObservableObject
         {
             return new()
             {
-                Path = $"avares://NGENUITY.Assets/Images/{assetPath}/light-01.png",
+                Path = $"avares://BELDATIX.Assets/Images/{assetPath}/light-01.png",
                 Blur = true,
             };
         }

@@ -150,24 +150,24 @@ public partial class HomeCardItem : ObservableRecipient
         {
             if (!IsConnected)
             {
-                return "avares://NGENUITY/Assets/Icons/icon-device-battery-unknown.svg";
+                return "avares://BELDATIX/Assets/Icons/icon-device-battery-unknown.svg";
             }
 
             // A null charging state shows the charging icon, the same as true. Only an explicit
             // false moves on to the level check.
             if (IsBatteryCharging == true || IsBatteryCharging == null)
             {
-                return "avares://NGENUITY/Assets/Icons/icon-device-battery-charging-empty.svg";
+                return "avares://BELDATIX/Assets/Icons/icon-device-battery-charging-empty.svg";
             }
 
             // A level outside 0–100 while connected and not charging falls through to the unknown
             // icon, matching IsBatteryUnknown for values above 100.
             if (BatteryLevel >= 0 && BatteryLevel <= 100)
             {
-                return "avares://NGENUITY/Assets/Icons/icon-device-battery-level-empty.svg";
+                return "avares://BELDATIX/Assets/Icons/icon-device-battery-level-empty.svg";
             }
 
-            return "avares://NGENUITY/Assets/Icons/icon-device-battery-unknown.svg";
+            return "avares://BELDATIX/Assets/Icons/icon-device-battery-unknown.svg";
         }
     }
 

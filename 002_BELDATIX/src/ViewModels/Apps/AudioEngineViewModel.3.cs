@@ -19,7 +19,7 @@ public partial class AudioEngineViewModel : ObservableRecipient
     /// <summary>
     /// Lists are diffed in place rather than rebuilt, so items that stay keep their identity and a
     /// bound selection is not reset by a refresh. Duplicate friendly names collapse into one entry
-    /// through the sets. Endpoints with an empty name or a name containing "NGENUITY" never appear
+    /// through the sets. Endpoints with an empty name or a name containing "BELDATIX" never appear
     /// in either list.
     /// </summary>
     private void RefreshAudioEndpoints()
@@ -30,7 +30,7 @@ public partial class AudioEngineViewModel : ObservableRecipient
         {
             CommonUtils.RunOnUIThread(() =>
             {
-                var updatedOutputDeviceNames = endpoints.Where(x => x.Type == AudioEndpointType.OutputDevice && !string.IsNullOrEmpty(x.FriendlyName) && !x.FriendlyName.Contains("NGENUITY")).Select(x => x.FriendlyName).ToList();
+                var updatedOutputDeviceNames = endpoints.Where(x => x.Type == AudioEndpointType.OutputDevice && !string.IsNullOrEmpty(x.FriendlyName) && !x.FriendlyName.Contains("BELDATIX")).Select(x => x.FriendlyName).ToList();
 
                 var existingOutputDeviceNames = new HashSet<string>(OutputDeviceNames);
                 var newOutputDeviceNames = new HashSet<string>(updatedOutputDeviceNames);
@@ -45,7 +45,7 @@ public partial class AudioEngineViewModel : ObservableRecipient
                     OutputDeviceNames.Remove(name);
                 }
 
-                var updatedInputDeviceNames = endpoints.Where(x => x.Type == AudioEndpointType.InputDevice && !string.IsNullOrEmpty(x.FriendlyName) && !x.FriendlyName.Contains("NGENUITY")).Select(x => x.FriendlyName).ToList();
+                var updatedInputDeviceNames = endpoints.Where(x => x.Type == AudioEndpointType.InputDevice && !string.IsNullOrEmpty(x.FriendlyName) && !x.FriendlyName.Contains("BELDATIX")).Select(x => x.FriendlyName).ToList();
 
                 var existingInputDeviceNames = new HashSet<string>(InputDeviceNames);
                 var newInputDeviceNames = new HashSet<string>(updatedInputDeviceNames);

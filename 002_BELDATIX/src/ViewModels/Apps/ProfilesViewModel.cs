@@ -82,38 +82,38 @@ namespace BELDATIX.ViewModels.Apps
 
         private readonly ObservableCollection<WallPaperInfo> _dark = new()
         {
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/dark-01.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/dark-02.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/dark-03.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/common-01.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/common-02.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/dark-04.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/dark-05.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/dark-06.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/dark-07.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/dark-08.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/dark-09.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/common-03.png", Blur = false, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/common-04.png", Blur = false, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/dark-10.png", Blur = false, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/dark-01.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/dark-02.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/dark-03.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/common-01.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/common-02.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/dark-04.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/dark-05.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/dark-06.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/dark-07.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/dark-08.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/dark-09.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/common-03.png", Blur = false, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/common-04.png", Blur = false, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/dark-10.png", Blur = false, Dim = false },
         };
 
         private readonly ObservableCollection<WallPaperInfo> _light = new()
         {
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/light-01.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/light-02.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/light-03.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/common-01.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/common-02.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/light-04.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/light-05.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/light-06.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/light-07.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/light-08.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/light-09.png", Blur = true, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/common-03.png", Blur = false, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/common-04.png", Blur = false, Dim = false },
-            new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/light-10.png", Blur = false, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/light-01.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/light-02.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/light-03.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/common-01.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/common-02.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/light-04.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/light-05.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/light-06.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/light-07.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/light-08.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/light-09.png", Blur = true, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/common-03.png", Blur = false, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/common-04.png", Blur = false, Dim = false },
+            new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/light-10.png", Blur = false, Dim = false },
         };
 
         public ProfilesViewModel()
@@ -127,20 +127,20 @@ namespace BELDATIX.ViewModels.Apps
                         new ProfileStorage
                         {
                             Name = "League of Legends",
-                            Wallpaper = new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Wallpapers/dark-02.png", Blur = true },
-                            Thumbnail = new ThumbnailInfo { Origin = new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/dark-02.png", Blur = true } }
+                            Wallpaper = new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Wallpapers/dark-02.png", Blur = true },
+                            Thumbnail = new ThumbnailInfo { Origin = new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/dark-02.png", Blur = true } }
                         },
                         new ProfileStorage
                         {
                             Name = "Street Fighter 6",
-                            Wallpaper = new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Wallpapers/dark-03.png", Blur = true },
-                            Thumbnail = new ThumbnailInfo { Origin = new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/dark-03.png", Blur = true } }
+                            Wallpaper = new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Wallpapers/dark-03.png", Blur = true },
+                            Thumbnail = new ThumbnailInfo { Origin = new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/dark-03.png", Blur = true } }
                         },
                         new ProfileStorage
                         {
                             Name = "Overwatch",
-                            Wallpaper = new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Wallpapers/dark-04.png", Blur = true },
-                            Thumbnail = new ThumbnailInfo { Origin = new WallPaperInfo { Path = "avares://NGENUITY.Assets/Images/Thumbnails/dark-04.png", Blur = true } }
+                            Wallpaper = new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Wallpapers/dark-04.png", Blur = true },
+                            Thumbnail = new ThumbnailInfo { Origin = new WallPaperInfo { Path = "avares://BELDATIX.Assets/Images/Thumbnails/dark-04.png", Blur = true } }
                         }
                     },
                     ProfileIndex = 2

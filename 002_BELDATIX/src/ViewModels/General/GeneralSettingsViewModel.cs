@@ -35,7 +35,7 @@ internal partial class GeneralSettingsViewModel : ObservableRecipient
 {
     private const double SETTINGS_SECTION_TOP_GAP = 10;
     
-    private const string APP_NAME = "NGENUITY";
+    private const string APP_NAME = "BELDATIX";
     private readonly AppUpdateService _appUpdateService =
         AppLocator.Current.GetRequiredService<IContainerService, AppUpdateService>();
 
@@ -136,10 +136,10 @@ internal partial class GeneralSettingsViewModel : ObservableRecipient
     public string UpdateDetailsIcon =>
         UpdateStatus switch
         {
-            AppUpdateStatus.UpdatePending   => "avares://NGENUITY/Assets/Icons/icon-status-alert.svg",
-            AppUpdateStatus.Updating        => "avares://NGENUITY/Assets/Icons/icon-status-progress.svg",
-            AppUpdateStatus.RestartPending  => "avares://NGENUITY/Assets/Icons/icon-status-success.svg",
-            AppUpdateStatus.Error           => "avares://NGENUITY/Assets/Icons/icon-status-failure.svg",
+            AppUpdateStatus.UpdatePending   => "avares://BELDATIX/Assets/Icons/icon-status-alert.svg",
+            AppUpdateStatus.Updating        => "avares://BELDATIX/Assets/Icons/icon-status-progress.svg",
+            AppUpdateStatus.RestartPending  => "avares://BELDATIX/Assets/Icons/icon-status-success.svg",
+            AppUpdateStatus.Error           => "avares://BELDATIX/Assets/Icons/icon-status-failure.svg",
             _                      => string.Empty
         };
     

@@ -425,7 +425,7 @@ public partial class HomeViewModel : ObservableRecipient
 	{
 		try
 		{
-			var psi = CommonUtils.GetLaunchBrowserProcessStartInfo("https://vendor.example/pages/ngenuity");
+			var psi = CommonUtils.GetLaunchBrowserProcessStartInfo("https://vendor.example/pages/beldatix");
 			if (psi == null)
 			{
 				return;

@@ -110,7 +110,7 @@ public partial class ReleaseNotesViewModel : ObservableObject
         switch (version)
         {
             case "20260811":
-                LinkTextContent = "Let us know what you think about NGENUITY on our survey form";
+                LinkTextContent = "Let us know what you think about BELDATIX on our survey form";
                 break;
             case "20260804":
                 LinkTextContent = "Let us know what you think on our feedback form!";

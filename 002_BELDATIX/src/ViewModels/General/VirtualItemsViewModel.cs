@@ -36,13 +36,13 @@ namespace BELDATIX.ViewModels.General
                     new()
                     {
                         Name = "Product 1",
-                        Image = Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Keyboards/AlloyRise/KEY_104_US.png")),
+                        Image = Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_US.png")),
                         IsNew = true
                     },
                     new()
                     {
                         Name = "Product 2",
-                        Image = Extension.GetBitmap(new Uri("avares://NGENUITY.Assets/Headsets/Cloud3/BlackBlack.png")),
+                        Image = Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackBlack.png")),
                         IsNew = false
                     }
                 };

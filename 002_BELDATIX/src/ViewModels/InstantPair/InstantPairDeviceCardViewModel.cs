@@ -76,7 +76,7 @@ namespace BELDATIX.ViewModels.InstantPair
                     EditedMode = false
                 };
                 DeviceName = "Cloud Flight 2";
-                DeviceIconPath = "avares://NGENUITY/Assets/Icons/icon-device-headset.svg";
+                DeviceIconPath = "avares://BELDATIX/Assets/Icons/icon-device-headset.svg";
 
                 CardWidth = 342;
                 // Leaves a 32-unit margin, so a 342-wide card gives a 310-wide image.

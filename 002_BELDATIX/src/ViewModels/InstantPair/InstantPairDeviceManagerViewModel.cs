@@ -66,7 +66,7 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
                     EditedMode = false
                 },
                 DeviceName = "Cloud III S Wireless",
-                DeviceIconPath = "avares://NGENUITY/Assets/Icons/icon-device-headset.svg",
+                DeviceIconPath = "avares://BELDATIX/Assets/Icons/icon-device-headset.svg",
                 CardWidth = 342,
                 ImgWidth = 310,
                 PreviewScale = testConfig.CardPreveiwProperty.Scale,
@@ -87,7 +87,7 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
                     EditedMode = false
                 },
                 DeviceName = "Cloud Flight 2 Wireless",
-                DeviceIconPath = "avares://NGENUITY/Assets/Icons/icon-device-headset.svg",
+                DeviceIconPath = "avares://BELDATIX/Assets/Icons/icon-device-headset.svg",
                 CardWidth = 342,
                 ImgWidth = 310,
                 PreviewScale = testConfig2.CardPreveiwProperty.Scale,
@@ -273,7 +273,7 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
             keyLayouts = config.GetAudioLightLayout();
             image = config.GetAudioLayoutImage(deviceInfo.SKUColor);
             enableBlur = config.EnableBlurKeys;
-            iconPath = "avares://NGENUITY/Assets/Icons/icon-device-headset.svg";
+            iconPath = "avares://BELDATIX/Assets/Icons/icon-device-headset.svg";
         }
         else
         {
@@ -281,7 +281,7 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
             keyLayouts = config.GetLightKeyLayout(deviceInfo.CountryCode);
             image = config.GetLightLayoutImage(deviceInfo.CountryCode, deviceInfo.SKUColor);
             enableBlur = config.EnableBlurKeys;
-            iconPath = "avares://NGENUITY/Assets/Icons/icon-device-mouse.svg";
+            iconPath = "avares://BELDATIX/Assets/Icons/icon-device-mouse.svg";
         }
 
         var status = BatteryStatusType.BATTERY_UNKNOWN;

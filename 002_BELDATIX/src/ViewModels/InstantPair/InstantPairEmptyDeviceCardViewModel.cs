@@ -26,7 +26,7 @@ public partial class InstantPairEmptyDeviceCardViewModel : ObservableObject
         if (Avalonia.Controls.Design.IsDesignMode)
         {
             DeviceName = "Headsets";
-            DeviceIconPath = "avares://NGENUITY/Assets/Icons/icon-device-headset.svg";
+            DeviceIconPath = "avares://BELDATIX/Assets/Icons/icon-device-headset.svg";
             CardWidth = 342;
             InstructionSteps =
             [

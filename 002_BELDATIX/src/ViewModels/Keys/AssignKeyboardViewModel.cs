@@ -41,7 +41,7 @@ public partial class AssignKeyboardViewModel : ObservableObject
         new KeysCategoryItem
         {
             Name = Resources.AlphanumericKeys, 
-            IconPath = "avares://NGENUITY/Assets/Icons/icon-device-keyboard.svg", 
+            IconPath = "avares://BELDATIX/Assets/Icons/icon-device-keyboard.svg", 
             DisplayKeyCodes = new ObservableCollection<object>
             {
                 new UnifiedKey(KeyboardKeyCode.KeyboardA),
@@ -96,7 +96,7 @@ public partial class AssignKeyboardViewModel : ObservableObject
         new KeysCategoryItem
         {
             Name = Resources.SpecialKeys, 
-            IconPath = "avares://NGENUITY/Assets/Icons/icon-device-keyboard.svg", 
+            IconPath = "avares://BELDATIX/Assets/Icons/icon-device-keyboard.svg", 
             DisplayKeyCodes = new ObservableCollection<object>
             {
                 new UnifiedKey(KeyboardKeyCode.KeyboardEscape),
@@ -160,7 +160,7 @@ public partial class AssignKeyboardViewModel : ObservableObject
         new KeysCategoryItem
         {
             Name = Resources.MediaKeys,
-            IconPath = "avares://NGENUITY/Assets/Icons/icon-device-keyboard.svg",
+            IconPath = "avares://BELDATIX/Assets/Icons/icon-device-keyboard.svg",
             DisplayKeyCodes = new ObservableCollection<object>
             {
                 new UnifiedKey(ConsumerKeyCode.PlayOrPause),
@@ -175,7 +175,7 @@ public partial class AssignKeyboardViewModel : ObservableObject
         new KeysCategoryItem
         {
             Name = Resources.MouseButtons, 
-            IconPath = "avares://NGENUITY/Assets/Icons/icon-device-mouse.svg", 
+            IconPath = "avares://BELDATIX/Assets/Icons/icon-device-mouse.svg", 
             DisplayKeyCodes = new ObservableCollection<object>
             {
                 new UnifiedKey(MouseKeyCode.Button1),

@@ -852,7 +852,7 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
         {
             if (statusInfo.AssignedMacro != null)
             {
-                return "avares://NGENUITY/Assets/Icons/icon-key-macro.svg";
+                return "avares://BELDATIX/Assets/Icons/icon-key-macro.svg";
             }
 
             var unifiedKey = statusInfo.AssignedKey ?? assignmentInfo.OriginalKey;

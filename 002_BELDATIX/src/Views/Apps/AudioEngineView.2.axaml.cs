@@ -1,8 +1,8 @@
 using Avalonia.Controls;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using Common.Audio;
-using NGENUITY.Core.Audio;
-using NGENUITY.Audio.Models;
+using BELDATIX.Core.Audio;
+using BELDATIX.Audio.Models;
 using Avalonia.Interactivity;
 using Avalonia.VisualTree;
 

@@ -16,7 +16,7 @@ public class AutoLaunchServiceImpl : IAutoLaunchService
 {
     private const string RUN_PATH = @"Software\Microsoft\Windows\CurrentVersion\Run";
     private const string STARTUP_APPROVED_PATH = @"Software\Microsoft\Windows\CurrentVersion\Explorer\StartupApproved\Run";
-    private const string APP_NAME = "NGENUITY";
+    private const string APP_NAME = "BELDATIX";
 
     private Thread? _monitoringThread;
     private CancellationTokenSource? _cancellationTokenSource;
@@ -125,7 +125,7 @@ public class AutoLaunchServiceImpl : IAutoLaunchService
                 Name = "AutoLaunchRegistryMonitor"
             };
             _monitoringThread.Start();
-            Log.Information("Started monitoring NGENUITY auto-launch state");
+            Log.Information("Started monitoring BELDATIX auto-launch state");
         }
         catch (Exception ex)
         {
@@ -250,7 +250,7 @@ public class AutoLaunchServiceImpl : IAutoLaunchService
                 if (currentState != _lastAutoLaunchState)
                 {
                     _lastAutoLaunchState = currentState;
-                    Log.Information("NGENUITY auto-launch state changed: {Enabled}", currentState);
+                    Log.Information("BELDATIX auto-launch state changed: {Enabled}", currentState);
                     CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Send(new AutoLaunchChangedMessage(currentState));
                 }
             }

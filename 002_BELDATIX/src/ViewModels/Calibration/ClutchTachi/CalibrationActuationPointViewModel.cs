@@ -67,7 +67,7 @@ internal partial class CalibrationActuationPointViewModel : ObservableRecipient
     /// </summary>
     [ObservableProperty]
     private List<Uri> _imageUris = Enumerable.Range(0, 20)
-        .Select(i => new Uri($"avares://NGENUITY.Assets/Gamepads/ClutchTachi/ActuationPoints/{i}.png"))
+        .Select(i => new Uri($"avares://BELDATIX.Assets/Gamepads/ClutchTachi/ActuationPoints/{i}.png"))
         .ToList();
 
     public CalibrationActuationPointViewModel()

@@ -308,19 +308,19 @@ namespace BELDATIX.ViewModels.Calibration.Gamepad
                     {
                         CalibrationType = CalibrationType.Thumbsticks,
                         DisplayName = Resources.ThumbsticksSubtitle,
-                        IconPath = "avares://NGENUITY/Assets/Icons/icon-calibration-thumbsticks.svg"
+                        IconPath = "avares://BELDATIX/Assets/Icons/icon-calibration-thumbsticks.svg"
                     },
                     new CalibrationFeatureItem()
                     {
                         CalibrationType = CalibrationType.Triggers,
                         DisplayName = Resources.TriggersSubtitle,
-                        IconPath = "avares://NGENUITY/Assets/Icons/icon-calibration-triggers.svg"
+                        IconPath = "avares://BELDATIX/Assets/Icons/icon-calibration-triggers.svg"
                     },
                     new CalibrationFeatureItem()
                     {
                         CalibrationType = CalibrationType.Vibration,
                         DisplayName = Resources.VibrationSubtitle,
-                        IconPath = "avares://NGENUITY/Assets/Icons/icon-calibration-vibration.svg"
+                        IconPath = "avares://BELDATIX/Assets/Icons/icon-calibration-vibration.svg"
                     }
                 };
                 CurrentCalibrationItem = CalibrationItems.FirstOrDefault();
@@ -339,19 +339,19 @@ namespace BELDATIX.ViewModels.Calibration.Gamepad
                 {
                     CalibrationType = CalibrationType.Thumbsticks,
                     DisplayName = Resources.ThumbsticksSubtitle,
-                    IconPath = "avares://NGENUITY/Assets/Icons/icon-calibration-thumbsticks.svg"
+                    IconPath = "avares://BELDATIX/Assets/Icons/icon-calibration-thumbsticks.svg"
                 },
                 new CalibrationFeatureItem()
                 {
                     CalibrationType = CalibrationType.Triggers,
                     DisplayName = Resources.TriggersSubtitle,
-                    IconPath = "avares://NGENUITY/Assets/Icons/icon-calibration-triggers.svg"
+                    IconPath = "avares://BELDATIX/Assets/Icons/icon-calibration-triggers.svg"
                 },
                 new CalibrationFeatureItem()
                 {
                     CalibrationType = CalibrationType.Vibration,
                     DisplayName = Resources.VibrationSubtitle,
-                    IconPath = "avares://NGENUITY/Assets/Icons/icon-calibration-vibration.svg"
+                    IconPath = "avares://BELDATIX/Assets/Icons/icon-calibration-vibration.svg"
                 }
             };
 

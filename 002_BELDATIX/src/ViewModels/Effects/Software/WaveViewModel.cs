@@ -131,7 +131,7 @@ public partial class WaveViewModel: SWEffectViewModelBase, IFlatBufferEffect
             if (BaseId > 0)
             {
                 var reply = WeakReferenceMessenger.Default.Send<DeviceMessage, ulong>(new DeviceMessage(), BaseId);
-                if (reply?.Response?.DeviceInfo.DeviceModel == Products.SelvitecNgenuityTvBox)
+                if (reply?.Response?.DeviceInfo.DeviceModel == Products.SelvitecBeldatixTvBox)
                 {
                     OpacityIsEnabled = false;
                     DirectionIsEnabled = true;

@@ -106,7 +106,7 @@ namespace BELDATIX.ViewModels.Keys.Devices
             new KeysCategoryItem()
             {
                 Name = Resources.BaseStationFunctions,
-                IconPath = "avares://NGENUITY/Assets/Icons/icon-key-dac.svg",
+                IconPath = "avares://BELDATIX/Assets/Icons/icon-key-dac.svg",
                 DisplayKeyCodes = new ObservableCollection<object>()
                 {
                     new UnifiedKey(MediaDACDestinationKeyCode.MediaDACDestinationKeyCode_Start),

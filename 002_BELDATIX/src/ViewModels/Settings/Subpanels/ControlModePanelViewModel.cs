@@ -79,7 +79,7 @@ namespace BELDATIX.ViewModels.Settings.Subpanels
             ControlModeDescription = value == "Hardware" ?
                 "Use your device’s onboard memory to save and run your settings without needing software. Since your device has finite storage (but infinite ambition), you’ll only be able to store limited profiles and effects."
                 :
-                "Draw unlimited power from an ancient, all-knowing source (NGENUITY itself! 🤯) to run your most advanced customizations in real-time.\u00A0Tremble before its awesome power!";
+                "Draw unlimited power from an ancient, all-knowing source (BELDATIX itself! 🤯) to run your most advanced customizations in real-time.\u00A0Tremble before its awesome power!";
 
             if (_ignoreSeletedModeChanged)
                 return;

@@ -8,7 +8,7 @@ using BELDATIX.Models.General;
 namespace BELDATIX.Views.General.DeviceManager;
 
 /// <summary>
-/// Maps a FirmwareStatus to an avares asset URI for the icon; the paths point at the NGENUITY
+/// Maps a FirmwareStatus to an avares asset URI for the icon; the paths point at the BELDATIX
 /// assembly, so renaming it breaks every icon.
 /// </summary>
 internal class FirmwareStatusIconConverter : IValueConverter
@@ -21,10 +21,10 @@ internal class FirmwareStatusIconConverter : IValueConverter
       {
          return status switch
          {
-            FirmwareStatus.Updated => "avares://NGENUITY/Assets/Settings/Device/icon-firmware-done.svg",
-            FirmwareStatus.UpdateAvailable => "avares://NGENUITY/Assets/Settings/Device/icon-firmware-wait.svg",
-            FirmwareStatus.Updating => "avares://NGENUITY/Assets/Settings/Device/icon-firmware-updating.svg",
-            FirmwareStatus.UpdateFailed => "avares://NGENUITY/Assets/Settings/Device/icon-firmware-failed.svg",
+            FirmwareStatus.Updated => "avares://BELDATIX/Assets/Settings/Device/icon-firmware-done.svg",
+            FirmwareStatus.UpdateAvailable => "avares://BELDATIX/Assets/Settings/Device/icon-firmware-wait.svg",
+            FirmwareStatus.Updating => "avares://BELDATIX/Assets/Settings/Device/icon-firmware-updating.svg",
+            FirmwareStatus.UpdateFailed => "avares://BELDATIX/Assets/Settings/Device/icon-firmware-failed.svg",
             _ => null
          };
       }

@@ -79,10 +79,10 @@ public partial class QuadCast2SAudioViewModel : ObservableRecipient, IDeviceTabV
         // OnSelectedPolarPatternIndexChanged.
         PolarPatternsIcons =
         [
-            "avares://NGENUITY/Assets/Icons/icon-device-polar-patterns-cardioid.svg",
-            "avares://NGENUITY/Assets/Icons/icon-device-polar-patterns-omnidirectional.svg",
-            "avares://NGENUITY/Assets/Icons/icon-device-polar-patterns-stereo.svg",
-            "avares://NGENUITY/Assets/Icons/icon-device-polar-patterns-bidirectional.svg"
+            "avares://BELDATIX/Assets/Icons/icon-device-polar-patterns-cardioid.svg",
+            "avares://BELDATIX/Assets/Icons/icon-device-polar-patterns-omnidirectional.svg",
+            "avares://BELDATIX/Assets/Icons/icon-device-polar-patterns-stereo.svg",
+            "avares://BELDATIX/Assets/Icons/icon-device-polar-patterns-bidirectional.svg"
         ];
     }
 
