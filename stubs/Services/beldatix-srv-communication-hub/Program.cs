@@ -1,0 +1,165 @@
+// Stand-in for beldatix-srv-communication-hub, the service that commands the devices, which
+// CommunicationHubLauncherService starts from Assets/Services with "server" and
+// CommunicationHubManager talks to (requests on 6890-6899, notifications on 7890-7899). It
+// simulates the devices of SimulatedDevices.cs: the device list, firmware summary and virtual
+// device list requests are answered from them; every command is stored with its fields under its
+// device and type; a get is answered with the device's starting value of the reply, overlaid with
+// the fields of the last matching set (same device, same values of the fields both share, such as
+// the profile); a set is acknowledged by sending it back. At start, and again for each new
+// subscriber, each device is announced with a device-connected notification.
+using CommunicationHub;
+using Google.FlatBuffers;
+using Action = CommunicationHub.Action;
+
+namespace BELDATIX.Stubs.Services.CommunicationHubService;
+
+internal static class Program
+{
+    /// <summary>
+    /// Get request type: the reply type, the set type whose last values it returns (none: only
+    /// the starting values), and fields of the reply or request that the set calls otherwise. A
+    /// request type ending in Response is a get of that type, set by the type without the suffix.
+    /// </summary>
+    private static readonly Dictionary<string, (string Reply, string? Set, (string Reply, string Set)[] Renames)> Gets = new()
+    {
+        ["DeviceInformation"] = ("DeviceInformation", null, []),
+        ["WirelessRFConnectionStatus"] = ("WirelessRFConnectionStatus", null, []),
+        ["WirelessRFBatteryInformation"] = ("WirelessRFBatteryInformation", "WirelessRFBatteryConfiguration", []),
+        ["DeviceSerialNumberRequest"] = ("DeviceSerialNumberResponse", null, []),
+        ["GeneralKeyAssignmentGetTotalDataPagesRequest"] = ("GeneralKeyAssignmentGetTotalDataPagesResponse", null, []),
+        ["GeneralKeyAssignmentSettingsInformationRequest"] = ("GeneralKeyAssignmentSettingsInformationResponse", "GeneralKeyAssignmentEvent", [("Layer", "SwitchLayer")]),
+        ["LightingEffectControlLEDBrightnessInformationRequest"] = ("LightingEffectControlLEDBrightnessInformationResponse", "LightingEffectControlLEDBrightnessConfiguration", []),
+        ["LightingEffectControlPresetModeInformationRequest"] = ("LightingEffectControlPresetModeInformationResponse", "LightingEffectControlPresetModeSetup", [("Info", "Config")]),
+        ["MouseSensorLiftCalibrationRequest"] = ("MouseSensorLiftCalibrationResponse", "MouseSensorLiftCalibrationRequest", []),
+        ["MouseSensorLiftCalibrationStatusRequest"] = ("MouseSensorLiftCalibrationStatusResponse", "MouseSensorLiftCalibrationRequest", []),
+        ["GenericAudioSettingsInformationRequest"] = ("GenericAudioSettingsInformationResponse", "GenericAudioSettingsConfiguration", []),
+        ["OnboardEQInformationRequest"] = ("OnboardEQInformationResponse", "OnboardEQConfiguration", []),
+        ["AdvancedAudioPromptSoundInformationRequest"] = ("AdvancedAudioPromptSoundInformationResponse", "AdvancedAudioPromptSoundSwitching", []),
+        ["WirelessRFDeviceSleepTimeInformationRequest"] = ("WirelessRFDeviceSleepTimeInformationResponse", "WirelessRFDeviceSleepTimeConfiguration", []),
+        ["ThreeInOneDongleModeStatusRequest"] = ("ThreeInOneDongleModeStatusResponse", null, []),
+        ["GenericGamepadInfoRequest"] = ("GenericGamepadInfoResponse", null, []),
+        ["TriggerDeadzoneRequest"] = ("TriggerDeadzoneResponse", "TriggerDeadzoneConfiguration", []),
+        ["ThumbstickStatusRequest"] = ("ThumbstickStatusResponse", "ThumbstickConfiguration", []),
+        ["ThumbstickCustomizeRequest"] = ("ThumbstickCustomizeResponse", "ThumbstickCustomizeConfiguration", []),
+        ["VibrationLevelRequest"] = ("VibrationLevelResponse", "VibrationLevelConfiguration", []),
+    };
+
+    /// <summary>
+    /// The last commands received, in order, by device and command type.
+    /// </summary>
+    private static readonly Dictionary<(ulong BaseId, string Type), List<Dictionary<string, object?>>> Commands = new();
+
+    private static void Main(string[] args)
+    {
+        var (server, publisher) = ServiceHost.Ports(args, (6890, 6899), (7890, 7899));
+        var connected = SimulatedDevices.All.Select(d => Connected(d.BaseId)).ToList();
+        ServiceHost.Run("beldatix-srv-communication-hub", server, publisher, Answer, connected);
+    }
+
+    private static byte[] Answer(byte[] bytes, Action<byte[]> publish)
+    {
+        var buffer = new ByteBuffer(bytes);
+        var message = Message.GetRootAsMessage(buffer);
+        var builder = new FlatBufferBuilder(1024);
+
+        if (message.ActionType == Action.AddRequest)
+        {
+            var request = message.ActionAsAddRequest();
+            Dictionary<string, object?>? reply = request.RequestDataType switch
+            {
+                RequestData.DeviceList => new() { ["BaseIds"] = SimulatedDevices.All.Select(d => d.BaseId).ToArray() },
+                RequestData.FirmwareUpdateSummary => new() { ["Devices"] = SimulatedDevices.All.Select(d => SimulatedDevices.FirmwareStatus(d.BaseId)).ToArray() },
+                RequestData.VirtualDevicesList => new() { ["Response"] = Enumerable.Range(0, request.RequestDataAsVirtualDevicesList().RequestLength)
+                    .Select(i => SimulatedDevices.VirtualDevice(request.RequestDataAsVirtualDevicesList().Request(i))).ToArray() },
+                _ => null,
+            };
+            if (reply is null)
+                return bytes;
+            var data = Tables.Build(builder, Table(request.RequestDataType.ToString()), reply);
+            AddRequest.StartAddRequest(builder);
+            AddRequest.AddRequestData(builder, data);
+            AddRequest.AddRequestDataType(builder, request.RequestDataType);
+            return Finish(builder, 0, Action.AddRequest, AddRequest.EndAddRequest(builder).Value);
+        }
+
+        if (message.ActionType != Action.AddCommand)
+            return bytes;
+
+        var baseId = message.BaseId;
+        var device = SimulatedDevices.All.FirstOrDefault(d => d.BaseId == baseId);
+        if (device is null)
+        {
+            var error = builder.CreateString($"No device {baseId}.");
+            Message.StartMessage(builder);
+            Message.AddBaseId(builder, baseId);
+            Message.AddErrMessage(builder, error);
+            Message.FinishMessageBuffer(builder, Message.EndMessage(builder));
+            return builder.SizedByteArray();
+        }
+
+        var command = message.ActionAsAddCommand();
+        var type = command.CommandDataType.ToString();
+        var fields = command.CommandData<Tables.At>() is { } at ? Tables.Read(Tables.Open(Table(type), buffer, at.Position)) : [];
+        if (!Commands.TryGetValue((baseId, type), out var received))
+            Commands[(baseId, type)] = received = [];
+        received.Add(fields);
+        if (received.Count > 64)
+            received.RemoveAt(0);
+
+        var get = Gets.TryGetValue(type, out var known) ? known
+            : type.EndsWith("Response") ? (type, type[..^"Response".Length], [])
+            : default;
+        if (get.Reply is null)
+            return bytes;
+
+        // A get sent as an empty reply table names nothing; a request table names what to match
+        // the set on, such as the profile.
+        var keys = type == get.Reply ? [] : fields.Where(f => IsScalar(f.Value)).ToList();
+        var values = new Dictionary<string, object?>(device.StartingValues(get.Reply));
+        foreach (var (name, value) in keys)
+            values[name] = value;
+        if (get.Set is not null && Commands.TryGetValue((baseId, get.Set), out var sets)
+            && sets.LastOrDefault(set => keys.All(k => !set.TryGetValue(get.Renames.FirstOrDefault(r => r.Reply == k.Key).Set ?? k.Key, out var v)
+                                                     || Same(v, k.Value))) is { } last)
+        {
+            foreach (var (name, value) in last)
+                values[name] = value;
+            foreach (var (reply, set) in get.Renames)
+                values[reply] = last.GetValueOrDefault(set);
+        }
+        var table = Tables.Build(builder, Table(get.Reply), values);
+        AddCommand.StartAddCommand(builder);
+        AddCommand.AddCommandDataType(builder, Enum.Parse<CommandData>(get.Reply));
+        AddCommand.AddCommandData(builder, table);
+        return Finish(builder, baseId, Action.AddCommand, AddCommand.EndAddCommand(builder).Value);
+    }
+
+    private static Type Table(string name) => typeof(Message).Assembly.GetType("CommunicationHub." + name)!;
+
+    private static bool IsScalar(object? value) => value is IConvertible and not string;
+
+    private static bool Same(object? a, object? b) =>
+        IsScalar(a) && IsScalar(b) ? Convert.ToDecimal(a) == Convert.ToDecimal(b) : Equals(a, b);
+
+    /// <summary>
+    /// The device-connected notification: its topic (13, the notification, 0), then a Message
+    /// naming the device.
+    /// </summary>
+    private static byte[] Connected(ulong baseId)
+    {
+        var builder = new FlatBufferBuilder(64);
+        IncomingNotification.StartIncomingNotification(builder);
+        var notification = IncomingNotification.EndIncomingNotification(builder);
+        return [13, (byte)Notification.NotificationTypeConnected, 0, .. Finish(builder, baseId, Action.IncomingNotification, notification.Value)];
+    }
+
+    private static byte[] Finish(FlatBufferBuilder builder, ulong baseId, Action actionType, int action)
+    {
+        Message.StartMessage(builder);
+        Message.AddBaseId(builder, baseId);
+        Message.AddAction(builder, action);
+        Message.AddActionType(builder, actionType);
+        Message.FinishMessageBuffer(builder, Message.EndMessage(builder));
+        return builder.SizedByteArray();
+    }
+}

@@ -1,0 +1,83 @@
+// Part of the stand-in for beldatix-srv-communication-hub (see Program.cs): the simulated
+// devices, one of each product category the app's Configurations hold, each with the product,
+// USB ids, firmware versions and supported features that its configuration expects, and the
+// starting values of the settings the app reads from it. Enum values are given by name.
+namespace BELDATIX.Stubs.Services.CommunicationHubService;
+
+internal sealed record SimulatedDevice(ulong BaseId, Dictionary<string, object?> Information,
+                                       Dictionary<string, Dictionary<string, object?>> Settings)
+{
+    /// <summary>
+    /// What the device holds before any set: its own value of the reply, else the common one.
+    /// </summary>
+    public IReadOnlyDictionary<string, object?> StartingValues(string reply) =>
+        reply == "DeviceInformation" ? Information
+        : Settings.GetValueOrDefault(reply) ?? SimulatedDevices.Common.GetValueOrDefault(reply) ?? [];
+}
+
+internal static class SimulatedDevices
+{
+    public static readonly List<SimulatedDevice> All =
+    [
+        Device(1001, "AlloyRise75", "Keyboard", "0A01", "0100",
+            a: ["Lights1", "Lights2", "Lights3", "Keys", "KeysSetting"], b: [], c: []),
+        Device(1002, "PulsefireHaste2", "Mouse", "0B01", "0100",
+            a: ["Lights1", "Lights2", "Lights3", "Keys", "KeysSetting", "MotionSensor"], b: ["MotionSensor"], c: []),
+        Device(1003, "CloudIII", "Headset", "03CC", "0100",
+            a: [], b: ["AudioSetting"], c: []),
+        Device(1004, "QuadCast2S", "Microphone", "0D84", "0100",
+            a: ["Lights1", "Lights2", "Lights3"], b: ["AudioSetting"], c: []),
+        // ClutchTalonConfiguration asks for primary firmware 24900 (0x6144) or later.
+        Device(1005, "ClutchTalon", "Gamepad", "0C01", "6200",
+            a: ["Keys"], b: [], c: ["KeyCalibration"]),
+    ];
+
+    /// <summary>
+    /// Starting values shared by every device, by reply type.
+    /// </summary>
+    public static readonly Dictionary<string, Dictionary<string, object?>> Common = new()
+    {
+        ["LightingEffectControlLEDBrightnessInformationResponse"] = new() { ["Brightness"] = 100 },
+        ["WirelessRFConnectionStatus"] = new() { ["Connected"] = true },
+        ["WirelessRFBatteryInformation"] = new() { ["BatteryLevel"] = 100, ["LowBatteryWarningThreshold"] = 10 },
+        ["AudioInputLevelResponse"] = new() { ["Level"] = 50 },
+        ["AudioOutputLevelResponse"] = new() { ["Level"] = 50 },
+        ["AudioInputMonitoringLevelResponse"] = new() { ["Level"] = 50 },
+        ["AudioInputMonitoringBalanceLevelResponse"] = new() { ["Level"] = 50 },
+        ["AudioOutputChatMixSettingsResponse"] = new() { ["Level"] = 50 },
+    };
+
+    private static SimulatedDevice Device(ulong baseId, string product, string category, string productId, string firmware,
+                                          string[] a, string[] b, string[] c) =>
+        new(baseId, new()
+        {
+            ["DeviceId"] = baseId.ToString(),
+            ["Product"] = product,
+            ["Category"] = category,
+            ["UsbVendorId"] = "1209",
+            ["PrimaryUsbProductId"] = productId,
+            ["SecondaryUsbProductId"] = productId,
+            ["PrimaryFirmwareVersion"] = firmware,
+            ["SecondaryFirmwareVersion"] = firmware,
+            ["MainHidSourceWorkingState"] = 0,
+            ["SkuColor"] = 0,
+            ["CountryCode"] = 0,
+            ["SupportFeaturesA"] = a,
+            ["SupportFeaturesB"] = b,
+            ["SupportFeaturesC"] = c,
+        }, new() { ["DeviceSerialNumberResponse"] = new() { ["SerialNumber"] = "SN" + baseId } });
+
+    /// <summary>
+    /// A device's entry in the firmware update summary: the state left at its first value, as no
+    /// update is known.
+    /// </summary>
+    public static Dictionary<string, object?> FirmwareStatus(ulong baseId) => new() { ["BaseId"] = baseId };
+
+    /// <summary>
+    /// The information of a product shown in the virtual demo: that of the simulated device of the
+    /// product, else only the product under a numeric id.
+    /// </summary>
+    public static Dictionary<string, object?> VirtualDevice(object product) =>
+        All.FirstOrDefault(d => string.Equals((string)d.Information["Product"]!, product.ToString(), StringComparison.OrdinalIgnoreCase))?.Information
+        ?? new() { ["DeviceId"] = (900000 + Convert.ToInt32(product)).ToString(), ["Product"] = product };
+}
