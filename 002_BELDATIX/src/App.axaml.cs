@@ -283,7 +283,7 @@ public class App : Application
         _lastTrayIconClickedTimeStamp = DateTime.Now;
     }
 
-    private static void ApplyLanguage(SettingsStorage settingsStorage, Action lananguageChanged)
+    private static void ApplyLanguage(SettingsStorage settingsStorage, System.Action lananguageChanged)
     {
         LocalizationManager.ChangeLanguage(settingsStorage.SelectedLanguageIdx);
         LocalizationManager.LanguageChanged += lananguageChanged;

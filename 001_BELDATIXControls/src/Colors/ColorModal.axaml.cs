@@ -32,7 +32,7 @@ namespace BELDATIX.Controls.Colors
             set => SetValue(ColorProperty, value);
         }
         public static readonly StyledProperty<ObservableCollection<ColorItem>> ColorPaletteProperty =
-            AvaloniaProperty.Register<GradientEditor, ObservableCollection<ColorItem>>(
+            AvaloniaProperty.Register<ColorModal, ObservableCollection<ColorItem>>(
                 nameof(ColorPalette),
                 defaultBindingMode: Avalonia.Data.BindingMode.TwoWay);
 

@@ -27,7 +27,7 @@ public partial class SwatchListBoxItem : ListBoxItem
         set
         {
             _listMode = value;
-            Height = value == SwatchListMode.Circles ? 32 : 26;
+            Height = value == SwatchListMode.Circle ? 32 : 26;
             UpdatePseudoClasses();
         }
     }
@@ -50,7 +50,7 @@ public partial class SwatchListBoxItem : ListBoxItem
 
         // Insert items use the circle styling even in bar mode, so the hover and selection
         // backgrounds apply to them too.
-        PseudoClasses.Set(":circle", _listMode == SwatchListMode.Circles || (data?.ColorType == ColorType.Insert));
+        PseudoClasses.Set(":circle", _listMode == SwatchListMode.Circle || (data?.ColorType == ColorType.Insert));
         PseudoClasses.Set(":showselectionbg", _showSelectionBackground);
     }
 
@@ -104,7 +104,7 @@ public partial class SwatchListBoxItem : ListBoxItem
             // again.
             ctrl.Width = double.NaN;
             ctrl.Height = double.NaN;
-            if (ListMode == SwatchListMode.Circles)
+            if (ListMode == SwatchListMode.Circle)
             {
                 ctrl.Width = 20;
                 ctrl.Height = 20;

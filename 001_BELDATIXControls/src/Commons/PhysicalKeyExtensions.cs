@@ -19,12 +19,12 @@ public static class PhysicalKeyExtensions
 
         // Numpad digits get an "NP" prefix, so Numpad3 gives "NP3", which keeps them apart from
         // the top-row digits.
-        if (key >= PhysicalKey.Numpad0 && key <= PhysicalKey.Numpad9)
-            return "NP" + (char)('0' + (key - PhysicalKey.Numpad0));
+        if (key >= PhysicalKey.NumPad0 && key <= PhysicalKey.NumPad9)
+            return "NP" + (char)('0' + (key - PhysicalKey.NumPad0));
 
-        // Letter and function-key names equal their labels once the "Key" prefix is absent from
-        // the enum name. KeyA, however, prints as "KeyA" through ToString.
-        if (key >= PhysicalKey.KeyA && key <= PhysicalKey.KeyZ)
+        // Letter and function-key names equal their labels, so ToString gives them directly; A
+        // prints as "A".
+        if (key >= PhysicalKey.A && key <= PhysicalKey.Z)
             return key.ToString();
 
         if (key >= PhysicalKey.F1 && key <= PhysicalKey.F24)
@@ -85,15 +85,15 @@ public static class PhysicalKeyExtensions
             PhysicalKey.ArrowRight => "→",
             PhysicalKey.ArrowUp => "↑",
             PhysicalKey.NumLock => "LOCK",
-            PhysicalKey.NumpadAdd => "NP+",
-            PhysicalKey.NumpadClear => "LOCK",
-            PhysicalKey.NumpadComma => "NP,",
-            PhysicalKey.NumpadDecimal => "NP.",
-            PhysicalKey.NumpadDivide => "NP/",
-            PhysicalKey.NumpadEnter => "NP↵",
-            PhysicalKey.NumpadEqual => "NP=",
-            PhysicalKey.NumpadMultiply => "NP*",
-            PhysicalKey.NumpadSubtract => "NP-",
+            PhysicalKey.NumPadAdd => "NP+",
+            PhysicalKey.NumPadClear => "LOCK",
+            PhysicalKey.NumPadComma => "NP,",
+            PhysicalKey.NumPadDecimal => "NP.",
+            PhysicalKey.NumPadDivide => "NP/",
+            PhysicalKey.NumPadEnter => "NP↵",
+            PhysicalKey.NumPadEqual => "NP=",
+            PhysicalKey.NumPadMultiply => "NP*",
+            PhysicalKey.NumPadSubtract => "NP-",
             PhysicalKey.Escape => "ESC",
             PhysicalKey.PrintScreen => "PRINT",
             PhysicalKey.ScrollLock => "SCRLK",

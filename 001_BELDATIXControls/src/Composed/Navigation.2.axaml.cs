@@ -180,5 +180,244 @@ namespace BELDATIX.Controls.Composed
 
         public static readonly StyledProperty<object> SettingsClickedCommandParameterProperty =
             AvaloniaProperty.Register<Navigation, object>(nameof(SettingsClickedCommandParameter));
+    
+
+        public bool IsCollapsed
+        {
+            get => GetValue(IsCollapsedProperty);
+            set => SetValue(IsCollapsedProperty, value);
+        }
+
+        public bool IsBeta
+        {
+            get => GetValue(IsBetaProperty);
+            set => SetValue(IsBetaProperty, value);
+        }
+
+        public ICommand Command
+        {
+            get => GetValue(CommandProperty);
+            set => SetValue(CommandProperty, value);
+        }
+
+        public object CommandParameter
+        {
+            get => GetValue(CommandParameterProperty);
+            set => SetValue(CommandParameterProperty, value);
+        }
+
+        private ObservableCollection<INavigationItem> _generalItems;
+
+        public ObservableCollection<INavigationItem> GeneralItems
+        {
+            get => _generalItems;
+            set => SetAndRaise(GeneralItemsProperty, ref _generalItems, value);
+        }
+
+        private ObservableCollection<INavigationItem> _visibleGeneralItems;
+
+        private ObservableCollection<INavigationItem> VisibleGeneralItems
+        {
+            get => _visibleGeneralItems;
+            set => SetAndRaise(VisibleGeneralItemsProperty, ref _visibleGeneralItems, value);
+        }
+
+        public bool ShowProfile
+        {
+            get => GetValue(ShowProfileProperty);
+            set => SetValue(ShowProfileProperty, value);
+        }
+
+        public string ProfileHeaderText
+        {
+            get => GetValue(ProfileHeaderTextProperty);
+            set => SetValue(ProfileHeaderTextProperty, value);
+        }
+
+        private ObservableCollection<INavigationItem> _profileItems;
+
+        public ObservableCollection<INavigationItem> ProfileItems
+        {
+            get => _profileItems;
+            set => SetAndRaise(ProfileItemsProperty, ref _profileItems, value);
+        }
+
+        private ObservableCollection<INavigationItem> _visibleProfileItems;
+
+        private ObservableCollection<INavigationItem> VisibleProfileItems
+        {
+            get => _visibleProfileItems;
+            set => SetAndRaise(VisibleProfileItemsProperty, ref _visibleProfileItems, value);
+        }
+
+        public bool ShowDevices
+        {
+            get => GetValue(ShowDevicesProperty);
+            set => SetValue(ShowDevicesProperty, value);
+        }
+
+        public string DevicesHeaderText
+        {
+            get => GetValue(DevicesHeaderTextProperty);
+            set => SetValue(DevicesHeaderTextProperty, value);
+        }
+
+        private ObservableCollection<INavigationItem> _deviceItems;
+
+        public ObservableCollection<INavigationItem> DeviceItems
+        {
+            get => _deviceItems;
+            set => SetAndRaise(DeviceItemsProperty, ref _deviceItems, value);
+        }
+
+        private ObservableCollection<INavigationItem> _visibleDeviceItems;
+
+        private ObservableCollection<INavigationItem> VisibleDeviceItems
+        {
+            get => _visibleDeviceItems;
+            set => SetAndRaise(VisibleDeviceItemsProperty, ref _visibleDeviceItems, value);
+        }
+
+        public bool ShowPairedDevices
+        {
+            get => GetValue(ShowPairedDevicesProperty);
+            set => SetValue(ShowPairedDevicesProperty, value);
+        }
+
+        public string PairedDevicesHeaderText
+        {
+            get => GetValue(PairedDevicesHeaderTextProperty);
+            set => SetValue(PairedDevicesHeaderTextProperty, value);
+        }
+
+        private ObservableCollection<INavigationItem> _pairedDeviceItems;
+
+        public ObservableCollection<INavigationItem> PairedDeviceItems
+        {
+            get => _pairedDeviceItems;
+            set => SetAndRaise(PairedDeviceItemsProperty, ref _pairedDeviceItems, value);
+        }
+
+        private ObservableCollection<INavigationItem> _visiblePairedDeviceItems;
+
+        private ObservableCollection<INavigationItem> VisiblePairedDeviceItems
+        {
+            get => _visiblePairedDeviceItems;
+            set => SetAndRaise(VisiblePairedDeviceItemsProperty, ref _visiblePairedDeviceItems, value);
+        }
+
+        public bool ShowApps
+        {
+            get => GetValue(ShowAppsProperty);
+            set => SetValue(ShowAppsProperty, value);
+        }
+
+        public string AppsHeaderText
+        {
+            get => GetValue(AppsHeaderTextProperty);
+            set => SetValue(AppsHeaderTextProperty, value);
+        }
+
+        private ObservableCollection<INavigationItem> _appItems;
+
+        public ObservableCollection<INavigationItem> AppItems
+        {
+            get => _appItems;
+            set => SetAndRaise(AppItemsProperty, ref _appItems, value);
+        }
+
+        private ObservableCollection<INavigationItem> _visibleAppItems;
+
+        private ObservableCollection<INavigationItem> VisibleAppItems
+        {
+            get => _visibleAppItems;
+            set => SetAndRaise(VisibleAppItemsProperty, ref _visibleAppItems, value);
+        }
+
+        public string SoundItemText
+        {
+            get => GetValue(SoundItemTextProperty);
+            set => SetValue(SoundItemTextProperty, value);
+        }
+
+        public string SoundItemIconPath
+        {
+            get => GetValue(SoundItemIconPathProperty);
+            set => SetValue(SoundItemIconPathProperty, value);
+        }
+
+        public bool IsSoundItemVisible
+        {
+            get => GetValue(IsSoundItemVisibleProperty);
+            set => SetValue(IsSoundItemVisibleProperty, value);
+        }
+
+        private ISoundDeviceItem _selectedOutputSoundDeviceItem;
+
+        public ISoundDeviceItem SelectedOutputSoundDeviceItem
+        {
+            get => _selectedOutputSoundDeviceItem;
+            set => SetAndRaise(SelectedOutputSoundDeviceItemProperty, ref _selectedOutputSoundDeviceItem, value);
+        }
+
+        private ISoundDeviceItem _selectedInputSoundDeviceItem;
+
+        public ISoundDeviceItem SelectedInputSoundDeviceItem
+        {
+            get => _selectedInputSoundDeviceItem;
+            set => SetAndRaise(SelectedInputSoundDeviceItemProperty, ref _selectedInputSoundDeviceItem, value);
+        }
+
+        private ObservableCollection<ISoundDeviceItem> _outputSoundDeviceItems;
+
+        public ObservableCollection<ISoundDeviceItem> OutputSoundDeviceItems
+        {
+            get => _outputSoundDeviceItems;
+            set => SetAndRaise(OutputSoundDeviceItemsProperty, ref _outputSoundDeviceItems, value);
+        }
+
+        private ObservableCollection<ISoundDeviceItem> _inputSoundDeviceItems;
+
+        public ObservableCollection<ISoundDeviceItem> InputSoundDeviceItems
+        {
+            get => _inputSoundDeviceItems;
+            set => SetAndRaise(InputSoundDeviceItemsProperty, ref _inputSoundDeviceItems, value);
+        }
+
+        public string SettingsItemText
+        {
+            get => GetValue(SettingsItemTextProperty);
+            set => SetValue(SettingsItemTextProperty, value);
+        }
+
+        public string SettingsItemIconPath
+        {
+            get => GetValue(SettingsItemIconPathProperty);
+            set => SetValue(SettingsItemIconPathProperty, value);
+        }
+
+        public bool IsSettingsItemVisible
+        {
+            get => GetValue(IsSettingsItemVisibleProperty);
+            set => SetValue(IsSettingsItemVisibleProperty, value);
+        }
+
+        public bool IsAttentionNeededForSettings
+        {
+            get => GetValue(IsAttentionNeededForSettingsProperty);
+            set => SetValue(IsAttentionNeededForSettingsProperty, value);
+        }
+
+        public ICommand SettingsClickedCommand
+        {
+            get => GetValue(SettingsClickedCommandProperty);
+            set => SetValue(SettingsClickedCommandProperty, value);
+        }
+
+        public object SettingsClickedCommandParameter
+        {
+            get => GetValue(SettingsClickedCommandParameterProperty);
+            set => SetValue(SettingsClickedCommandParameterProperty, value);
+        }
     }
 }

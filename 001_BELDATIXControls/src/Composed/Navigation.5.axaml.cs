@@ -7,6 +7,12 @@ namespace BELDATIX.Controls.Composed;
 [PseudoClasses(":collapsed")]
 public partial class Navigation : UserControl
 {
+    public static readonly DirectProperty<Navigation, Control?> SelectedContentProperty =
+        AvaloniaProperty.RegisterDirect<Navigation, Control?>(nameof(SelectedContent), o => o.SelectedContent, (o, v) => o.SelectedContent = v);
+
+    public static readonly DirectProperty<Navigation, GridLength?> OpenPaneLengthProperty =
+        AvaloniaProperty.RegisterDirect<Navigation, GridLength?>(nameof(OpenPaneLength), o => o.OpenPaneLength, (o, v) => o.OpenPaneLength = v);
+
     private Control? _selectedContent;
     private GridLength? _openPaneLength;
 

@@ -5,7 +5,6 @@ using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.Threading;
 using CommunityToolkit.Mvvm.ComponentModel;
-using BELDATIX.Extensions;
 using BELDATIX.Controls.Collection;
 
 namespace BELDATIX.Controls.Composed;

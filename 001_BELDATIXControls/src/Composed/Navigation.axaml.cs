@@ -5,7 +5,6 @@ using Avalonia.Interactivity;
 using BELDATIX.Controls.Collection;
 using BELDATIX.Controls.Composed.Models;
 using BELDATIX.Controls.Dialogs;
-using BELDATIX.MVVM;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;

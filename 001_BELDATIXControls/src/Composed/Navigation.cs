@@ -10,9 +10,9 @@ using Avalonia.Controls.Primitives;
 using Avalonia.Data;
 using Avalonia.Input;
 using Avalonia.Interactivity;
-using BELDATIX.Controls.Automation;
 using BELDATIX.Controls.Collection;
 using BELDATIX.Controls.Commons;
+using BELDATIX.Controls.Composed.Models;
 
 namespace BELDATIX.Controls.Composed
 {
@@ -60,21 +60,12 @@ namespace BELDATIX.Controls.Composed
 
         #region SelectedItem
 
-        /// <summary>
-        /// Defines the <see cref="SelectedItem"/> property.
-        /// </summary>
-        public static readonly DirectProperty<Navigation, object?> SelectedItemProperty =
-            SelectingItemsControl.SelectedItemProperty.AddOwner<Navigation>(
-                o => o.SelectedItem,
-                (o, v) => o.SelectedItem = v,
-                defaultBindingMode: BindingMode.TwoWay);
-
-        private object? _selectedItem;
+        private INavigationItem? _selectedItem;
 
         /// <summary>
         /// Gets or sets the selected item.
         /// </summary>
-        public object? SelectedItem
+        public INavigationItem? SelectedItem
         {
             get => _selectedItem;
             set => SetAndRaise(SelectedItemProperty, ref _selectedItem, value);

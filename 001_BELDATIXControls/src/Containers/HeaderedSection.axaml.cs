@@ -8,7 +8,7 @@ namespace BELDATIX.Controls.Containers
     /// Card-style section: template draws a themed rounded border, an optional title row with a
     /// help icon, and the content below it.
     /// </summary>
-    public class HeaderedSection : ContentControl
+    public partial class HeaderedSection : ContentControl
     {
         private bool _isHeaderVisible;
         private bool _isHelperVisible;

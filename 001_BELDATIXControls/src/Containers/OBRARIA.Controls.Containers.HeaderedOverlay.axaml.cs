@@ -95,7 +95,7 @@ public class HeaderedOverlay : ContentControl
     private TextBox _PART_HeaderText;
     private StackPanel _PART_HeaderLabel;
     private ActionIcon _PART_HeaderEdit;
-    private BELDATIX.Controls.Text.TextBox _PART_SearchBox;
+    private BELDATIX.Controls.Text.TinyTextBox _PART_SearchBox;
 
     public HeaderedOverlay()
     {
@@ -109,7 +109,7 @@ public class HeaderedOverlay : ContentControl
         _PART_HeaderEdit = e.NameScope.Find<ActionIcon>("PART_HeaderEdit");
         _PART_HeaderText = e.NameScope.Find<TextBox>("PART_HeaderText");
         _PART_HeaderLabel = e.NameScope.Find<StackPanel>("PART_HeaderLabel");
-        _PART_SearchBox = e.NameScope.Find<BELDATIX.Controls.Text.TextBox>("PART_SearchBox");
+        _PART_SearchBox = e.NameScope.Find<BELDATIX.Controls.Text.TinyTextBox>("PART_SearchBox");
 
         if(_PART_HeaderEdit is null || _PART_HeaderLabel is null || _PART_HeaderText is null || _PART_SearchBox is null)
         {

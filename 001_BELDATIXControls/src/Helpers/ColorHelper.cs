@@ -72,7 +72,7 @@ internal class ColorHelper
 
     internal static Color GetSystemColor()
     {
-        if (Application.Current!.TryGetResource("SystemAccentColor", out var value) && value is Color color)
+        if (Application.Current!.TryGetResource("SystemAccentColor", Application.Current.ActualThemeVariant, out var value) && value is Color color)
             return color;
 
         // Used when the app resources have no SystemAccentColor entry.

@@ -8,4 +8,5 @@ public enum MacroActionType
     None = 0,
     Down = 1,
     Up = 2,
+    Toggle = 3,
 }

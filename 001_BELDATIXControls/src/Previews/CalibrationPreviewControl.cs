@@ -8,6 +8,7 @@ using Avalonia.Controls.Shapes;
 using Avalonia.Input;
 using Avalonia.Media;
 using BELDATIX.Controls.Helpers;
+using BELDATIX.Controls.Previews.ClutchTachi;
 using BELDATIX.Controls.Previews.Commons;
 using BELDATIX.Controls.Previews.Models;
 
@@ -267,8 +268,9 @@ public class CalibrationPreviewControl : Control
         _originToRenderMap.Add(originButtonElement, renderElement);
 
         // The button keeps the origin size, and the Viewbox scales it to the rendered size.
-        var calibrationButton = new CalibrationButton(originButtonElement)
+        var calibrationButton = new CalibrationButton
         {
+            Key = originButtonElement,
             Width = originButtonElement.Size.Width,
             Height = originButtonElement.Size.Height
         };

@@ -9,7 +9,6 @@ using Avalonia.Styling;
 using Avalonia.Svg;
 using Avalonia.Threading;
 using Avalonia.Collections;
-using BELDATIX.Controls.Controls;
 using BELDATIX.Controls.Dialogs;
 using BELDATIX.Controls.Helpers;
 using BELDATIX.Controls.Image;

@@ -1,4 +1,3 @@
-using BELDATIX.Controls.BELDATIX_Style;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Data;

@@ -7,11 +7,6 @@ namespace BELDATIX.Controls.Sliders
 {
     public partial class BalanceSlider : Slider
     {
-        public BalanceSlider()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Brush factories for the slider's themed track, thumb, shading and highlight. Each call
         /// returns a new brush, so no two users share one instance.

@@ -7,6 +7,7 @@ using Avalonia.Controls;
 using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.Metadata;
+using Avalonia.Controls.Metadata;
 using Avalonia.Layout;
 using Avalonia.Media;
 using Avalonia.Threading;
@@ -22,7 +23,7 @@ namespace BELDATIX.Controls.Sliders
     /// from this class's XAML half.
     /// </summary>
     [PseudoClasses(":down")]
-    public class CenteredBalanceSlider : Slider
+    public partial class CenteredBalanceSlider : Slider
     {
     }
 }

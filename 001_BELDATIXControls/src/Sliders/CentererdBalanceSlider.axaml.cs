@@ -4,7 +4,7 @@ using Avalonia.Media;
 
 namespace BELDATIX.Controls.Sliders
 {
-	public partial class CenteredBalanceSlider : global::Avalonia.Controls.Slider
+	public partial class CenteredBalanceSlider : Slider
 	{
 		/// <summary>
 		/// Factories for the brushes used by the slider's look; each call returns a new brush, so

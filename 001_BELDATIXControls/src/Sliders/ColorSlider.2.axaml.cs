@@ -18,7 +18,7 @@ namespace BELDATIX.Controls.Sliders
     using Avalonia.Styling;
     using Avalonia.Markup.Xaml;
     
-    public partial class ColorSlider : Avalonia.Controls.Slider
+    public partial class ColorSlider : Slider
     {
         public ColorSlider() => InitializeComponent();
         public ColorSlider(global::System.IServiceProvider serviceProvider) => InitializeComponent(serviceProvider);

@@ -5,12 +5,6 @@ namespace BELDATIX.Controls.Sliders
 {
     public partial class ColorSlider : Slider
     {
-        public ColorSlider()
-        {
-            // Loads the AXAML resources and styles that restyle the stock template.
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Reuses the stock Slider theme; without this the subclass gets no template.
         /// </summary>

@@ -13,7 +13,6 @@ using Avalonia.Media.Imaging;
 using Avalonia.Styling;
 using Avalonia.Threading;
 using BELDATIX.Controls.Converters;
-using BELDATIX.Controls.Extensions;
 
 namespace BELDATIX.Controls.Sliders;
 

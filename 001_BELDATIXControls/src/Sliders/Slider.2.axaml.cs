@@ -8,8 +8,6 @@ using Avalonia.Media;
 using Avalonia.Styling;
 using BELDATIX.Controls.Converters;
 using BELDATIX.Controls.Sliders.Converters;
-using BELDATIX.Interfaces;
-using BELDATIX.ViewModels.Controls;
 using System;
 using System.Linq;
 

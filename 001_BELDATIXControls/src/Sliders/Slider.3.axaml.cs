@@ -230,13 +230,6 @@ namespace BELDATIX.Controls.Sliders
             target.Bind(targetProperty, new TemplateBinding(sourceProperty) { Mode = mode }.ProvideValue());
         }
 
-        private static void BindResource(Control target, AvaloniaProperty property, string key)
-        {
-            // An observable resource follows theme changes at runtime. At Template priority, local
-            // values and styles can override it.
-            target.Bind(property, target.GetResourceObservable(key), BindingPriority.Template);
-        }
-
         private static void SetTheme(Slider slider, StyledElement target, string key)
         {
             // The resource is resolved once from the slider at build time. Later theme-resource

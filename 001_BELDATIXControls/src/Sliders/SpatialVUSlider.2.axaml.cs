@@ -15,7 +15,6 @@ using Avalonia.Media.Immutable;
 using Avalonia.Styling;
 using Avalonia.VisualTree;
 using Avalonia.Controls.Mixins;
-using BELDATIX.Extensions;
 using Color = Avalonia.Media.Color;
 using Brushes = Avalonia.Media.Brushes;
 

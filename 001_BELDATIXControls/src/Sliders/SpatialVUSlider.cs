@@ -1,6 +1,7 @@
 using System;
 using Avalonia;
 using Avalonia.Automation.Peers;
+using Avalonia.Controls.Automation.Peers;
 using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
@@ -18,12 +19,6 @@ public class SpatialVUSliderAutomationPeer : SliderAutomationPeer
 {
     public SpatialVUSliderAutomationPeer(SpatialVUSlider owner) : base(owner)
     {
-    }
-
-    protected override AutomationPeer OnCreatePeerForChild(Control child, Control? requestor)
-    {
-        // The child peer comes straight from the base slider peer.
-        return base.OnCreatePeerForChild(child, requestor);
     }
 
     protected override string GetClassNameCore()

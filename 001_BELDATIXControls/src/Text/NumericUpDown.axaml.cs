@@ -4,13 +4,6 @@ namespace BELDATIX.Controls.Text;
 
 public partial class NumericUpDown : Avalonia.Controls.NumericUpDown
 {
-    public NumericUpDown()
-    {
-        // Called in the constructor so the keys exist before the control template is applied and
-        // looks them up.
-        AddBrushResources();
-    }
-
     /// <summary>
     /// Registers the brushes used by the control template; most follow shared colour resources
     /// </summary>

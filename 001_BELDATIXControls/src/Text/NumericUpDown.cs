@@ -5,8 +5,6 @@ using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Media;
 using Avalonia.Styling;
 
-using BELDATIX.Controls.Bases;
-using BELDATIX.Controls.Modern;
 
 using System;
 
@@ -60,6 +58,9 @@ public partial class NumericUpDown : Avalonia.Controls.NumericUpDown
     public NumericUpDown() : base()
     {
         InitializeComponent();
+        // Called in the constructor, after InitializeComponent has set Resources, so the keys
+        // exist before the control template is applied and looks them up.
+        AddBrushResources();
     }
 
     /// <summary>

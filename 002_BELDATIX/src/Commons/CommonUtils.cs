@@ -22,111 +22,107 @@ using CommunityToolkit.Mvvm.Messaging;
 using CommunicationHub;
 using Avalonia.Threading;
 using BELDATIX.Common.Lights;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
+using Action = System.Action;
 
 namespace BELDATIX.Commons;
 
-internal class CommonUtils
+internal static class CommonUtils
 {
     /// <summary>
     /// These are fixed descriptions of devices for running without hardware. The IDs are
     /// consecutive so that each mock device is distinct from the others.
     /// </summary>
     internal static readonly DeviceInformation MOCK_KEYBOARD_INFO = new(
-        DeviceId: 7799076, 
-        PrimaryFirmwareVersion: 1008, 
-        SecondaryFirmwareVersion: 4000, 
-        Category: ProductCategory.Keyboard, 
-        Product: Products.KontrolTYM, 
-        SKUCountryCode: CountryCode.SE, 
-        SKUColor: SKUColor.Black, 
-        Features: 
+        baseId: 7799076, 
+        vid: 1008, 
+        pid: 4000, 
+        category: ProductCategory.Keyboard, 
+        deviceModel: Products.KontrolTYM, 
+        countryCode: CountryCode.SE, 
+        skuColor: SKUColor.Black, 
+        supportedFeatures: 
         [
             ConfigFeature.HotKeys, 
             ConfigFeature.KeyAssignOnboard
-        ], 
-        IsWirelessProduct: false);
+        ]);
     
     internal static readonly DeviceInformation MOCK_MOUSE_INFO = new(
-        DeviceId: 7799077, 
-        PrimaryFirmwareVersion: 1008, 
-        SecondaryFirmwareVersion: 2967, 
-        Category: ProductCategory.Mouse, 
-        Product: Products.BELDATIX_Command, 
-        SKUCountryCode: CountryCode.SE, 
-        SKUColor: SKUColor.Black, 
-        Features: [
+        baseId: 7799077, 
+        vid: 1008, 
+        pid: 2967, 
+        category: ProductCategory.Mouse, 
+        deviceModel: Products.BELDATIX_Command, 
+        countryCode: CountryCode.SE, 
+        skuColor: SKUColor.Black, 
+        supportedFeatures: [
             ConfigFeature.HotKeys, 
             ConfigFeature.KeyAssignOnboard, 
             ConfigFeature.DPITune
-        ], 
-        IsWirelessProduct: false);    
+        ]);    
     
     /// <summary>
     /// The name of this mock says DAC, but its category is MousePad. IsDeviceAlive treats the
     /// MousePad category as always alive.
     /// </summary>
     internal static readonly DeviceInformation MOCK_DAC_INFO = new(
-        DeviceId: 7799078, 
-        PrimaryFirmwareVersion: 1008, 
-        SecondaryFirmwareVersion: 2238, 
-        Category: ProductCategory.MousePad, 
-        Product: Products.Kontrol_S500, 
-        SKUCountryCode: CountryCode.TW, 
-        SKUColor: SKUColor.Black, 
-        Features: [
+        baseId: 7799078, 
+        vid: 1008, 
+        pid: 2238, 
+        category: ProductCategory.MousePad, 
+        deviceModel: Products.Kontrol_S500, 
+        countryCode: CountryCode.TW, 
+        skuColor: SKUColor.Black, 
+        supportedFeatures: [
             ConfigFeature.HotKeys, 
             ConfigFeature.KeyAssignOnboard, 
             ConfigFeature.Light, 
             ConfigFeature.Equalizer, 
             ConfigFeature.AudioEngine
-        ], 
-        IsWirelessProduct: false);    
+        ]);    
     
     internal static readonly DeviceInformation MOCK_GAMEPAD_INFO = new(
-        DeviceId: 7799079, 
-        PrimaryFirmwareVersion: 1008, 
-        SecondaryFirmwareVersion: 2241, 
-        Category: ProductCategory.GamePad, 
-        Product: Products.TechMade_USB_Gamepad, 
-        SKUCountryCode: CountryCode.Unknown, 
-        SKUColor: SKUColor.Black, 
-        Features: [
+        baseId: 7799079, 
+        vid: 1008, 
+        pid: 2241, 
+        category: ProductCategory.GamePad, 
+        deviceModel: Products.TechMade_USB_Gamepad, 
+        countryCode: CountryCode.Unknown, 
+        skuColor: SKUColor.Black, 
+        supportedFeatures: [
             ConfigFeature.HotKeys, 
             ConfigFeature.Vibration, 
             ConfigFeature.Socd, 
             ConfigFeature.AudioEngine
-        ], 
-        IsWirelessProduct: false);
+        ]);
     
     internal static readonly DeviceInformation MOCK_MIC_INFO = new(
-        DeviceId: 7799080, 
-        PrimaryFirmwareVersion: 1008, 
-        SecondaryFirmwareVersion: 3008, 
-        Category: ProductCategory.Microphone, 
-        Product: Products.BELDATIX_NS500, 
-        SKUCountryCode: CountryCode.Unknown, 
-        SKUColor: SKUColor.Black, 
-        Features: [
+        baseId: 7799080, 
+        vid: 1008, 
+        pid: 3008, 
+        category: ProductCategory.Microphone, 
+        deviceModel: Products.BELDATIX_NS500, 
+        countryCode: CountryCode.Unknown, 
+        skuColor: SKUColor.Black, 
+        supportedFeatures: [
             ConfigFeature.HotKeys, 
             ConfigFeature.Light
-        ], 
-        IsWirelessProduct: false);    
+        ]);    
     
     internal static readonly DeviceInformation MOCK_HEADSET_INFO = new(
-        DeviceId: 7799081, 
-        PrimaryFirmwareVersion: 1008, 
-        SecondaryFirmwareVersion: 2753, 
-        Category: ProductCategory.HeadSet, 
-        Product: Products.TechMade_TH500, 
-        SKUCountryCode: CountryCode.Unknown, 
-        SKUColor: SKUColor.Black, 
-        Features: [
+        baseId: 7799081, 
+        vid: 1008, 
+        pid: 2753, 
+        category: ProductCategory.HeadSet, 
+        deviceModel: Products.TechMade_TH500, 
+        countryCode: CountryCode.Unknown, 
+        skuColor: SKUColor.Black, 
+        supportedFeatures: [
             ConfigFeature.HotKeys, 
             ConfigFeature.Light, 
             ConfigFeature.Equalizer, 
             ConfigFeature.AudioEngine
-        ], 
-        IsWirelessProduct: false);
+        ]);
     
     /// <summary>
     /// This runs the action inline when the caller is already on the UI thread. Otherwise it queues
@@ -220,18 +216,18 @@ internal class CommonUtils
         return new Models.Keys.KeyAssignment(new UnifiedKey(keyCode), isBaseLayerInaccessible);
     }
     
-    public static Models.Keys.KeyAssignment CreateKeyAssignment(Object keyCode, bool isBaseLayerInaccessible, bool isFnLayerInaccessible, string fnLayerName = "", string? fnLayerIconPath = null)
+    public static Models.Keys.KeyAssignment CreateKeyAssignment(Object keyCode, bool isBaseLayerInaccessible, bool isFnLayerInaccessible, string fnLayerName = "", string? iconPath = null)
     {
-        return new Models.Keys.KeyAssignment(new UnifiedKey(keyCode), isBaseLayerInaccessible, isFnLayerInaccessible, fnLayerName, fnLayerIconPath);
+        return new Models.Keys.KeyAssignment(new UnifiedKey(keyCode), isBaseLayerInaccessible, isFnLayerInaccessible, fnLayerName, iconPath);
     }
 
     /// <summary>
     /// The key symbol name is stored together with the code as a tuple. This lets the same key code
     /// carry a different label.
     /// </summary>
-    public static Models.Keys.KeyAssignment CreateKeyAssignment(KeyboardKeyCode keyCode, string keySymbolName, bool isBaseLayerInaccessible, bool isFnLayerInaccessible, string fnLayerName = "", string? fnLayerIconPath = null)
+    public static Models.Keys.KeyAssignment CreateKeyAssignment(KeyboardKeyCode keyCode, string keySymbolName, bool isBaseLayerInaccessible, bool isFnLayerInaccessible, string fnLayerName = "", string? iconPath = null)
     {
-        return new Models.Keys.KeyAssignment(new UnifiedKey((keyCode, keySymbolName)), isBaseLayerInaccessible, isFnLayerInaccessible, fnLayerName, fnLayerIconPath);
+        return new Models.Keys.KeyAssignment(new UnifiedKey((keyCode, keySymbolName)), isBaseLayerInaccessible, isFnLayerInaccessible, fnLayerName, iconPath);
     }
 
     /// <summary>
@@ -738,6 +734,33 @@ internal class CommonUtils
             KeyboardKeyCode.RightGUI => PhysicalKey.MetaRight,
             _ => PhysicalKey.None
         };
+    }
+
+    /// <summary>
+    /// Reads the keyboard key code a layout element stands for: a UnifiedKey (a plain code or a
+    /// code with its symbol name) or a KeyAssignment's original key. Any other context gives false.
+    /// </summary>
+    internal static bool TryParseKeyboardKeyCode(this object? context, out KeyboardKeyCode keyCode)
+    {
+        var target = context switch
+        {
+            UnifiedKey unifiedKey => unifiedKey.Target,
+            Models.Keys.KeyAssignment keyAssignment => keyAssignment.OriginalKey.Target,
+            _ => null
+        };
+
+        switch (target)
+        {
+            case KeyboardKeyCode code:
+                keyCode = code;
+                return true;
+            case (KeyboardKeyCode code, string):
+                keyCode = code;
+                return true;
+            default:
+                keyCode = default;
+                return false;
+        }
     }
 
     /// <summary>

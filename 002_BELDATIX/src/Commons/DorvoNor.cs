@@ -10,11 +10,13 @@ using BELDATIX.Messages;
 using BELDATIX.Messages.General;
 using BELDATIX.Messages.Services;
 using Serilog;
+using Splat;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 using Avalonia.Controls;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Commons
 {

@@ -7,5 +7,6 @@ public enum DriverStatus
 {
     NotInstalled,
     OutOfDate,
-    UpToDate,
+    Installed,
+    AboutToRestartComputer,
 }

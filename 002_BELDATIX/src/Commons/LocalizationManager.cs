@@ -5,6 +5,7 @@ using BELDATIX.Messages;
 using BELDATIX.Models.Storages.General;
 using Splat;
 using System;
+using Action = System.Action;
 
 namespace BELDATIX.Commons
 {

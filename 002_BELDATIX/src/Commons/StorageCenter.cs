@@ -11,6 +11,7 @@ using Serilog;
 using BELDATIX.Messages;
 using CommunityToolkit.Mvvm.Messaging;
 using System.Linq;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 namespace BELDATIX.Commons;
 internal class StorageCenter
 {

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using Avalonia.Media;
 using Avalonia.Media.Imaging;
 using CommunicationHub;
-using BELDATIX.Common.Audio;
 using BELDATIX.Controls.Previews.Models;
 using BELDATIX.Models.Audio;
 

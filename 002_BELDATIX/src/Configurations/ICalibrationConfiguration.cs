@@ -5,6 +5,7 @@ using BELDATIX.Controls.Previews.Models;
 using BELDATIX.Models.General;
 using BELDATIX.Models.Storages.Calibration;
 using System.Collections.ObjectModel;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Configurations;
 

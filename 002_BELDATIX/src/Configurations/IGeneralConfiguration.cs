@@ -8,7 +8,11 @@ public interface IGeneralConfiguration
 {
     Bitmap GetVirtualDemoImage(int height);
 
-    ReadOnlyCollection<SKUColor> SupportedSKUs();
+    /// <summary>
+    /// The colours the product is sold in, the first being the default. A model that lists none
+    /// of its own comes in black.
+    /// </summary>
+    ReadOnlyCollection<SKUColor> SupportedSKUs() => new([SKUColor.Black]);
 
     /// <summary>
     /// The default of 0 sets no firmware minimum. isDongle lets an implementer require a different

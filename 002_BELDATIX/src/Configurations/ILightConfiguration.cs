@@ -16,8 +16,12 @@ public interface  ILightConfiguration
     Bitmap GetLightLayoutImage(CountryCode countryCode, SKUColor skuColor);
     ObservableCollection<LightElement> GetLightKeyLayout(CountryCode countryCode);
     ObservableCollection<EffectType> GetSupportSWEffects();
-    ObservableCollection<EffectType> GetSupportHWEffects();
-    Dictionary<EffectType, HWEffectConfiguration> GetSupportHWEffectConfigurations();
+    /// <summary>
+    /// A device that runs no effects of its own offers none; one that does lists them here and
+    /// gives each an entry in GetSupportHWEffectConfigurations.
+    /// </summary>
+    ObservableCollection<EffectType> GetSupportHWEffects() => [];
+    Dictionary<EffectType, HWEffectConfiguration> GetSupportHWEffectConfigurations() => new();
 
     bool IsSupportGetPresetMode => false;
     /// <summary>

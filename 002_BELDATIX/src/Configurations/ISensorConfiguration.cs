@@ -7,7 +7,6 @@ using BELDATIX.Controls.Previews.Models;
 
 namespace BELDATIX.Configurations;
 
-using Models.DeviceCategory.Mouse;
 
 public interface  ISensorConfiguration
 {

@@ -31,7 +31,7 @@ namespace BELDATIX.Controls
                 nameof(CurrentValue),
                 o => o.CurrentValue,
                 (o, v) => o.CurrentValue = v,
-                defaultValue: 50.0,
+                unsetValue: 50.0,
                 defaultBindingMode: BindingMode.OneWay,
                 enableDataValidation: false);
 
@@ -65,7 +65,7 @@ namespace BELDATIX.Controls
                 nameof(CurrentDPI),
                 o => o.CurrentDPI,
                 (o, v) => o.CurrentDPI = v,
-                defaultValue: 0,
+                unsetValue: 0,
                 defaultBindingMode: BindingMode.OneWay,
                 enableDataValidation: false);
 
@@ -100,7 +100,7 @@ namespace BELDATIX.Controls
                 nameof(Intervals),
                 o => o.Intervals,
                 (o, v) => o.Intervals = v,
-                defaultValue: null,
+                unsetValue: null,
                 defaultBindingMode: BindingMode.OneWay);
 
         public ObservableCollection<int> Intervals
@@ -144,7 +144,7 @@ namespace BELDATIX.Controls
                 nameof(Increments),
                 o => o.Increments,
                 (o, v) => o.Increments = v,
-                defaultValue: 50,
+                unsetValue: 50,
                 defaultBindingMode: BindingMode.OneWay);
 
         public int Increments

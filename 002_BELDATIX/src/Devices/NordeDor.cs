@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using CommunicationHub;
-using CommunicationHub.Common;
-using CommunicationHub.Common.Protocol;
 using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Commons;
 using BELDATIX.Common.Device;
@@ -25,6 +23,7 @@ using BELDATIX.ViewModels.Lights.Controls;
 using Serilog;
 using Splat;
 using BELDATIX.Extensions;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Devices {
 	/// <summary>

@@ -25,6 +25,7 @@ using BELDATIX.ViewModels.Settings.ClutchTachi;
 using System;
 using System.Linq;
 using CommunicationHub;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Extensions
 {

@@ -5,7 +5,7 @@ using BELDATIX.Configurations.Keyboards;
 using BELDATIX.Configurations.Microphones;
 using BELDATIX.Configurations.Mouses;
 using System;
-using static CommunicationHub;
+using CommunicationHub;
 
 namespace BELDATIX.Extensions
 {

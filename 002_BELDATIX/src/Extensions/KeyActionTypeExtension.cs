@@ -82,7 +82,7 @@ internal static class KeyActionTypeExtension
     /// of throwing. The presets are passed only to the macro screen.
     /// </summary>
     internal static object? GetViewModel(this KeyActionType actionType, ulong baseId, CommunicationHub.Products deviceModel,
-        ObservableCollection<MacroStorageConfig> presets)
+        ObservableCollection<MacroStorageConfig>? presets = null)
     {
         return actionType switch
         {

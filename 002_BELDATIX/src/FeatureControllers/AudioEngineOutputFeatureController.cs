@@ -244,7 +244,7 @@ public partial class AudioEngineOutputFeatureController : ObservableRecipient
     {
         CommonUtils.RunOnUIThread(() =>
         {
-            if (message.Value.baseId == BaseId)
+            if (message.Value.outputDeviceBaseId == BaseId)
             {
                 UpdateSelectedEqualizerSilently(EqualizerList.FirstOrDefault(e =>
                     e.Guid == _audioStorageData.AudioEngineCommonPreset.SelectedOutputEqualizerPresetGuid));

@@ -12,7 +12,6 @@ using BELDATIX.Common.Items;
 using BELDATIX.Configurations;
 using BELDATIX.Extensions;
 using BELDATIX.ViewModels.Audios;
-using BELDATIX.ViewModels.Helpers;
 using BELDATIX.ViewModels.Keys;
 using BELDATIX.ViewModels.Lights;
 using BELDATIX.ViewModels.Lights.Controls;
@@ -27,13 +26,13 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Diagnostics;
 using System.Linq;
-using BELDATIX.Common.Device.State;
 using BELDATIX.Common.Messages.General;
 using CommunicationHub;
 using BELDATIX.Messages.AudioEngine;
 using BELDATIX.Models.Storages;
 using BELDATIX.Models.Storages.Settings;
 using BELDATIX.Services.Drivers;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels;
 
@@ -343,7 +342,7 @@ public partial class DeviceContentViewModel : ObservableRecipient
                 if (currentFirmwareVersion < minimumRequriedVersion)
                 {
                     ToastList.Add(new ToastMessage(
-                        ToastPriority.Normal, 
+                        ToastPriority.Medium, 
                         $"Your {deviceInfo.DeviceModel.GetDisplayName()} needs an important firmware update to function properly.", 
                         true, 
                         "Download", 
@@ -471,7 +470,7 @@ public partial class DeviceContentViewModel : ObservableRecipient
         // features become tabs.
         if (deviceSetting is not null && deviceSetting.IsHardwareMode)
         {
-            supportedFeatures.AddRange(deviceInfo.SupportedFeatures.Where(f => f != ConfigFeature.Macro));
+            supportedFeatures.AddRange(deviceInfo.SupportedFeatures.Where(f => f != ConfigFeature.Keys));
         }
         else
         {
@@ -524,7 +523,7 @@ public partial class DeviceContentViewModel : ObservableRecipient
         
         // A device without the audio engine feature must not leave mic auto sleep off or meters
         // polling from an earlier device page.
-        if (!deviceInfo.SupportedFeatures.Contains(ConfigFeature.AudioEngine))
+        if (!deviceInfo.SupportedFeatures.Contains(ConfigFeature.AudioEngineSpatialSound))
         {
             await _audioEngineManager.SetMicAutoSleepEnabledAsync(true);
             await _audioEngineManager.StopMeterPolling();
@@ -712,7 +711,7 @@ public partial class DeviceContentViewModel : ObservableRecipient
             if (_loseConnectionToast is null)
             {
                 var deviceCategoryDisplayName = deviceResponse.Response.DeviceInfo.Category.GetDisplayName();
-                _loseConnectionToast = new ToastMessage(ToastPriority.Normal,
+                _loseConnectionToast = new ToastMessage(ToastPriority.Medium,
                     $"Is your {deviceCategoryDisplayName} in stealth? We’re not seeing it 🧐 Make sure it’s powered on, charged, and within range.",
                     true, "Need help?", () =>
                     {
@@ -777,9 +776,9 @@ public partial class DeviceContentViewModel : ObservableRecipient
         
         // Only summaries for this BaseId in the Passed state raise the notice; a null summary
         // raises nothing.
-        if (fwInfoList.Any(fwInfo => fwInfo.BaseId == BaseId && fwInfo.State == FirmwareUpdateState.Passed))
+        if (fwInfoList.Any(fwInfo => fwInfo.BaseId == BaseId && fwInfo.State == FirmwareUpdateState.Succeeded))
         {
-            ToastList.Add(new ToastMessage(ToastPriority.Normal, "Your device needs an important firmware update to function properly. Go to Settings/DeviceManager/Devices for more information."));
+            ToastList.Add(new ToastMessage(ToastPriority.Medium, "Your device needs an important firmware update to function properly. Go to Settings/DeviceManager/Devices for more information."));
         }
     }
 }

@@ -17,8 +17,6 @@ using BELDATIX.Assets.Languages;
 using BELDATIX.Commons;
 using BELDATIX.Common;
 using BELDATIX.Common.Device;
-using BELDATIX.Common.Device.Common;
-using BELDATIX.Common.Device.Connection;
 using BELDATIX.Common.Device.Enums;
 using BELDATIX.Common.Items;
 using BELDATIX.Controls.Composed.Models;
@@ -32,7 +30,6 @@ using BELDATIX.Messages.Services;
 using BELDATIX.Models.Apps;
 using BELDATIX.Models.Storages;
 using BELDATIX.Services;
-using BELDATIX.Services.InstantPair;
 using BELDATIX.ViewModels.Apps;
 using BELDATIX.ViewModels.InstantPair;
 using BELDATIX.ViewModels.General;
@@ -256,7 +253,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
         var thumbnailPath = ThumbnailInfo.GetThumbnailPath(currentProfile.Thumbnail);
         NavigationProfiles = new ObservableCollection<INavigationItem>()
         {
-            new ProfileNavigationItem(currentProfile.Name, thumbnailPath)
+            new ProfileNavigationItem(currentProfile.Name, thumbnailPath, new ProfilesViewModel())
         };
 
         var homeItem = new AppNavigationItem(
@@ -578,7 +575,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
 
     private void OnReceivedDeviceNotificationMessage(Notification notification, byte[] payload)
     {
-        if (notification == Notification.ThreeInOneExtraDevice)
+        if (notification == Notification.ThreeInOneDongleConnectionStatusNotification)
         {
             // Only the FirstConnectionViaUniAA status of a three-in-one child is acted on; it
             // opens the instant pair notification for the first matching child device, or does
@@ -787,7 +784,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
 
         var supportedFeatures = device.DeviceInfo.SupportedFeatures;
 
-        if (!supportedFeatures.Contains(ConfigFeature.AudioEngine))
+        if (!supportedFeatures.Contains(ConfigFeature.AudioEngineSpatialSound))
         {
             return;
         }
@@ -1073,7 +1070,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
         // The first supported SKU is used as the default preview colour; an empty SKU list would
         // throw here.
         UpdateAllPreviewImages(device, productSKUs[0]);
-        StatusViewModel = VirtualDeviceHeaderViewModel.Create(device, deviceInfo.DeviceModel, productSKUs);
+        StatusViewModel = VirtualDeviceHeaderViewModel.Create(device, deviceInfo.DeviceModel, productSKUs, 0);
 
         var productName = new TextBlock
         {

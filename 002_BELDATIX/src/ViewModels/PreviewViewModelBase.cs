@@ -1,6 +1,7 @@
 using CommunicationHub;
 using CommunityToolkit.Mvvm.ComponentModel;
 using BELDATIX.Common.Device;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels
 {

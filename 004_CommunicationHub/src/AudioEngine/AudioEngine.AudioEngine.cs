@@ -256,5 +256,6 @@ namespace AudioEngine
     None = 0,
     NoSoundAfterSwitchTo12Ch = 1,
     LastActiveSessionQuitIn12ChMode = 2,
+    UserSelected = 3,
   }
 }

@@ -17,8 +17,8 @@ namespace BELDATIX.Platform.Services.Audio
 
     public enum AudioEndpointType
     {
-        Unknown = 0,
-        Render = 1,
-        Capture = 2
+        None = 0,
+        Output = 1,
+        Input = 2
     }
 }

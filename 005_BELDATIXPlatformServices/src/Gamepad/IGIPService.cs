@@ -1,9 +1,7 @@
 using CommunicationHub;
 using BELDATIX.Common.ClutchTachi;
 using BELDATIX.Controls.Colors;
-using BELDATIX.Controls.Effects;
 using BELDATIX.Controls.Previews.Models;
-using BELDATIX.Controls.Previews.Template;
 using BELDATIX.Platform.Services.Gamepad.Effects;
 using Microsoft.Extensions.Logging;
 using System;

@@ -10,7 +10,6 @@ using Avalonia.Markup.Xaml.Templates;
 using Avalonia.Media;
 using Avalonia.Styling;
 using BELDATIX.Controls.Buttons;
-using BELDATIX.Controls.Composed.Audio.Converters;
 using BELDATIX.Controls.Containers;
 using BELDATIX.Controls.Converters;
 using BELDATIX.Controls.Localizable;
@@ -236,6 +235,10 @@ public partial class AdvancedEqualizerPanel : UserControl
         // The curve canvas is registered by name so code-behind can find it as PART_Canvas.
         var canvas = new AdvancedEqualizerCanvas { Name = "PART_Canvas" };
         nameScope.Register("PART_Canvas", canvas);
+        canvas.Bind(AdvancedEqualizerCanvas.EqualizerBandsProperty, new ReflectionBinding("EqualizerBands"));
+        canvas.Bind(AdvancedEqualizerCanvas.FrequenciesProperty, new ReflectionBinding("Frequencies"));
+        canvas.Bind(AdvancedEqualizerCanvas.GainsProperty, new ReflectionBinding("Gains"));
+        canvas.Bind(AdvancedEqualizerCanvas.SelectedBandProperty, new ReflectionBinding("SelectedBand") { Mode = BindingMode.TwoWay });
 
         var canvasBorder = new Border
         {

@@ -7,9 +7,6 @@ using Avalonia.Interactivity;
 using Avalonia.Media;
 using Avalonia.Threading;
 using CommunityToolkit.Mvvm.Input;
-using BELDATIX.Controls.Primitives;
-using BELDATIX.Controls.Extensions;
-using BELDATIX.Playback.Utils;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
@@ -78,5 +75,53 @@ namespace BELDATIX.Controls.Composed.Audio
         internal static readonly int[] DEFAULT_FREQUENCIES = new[] {
             20, 50, 100, 200, 500, 1000, 2000, 5000, 10000, 20000
         };
+
+        public ObservableCollection<EqualizerBand> EqualizerBands
+        {
+            get => GetValue(EqualizerBandsProperty);
+            set => SetValue(EqualizerBandsProperty, value);
+        }
+
+        public int MaxBandCount
+        {
+            get => GetValue(MaxBandCountProperty);
+            set => SetValue(MaxBandCountProperty, value);
+        }
+
+        public int MinBandCount
+        {
+            get => GetValue(MinBandCountProperty);
+            set => SetValue(MinBandCountProperty, value);
+        }
+
+        public IEnumerable<int> Gains
+        {
+            get => GetValue(GainsProperty);
+            set => SetValue(GainsProperty, value);
+        }
+
+        public IEnumerable<int> Frequencies
+        {
+            get => GetValue(FrequenciesProperty);
+            set => SetValue(FrequenciesProperty, value);
+        }
+
+        public EqualizerBand? SelectedBand
+        {
+            get => GetValue(SelectedBandProperty);
+            set => SetValue(SelectedBandProperty, value);
+        }
+
+        public IEnumerable<EqualizerBandType> FilterTypes
+        {
+            get => GetValue(FilterTypesProperty);
+            set => SetValue(FilterTypesProperty, value);
+        }
+
+        public ICommand? EqualizerBandsUpdatedCommand
+        {
+            get => GetValue(EqualizerBandsUpdatedCommandProperty);
+            set => SetValue(EqualizerBandsUpdatedCommandProperty, value);
+        }
     }
 }

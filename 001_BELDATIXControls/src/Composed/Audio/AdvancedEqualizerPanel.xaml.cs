@@ -8,7 +8,6 @@ using Avalonia.Layout;
 using Avalonia.Markup.Xaml.Converters;
 using Avalonia.Media;
 using Avalonia.Media.Immutable;
-using BELDATIX.Controls.Composed.Audio.Converters;
 using BELDATIX.Controls.Converters;
 using BELDATIX.Controls.Image;
 

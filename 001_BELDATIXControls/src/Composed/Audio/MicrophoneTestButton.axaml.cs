@@ -232,7 +232,7 @@ public partial class MicrophoneTestButton : UserControl
         AvaloniaProperty.Register<MicrophoneTestButton, double>(nameof(PlaybackPositionCommandParameter), 0);
 
     public static readonly StyledProperty<IEnumerable<int>?> VolumeSegmentsProperty =
-        AvaloniaProperty.Register<MeteringSlider, IEnumerable<int>?>(nameof(VolumeSegments),
+        AvaloniaProperty.Register<MicrophoneTestButton, IEnumerable<int>?>(nameof(VolumeSegments),
             defaultValue: Enumerable.Range(0, 10));
 
 #endregion

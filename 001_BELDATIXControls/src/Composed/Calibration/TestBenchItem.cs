@@ -2,7 +2,6 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Media;
 using BELDATIX.Controls;
-using BELDATIX.Controls.Primitives;
 
 namespace BELDATIX.Controls.Composed.Calibration
 {

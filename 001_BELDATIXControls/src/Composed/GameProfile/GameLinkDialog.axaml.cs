@@ -11,7 +11,6 @@ using Avalonia.Svg;
 using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Controls.Buttons;
 using BELDATIX.Controls.Dialogs;
-using BELDATIX.Controls.Messengers;
 using BELDATIX.Controls.Status;
 using System;
 using System.Collections.Generic;

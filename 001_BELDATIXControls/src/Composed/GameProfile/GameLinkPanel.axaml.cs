@@ -10,7 +10,6 @@ using CommunityToolkit.Mvvm.Input;
 using BELDATIX.Controls.Dialogs;
 using BELDATIX.Controls.Status;
 using BELDATIX.Controls.Buttons;
-using BELDATIX.Controls.Composed.GameProfile.Converters;
 using BELDATIX.Controls.Converters;
 using BELDATIX.Controls.Localizable;
 using System.Collections.ObjectModel;

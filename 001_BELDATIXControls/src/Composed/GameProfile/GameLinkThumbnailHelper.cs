@@ -82,7 +82,7 @@ namespace BELDATIX.Controls.Composed.GameProfile {
                 else
                 {
                     var imageInfo = new SKImageInfo(48, 48);
-                    using var resized = original.Resize(imageInfo, SKFilterQuality.High);
+                    using var resized = original.Resize(imageInfo, new SKSamplingOptions(SKCubicResampler.Mitchell));
                     if (resized == null)
                         return null;
                     using var resizedImage = SKImage.FromBitmap(resized);
@@ -114,7 +114,7 @@ namespace BELDATIX.Controls.Composed.GameProfile {
                 if (original == null) return null;
 
                 var imageInfo = new SKImageInfo(48, 48);
-                using var resized = original.Resize(imageInfo, SKFilterQuality.High);
+                using var resized = original.Resize(imageInfo, new SKSamplingOptions(SKCubicResampler.Mitchell));
                 if (resized == null) return null;
 
                 using var image = SKImage.FromBitmap(resized);

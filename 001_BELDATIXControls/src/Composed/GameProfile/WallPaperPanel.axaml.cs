@@ -14,7 +14,6 @@ using Avalonia.Markup.Xaml;
 using Avalonia.Media;
 using Avalonia.Platform.Storage;
 using Avalonia.Threading;
-using BELDATIX.Controls.Composed.GameProfile.Converters;
 using BELDATIX.Controls.Localizable;
 using SkiaSharp;
 
@@ -240,7 +239,7 @@ namespace BELDATIX.Controls.Composed.GameProfile
                         var width = (int)(input.Width * ratio);
                         var height = (int)(input.Height * ratio);
 
-                        using var resized = input.Resize(new SKImageInfo(width, height), SKFilterQuality.High);
+                        using var resized = input.Resize(new SKImageInfo(width, height), new SKSamplingOptions(SKCubicResampler.Mitchell));
 
                         // The result is always re-encoded as JPEG at quality 80, even when the
                         // source was PNG or BMP, so any transparency is dropped.

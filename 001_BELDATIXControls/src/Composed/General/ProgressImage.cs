@@ -88,7 +88,7 @@ namespace BELDATIX.Controls.Composed.General
         /// replaced.
         /// </summary>
         private readonly Dictionary<int, IImage> _bitmapCache = new();
-        private readonly Image _image;
+        private readonly Avalonia.Controls.Image _image;
         /// <summary>
         /// -1 matches no frame index, so the first UpdateImage call always assigns a source.
         /// </summary>
@@ -97,7 +97,7 @@ namespace BELDATIX.Controls.Composed.General
         public ProgressImage()
         {
             InitializeComponent();
-            _image = this.FindControl<Image>("PART_Image")!;
+            _image = this.FindControl<Avalonia.Controls.Image>("PART_Image")!;
 
             // With the default empty list this call swaps in the built-in frames, and that
             // property change runs UpdateImage again to show the first frame.

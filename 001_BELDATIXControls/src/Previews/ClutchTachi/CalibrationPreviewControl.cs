@@ -23,7 +23,7 @@ namespace BELDATIX.Controls.Previews.ClutchTachi
             set { SetValue(ConfigProperty, value); }
         }
 
-        private Image _backgroundImage = new Image();
+        private Avalonia.Controls.Image _backgroundImage = new Avalonia.Controls.Image();
         private Canvas _canvas = new Canvas();
         private Canvas _selectCanvas = new Canvas();
         private Rectangle _selectZone = new Rectangle();

@@ -34,7 +34,7 @@ public class LightsPreviewControl : Control
     private const int BORDER_CORNER_RADIUS = 4;
     private const int BORDER_THICKNESS = 2;
 
-    private Image _backgroundImage = new Image();
+    private Avalonia.Controls.Image _backgroundImage = new Avalonia.Controls.Image();
     private Canvas _hoverCanvas = new Canvas();
     // 主Canvas 用來顯示render畫面跟灰度底圖
     private Canvas _canvas = new Canvas();
@@ -190,8 +190,8 @@ public class LightsPreviewControl : Control
             _hoverZone = new Rectangle();
             GradientStops stops =
             [
-                new GradientStop(Colors.Red, 0),
-                new GradientStop(Colors.Transparent, 1)
+                new GradientStop(Avalonia.Media.Colors.Red, 0),
+                new GradientStop(Avalonia.Media.Colors.Transparent, 1)
             ];
             RadialGradientBrush radialGradientBrush = new RadialGradientBrush
             {
@@ -220,7 +220,7 @@ public class LightsPreviewControl : Control
         Geometry clipGeometry = new RectangleGeometry(zonePixie);
 
         Rectangle masker = new Rectangle();
-        masker.Fill = new SolidColorBrush(Colors.Black, 1.0);
+        masker.Fill = new SolidColorBrush(Avalonia.Media.Colors.Black, 1.0);
         masker.Width = zonePixie.Width;
         masker.Height = zonePixie.Height;
         masker.Margin = new Thickness(zonePixie.X, zonePixie.Y, 0, 0);
@@ -256,7 +256,7 @@ public class LightsPreviewControl : Control
 
             // 用Geometry產生圖形
             Geometry geometry = Geometry.Parse(originKey.GeometryPath);
-            Path path = new Path { Data = geometry };
+            Avalonia.Controls.Shapes.Path path = new Avalonia.Controls.Shapes.Path { Data = geometry };
             path.Bind(Shape.StrokeProperty, strokeBinding);
 
             // Scales the path so its geometry width matches the key width; the stroke adds

@@ -25,7 +25,7 @@ public abstract partial class RenderElementBase : ObservableObject
     [ObservableProperty] private string? _geometrySvg;
     
     // 颜色渲染
-    [ObservableProperty] private Color _fillColor = Colors.Transparent;
+    [ObservableProperty] private Color _fillColor = Avalonia.Media.Colors.Transparent;
     
     // render scale
     [ObservableProperty] private double? _scale;

@@ -46,7 +46,7 @@ namespace BELDATIX.Controls.Previews.Xbox
             set => SetValue(ImageScaleFactorProperty, value);
         }
 
-        private readonly Image _backgroundImage = new();
+        private readonly Avalonia.Controls.Image _backgroundImage = new();
         private readonly Canvas _canvas = new();
         private readonly Viewbox _customViewContainer = new();
 

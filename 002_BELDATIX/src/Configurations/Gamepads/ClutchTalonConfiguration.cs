@@ -15,6 +15,7 @@ using System.Collections.ObjectModel;
 using CommunicationHub;
 using BELDATIX.Common.Keys;
 using BELDATIX.Common.Device;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Configurations.Gamepads
 {
@@ -44,7 +45,7 @@ namespace BELDATIX.Configurations.Gamepads
         /// </summary>
         /// <param name="isDongle">Whether the device is a dongle</param>
         /// <returns>The minimum required firmware version</returns>
-        public uint MinimumRequiredFirmwareVersion(bool isDongle) => isDongle ? 16708 : 24900;
+        public uint MinimumRequiredFirmwareVersion(bool isDongle) => isDongle ? 16708U : 24900U;
 
         #endregion
 

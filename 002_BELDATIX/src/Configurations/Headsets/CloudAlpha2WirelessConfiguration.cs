@@ -18,6 +18,7 @@ using LedKeyCode = global::Common.LedKeyCode;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 #nullable enable
 namespace BELDATIX.Configurations.Headsets;
@@ -466,6 +467,6 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
   /// </summary>
   public Bitmap GetVirtualDemoImage(int height)
   {
-    return new Uri("avares://BELDATIX.Assets/Headsets/CloudAlpha2Wireless/RGB.png").DecodeBitmapFromAsset(height);
+    return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Headsets/CloudAlpha2Wireless/RGB.png"), height);
   }
 }

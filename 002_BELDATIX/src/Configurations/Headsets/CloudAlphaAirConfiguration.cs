@@ -74,7 +74,7 @@ internal class CloudAlphaAirConfiguration : IAudioConfiguration, IGeneralConfigu
 
   public Bitmap GetVirtualDemoImage(int height)
   {
-    return new Uri("avares://BELDATIX.Assets/Headsets/CloudAlphaAir/RGB.png").DecodeBitmapFromAsset(height);
+    return CommonUtils.DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Headsets/CloudAlphaAir/RGB.png"), height);
   }
 
   /// <summary>

@@ -17,6 +17,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Common;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
+using Color = Avalonia.Media.Color;
 
 namespace BELDATIX.Configurations.Headsets
 {

@@ -14,6 +14,7 @@ using BELDATIX.ViewModels.Settings;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Configurations.Headsets
 {

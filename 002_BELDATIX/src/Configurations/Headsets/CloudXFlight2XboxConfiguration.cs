@@ -6,7 +6,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using BELDATIX.Commons;
 using BELDATIX.Common.Device;
 using BELDATIX.Common.Lights;
-using BELDATIX.Configurations.Interfaces;
 using BELDATIX.Controls.Commons;
 using BELDATIX.Controls.Previews.Models;
 using BELDATIX.ViewModels.Audios;
@@ -16,6 +15,7 @@ using BELDATIX.Models.Audio;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using CommunicationHub;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Configurations.Headsets
 {

@@ -1,7 +1,6 @@
 #nullable enable
 
 using BELDATIX.Commons;
-using BELDATIX.Configurations.Encodings;
 using BELDATIX.Controls.Previews.Models;
 using Avalonia;
 using Avalonia.Media;

@@ -2,7 +2,6 @@ using Avalonia;
 using Avalonia.Media;
 using Common;
 using BELDATIX.Common.Lights;
-using BELDATIX.Configurations.General;
 using BELDATIX.Controls.Previews.Models;
 
 namespace BELDATIX.Configurations.Keyboards;

@@ -1,8 +1,6 @@
 using Avalonia;
 using CommunicationHub;
-using CommunicationHub.Keyboard;
 using BELDATIX.Commons;
-using BELDATIX.Common.Interfaces;
 using BELDATIX.Controls.Previews.Models;
 using System.Collections.ObjectModel;
 
@@ -44,7 +42,7 @@ public partial class AlloyRise75Configuration :
         result.Add(CommonUtils.CreateKeyElement(new Point(1233,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F11, false, false)));
         // F12 is the only function row key that shows a function-layer icon. The label comes from
         // the key code because no text is passed.
-        result.Add(CommonUtils.CreateKeyElement(new Point(1314,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F12, false, false, fnIconPath: "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1314,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_F12, false, false, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
         // Mute takes the last column of the top row at x 1415, sitting above the right-hand column
         // of the rows below rather than in it.
         result.Add(CommonUtils.CreateKeyElement(new Point(1415,45), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.M_MUTE, false, false)));
@@ -90,10 +88,10 @@ public partial class AlloyRise75Configuration :
         result.Add(CommonUtils.CreateKeyElement(new Point(971,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.I, false, false)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1052,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.O, false, false)));
         // P and the two bracket keys carry the brightness function-layer icons.
-        result.Add(CommonUtils.CreateKeyElement(new Point(1132,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.P, false, false, fnIconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-auto-fn-layer.svg")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1132,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.P, false, false, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-auto-fn-layer.svg")));
         // The label is looked up per layout, and this key also carries a function-layer icon.
-        result.Add(CommonUtils.CreateKeyElement(new Point(1213,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.OPEN_BRACKET, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.OPEN_BRACKET, countryCode), false, false, fnIconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
-        result.Add(CommonUtils.CreateKeyElement(new Point(1294,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.CLOSE_BRACKET, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.CLOSE_BRACKET, countryCode), false, false, fnIconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1213,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.OPEN_BRACKET, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.OPEN_BRACKET, countryCode), false, false, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1294,235), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.CLOSE_BRACKET, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.CLOSE_BRACKET, countryCode), false, false, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
         // The backslash key is 117 px wide, matching Tab, and ends at 1492, flush with Backspace
         // above.
         result.Add(CommonUtils.CreateKeyElement(new Point(1375,235), new Size(117, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_BACKSLASH, false, false)));
@@ -113,9 +111,9 @@ public partial class AlloyRise75Configuration :
         result.Add(CommonUtils.CreateKeyElement(new Point(991,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.K, false, false)));
         // L, semicolon and apostrophe carry the media function-layer icons for previous,
         // play/pause and next.
-        result.Add(CommonUtils.CreateKeyElement(new Point(1072,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.L, false, false, fnIconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
-        result.Add(CommonUtils.CreateKeyElement(new Point(1152,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SEMI_COLON, false, false, fnIconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
-        result.Add(CommonUtils.CreateKeyElement(new Point(1233,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.APOSTROPHE, false, false, fnIconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1072,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.L, false, false, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1152,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SEMI_COLON, false, false, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1233,315), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.APOSTROPHE, false, false, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg")));
         // Enter is 178 px and ends at 1492, lining up with the right edge of Backspace and
         // backslash.
         result.Add(CommonUtils.CreateKeyElement(new Point(1314,315), new Size(178, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_ENTER, false, false)));
@@ -138,7 +136,7 @@ public partial class AlloyRise75Configuration :
         // Right Shift is 136 px and has the second flag set. It also carries the profile
         // function-layer icon. It ends at 1409, leaving the up arrow at 1415 above the down arrow
         // at 1414.
-        result.Add(CommonUtils.CreateKeyElement(new Point(1273,395), new Size(136, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_RIGHT_SHIFT, false, true, fnIconPath: "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg")));
+        result.Add(CommonUtils.CreateKeyElement(new Point(1273,395), new Size(136, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEYBOARD_RIGHT_SHIFT, false, true, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1415,395), new Size(78, 78), CommonUtils.CreateKeyAssignment(KeyboardKeyCode.ARROW_UP, false, false)));
         #endregion
 

@@ -4,7 +4,6 @@ using Avalonia.Media.Imaging;
 using BELDATIX.Common.Lights;
 using BELDATIX.Controls.Commons;
 using BELDATIX.Controls.Previews.Models;
-using static BELDATIX.Configurations.Commons.KeyConfigurationHelper;
 
 namespace BELDATIX.Configurations.Keyboards;
 

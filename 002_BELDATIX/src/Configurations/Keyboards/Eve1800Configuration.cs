@@ -4,11 +4,9 @@ using CommunicationHub;
 using BELDATIX.Common.Keys;
 using BELDATIX.Common.Lights;
 using BELDATIX.Commons;
-using BELDATIX.Configurations.Keyboards.Malis.Messages;
 using BELDATIX.Controls.Commons;
 using BELDATIX.Controls.Previews.Models;
 using LightingService.Payload;
-using LightingService.Payload.HE;
 using System;
 using System.Collections.ObjectModel;
 

@@ -12,8 +12,6 @@ using Avalonia.Input;
 using Avalonia.Media.Imaging;
 using System;
 using System.Collections.ObjectModel;
-using static CommunicationHub.ClusterSetting.Types;
-using static CommunicationHub.Filters.Types;
 
 namespace BELDATIX.Configurations.Keyboards
 {

@@ -23,6 +23,7 @@ using BELDATIX.ViewModels.Keys;
 using BELDATIX.ViewModels.Lights;
 using BELDATIX.ViewModels.Settings;
 using LightKeyCode = BELDATIX.Common.Lights.LightKeyCode;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Configurations.Keyboards;
 

@@ -12,6 +12,7 @@ using BELDATIX.Models.Audio;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using Color = Avalonia.Media.Color;
 
 namespace BELDATIX.Configurations.Microphones
 {

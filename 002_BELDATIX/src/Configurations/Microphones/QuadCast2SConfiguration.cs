@@ -11,6 +11,7 @@ using BELDATIX.Models.Audio;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using Color = Avalonia.Media.Color;
 
 namespace BELDATIX.Configurations.Microphones
 {

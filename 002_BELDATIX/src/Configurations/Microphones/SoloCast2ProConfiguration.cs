@@ -6,21 +6,19 @@ using Avalonia.Controls;
 using Avalonia.Media;
 using Avalonia.Media.Imaging;
 using CommunicationHub;
-using HordRGBSdkCli.Constants;
 using BELDATIX.Commons;
-using BELDATIX.Common.Devices;
 using BELDATIX.Common.Device;
 using BELDATIX.Common.Lights;
 using BELDATIX.Controls.Commons;
 using BELDATIX.Controls.Previews.Models;
 using BELDATIX.ViewModels.Audios;
 using BELDATIX.ViewModels.Settings;
-using BELDATIX.ViewModels.Views.Pages.Settings;
 using BELDATIX.Models.Audio;
-using static Common.LedLayoutManager.LedKeyPage5.US;
 using Common;
 using static Common.LedKeyCode;
 using CommunityToolkit.Mvvm.ComponentModel;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
+using Color = Avalonia.Media.Color;
 
 namespace BELDATIX.Configurations.Microphones;
 
@@ -73,8 +71,8 @@ public class SoloCast2ProConfiguration : ILightConfiguration, IAudioConfiguratio
             // throws when the property is read.
             return new Dictionary<PlaceHolder, PanelInformation>()
             {
-                { PlaceHolder.UpperLeft, new PanelInformation{ Panel = Common.Devices.Panel.Device, PanelSize = new Size (266, 266) } },
-                { PlaceHolder.Right, new PanelInformation{ Panel = Common.Devices.Panel.ControlMode, PanelSize = new Size (315, 266) } },
+                { PlaceHolder.UpperLeft, new PanelInformation{ Panel = Panel.Device, PanelSize = new Size (266, 266) } },
+                { PlaceHolder.Right, new PanelInformation{ Panel = Panel.ControlMode, PanelSize = new Size (315, 266) } },
             };
         }
     }

@@ -90,6 +90,14 @@ namespace BELDATIX.Configurations.Mouses
         }
 
         /// <summary>
+        /// Wireless model of the series: 1000 to 8000 Hz, with or without the dongle.
+        /// </summary>
+        public ObservableCollection<UniversalPollingRate> GetSupportedPollingRates(bool isDongle)
+        {
+            return [UniversalPollingRate.Sampling1000Hz, UniversalPollingRate.Sampling2000Hz, UniversalPollingRate.Sampling4000Hz, UniversalPollingRate.Sampling8000Hz];
+        }
+
+        /// <summary>
         /// The height parameter is passed through so the asset is decoded at the requested size.
         /// </summary>
         public Avalonia.Media.Imaging.Bitmap GetVirtualDemoImage(int height)
@@ -254,6 +262,14 @@ namespace BELDATIX.Configurations.Mouses
             };
         }
 
+        /// <summary>
+        /// Wireless model of the series: 1000 to 8000 Hz, with or without the dongle.
+        /// </summary>
+        public virtual ObservableCollection<UniversalPollingRate> GetSupportedPollingRates(bool isDongle)
+        {
+            return [UniversalPollingRate.Sampling1000Hz, UniversalPollingRate.Sampling2000Hz, UniversalPollingRate.Sampling4000Hz, UniversalPollingRate.Sampling8000Hz];
+        }
+
         public Avalonia.Media.Imaging.Bitmap GetVirtualDemoImage(int height)
         {
 
@@ -273,8 +289,7 @@ namespace BELDATIX.Configurations.Mouses
     internal class PulsefireSagaProInstantPairConfiguration : PulsefireSagaProConfiguration
     {
         /// <summary>
-        /// This override compiles only because the base class, a partial class, declares
-        /// GetSupportedPollingRates as virtual somewhere beyond this body.
+        /// Overrides the virtual GetSupportedPollingRates of PulsefireSagaProConfiguration.
         /// </summary>
         public override ObservableCollection<UniversalPollingRate> GetSupportedPollingRates(bool isDongle)
         {

@@ -96,6 +96,17 @@ class PulsefireHaste2ProConfiguration:ILightConfiguration,IKeyConfiguration,ISen
         return [KeyActionType.DPILoop, KeyActionType.Profile, KeyActionType.Left, KeyActionType.Wheel, KeyActionType.Disable];
     }
     
+    /// <summary>
+    /// Wireless model: 1000 to 8000 Hz, with or without the dongle.
+    /// </summary>
+    public virtual ObservableCollection<CommunicationHub.UniversalPollingRate> GetSupportedPollingRates(bool isDongle) =>
+        [
+            CommunicationHub.UniversalPollingRate.__1000,
+            CommunicationHub.UniversalPollingRate.__2000,
+            CommunicationHub.UniversalPollingRate.__4000,
+            CommunicationHub.UniversalPollingRate.__8000,
+        ];
+
     public Bitmap GetVirtualDemoImage(int height)
     {
         return DecodeBitmapFromAsset(new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/RGB.png"), height);

@@ -167,6 +167,20 @@ internal class PulsefireHaste3Configuration
     #endregion
 
     /// <summary>
+    /// Wired model: 125 to 8000 Hz.
+    /// </summary>
+    public ObservableCollection<CommunicationHub.UniversalPollingRate> GetSupportedPollingRates(bool isDongle) =>
+        [
+            CommunicationHub.UniversalPollingRate.Hz125,
+            CommunicationHub.UniversalPollingRate.Hz250,
+            CommunicationHub.UniversalPollingRate.Hz500,
+            CommunicationHub.UniversalPollingRate.Hz1000,
+            CommunicationHub.UniversalPollingRate.Hz2000,
+            CommunicationHub.UniversalPollingRate.Hz4000,
+            CommunicationHub.UniversalPollingRate.Hz8000,
+        ];
+
+    /// <summary>
     /// The demo image uses the same BlackBlack.png as the layouts, decoded to the requested height.
     /// </summary>
     public Bitmap GetVirtualDemoImage(int height) =>

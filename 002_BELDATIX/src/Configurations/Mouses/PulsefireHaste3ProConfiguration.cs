@@ -160,6 +160,17 @@ internal class PulsefireHaste3ProConfiguration
 
     #endregion
 
+    /// <summary>
+    /// Wireless model: 1000 to 8000 Hz, with or without the dongle.
+    /// </summary>
+    public ObservableCollection<CommunicationHub.UniversalPollingRate> GetSupportedPollingRates(bool isDongle) =>
+        [
+            CommunicationHub.UniversalPollingRate.__1000,
+            CommunicationHub.UniversalPollingRate.__2000,
+            CommunicationHub.UniversalPollingRate.__4000,
+            CommunicationHub.UniversalPollingRate.__8000,
+        ];
+
     public Bitmap GetVirtualDemoImage(int height) =>
         CommonUtils.DecodeBitmapFromAsset(
             new Uri(

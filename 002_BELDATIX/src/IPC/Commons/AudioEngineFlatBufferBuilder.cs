@@ -202,7 +202,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetOutputDeviceNamePayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetRenderingDeviceName);
+        Request.AddAction(builder, AudioEngine.Action.GetOutputDeviceName);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
 
@@ -231,7 +231,7 @@ public class AudioEngineFlatBufferBuilder
         var deviceNameOffset = DeviceName.EndDeviceName(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetRenderingDeviceName);
+        Request.AddAction(builder, AudioEngine.Action.SetOutputDeviceName);
         Request.AddPayloadType(builder, RequestPayload.DeviceName);
         Request.AddPayload(builder, deviceNameOffset.Value);
         var request = Request.EndRequest(builder);
@@ -250,7 +250,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetChatOutputDeviceNamePayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetRenderingChatDeviceName);
+        Request.AddAction(builder, AudioEngine.Action.GetChatOutputDeviceName);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
 
@@ -274,7 +274,7 @@ public class AudioEngineFlatBufferBuilder
         var deviceNameOffset = DeviceName.EndDeviceName(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetRenderingChatDeviceName);
+        Request.AddAction(builder, AudioEngine.Action.SetChatOutputDeviceName);
         Request.AddPayloadType(builder, RequestPayload.DeviceName);
         Request.AddPayload(builder, deviceNameOffset.Value);
         var request = Request.EndRequest(builder);
@@ -299,7 +299,7 @@ public class AudioEngineFlatBufferBuilder
         var deviceNameOffset = DeviceName.EndDeviceName(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.FindAndSetRenderingDeviceName);
+        Request.AddAction(builder, AudioEngine.Action.SetAndWaitForOutputDeviceAvailable);
         Request.AddPayloadType(builder, RequestPayload.DeviceName);
         Request.AddPayload(builder, deviceNameOffset.Value);
         var request = Request.EndRequest(builder);
@@ -324,7 +324,7 @@ public class AudioEngineFlatBufferBuilder
         var deviceNameOffset = DeviceName.EndDeviceName(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetEngineStopFallbackRenderingDeviceKeyword);
+        Request.AddAction(builder, AudioEngine.Action.SetEngineStopFallbackOutputDeviceSearchKeyword);
         Request.AddPayloadType(builder, RequestPayload.DeviceName);
         Request.AddPayload(builder, deviceNameOffset.Value);
         var request = Request.EndRequest(builder);
@@ -343,7 +343,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateSetOutputDeviceFromOSDefaultPayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetRenderingDeviceFromOSDefault);
+        Request.AddAction(builder, AudioEngine.Action.SetOutputDeviceFromOSDefault);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         Request.AddMode(builder, RequestMode.Sync);
         var request = Request.EndRequest(builder);
@@ -362,7 +362,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetInputDeviceNamePayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetMultimediaCaptureDeviceName);
+        Request.AddAction(builder, AudioEngine.Action.GetInputDeviceName);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
 
@@ -386,7 +386,7 @@ public class AudioEngineFlatBufferBuilder
         var deviceNameOffset = DeviceName.EndDeviceName(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetMultimediaCaptureDeviceName);
+        Request.AddAction(builder, AudioEngine.Action.SetInputDeviceName);
         Request.AddPayloadType(builder, RequestPayload.DeviceName);
         Request.AddPayload(builder, deviceNameOffset.Value);
         var request = Request.EndRequest(builder);
@@ -410,7 +410,7 @@ public class AudioEngineFlatBufferBuilder
         var deviceNameOffset = DeviceName.EndDeviceName(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.FindAndSetMultimediaCaptureDeviceName);
+        Request.AddAction(builder, AudioEngine.Action.SetAndWaitForInputDeviceAvailable);
         Request.AddPayloadType(builder, RequestPayload.DeviceName);
         Request.AddPayload(builder, deviceNameOffset.Value);
         var request = Request.EndRequest(builder);
@@ -543,7 +543,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetOutputEQStatePayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetEQState);
+        Request.AddAction(builder, AudioEngine.Action.GetOutputEQState);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -562,7 +562,7 @@ public class AudioEngineFlatBufferBuilder
         var enableState = EnableState.EndEnableState(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetEQState);
+        Request.AddAction(builder, AudioEngine.Action.SetOutputEQState);
         Request.AddPayloadType(builder, RequestPayload.EnableState);
         Request.AddPayload(builder, enableState.Value);
         var request = Request.EndRequest(builder);
@@ -587,7 +587,7 @@ public class AudioEngineFlatBufferBuilder
         var request = EQGains.EndEQGains(builder);
     
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetEQGains);
+        Request.AddAction(builder, AudioEngine.Action.GetOutputEQGains);
         Request.AddPayloadType(builder, RequestPayload.EQGains);
         Request.AddPayload(builder, request.Value);
         var request2 = Request.EndRequest(builder);
@@ -615,7 +615,7 @@ public class AudioEngineFlatBufferBuilder
         var request = EQGains.EndEQGains(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetEQGains);
+        Request.AddAction(builder, AudioEngine.Action.SetOutputEQGains);
         Request.AddPayloadType(builder, RequestPayload.EQGains);
         Request.AddPayload(builder, request.Value);
         var request2 = Request.EndRequest(builder);
@@ -639,7 +639,7 @@ public class AudioEngineFlatBufferBuilder
         var request = EQGains.EndEQGains(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetChatEQGains);
+        Request.AddAction(builder, AudioEngine.Action.GetInputEQGains);
         Request.AddPayloadType(builder, RequestPayload.EQGains);
         Request.AddPayload(builder, request.Value);
         var request2 = Request.EndRequest(builder);
@@ -665,7 +665,7 @@ public class AudioEngineFlatBufferBuilder
         var request = EQGains.EndEQGains(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetChatEQGains);
+        Request.AddAction(builder, AudioEngine.Action.SetInputEQGains);
         Request.AddPayloadType(builder, RequestPayload.EQGains);
         Request.AddPayload(builder, request.Value);
         var request2 = Request.EndRequest(builder);
@@ -716,7 +716,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetMicModuleBypassStatesPayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetMicBypassStates);
+        Request.AddAction(builder, AudioEngine.Action.GetMicModuleBypassStates);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
 
@@ -741,7 +741,7 @@ public class AudioEngineFlatBufferBuilder
         var request = MicModuleBypassStates.EndMicModuleBypassStates(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetMicBypassStates);
+        Request.AddAction(builder, AudioEngine.Action.SetMicModuleBypassStates);
         Request.AddPayloadType(builder, RequestPayload.MicModuleBypassStates);
         Request.AddPayload(builder, request.Value);
         var request2 = Request.EndRequest(builder);
@@ -1067,7 +1067,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetChatSpatialPositionPayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetSpatialPosition);
+        Request.AddAction(builder, AudioEngine.Action.GetChatSpatialPosition);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -1090,7 +1090,7 @@ public class AudioEngineFlatBufferBuilder
         var chatSpatialPosition = ChatSpatialPosition.EndChatSpatialPosition(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetSpatialPosition);
+        Request.AddAction(builder, AudioEngine.Action.SetChatSpatialPosition);
         Request.AddPayloadType(builder, RequestPayload.ChatSpatialPosition);
         Request.AddPayload(builder, chatSpatialPosition.Value);
         var request = Request.EndRequest(builder);
@@ -1368,7 +1368,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetOutputParametricEQStatePayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetParametricEQState);
+        Request.AddAction(builder, AudioEngine.Action.GetOutputParametricEQState);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
         
@@ -1387,7 +1387,7 @@ public class AudioEngineFlatBufferBuilder
         var enableState = EnableState.EndEnableState(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetParametricEQState);
+        Request.AddAction(builder, AudioEngine.Action.SetOutputParametricEQState);
         Request.AddPayloadType(builder, RequestPayload.EnableState);
         Request.AddPayload(builder, enableState.Value);
         var request = Request.EndRequest(builder);
@@ -1403,7 +1403,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetOutputParametricEQSettingsPayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetParametricEQSettings);
+        Request.AddAction(builder, AudioEngine.Action.GetOutputParametricEQSettings);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
         
@@ -1436,7 +1436,7 @@ public class AudioEngineFlatBufferBuilder
         var parametricEQSettings = ParametricEQSettings.EndParametricEQSettings(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetParametricEQSettings);
+        Request.AddAction(builder, AudioEngine.Action.SetOutputParametricEQSettings);
         Request.AddPayloadType(builder, RequestPayload.ParametricEQSettings);
         Request.AddPayload(builder, parametricEQSettings.Value);
         var request = Request.EndRequest(builder);
@@ -1452,7 +1452,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetInputParametricEQSettingsPayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetChatParametricEQSettings);
+        Request.AddAction(builder, AudioEngine.Action.GetInputParametricEQSettings);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
         
@@ -1482,7 +1482,7 @@ public class AudioEngineFlatBufferBuilder
         var parametricEQSettings = ParametricEQSettings.EndParametricEQSettings(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetChatParametricEQSettings);
+        Request.AddAction(builder, AudioEngine.Action.SetInputParametricEQSettings);
         Request.AddPayloadType(builder, RequestPayload.ParametricEQSettings);
         Request.AddPayload(builder, parametricEQSettings.Value);
         var request = Request.EndRequest(builder);
@@ -1533,7 +1533,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetUpmixHeightStatePayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetUpmixAddHeightsState);
+        Request.AddAction(builder, AudioEngine.Action.GetUpmixHeightState);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -1552,7 +1552,7 @@ public class AudioEngineFlatBufferBuilder
         var enableState = EnableState.EndEnableState(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetUpmixAddHeightsState);
+        Request.AddAction(builder, AudioEngine.Action.SetUpmixHeightState);
         Request.AddPayloadType(builder, RequestPayload.EnableState);
         Request.AddPayload(builder, enableState.Value);
         var request = Request.EndRequest(builder);
@@ -1571,7 +1571,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGet12ChStatePayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetUpmix12ChMode);
+        Request.AddAction(builder, AudioEngine.Action.Get12ChState);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -1589,7 +1589,7 @@ public class AudioEngineFlatBufferBuilder
         var enableState = EnableState.EndEnableState(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetUpmix12ChMode);
+        Request.AddAction(builder, AudioEngine.Action.Set12ChState);
         Request.AddPayloadType(builder, RequestPayload.EnableState);
         Request.AddPayload(builder, enableState.Value);
         var request = Request.EndRequest(builder);
@@ -1608,7 +1608,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetSurroundChSwap12StatePayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetUpmixFHLFRHMode);
+        Request.AddAction(builder, AudioEngine.Action.GetSurroundChSwap12State);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -1627,7 +1627,7 @@ public class AudioEngineFlatBufferBuilder
         var enableState = EnableState.EndEnableState(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetUpmixFHLFRHMode);
+        Request.AddAction(builder, AudioEngine.Action.SetSurroundChSwap12State);
         Request.AddPayloadType(builder, RequestPayload.EnableState);
         Request.AddPayload(builder, enableState.Value);
         var request = Request.EndRequest(builder);
@@ -1646,7 +1646,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetSurroundChSwap8StatePayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetUpmixBLdBRdMode);
+        Request.AddAction(builder, AudioEngine.Action.GetSurroundChSwap8State);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -1665,7 +1665,7 @@ public class AudioEngineFlatBufferBuilder
         var enableState = EnableState.EndEnableState(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetUpmixBLdBRdMode);
+        Request.AddAction(builder, AudioEngine.Action.SetSurroundChSwap8State);
         Request.AddPayloadType(builder, RequestPayload.EnableState);
         Request.AddPayload(builder, enableState.Value);
         var request = Request.EndRequest(builder);
@@ -1681,7 +1681,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetSoftwareOutputMuteStatePayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetSoftwareMute);
+        Request.AddAction(builder, AudioEngine.Action.GetSoftwareOutputMuteState);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -1700,7 +1700,7 @@ public class AudioEngineFlatBufferBuilder
         var enableState = EnableState.EndEnableState(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetSoftwareMute);
+        Request.AddAction(builder, AudioEngine.Action.SetSoftwareOutputMuteState);
         Request.AddPayloadType(builder, RequestPayload.EnableState);
         Request.AddPayload(builder, enableState.Value);
         var request = Request.EndRequest(builder);
@@ -1716,7 +1716,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetChatMicEchoCancellationStatePayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetChatEchoCancellationState);
+        Request.AddAction(builder, AudioEngine.Action.GetChatMicEchoCancellationState);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -1735,7 +1735,7 @@ public class AudioEngineFlatBufferBuilder
         var enableState = EnableState.EndEnableState(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetChatEchoCancellationState);
+        Request.AddAction(builder, AudioEngine.Action.SetChatMicEchoCancellationState);
         Request.AddPayloadType(builder, RequestPayload.EnableState);
         Request.AddPayload(builder, enableState.Value);
         var request = Request.EndRequest(builder);
@@ -1824,7 +1824,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetPerChannelSoloStatesPayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetPerChannelSoloState);
+        Request.AddAction(builder, AudioEngine.Action.GetPerChannelSoloStates);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -1847,7 +1847,7 @@ public class AudioEngineFlatBufferBuilder
         var request = PerChannelSoloStates.EndPerChannelSoloStates(builder);
     
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetPerChannelSoloState);
+        Request.AddAction(builder, AudioEngine.Action.SetPerChannelSoloStates);
         Request.AddPayloadType(builder, RequestPayload.PerChannelSoloStates);
         Request.AddPayload(builder, request.Value);
         var request2 = Request.EndRequest(builder);
@@ -1863,7 +1863,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetPerChannelMuteStatesPayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetPerChannelMuteState);
+        Request.AddAction(builder, AudioEngine.Action.GetPerChannelMuteStates);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -1886,7 +1886,7 @@ public class AudioEngineFlatBufferBuilder
         var request = PerChannelMuteStates.EndPerChannelMuteStates(builder);
     
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetPerChannelMuteState);
+        Request.AddAction(builder, AudioEngine.Action.SetPerChannelMuteStates);
         Request.AddPayloadType(builder, RequestPayload.PerChannelMuteStates);
         Request.AddPayload(builder, request.Value);
         var request2 = Request.EndRequest(builder);
@@ -2010,7 +2010,7 @@ public class AudioEngineFlatBufferBuilder
 
         Request.StartRequest(builder);
         Request.AddAction(builder, AudioEngine.Action.StartInputReplayWithWavFile);
-        Request.AddPayloadType(builder, RequestPayload.InputReplayFilePath);
+        Request.AddPayloadType(builder, RequestPayload.FilePath);
         Request.AddPayload(builder, pathOffset.Value);
         Request.AddMode(builder, RequestMode.Async);
         var request = Request.EndRequest(builder);
@@ -2026,7 +2026,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetInputDeEsserParametersPayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetChatDeEsserParameters);
+        Request.AddAction(builder, AudioEngine.Action.GetInputDeEsserParameters);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -2049,7 +2049,7 @@ public class AudioEngineFlatBufferBuilder
         var request = DeEsserParameters.EndDeEsserParameters(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetChatDeEsserParameters);
+        Request.AddAction(builder, AudioEngine.Action.SetInputDeEsserParameters);
         Request.AddPayloadType(builder, RequestPayload.DeEsserParameters);
         Request.AddPayload(builder, request.Value);
         var request2 = Request.EndRequest(builder);
@@ -2065,7 +2065,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetInputLimiterParametersPayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetChatLimiterParameters);
+        Request.AddAction(builder, AudioEngine.Action.GetInputLimiterParameters);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -2088,7 +2088,7 @@ public class AudioEngineFlatBufferBuilder
         var request = LimiterParameters.EndLimiterParameters(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetChatLimiterParameters);
+        Request.AddAction(builder, AudioEngine.Action.SetInputLimiterParameters);
         Request.AddPayloadType(builder, RequestPayload.LimiterParameters);
         Request.AddPayload(builder, request.Value);
         var request2 = Request.EndRequest(builder);
@@ -2104,7 +2104,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetMicAutoSleepEnabledPayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetChatAutoSleepState);
+        Request.AddAction(builder, AudioEngine.Action.GetMicAutoSleepEnabled);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -2123,7 +2123,7 @@ public class AudioEngineFlatBufferBuilder
         var enableState = EnableState.EndEnableState(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetChatAutoSleepState);
+        Request.AddAction(builder, AudioEngine.Action.SetMicAutoSleepEnabled);
         Request.AddPayloadType(builder, RequestPayload.EnableState);
         Request.AddPayload(builder, enableState.Value);
         var request = Request.EndRequest(builder);
@@ -2148,7 +2148,7 @@ public class AudioEngineFlatBufferBuilder
         var surround12ChIdleTimeoutSettings = Surround12ChIdleTimeoutSettings.EndSurround12ChIdleTimeoutSettings(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetUpmixTimerSettings);
+        Request.AddAction(builder, AudioEngine.Action.SetSurround12ChIdleTimeoutSettings);
         Request.AddPayloadType(builder, RequestPayload.Surround12ChIdleTimeoutSettings);
         Request.AddPayload(builder, surround12ChIdleTimeoutSettings.Value);
         var request = Request.EndRequest(builder);
@@ -2164,7 +2164,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetSmoothMicSessionStateChangeEnabledPayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetSmoothMicSessionStateChange);
+        Request.AddAction(builder, AudioEngine.Action.GetSmoothMicSessionStateChangeEnabled);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -2189,7 +2189,7 @@ public class AudioEngineFlatBufferBuilder
         var smoothMicSessionStateChange = SmoothMicSessionStateChange.EndSmoothMicSessionStateChange(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetSmoothMicSessionStateChange);
+        Request.AddAction(builder, AudioEngine.Action.SetSmoothMicSessionStateChangeEnabled);
         Request.AddPayloadType(builder, RequestPayload.SmoothMicSessionStateChange);
         Request.AddPayload(builder, smoothMicSessionStateChange.Value);
         var request = Request.EndRequest(builder);
@@ -2205,7 +2205,7 @@ public class AudioEngineFlatBufferBuilder
     public static byte[] CreateGetStreamingEndpointEnabledPayload(FlatBufferBuilder builder)
     {
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.GetStreamingEndpointEnabled);
+        Request.AddAction(builder, AudioEngine.Action.GetStreamingEnabled);
         Request.AddPayloadType(builder, RequestPayload.NONE);
         var request = Request.EndRequest(builder);
     
@@ -2224,7 +2224,7 @@ public class AudioEngineFlatBufferBuilder
         var enableState = EnableState.EndEnableState(builder);
 
         Request.StartRequest(builder);
-        Request.AddAction(builder, AudioEngine.Action.SetStreamingEndpointEnabled);
+        Request.AddAction(builder, AudioEngine.Action.SetStreamingEnabled);
         Request.AddPayloadType(builder, RequestPayload.EnableState);
         Request.AddPayload(builder, enableState.Value);
         var request = Request.EndRequest(builder);

@@ -7,9 +7,9 @@ using BELDATIX.Common.Items;
 using BELDATIX.Commons;
 using BELDATIX.IPC.Managers;
 using Common;
-using BELDATIX.IPC.Commons.Extensions;
 using Avalonia.Media;
 using BELDATIX.Models.Storages.Calibration;
+using DeviceInformation = CommunicationHub.DeviceInformation;
 using Action = CommunicationHub.Action;
 
 namespace BELDATIX.IPC.Commons

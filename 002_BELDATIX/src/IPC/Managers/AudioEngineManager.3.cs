@@ -10,6 +10,7 @@ using Serilog;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Message = AudioEngine.Message;
 
 namespace BELDATIX.IPC.Managers;
 
@@ -265,13 +266,13 @@ internal partial class AudioEngineManager :  ObservableObject, IServiceManager, 
                 if (res != null)
                 {
                     // The reply is a FlatBuffers Message whose content is a Response. Only an
-                    // Empty payload counts as success. An Error payload is logged with its
+                    // Okay payload counts as success. An Error payload is logged with its
                     // message. Any other payload type is logged and treated as failure.
                     var message = Message.GetRootAsMessage(new ByteBuffer(res));
                     var responseMessage = message.ContentAsResponse();
                     switch (responseMessage.PayloadType)
                     {
-                        case ResponsePayload.Empty:
+                        case ResponsePayload.Okay:
                             ret = true;
                             break;
                         case ResponsePayload.Error:
@@ -321,7 +322,7 @@ internal partial class AudioEngineManager :  ObservableObject, IServiceManager, 
                     var responseMessage = message.ContentAsResponse();
                     switch (responseMessage.PayloadType)
                     {
-                        case ResponsePayload.Empty:
+                        case ResponsePayload.Okay:
                             ret = true;
                             break;
                         case ResponsePayload.Error:
@@ -367,7 +368,7 @@ internal partial class AudioEngineManager :  ObservableObject, IServiceManager, 
                     var responseMessage = message.ContentAsResponse();
                     switch (responseMessage.PayloadType)
                     {
-                        case ResponsePayload.Empty:
+                        case ResponsePayload.Okay:
                             ret = true;
                             break;
                         case ResponsePayload.Error:
@@ -413,7 +414,7 @@ internal partial class AudioEngineManager :  ObservableObject, IServiceManager, 
                     var responseMessage = message.ContentAsResponse();
                     switch (responseMessage.PayloadType)
                     {
-                        case ResponsePayload.Empty:
+                        case ResponsePayload.Okay:
                             ret = true;
                             break;
                         case ResponsePayload.Error:
@@ -462,7 +463,7 @@ internal partial class AudioEngineManager :  ObservableObject, IServiceManager, 
                     var responseMessage = message.ContentAsResponse();
                     switch (responseMessage.PayloadType)
                     {
-                        case ResponsePayload.Empty:
+                        case ResponsePayload.Okay:
                             ret = true;
                             break;
                         case ResponsePayload.Error:

@@ -6,23 +6,17 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Messaging.Messages;
 using Google.FlatBuffers;
-using BELDATIX.Contracts.Factories.Dialogs;
 using BELDATIX.Controls.Composed.Audio;
 using BELDATIX.IPC.Commons;
-using BELDATIX.IPC.Managers.Models;
-using BELDATIX.IPC.Services;
-using BELDATIX.Messages.App;
-using BELDATIX.Messages.Audio;
 using BELDATIX.Messages.Services;
-using BELDATIX.Models.Application;
 using BELDATIX.Models.Audio;
-using BELDATIX.Models.Presets;
 using BELDATIX.Services;
 using NetMQ;
 using Serilog;
 using System.Collections.ObjectModel;
 using System.IO.Pipes;
 using Velopack;
+using Message = AudioEngine.Message;
 
 namespace BELDATIX.IPC.Managers
 {
@@ -300,7 +294,7 @@ namespace BELDATIX.IPC.Managers
                         // Only the band set at SelectedBandCollectionIndex is sent. An index
                         // outside BandsCollection throws here, before any request goes out.
                         ObservableCollection<EqualizerBand> bands = preset.BandsCollection[preset.SelectedBandCollectionIndex];
-                        float[] gains = [.. bands.Select(x => x.Gain)];
+                        float[] gains = [.. bands.Select(x => (float)x.Gain)];
 
                         // The simple and parametric equalizers are separate stages. Flattening the
                         // parametric one first stops its old curve from stacking on top of the new
@@ -316,12 +310,12 @@ namespace BELDATIX.IPC.Managers
                     {
                         ObservableCollection<EqualizerBand> bands = preset.BandsCollection[preset.SelectedBandCollectionIndex];
                         float[] freqs = [.. bands.Select(x => x.Frequency)];
-                        float[] qs = [.. bands.Select(x => x.Q)];
-                        float[] gains = [.. bands.Select(x => x.Gain)];
+                        float[] qs = [.. bands.Select(x => (float)x.QFactor)];
+                        float[] gains = [.. bands.Select(x => (float)x.Gain)];
                         // Frequency, Q, gain and type are gathered from the same band list, so the
                         // four arrays share length and order. The enum is sent as its integer
                         // value.
-                        int[] types = [.. bands.Select(x => (int)x.Type)];
+                        int[] types = [.. bands.Select(x => (int)x.BandType)];
 
                         // The simple stage is flattened so that only the parametric bands from
                         // this preset shape the output.
@@ -347,7 +341,7 @@ namespace BELDATIX.IPC.Managers
                 case EqualizerType.InputSimple:
                     {
                         ObservableCollection<EqualizerBand> bands = preset.BandsCollection[preset.SelectedBandCollectionIndex];
-                        float[] gains = [.. bands.Select(x => x.Gain)];
+                        float[] gains = [.. bands.Select(x => (float)x.Gain)];
 
                         // Flattening the parametric stage first means only the simple gains from
                         // this preset apply.
@@ -360,9 +354,9 @@ namespace BELDATIX.IPC.Managers
                     {
                         ObservableCollection<EqualizerBand> bands = preset.BandsCollection[preset.SelectedBandCollectionIndex];
                         float[] freqs = [.. bands.Select(x => x.Frequency)];
-                        float[] qs = [.. bands.Select(x => x.Q)];
-                        float[] gains = [.. bands.Select(x => x.Gain)];
-                        int[] types = [.. bands.Select(x => (int)x.Type)];
+                        float[] qs = [.. bands.Select(x => (float)x.QFactor)];
+                        float[] gains = [.. bands.Select(x => (float)x.Gain)];
+                        int[] types = [.. bands.Select(x => (int)x.BandType)];
 
                         // The simple stage is flattened so that only this preset's parametric
                         // bands shape the input.

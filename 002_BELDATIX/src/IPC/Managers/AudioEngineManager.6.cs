@@ -11,6 +11,7 @@ using BELDATIX.Services;
 using Serilog;
 
 using Action = AudioEngine.Action;
+using Notification = AudioEngine.Notification;
 
 namespace BELDATIX.IPC.Managers;
 
@@ -28,7 +29,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
         // level like Okay, so failures do not show up as warnings.
         switch (response.PayloadType)
         {
-            case ResponsePayload.None:
+            case ResponsePayload.NONE:
                 break;
 
             // Every payload other than None, Okay and Error reaches the default branch, even a
@@ -54,7 +55,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                 // whose table does not match may be misread rather than rejected.
                 switch (response.Action)
                 {
-                    case Action.GetVersion:
+                    case Action.GetVersionInfo:
                     {
                         var v = response.Payload<VersionInfo>();
                         // A reply with no payload ends the whole method with no message and no log
@@ -69,7 +70,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                         break;
                     }
 
-                    case Action.GetOutputDevice:
+                    case Action.GetOutputDeviceName:
                     {
                         var v = response.Payload<DeviceName>();
                         if (!v.HasValue) return;
@@ -78,7 +79,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                         break;
                     }
 
-                    case Action.GetInputDevice:
+                    case Action.GetInputDeviceName:
                     {
                         var v = response.Payload<DeviceName>();
                         if (!v.HasValue) return;
@@ -144,7 +145,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                         break;
                     }
 
-                    case Action.GetMeters:
+                    case Action.MetersUpdated:
                     {
                         var v = response.Payload<Meters>();
                         if (!v.HasValue) return;
@@ -166,7 +167,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                         break;
                     }
 
-                    case Action.GetMicModuleFilterBypassStates:
+                    case Action.GetMicModuleBypassStates:
                     {
                         var v = response.Payload<MicModuleBypassStates>();
                         if (!v.HasValue) return;
@@ -186,7 +187,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                         break;
                     }
 
-                    case Action.GetMicNoiseSuppressionLevel:
+                    case Action.GetMicNoiseSuppression1Level:
                     {
                         var v = response.Payload<MicNoiseSuppressionLevel>();
                         if (!v.HasValue) return;
@@ -197,7 +198,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                         break;
                     }
 
-                    case Action.GetMicNoiseSuppressionLevelName:
+                    case Action.GetMicNoiseSuppression1LevelName:
                     {
                         var v = response.Payload<MicNoiseSuppressionLevelName>();
                         if (!v.HasValue) return;
@@ -209,7 +210,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                     // This level name goes to the suppressor 2 message, while
                     // GetMicNoiseSuppressionLevelName above goes to suppressor 1. Both read the
                     // same table type, so only the Action tells them apart.
-                    case Action.Get2NoiseSuppressionLevelName:
+                    case Action.GetMicNoiseSuppression2LevelName:
                     {
                         var v = response.Payload<MicNoiseSuppressionLevelName>();
                         if (!v.HasValue) return;
@@ -263,7 +264,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                         break;
                     }
 
-                    case Action.GetHeadTrackingAzimuth:
+                    case Action.GetHeadtrackingAzimuth:
                     {
                         var v = response.Payload<HeadtrackingAzimuth>();
                         if (!v.HasValue) return;
@@ -376,7 +377,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                         break;
                     }
 
-                    case Action.GetOutput12ChState:
+                    case Action.Get12ChState:
                     {
                         var v = response.Payload<EnableState>();
                         if (!v.HasValue) return;
@@ -430,7 +431,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                         break;
                     }
 
-                    case Action.GetDistance:
+                    case Action.GetOutputDistance:
                     {
                         var v = response.Payload<OutputDistance>();
                         if (!v.HasValue) return;
@@ -500,7 +501,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                         break;
                     }
 
-                    case Action.GetMicSleepAutoEnabled:
+                    case Action.GetMicAutoSleepEnabled:
                     {
                         var v = response.Payload<EnableState>();
                         if (!v.HasValue) return;
@@ -529,7 +530,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                         break;
                     }
 
-                    case Action.GetNotification:
+                    case Action.Notification:
                     {
                         var v = response.Payload<Notification>();
                         if (!v.HasValue) return;

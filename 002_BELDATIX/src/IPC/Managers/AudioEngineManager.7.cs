@@ -4,19 +4,15 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using Google.FlatBuffers;
-using BELDATIX.Application.Common.Enums;
-using BELDATIX.Commons.AudioEngine;
-using BELDATIX.Commons.Extensions;
 using BELDATIX.Devices;
 using BELDATIX.IPC.Commons;
-using BELDATIX.IPC.Platforms;
 using BELDATIX.Messages;
 using BELDATIX.Messages.AudioEngine;
 using BELDATIX.Messages.Services;
 using BELDATIX.Models;
-using BELDATIX.Models.AudioEngine;
 using BELDATIX.Services;
 using System.Collections.ObjectModel;
+using Message = AudioEngine.Message;
 
 namespace BELDATIX.IPC.Managers
 {
@@ -63,9 +59,9 @@ namespace BELDATIX.IPC.Managers
 		/// Always returns a list, never null: an empty list comes back on a missing reply, an error
 		/// payload, an unexpected payload type or an exception.
 		/// </summary>
-		async Task<List<DeviceEndpointInfo>> ListAllDeviceEndpointsAsync()
+		async Task<List<DeviceEndpointInfo>> InternalListAllDeviceEndpoints()
 		{
-			Serilog.Log.Information($"AudioEngineManager {nameof(ListAllDeviceEndpointsAsync)}()");
+			Serilog.Log.Information($"AudioEngineManager {nameof(InternalListAllDeviceEndpoints)}()");
 			List<DeviceEndpointInfo> deviceEndpoints = new();
 			try
 			{

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using Avalonia.Media;
 using CommunityToolkit.Mvvm.Messaging;
 using Google.FlatBuffers;
-using BELDATIX.Common.Extensions;
 using BELDATIX.Common.Items;
 using BELDATIX.Commons;
 using BELDATIX.Controls.Composed.Audio;
@@ -104,15 +103,15 @@ internal class CommunicationHubManager : IServiceManager, IRecipient<ServiceStat
                 // only retry the subscriber.
                 if (!isClientConnected)
                 {
-                    isClientConnected = _ipcClient.Connect(service.ServiceServerPorts.WriterPort,
-                                                           service.ServiceServerPorts.ReaderPort, AppConstants.HX_ACK, 5, 500);
+                    isClientConnected = _ipcClient.Connect(service.ServiceServerPorts.Item1,
+                                                           service.ServiceServerPorts.Item2, AppConstants.HX_ACK, 5, 500);
                 }
 
                 if (isClientConnected)
                 {
                     _ipcSubscriber ??= new IpcMultiSubscriber();
-                    isSubscriberConnected = _ipcSubscriber.Connect(service.ServicePublisherPorts.WriterPort,
-                                                                   service.ServicePublisherPorts.ReaderPort);
+                    isSubscriberConnected = _ipcSubscriber.Connect(service.ServicePublisherPorts.Item1,
+                                                                   service.ServicePublisherPorts.Item2);
                     // The subscriber is not marked connected until the request client is.
                     // Notifications therefore never arrive before requests can be sent.
                     if (isSubscriberConnected)

@@ -89,16 +89,16 @@ internal class LightEngineManager : IServiceManager, IRecipient<ServiceStatusCha
                 // connect calls repeat every 250 ms until both succeed or the token is cancelled.
                 _ipcClient ??= new IpcClient();
                 if (!isClientConnected)
-                    isClientConnected = _ipcClient.Connect(lightEngineLauncherService.ServiceServerPorts.push,
-                                                           lightEngineLauncherService.ServiceServerPorts.pull,
+                    isClientConnected = _ipcClient.Connect(lightEngineLauncherService.ServiceServerPorts.Item1,
+                                                           lightEngineLauncherService.ServiceServerPorts.Item2,
                                                            AppConstants.HX_ACK);
 
                 if (isClientConnected)
                 {
                     _ipcSubscriber ??= new IpcMultiSubscriber();
                     isSubscriberConnected = _ipcSubscriber.Connect(
-                         lightEngineLauncherService.ServicePublisherPorts.pub,
-                         lightEngineLauncherService.ServicePublisherPorts.xpub
+                         lightEngineLauncherService.ServicePublisherPorts.Item1,
+                         lightEngineLauncherService.ServicePublisherPorts.Item2
                      );
 
                     if (isSubscriberConnected)

@@ -3,9 +3,9 @@ using CommunityToolkit.Mvvm.Messaging.Messages;
 namespace BELDATIX.Messages.AudioEngine;
 
 /// <summary>
-/// The value pairs the device id with its serial number, both unsigned 64-bit.
+/// The value pairs the base ids of the engine's current output and input devices.
 /// </summary>
-public class AudioEngineDeviceChangedMessage : ValueChangedMessage<(ulong deviceId, ulong serialNumber)>
+public class AudioEngineDeviceChangedMessage : ValueChangedMessage<(ulong outputDeviceBaseId, ulong inputDeviceBaseId)>
 {
     public AudioEngineDeviceChangedMessage((ulong, ulong) value) : base(value)
     {

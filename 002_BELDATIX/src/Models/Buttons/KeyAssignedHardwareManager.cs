@@ -1,17 +1,12 @@
 using CommunityToolkit.Mvvm.ComponentModel;
-using BELDATIX.Common.Attributes;
-using BELDATIX.Common.Common;
-using BELDATIX.Common.Enums;
 using BELDATIX.IPC.Managers;
 using BELDATIX.Models.Storages.Keys;
-using BELDATIXDevice;
 using CommunicationHub;
 using Splat;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using BELDATIX.IPC.CAPUSH.Models;
 
 namespace BELDATIX.Models.Buttons
 {
@@ -148,7 +143,7 @@ namespace BELDATIX.Models.Buttons
             return Task.Run(() => GetAssignedKeyFromHardware(profileIndex));
         }
 
-        public void SetAssignedKeyToHardware(CommunicationHub.SwitchLayer layer, ObservableCollection<FunctionAssignmentStorage> keyAssignments, bool resetMcu, uint profileIndex = 1)
+        public void SetAssignedKeyToHardware(CommunicationHub.SwitchLayer layer, ObservableCollection<FunctionAssignmentStorage> keyAssignments, bool resetMcu = false, uint profileIndex = 1)
         {
             // The reset call is always sent, even when the list is empty, so an empty list with
             // resetMcu set clears the layer without writing new assignments.
@@ -171,7 +166,7 @@ namespace BELDATIX.Models.Buttons
                 {
                     var originKey = originAssignment.OriginUnifiedKey;
                     var assignedKey = originAssignment.AssignUnifiedKey;
-                    hardwareStates.Add(new HardwareState(layer, originKey, assignedKey));
+                    hardwareStates.Add(new HardwareState(layer, originKey.Target, assignedKey?.Target));
                 }
             }
 

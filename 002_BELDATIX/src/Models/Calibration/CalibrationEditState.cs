@@ -8,12 +8,12 @@ using BELDATIX.Messages;
 using BELDATIX.Messages.Calibration;
 using BELDATIX.Models.Keys;
 using BELDATIX.Models.Storages.Calibration;
-using BELDATIX.Models.Storages.SOCD;
 using BELDATIX.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using Action = System.Action;
 
 namespace BELDATIX.Models.Calibration;
 

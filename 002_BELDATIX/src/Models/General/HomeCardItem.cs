@@ -16,7 +16,6 @@ using Splat;
 using System;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
-using System.Reactive.Linq;
 
 namespace BELDATIX.Models.General;
 

@@ -1,6 +1,7 @@
 using BELDATIX.Common.Device;
 using System.Text.Json;
 using System.Text.Json.Serialization;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Models.Storages;
 

@@ -6,6 +6,7 @@ using Avalonia.Threading;
 using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Assets.Languages;
 using BELDATIX.Commons;
+using BELDATIX.Controls;
 using BELDATIX.Controls.Dialogs;
 using BELDATIX.Messages;
 using BELDATIX.ViewModels.General;
@@ -16,6 +17,7 @@ using Velopack;
 using Velopack.Locators;
 using Velopack.Logging;
 using Velopack.Sources;
+using SemanticVersion = Velopack.SemanticVersion;
 
 
 namespace BELDATIX.Services.Containers;
@@ -152,7 +154,7 @@ public class AppUpdateService : IContainerService
 						// Keeps notes for full packages up to and including the running version,
 						// compared on major.minor.build only, so the fourth version field is
 						// ignored.
-						if (new NuGetVersion(v.Major, v.Minor, v.Build) >= asset.Version)
+						if (new NuGetVersion(v.Major, v.Minor, v.Build) >= NuGetVersion.Parse(asset.Version.ToString()))
 						{
 							if(asset.Type == VelopackAssetType.Full)
 								notes.Add(asset.NotesMarkdown);

@@ -90,7 +90,7 @@ public partial class AudioEngineViewModel : ObservableRecipient
         // The button is put back to idle here rather than by a reply from the engine, because the
         // handlers that would report the state are already unregistered.
         MicrophoneTestButtonText = Resources.MicrophoneTest;
-        MicrophoneTestButtonState = MicrophoneState.Idle;
+        MicrophoneTestButtonState = MicrophoneState.Normal;
     }
 
     private void OnReceivedVersionInfoMessage(object? recipient, AudioEngineVersionInfoMessage message)

@@ -3,11 +3,8 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using BELDATIX.Assets.Languages;
 using BELDATIX.Commons;
-using BELDATIX.Controls.Composed.MessageBox;
-using BELDATIX.Models.AppsDto;
 using BELDATIX.Platform.Services.Audio;
 using BELDATIX.Services;
-using BELDATIX.ViewModels.Windows;
 using Newtonsoft.Json;
 using Serilog;
 using System.IO;
@@ -30,7 +27,7 @@ public partial class AudioEngineViewModel : ObservableRecipient
         {
             CommonUtils.RunOnUIThread(() =>
             {
-                var updatedOutputDeviceNames = endpoints.Where(x => x.Type == AudioEndpointType.OutputDevice && !string.IsNullOrEmpty(x.FriendlyName) && !x.FriendlyName.Contains("BELDATIX")).Select(x => x.FriendlyName).ToList();
+                var updatedOutputDeviceNames = endpoints.Where(x => x.Type == AudioEndpointType.Output && !string.IsNullOrEmpty(x.FriendlyName) && !x.FriendlyName.Contains("BELDATIX")).Select(x => x.FriendlyName).ToList();
 
                 var existingOutputDeviceNames = new HashSet<string>(OutputDeviceNames);
                 var newOutputDeviceNames = new HashSet<string>(updatedOutputDeviceNames);
@@ -45,7 +42,7 @@ public partial class AudioEngineViewModel : ObservableRecipient
                     OutputDeviceNames.Remove(name);
                 }
 
-                var updatedInputDeviceNames = endpoints.Where(x => x.Type == AudioEndpointType.InputDevice && !string.IsNullOrEmpty(x.FriendlyName) && !x.FriendlyName.Contains("BELDATIX")).Select(x => x.FriendlyName).ToList();
+                var updatedInputDeviceNames = endpoints.Where(x => x.Type == AudioEndpointType.Input && !string.IsNullOrEmpty(x.FriendlyName) && !x.FriendlyName.Contains("BELDATIX")).Select(x => x.FriendlyName).ToList();
 
                 var existingInputDeviceNames = new HashSet<string>(InputDeviceNames);
                 var newInputDeviceNames = new HashSet<string>(updatedInputDeviceNames);
@@ -74,7 +71,7 @@ public partial class AudioEngineViewModel : ObservableRecipient
             return;
         }
 
-        var endpoint = _audioService?.GetAudioEndpoints().Find((d) => endpointFriendlyName.Equals(d.FriendlyName) && d.Type == AudioEndpointType.OutputDevice);
+        var endpoint = _audioService?.GetAudioEndpoints().Find((d) => endpointFriendlyName.Equals(d.FriendlyName) && d.Type == AudioEndpointType.Output);
 
         if (endpoint == null)
         {
@@ -98,7 +95,7 @@ public partial class AudioEngineViewModel : ObservableRecipient
             return;
         }
 
-        var endpoint = _audioService?.GetAudioEndpoints().Find((d) => endpointFriendlyName.Equals(d.FriendlyName) && d.Type == AudioEndpointType.InputDevice);
+        var endpoint = _audioService?.GetAudioEndpoints().Find((d) => endpointFriendlyName.Equals(d.FriendlyName) && d.Type == AudioEndpointType.Input);
 
         if (endpoint == null)
         {
@@ -126,7 +123,7 @@ public partial class AudioEngineViewModel : ObservableRecipient
 
     private void CheckDriver()
     {
-        IsDriverInstalled = _driverService.Status != AudioEngineDriverStatus.NotInstalled;
+        IsDriverInstalled = _driverService.Status != DriverStatus.NotInstalled;
     }
 
     /// <summary>
@@ -413,7 +410,7 @@ public partial class AudioEngineViewModel : ObservableRecipient
     }
 
     /// <summary>
-    /// Cycles Idle → Recording → Playing → Idle. The state and label change before the engine call
+    /// Cycles Normal → Record → Playback → Normal. The state and label change before the engine call
     /// is awaited, so a click during the await advances from the new state.
     /// </summary>
     [RelayCommand]
@@ -421,14 +418,14 @@ public partial class AudioEngineViewModel : ObservableRecipient
     {
         switch (MicrophoneTestButtonState)
         {
-            case Controls.Composed.Audio.MicrophoneState.Idle:
-                MicrophoneTestButtonState = Controls.Composed.Audio.MicrophoneState.Recording;
+            case Controls.Composed.Audio.MicrophoneState.Normal:
+                MicrophoneTestButtonState = Controls.Composed.Audio.MicrophoneState.Record;
                 MicrophoneTestButtonText = Resources.Recording;
 
                 await _audioEngineManager!.StartInputRecord();
                 break;
-            case Controls.Composed.Audio.MicrophoneState.Recording:
-                MicrophoneTestButtonState = Controls.Composed.Audio.MicrophoneState.Playing;
+            case Controls.Composed.Audio.MicrophoneState.Record:
+                MicrophoneTestButtonState = Controls.Composed.Audio.MicrophoneState.Playback;
                 MicrophoneTestButtonText = Resources.Playing;
 
                 // Recording must stop before replay starts, so replay plays what was just
@@ -436,8 +433,8 @@ public partial class AudioEngineViewModel : ObservableRecipient
                 await _audioEngineManager!.StopInputRecord();
                 await _audioEngineManager!.StartInputReplay();
                 break;
-            case Controls.Composed.Audio.MicrophoneState.Playing:
-                MicrophoneTestButtonState = Controls.Composed.Audio.MicrophoneState.Idle;
+            case Controls.Composed.Audio.MicrophoneState.Playback:
+                MicrophoneTestButtonState = Controls.Composed.Audio.MicrophoneState.Normal;
                 MicrophoneTestButtonText = Resources.MicrophoneTest;
 
                 await _audioEngineManager!.StopInputReplay();

@@ -56,9 +56,9 @@ namespace BELDATIX.ViewModels.Apps
         {
             CommonUtils.RunOnUIThread(() =>
             {
-                _isUpdatingOutputParametricEQFreqs = true;
+                _isUpdatingOutputParametricEQEnabled = true;
                 this.IsOutputParametricEQEnabled = value;
-                _isUpdatingOutputParametricEQFreqs = false;
+                _isUpdatingOutputParametricEQEnabled = false;
             });
         }
 
@@ -313,12 +313,9 @@ namespace BELDATIX.ViewModels.Apps
         /// generated properties, so assign through them and not through the fields, or bound
         /// controls will not refresh.
         /// </summary>
-        [ObservableProperty] private bool _isEngineStarted;
-
         [ObservableProperty] private String _libVersion;
         [ObservableProperty] private String _driverVersion;
 
-        [ObservableProperty] private bool _isSpatialSoundEnabled = false;
         [ObservableProperty] private bool _isEnableAll;
 
         [ObservableProperty] private bool _isDriverInstalled;
@@ -328,24 +325,14 @@ namespace BELDATIX.ViewModels.Apps
         /// changed in place through the collection's own events.
         /// </summary>
         [ObservableProperty] private ObservableCollection<String> _outputDeviceNames;
-        /// <summary>
-        /// The selected name is a separate string and is never checked against OutputDeviceNames
-        /// here. It may name a device that is absent from the list.
-        /// </summary>
-        [ObservableProperty] private string _selectedOutputDeviceName;
         
         [ObservableProperty] private ObservableCollection<String> _inputDeviceNames;
-        [ObservableProperty] private string _selectedInputDeviceName;
 
 
         [ObservableProperty] private ObservableCollection<String> _roomModels;
-        [ObservableProperty] private string _selectedRoomModel;
 
 
-        [ObservableProperty] private bool _isOutputEqualizerEnabled = false;
 
-        [ObservableProperty] private int _outputVolume;
-        [ObservableProperty] private int _inputVolume;
 
         /// <summary>
         /// Gains are edited per element by index, so the collection must already hold one entry per
@@ -353,6 +340,8 @@ namespace BELDATIX.ViewModels.Apps
         /// </summary>
         [ObservableProperty] private ObservableCollection<float> _outputEqualizerGains;
         [ObservableProperty] private ObservableCollection<float> _inputEqualizerGains;
+        [ObservableProperty] private ObservableCollection<float> _perChannelFaders;
+        [ObservableProperty] private ObservableCollection<bool> _micModuleBypassStates;
 
         [ObservableProperty] private bool _isInstallationRunning;
         /// <summary>
@@ -370,6 +359,15 @@ namespace BELDATIX.ViewModels.Apps
         [ObservableProperty] private int _rightMeter;
         [ObservableProperty] private int _lssMeter;
         [ObservableProperty] private int _rssMeter;
+        [ObservableProperty] private int _lsrMeter;
+        [ObservableProperty] private int _rsrMeter;
+        [ObservableProperty] private int _lfeMeter;
+        [ObservableProperty] private int _tslMeter;
+        [ObservableProperty] private int _tsrMeter;
+        [ObservableProperty] private int _lrhMeter;
+        [ObservableProperty] private int _rrhMeter;
+        [ObservableProperty] private int _inputMeter;
+        [ObservableProperty] private int _limiterReductionMeter;
     }
     #endregion
 }

@@ -1,12 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using BELDATIX.Commons;
-using BELDATIX.Gbp.WebApi.ApiModels;
 using BELDATIX.Platform.Services.Audio;
-using BELDATIX.Services.AudioEngine.Core;
-using Beldatix.AudioDevices;
-using Beldatix.ServiceProcess;
-using Beldatix.ViewModels.Pages;
 using Serilog;
 using System;
 using System.Linq;
@@ -152,7 +147,7 @@ namespace BELDATIX.ViewModels.Apps
                     // The endpoint is matched by friendly name and the Render type. This keeps a
                     // capture endpoint with the same name from being picked up. If no endpoint
                     // matches, nothing is sent.
-                    AudioEndpoint? endpoint = _audioService.GetAudioEndpoints().Find(d => string.Equals(SelectedOutputDeviceName, d.FriendlyName) && d.Type == AudioEndpointType.Render);
+                    AudioEndpoint? endpoint = _audioService.GetAudioEndpoints().Find(d => string.Equals(SelectedOutputDeviceName, d.FriendlyName) && d.Type == AudioEndpointType.Output);
                     if (endpoint == null)
                         return;
 
@@ -181,7 +176,7 @@ namespace BELDATIX.ViewModels.Apps
                     // This is the capture side of the output volume lookup: the endpoint is
                     // matched by friendly name and the Capture type, and both the name and
                     // InputVolume are read when the timer fires.
-                    AudioEndpoint? endpoint = _audioService.GetAudioEndpoints().Find(d => string.Equals(SelectedInputDeviceName, d.FriendlyName) && d.Type == AudioEndpointType.Capture);
+                    AudioEndpoint? endpoint = _audioService.GetAudioEndpoints().Find(d => string.Equals(SelectedInputDeviceName, d.FriendlyName) && d.Type == AudioEndpointType.Input);
                     if (endpoint == null)
                         return;
 
@@ -607,36 +602,6 @@ namespace BELDATIX.ViewModels.Apps
             });
         }
 
-        [RelayCommand]
-        private async Task InstallDriver()
-        {
-            // After the install, the task service is stopped. The engine check then runs without
-            // being awaited, so the command finishes before the restore is done.
-            await App.AudioEngineDriverInstaller.InstallFromOptions();
-            TaskServiceManager.EnsureStopTaskService(AudioEngineService.SERVICE_NAME);
-            _ = CheckAndRestoreAudioEngine();
-        }
-
-        [RelayCommand]
-        private async Task UninstallDriver()
-        {
-            // Uninstall follows the same order as install: remove the driver, stop the task
-            // service, then start the engine check without awaiting it.
-            await App.AudioEngineDriverInstaller.Uninstall();
-            TaskServiceManager.EnsureStopTaskService(AudioEngineService.SERVICE_NAME);
-            _ = CheckAndRestoreAudioEngine();
-        }
-
-        [RelayCommand]
-        private void ResetOutputEqualizers()
-        {
-            // The backing field is assigned directly, so the generated change handler does not
-            // run. It is called by hand with a null old value so that the first preset is pushed
-            // to the engine even if it is already selected. The preset list must not be empty.
-            _selectedOutputEqPreset = _outputEqualizerPresets[0];
-            OnSelectedOutputEqPresetChanged(null, _selectedOutputEqPreset);
-        }
-
         [ObservableProperty]
         private EqPreset? _selectedOutputEqPreset;
 
@@ -657,42 +622,6 @@ namespace BELDATIX.ViewModels.Apps
                 // The whole set of ten gains is sent in one call, after the flag is cleared.
                 await _audioEngineManager.SetOutputEqualizerGainsAsync(OutputEqualizerGains.ToArray(), 10);
             }
-        }
-
-        [RelayCommand]
-        private void ResetInputEqualizers()
-        {
-            // The field is set directly and the handler is called by hand, so the first input
-            // preset is re-sent even when it is already selected.
-            _selectedInputEqPreset = _inputEqualizerPresets[0];
-            OnSelectedInputEqPresetChanged(null, _selectedInputEqPreset);
-        }
-
-        [RelayCommand]
-        private void ResetPerChannelFaders()
-        {
-            // The same pattern: the first fader preset is re-applied even if it is the current
-            // selection.
-            _selectedPerChannelFaderPreset = _perChannelFaderPresets[0];
-            OnSelectedPerChannelFaderPresetChanged(null, _selectedPerChannelFaderPreset);
-        }
-
-        [RelayCommand]
-        private void ResetOutputParemeticEqualizers()
-        {
-            // The same pattern: the first output parametric preset is re-applied even if it is the
-            // current selection.
-            _selectedOutputParametricEQPreset = _outputParametricEQPresets[0];
-            OnSelectedOutputParametricEQPresetChanged(null, _selectedOutputParametricEQPreset);
-        }
-
-        [RelayCommand]
-        private void ResetInputParemeticEqualizers()
-        {
-            // The same pattern: the first input parametric preset is re-applied even if it is the
-            // current selection.
-            _selectedInputParametricEQPreset = _inputParametricEQPresets[0];
-            OnSelectedInputParametricEQPresetChanged(null, _selectedInputParametricEQPreset);
         }
 
         [ObservableProperty]

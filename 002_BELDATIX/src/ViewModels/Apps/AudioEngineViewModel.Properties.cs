@@ -58,43 +58,7 @@ namespace BELDATIX.ViewModels.Apps
         }
 
         [ObservableProperty]
-        public partial float PreGainVolume { get; set; }
-
-        /// <summary>
-        /// This is called synchronously on whichever thread raised the change, once for every new
-        /// value, so a dragged slider sends many updates.
-        /// </summary>
-        partial void OnPreGainVolumeChanged(float oldValue, float newValue)
-        {
-            _audioEngineManager.SetPreGain(newValue);
-        }
-
-        [ObservableProperty]
-        public partial float BassBoostGain { get;set; }
-        partial void OnBassBoostGainChanged(float oldValue, float newValue)
-        {
-            _audioEngineManager.SetBassBoostGain(newValue);
-        }
-
-        [ObservableProperty]
         public partial ObservableCollection<EqPreset> OutputEqPresets { get; set; } = [];
-
-        [ObservableProperty]
-        public partial EqPreset SelectedOutputEqPreset { get; set; }
-        partial void OnSelectedOutputEqPresetChanged(EqPreset oldValue, EqPreset newValue)
-        {
-            // The send runs on the thread pool and nothing awaits it, so changing the preset never
-            // blocks the UI thread. The whole output EQ is sent again, not only the preset.
-            _ = Task.Run(async () => await _audioEngineManager.SendOutputEq());
-        }
-
-        [ObservableProperty] public partial bool IsOutputParametricEQEnabled { get; set; }
-        partial void OnIsOutputParametricEQEnabledChanged(bool oldValue, bool newValue)
-        {
-            // This uses the same full output EQ send as a preset change, so toggling parametric
-            // mode re-applies every band.
-            _ = Task.Run(async () => await _audioEngineManager.SendOutputEq());
-        }
 
         [ObservableProperty]
         public partial ObservableCollection<float> OutputParametricEQFreqs { get; set; } = [];
@@ -120,63 +84,6 @@ namespace BELDATIX.ViewModels.Apps
         [ObservableProperty]
         public partial ObservableCollection<int> InputParametricEQTypes { get; set; } = [];
 
-        [ObservableProperty] public partial bool IsUpmixEnabled { get; set; }
-        partial void OnIsUpmixEnabledChanged(bool oldValue, bool newValue)
-        {
-            // The new value is not passed here; the call's argument is always false.
-            _ = Task.Run(async () => await _audioEngineManager.SetUpmixEnabledForSpeakerMode(false));
-        }
-
-        [ObservableProperty] public partial bool IsUpmixHeightEnabled { get; set; }
-        partial void OnIsUpmixHeightEnabledChanged(bool oldValue, bool newValue)
-        {
-            _ = Task.Run(async () => await _audioEngineManager.SetUpmixHeightEnabled());
-        }
-
-        [ObservableProperty] public partial bool Is12ChEnabled { get; set; }
-        partial void OnIs12ChEnabledChanged(bool oldValue, bool newValue)
-        {
-            _ = Task.Run(async () => await _audioEngineManager.SetUpmixLfe12Enabled());
-        }
-
-        [ObservableProperty] public partial bool IsChSwap12Enabled { get; set; }
-        partial void OnIsChSwap12EnabledChanged(bool oldValue, bool newValue)
-        {
-            _ = Task.Run(async () => await _audioEngineManager.SetChannelSwap12TestToneEnabled());
-        }
-
-        [ObservableProperty] public partial bool IsChSwap8Enabled { get; set; }
-        partial void OnIsChSwap8EnabledChanged(bool oldValue, bool newValue)
-        {
-            _ = Task.Run(async () => await _audioEngineManager.SetChannelSwapEnabled());
-        }
-
-        [ObservableProperty] public partial bool IsSoftwareOutputMuteEnabled { get; set; }
-        partial void OnIsSoftwareOutputMuteEnabledChanged(bool oldValue, bool newValue)
-        {
-            // Of these toggles, only this one passes the new value straight to the engine.
-            _ = Task.Run(async () => await _audioEngineManager.SetSoftwareMuteEnabled(newValue));
-        }
-
-        [ObservableProperty] public partial bool IsMicEchoCancellationEnabled { get; set; }
-        partial void OnIsMicEchoCancellationEnabledChanged(bool oldValue, bool newValue)
-        {
-            _ = Task.Run(async () => await _audioEngineManager.SetMicEchoCancellationEnabled());
-        }
-
-        [ObservableProperty] public partial int OutputExperience { get; set; }
-        partial void OnOutputExperienceChanged(int oldValue, int newValue)
-        {
-            // The integer is passed through unchanged as the engine's process mode.
-            _ = Task.Run(async () => await _audioEngineManager.SetProcessMode(newValue));
-        }
-
-        [ObservableProperty] public partial float OutputDistance { get; set; }
-        partial void OnOutputDistanceChanged(float oldValue, float newValue)
-        {
-            _ = Task.Run(async () => await _audioEngineManager.SetOutputDistance(newValue));
-        }
-
         // 每个声道 Solo 状态
         [ObservableProperty]
         public partial ObservableCollection<bool> PerChannelSoloStates { get; set; } =
@@ -196,37 +103,5 @@ namespace BELDATIX.ViewModels.Apps
         [ObservableProperty]
         public partial string MicrophoneTestButtonText { get; set; }
 
-        [ObservableProperty]
-        public partial float InputDeEsserThreshold {  get; set; }
-        /// <summary>
-        /// The de-esser and limiter setters are synchronous, unlike the toggles above, which go
-        /// through Task.Run.
-        /// </summary>
-        partial void OnInputDeEsserThresholdChanged(float oldValue, float newValue)
-        {
-            _audioEngineManager.SetDeEsserThreshold(newValue);
-        }
-
-        [ObservableProperty]
-        public partial float InputDeEsserFreq { get; set; }
-        partial void OnInputDeEsserFreqChanged(float oldValue, float newValue)
-        {
-            _audioEngineManager.SetDeEsserFreq(newValue);
-        }
-
-        [ObservableProperty]
-        public partial float InputLimiterThreshold {  get; set; }
-        partial void OnInputLimiterThresholdChanged(float oldValue, float newValue)
-        {
-            _audioEngineManager.SetLimiterThreshold(newValue);
-        }
-
-        [ObservableProperty]
-        public partial float InputLimiterMakeup { get; set; }
-
-        partial void OnInputLimiterMakeupChanged(float oldValue, float newValue)
-        {
-            _audioEngineManager.SetLimiterMakeup(newValue);
-        }
     }
 }

@@ -5,7 +5,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Commons;
 using BELDATIX.Common.Device;
 using BELDATIX.Controls.Status;
-using BELDATIX.Lang;
 using BELDATIX.Messages;
 using BELDATIX.Common.Messages.General;
 
@@ -37,7 +36,7 @@ namespace BELDATIX.ViewModels.Apps
             {
                 IsDisplayed = true;
                 BatteryLevel = 80d;
-                BatteryStatus = BatteryStatusType.Normal;
+                BatteryStatus = BatteryStatusType.NotCharging;
             }
         }
 
@@ -136,12 +135,12 @@ namespace BELDATIX.ViewModels.Apps
         {
             if (!wirelessInfo.IsConnected)
             {
-                return BatteryStatusType.Sleep;
+                return BatteryStatusType.Disconnected;
             }
 
             if (wirelessInfo.IsCharging != null)
             {
-                return wirelessInfo.IsCharging.Value == false ? BatteryStatusType.Normal : BatteryStatusType.Charging;
+                return wirelessInfo.IsCharging.Value == false ? BatteryStatusType.NotCharging : BatteryStatusType.Charging;
             }
 
             return BatteryStatusType.Charging;
@@ -152,7 +151,7 @@ namespace BELDATIX.ViewModels.Apps
         /// </summary>
         internal void UpdateBatteryIndicator()
         {
-            if (BatteryStatus == BatteryStatusType.Sleep)
+            if (BatteryStatus == BatteryStatusType.Disconnected)
             {
                 IsDisplayed = false;
                 return;

@@ -9,6 +9,7 @@ using BELDATIX.Common.Device;
 using BELDATIX.Messages;
 using BELDATIX.Models.Storages;
 using BELDATIX.Common.Messages.General;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Apps
 {

@@ -2,6 +2,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using BELDATIX.Commons;
 using System;
+using Action = System.Action;
 
 namespace BELDATIX.ViewModels.Apps
 {

@@ -156,7 +156,7 @@ namespace BELDATIX.ViewModels.Apps
             var currentProfile = CurrentStorage.GetCurrentProfile();
             CheckIsGameLinksBroken(currentProfile);
             CurrentProfile = currentProfile;
-            ScanGamesState = GameLinkPanelState.Default;
+            ScanGamesState = GameLinkPanelState.Idle;
         }
 
         protected override void OnActivated()
@@ -572,21 +572,21 @@ namespace BELDATIX.ViewModels.Apps
         [RelayCommand]
         public void ScanGames()
         {
-            if (ScanGamesState is not GameLinkPanelState.ScanGames)
+            if (ScanGamesState is not GameLinkPanelState.Scanning)
             {
-                ScanGamesState = GameLinkPanelState.ScanGames;
+                ScanGamesState = GameLinkPanelState.Scanning;
                 Task.Run(() =>
                 {
                     var scanGamesHelper = new ScanGamesHelper();
                     ObservableCollection<GameLinkItem> games = scanGamesHelper.ScanGames();
                     // Pressing the button again during a scan moves the state away from ScanGames,
                     // and then these results are discarded.
-                    if (ScanGamesState == GameLinkPanelState.ScanGames)
+                    if (ScanGamesState == GameLinkPanelState.Scanning)
                     {
                         Dispatcher.UIThread.Invoke(() =>
                         {
                             ScanGameItems = games;
-                            ScanGamesState = games.Count == 0 ? GameLinkPanelState.EmptyScanGames : GameLinkPanelState.ViewScanGames;
+                            ScanGamesState = games.Count == 0 ? GameLinkPanelState.NoGamesFound : GameLinkPanelState.ViewGames;
                         });
                     }
                 });
@@ -595,7 +595,7 @@ namespace BELDATIX.ViewModels.Apps
             {
                 // A second press while scanning ends the scan early; the background scan keeps
                 // running, but its results are dropped by the check above.
-                ScanGamesState = GameLinkPanelState.EmptyScanGames;
+                ScanGamesState = GameLinkPanelState.NoGamesFound;
             }
         }
 
@@ -616,7 +616,7 @@ namespace BELDATIX.ViewModels.Apps
                 double progress = 0;
                 // Loops 0 to 99 and back every 30 ms, about 3 seconds a lap, until the state
                 // leaves ScanGames.
-                while (ScanGamesState is GameLinkPanelState.ScanGames)
+                while (ScanGamesState is GameLinkPanelState.Scanning)
                 {
                     progress += 1;
                     if (progress >= 100)
@@ -644,25 +644,25 @@ namespace BELDATIX.ViewModels.Apps
         {
             switch (value)
             {
-                case GameLinkPanelState.Default:
+                case GameLinkPanelState.Idle:
                     GameLinkPrimaryButtonText = Resources.ScanGames;
                     GameLinkPanelTitle = Resources.NoGamesLinkedTitle;
                     GameLinkPanelMessage = Resources.GameLinkMessage1;
                     break;
-                case GameLinkPanelState.ScanGames:
+                case GameLinkPanelState.Scanning:
                     // Starts the progress loop, which stops on its own once the state changes.
                     UpdateLoadingProgress();
                     GameLinkPrimaryButtonText = Resources.ViewGames;
                     GameLinkPanelTitle = Resources.ScanningTitle;
                     GameLinkPanelMessage = Resources.GameLinkMessage2;
                     break;
-                case GameLinkPanelState.EmptyScanGames:
+                case GameLinkPanelState.NoGamesFound:
                     GameLinkPrimaryButtonText = Resources.ScanGames;
                     GameLinkPanelTitle = Resources.NoGamesFoundTitle;
                     GameLinkPanelMessage = Resources.GameLinkMessage3;
                     break;
                 // The button text is left as it was in ScanGames, where it is set to ViewGames.
-                case GameLinkPanelState.ViewScanGames:
+                case GameLinkPanelState.ViewGames:
                     GameLinkPanelTitle = Resources.NoGamesLinkedTitle;
                     GameLinkPanelMessage = Resources.GameLinkMessage1;
                     break;

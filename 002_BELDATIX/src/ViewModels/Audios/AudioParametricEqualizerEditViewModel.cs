@@ -191,7 +191,7 @@ public partial class AudioParametricEqualizerEditViewModel : ObservableRecipient
     public AudioParametricEqualizerEditViewModel()
     {
         // BandReject is excluded from the filter types offered for bands.
-        _equalizerFilterTypes = [.. Enum.GetValues<EqualizerBandType>().Except([EqualizerBandType.BandReject]).ToList()];
+        _equalizerFilterTypes = [.. Enum.GetValues<EqualizerBandType>().Except([EqualizerBandType.Notch]).ToList()];
 
         SelectedEqPresets = [];
         _audioEngineManager = AppLocator.Current.GetRequiredService<IServiceManager, AudioEngineManager>();

@@ -6,16 +6,14 @@ using BELDATIX.Assets.Languages;
 using BELDATIX.Commons;
 using BELDATIX.Common.Device;
 using BELDATIX.Controls.Composed.Audio;
-using BELDATIX.Controls.Composed.Previews;
 using BELDATIX.Extensions;
-using BELDATIX.ImageComposers.Devices;
-using BELDATIX.ImageComposers.Skins;
 using BELDATIX.IPC.Managers;
 using BELDATIX.Messages;
 using BELDATIX.Messages.AudioEngine;
 using BELDATIX.ViewModels.Audios.Previews;
 using BELDATIX.ViewModels.Audios.Previews.Devices;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios;
 
@@ -78,7 +76,7 @@ public partial class AudioPreviewViewModel : PreviewViewModelBase
         // and text change before the awaited engine call.
         switch (MicTestBtnState)
         {
-            case MicrophoneState.Default:
+            case MicrophoneState.Normal:
                 MicTestBtnState = MicrophoneState.Record;
                 MicTestBtnText = Resources.Recording;
 
@@ -104,7 +102,7 @@ public partial class AudioPreviewViewModel : PreviewViewModelBase
                 break;
 
             case MicrophoneState.Playback:
-                MicTestBtnState = MicrophoneState.Default;
+                MicTestBtnState = MicrophoneState.Normal;
                 MicTestBtnText = Resources.MicrophoneTest;
 
                 WeakReferenceMessenger.Default.Unregister<AudioEngineMetersMessage>(this);
@@ -161,7 +159,7 @@ public partial class AudioPreviewViewModel : PreviewViewModelBase
     private void ResetMicTestBtn()
     {
         MicTestBtnText = Resources.MicrophoneTest;
-        MicTestBtnState = MicrophoneState.Default;
+        MicTestBtnState = MicrophoneState.Normal;
         IsMicTestBtnVisible = false;
     }
 
@@ -184,31 +182,31 @@ public partial class AudioPreviewViewModel : PreviewViewModelBase
         object viewModel = deviceInfo.DeviceModel switch
         {
             // QuadCast
-            Products.QUADCAST2S => QuadCast2SAudioPreviewViewModel.Create(deviceInfo),
+            Products.QuadCast2S => QuadCast2SAudioPreviewViewModel.Create(deviceInfo),
 
             // SoloCast
-            Products.SOLOCAST2 => SoloCast2AudioPreviewViewModel.Create(deviceInfo),
+            Products.SoloCast2 => SoloCast2AudioPreviewViewModel.Create(deviceInfo),
 
             // CloudAlpha2 Wireless
-            Products.CLOUDALPHA2_WIRELESS => CloudAlpha2WirelessAudioPreviewViewModel.Create(deviceInfo),
+            Products.CloudAlpha2Wireless => CloudAlpha2WirelessAudioPreviewViewModel.Create(deviceInfo),
 
             // FlipCast
-            Products.FLIPCAST_X64 => FlipCastAudioPreviewViewModel.Create(deviceInfo),
+            Products.FlipCast => FlipCastAudioPreviewViewModel.Create(deviceInfo),
 
             // CloudAlpha
-            Products.CLOUDALPHAR1_X64A or Products.CLOUDALPHAR1_X64 or Products.CLOUDALPHAR1_ARM or Products.CLOUDALPHAR1_X86 => GeneralAudioPreviewViewModel.Create(deviceInfo),
+            Products.CloudIII or Products.CloudIIIDTS or Products.CloudIIISWireless or Products.CloudIIISWirelessDTS => GeneralAudioPreviewViewModel.Create(deviceInfo),
 
             // Granite
-            Products.GRANITE or Products.GRANITE_MIC_1 or Products.GRANITE_MIC_2 => GeneralAudioPreviewViewModel.Create(deviceInfo),
+            Products.CloudIIIWireless or Products.CloudIIIWirelessDTS or Products.CloudIIISWirelessInstantPair => GeneralAudioPreviewViewModel.Create(deviceInfo),
 
             // ScreenBar
-            Products.SCREENBAR_LUNAR_WHITER or Products.SCREENBAR_PRO or Products.SCREENBAR_CINDERELLA or Products.SCREENBAR => GeneralAudioPreviewViewModel.Create(deviceInfo),
+            Products.CloudFlight2PCPS or Products.CloudFlight2PCPSInstantPair or Products.CloudXFlight2Xbox or Products.CloudAlphaAir => GeneralAudioPreviewViewModel.Create(deviceInfo),
 
             // Thesis cable products
-            Products.THESIS_P or Products.THESIS_X => GeneralAudioPreviewViewModel.Create(deviceInfo),
+            Products.CloudStinger3WirelessPC or Products.CloudXStinger3WirelessXbox => GeneralAudioPreviewViewModel.Create(deviceInfo),
 
             // SoloCast2 Pro
-            Products.SOLOCAST2PRO => SoloCast2ProAudioPreviewViewModel.Create(deviceInfo),
+            Products.SoloCast2Pro => SoloCast2ProAudioPreviewViewModel.Create(deviceInfo),
 
             _ => null
         };

@@ -27,20 +27,20 @@ public partial class AssignGamePadViewModel : ObservableRecipient
         new UnifiedKey(Destination.B),
         new UnifiedKey(Destination.X),
         new UnifiedKey(Destination.Y),
-        new UnifiedKey(Destination.START),
-        new UnifiedKey(Destination.BACK),
+        new UnifiedKey(Destination.A),
+        new UnifiedKey(Destination.B),
     };
 
 
     [ObservableProperty]
     public partial ObservableCollection<UnifiedKey> BottomButtons { get; set; } = new()
     {
-        new UnifiedKey(Destination.LB),
-        new UnifiedKey(Destination.RB),
-        new UnifiedKey(Destination.Up),
-        new UnifiedKey(Destination.Down),
-        new UnifiedKey(Destination.Left),
-        new UnifiedKey(Destination.Right),
+        new UnifiedKey(Destination.LeftBumper),
+        new UnifiedKey(Destination.RightBumper),
+        new UnifiedKey(Destination.DPadUp),
+        new UnifiedKey(Destination.DPadDown),
+        new UnifiedKey(Destination.DPadLeft),
+        new UnifiedKey(Destination.DPadRight),
     };
 
     [RelayCommand]

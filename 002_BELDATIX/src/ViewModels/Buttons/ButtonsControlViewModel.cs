@@ -5,7 +5,6 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 
 using BELDATIX.Common.Device;
-using BELDATIX.Common.Errors;
 using BELDATIX.Common.Items;
 using BELDATIX.Common.Keys;
 using BELDATIX.Extensions;
@@ -14,6 +13,7 @@ using BELDATIX.Models.Keys;
 using BELDATIX.Models.Storages.Buttons;
 
 using System.Collections.ObjectModel;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Buttons
 {
@@ -52,16 +52,16 @@ namespace BELDATIX.ViewModels.Buttons
                 // Design-time preview uses a fixed id and the M41 model so the designer can show a
                 // populated list without a connected device.
                 this.BaseId = Convert.ToUInt64("0x770124", 16);
-                var supportedActionList = DeviceModelExtension.GetDeviceKeyConfiguration(Products.M41).GetSupportedKeyActionTypes();
+                var supportedActionList = DeviceModelExtension.GetDeviceKeyConfiguration(Products.ClutchTalon).GetSupportedKeyActionTypes();
 
                 var items = new ObservableCollection<ListItemInfo>();
                 foreach (var action in supportedActionList)
                 {
                     items.Add(new ListItemInfo
                     {
-                        Name = action.GetName(Products.M41),
-                        IconPath = action.GetSvgPath(Products.M41),
-                        Content = action.GetViewModel(Convert.ToUInt64("0x770124", 16), Products.M41)
+                        Name = action.GetName(Products.ClutchTalon),
+                        IconPath = action.GetSvgPath(Products.ClutchTalon),
+                        Content = action.GetViewModel(Convert.ToUInt64("0x770124", 16), Products.ClutchTalon)
                     });
                 }
 
@@ -95,7 +95,7 @@ namespace BELDATIX.ViewModels.Buttons
 
             // Filter list of allowed actions; the order of the result follows the device's list,
             // not this one.
-            var tempSupportedList = new List<KeyActionType>(2) { KeyActionType.Default, KeyActionType.Function };
+            var tempSupportedList = new List<KeyActionType>(2) { KeyActionType.KeysAndButtons, KeyActionType.DeviceSpecific };
             var uniqueActions = new ObservableCollection<KeyActionType>(supportedActionList
                                                             .Where(action => tempSupportedList
                                                             .Contains(action))

@@ -18,6 +18,7 @@ using BELDATIX.Models.Storages.Keys;
 using BELDATIX.ViewModels.Apps;
 
 using System.Collections.ObjectModel;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Buttons
 {
@@ -32,7 +33,7 @@ namespace BELDATIX.ViewModels.Buttons
         /// <summary>
         /// Every read, snapshot and hardware write in this class works on this single layer.
         /// </summary>
-        private readonly SwitchLayer _layer = SwitchLayer.Normal;
+        private readonly SwitchLayer _layer = SwitchLayer.Base;
         private KeyElement _previewKey;
         private KeyAssignedHardwareManager _hardwareManager;
 
@@ -280,7 +281,7 @@ namespace BELDATIX.ViewModels.Buttons
 
             switch (pressAction)
             {
-                case KeyPressAction.Cancel:
+                case KeyPressAction.Select:
                     if (currentKey != null)
                     {
                         // Clicking the same key again toggles its selection off while it stays the
@@ -291,12 +292,12 @@ namespace BELDATIX.ViewModels.Buttons
                     break;
                 case KeyPressAction.Reset:
                     // Resets on the Normal layer directly, which is the same value as _layer.
-                    this.ResetToOrigin(currentKey, SwitchLayer.Normal);
+                    this.ResetToOrigin(currentKey, SwitchLayer.Base);
                     _previewKey = null;
 
                     this.CommitToHistory(Config);
                     break;
-                case KeyPressAction.HighlightAllClear:
+                case KeyPressAction.Unselect:
                     _previewKey = null;
                     break;
             }
@@ -436,7 +437,7 @@ namespace BELDATIX.ViewModels.Buttons
         /// </summary>
         partial void OnBaseIdChanged(UInt64 value)
         {
-            _hardwareManager = new KeyAssignedHardwareManager(this.BaseId, [SwitchLayer.Normal]);
+            _hardwareManager = new KeyAssignedHardwareManager(this.BaseId, [SwitchLayer.Base]);
             _preloadTask = _hardwareManager.GetAssignedKeyFromHardwareAsync();
         }
     }

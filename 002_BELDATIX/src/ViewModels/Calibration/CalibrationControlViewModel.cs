@@ -9,7 +9,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.IPC.Managers;
 using BELDATIX.Messages;
 using BELDATIX.Messages.Calibration;
-using BELDATIX.Models.Device;
 using BELDATIX.Models.Keys;
 using System;
 using System.Collections.Generic;
@@ -21,6 +20,7 @@ using BELDATIX.Models.Storages.Calibration;
 using BELDATIX.Commons;
 using BELDATIX.Controls.Previews.Models;
 using BELDATIX.Common.Device;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Calibration
 {

@@ -8,20 +8,14 @@ using BELDATIX.Common.Items;
 using BELDATIX.Messages.Calibration;
 using BELDATIX.Models.Calibration;
 using BELDATIX.Models.Storages.Calibration;
-using BELDATIX.Services.Navigation;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Avalonia.Controls;
 using Avalonia.Media.Imaging;
 using BELDATIX.Configurations;
 using BELDATIX.Extensions;
-using BELDATIX.Services.Data;
 using BELDATIX.ViewModels.Keys;
 using BELDATIX.Controls.Previews.Models;
-using BELDATIX.Controls.RapidTriggers;
-using BELDATIX.Controls.SOCD;
-using MessageBoxButton = BELDATIX.Controls.Alerts.MessageBoxButton;
-using MessageBoxResult = BELDATIX.Controls.Alerts.MessageBoxResult;
 
 namespace BELDATIX.ViewModels.Calibration;
 

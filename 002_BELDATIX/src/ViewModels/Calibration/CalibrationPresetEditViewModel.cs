@@ -93,7 +93,7 @@ internal partial class CalibrationPresetEditViewModel : ObservableRecipient
         var deviceInformation = WeakReferenceMessenger.Default.Send(new DeviceMessage(), baseId).Response.DeviceInfo;
         if (preset is null &&
             deviceInformation is not null && 
-            deviceInformation.DeviceModel == Products.REDSTORM_107US)
+            deviceInformation.DeviceModel == Products.Unknown)
         {
             // A default preset with the two sections is built only for this one device model.
             preset = new CalibrationPreset() { Sections = [] };

@@ -5,6 +5,7 @@ using BELDATIX.Configurations;
 using BELDATIX.Controls.Previews.Models;
 using BELDATIX.Extensions;
 using System.Collections.ObjectModel;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Calibration;
 

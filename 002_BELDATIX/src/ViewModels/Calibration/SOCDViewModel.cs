@@ -62,7 +62,7 @@ public partial class SOCDViewModel : ObservableRecipient
     }
 
     [ObservableProperty] private ObservableCollection<SOCDBindingItem> _socdItems = [];
-    [ObservableProperty] private SOCDBehaviour _currentBehaviour = SOCDBehaviour.PriorityLast;
+    [ObservableProperty] private SOCDBehaviour _currentBehaviour = SOCDBehaviour.LastInputPriority;
 
     public SOCDViewModel()
     {
@@ -75,7 +75,7 @@ public partial class SOCDViewModel : ObservableRecipient
                     IsNew = false,
                     Key1 = PhysicalKey.G,
                     Key2 = PhysicalKey.F,
-                    Behaviour = SOCDBehaviour.PriorityFirst
+                    Behaviour = SOCDBehaviour.FirstInputPriority
                 },
                 new()
                 {
@@ -89,7 +89,7 @@ public partial class SOCDViewModel : ObservableRecipient
                     IsNew = false,
                     Key1 = PhysicalKey.ScrollLock,
                     Key2 = PhysicalKey.F1,
-                    Behaviour = SOCDBehaviour.Accumulate
+                    Behaviour = SOCDBehaviour.Neutral
                 }
             };
         }
@@ -155,7 +155,7 @@ public partial class SOCDViewModel : ObservableRecipient
     {
         // Keys are captured only while a pair is being created and only on a press. The first free
         // key fills Key1, the second fills Key2, and that ends creation by clearing NewSOCD.
-        if (NewSOCD is { } newSOCD && pressAction == KeyPressAction.Pressed)
+        if (NewSOCD is { } newSOCD && pressAction == KeyPressAction.Select)
         {
             // The pair being filled is taken as the last item, which holds because CreateBinding
             // always appends the new pair at the end.

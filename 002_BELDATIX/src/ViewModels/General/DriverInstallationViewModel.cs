@@ -77,7 +77,7 @@ namespace BELDATIX.ViewModels.General
             IsInstallationRunning = false;
             InstallationTitle = Resources.DriverInstallationPreparingTitle;
             InstallationSubtitle = Resources.DriverInstallationPreparingSubtitle;
-            InstallationState = AudioDriverInstallationState.Default;
+            InstallationState = AudioDriverInstallationState.Installing;
             InstallationInfoText = Resources.DriverInstallationPreparingInfo;
             InstallationProgress = 0;
             InstallationProgressText = "0%";
@@ -93,7 +93,7 @@ namespace BELDATIX.ViewModels.General
             // The refresh is not awaited, so the Status checked next can still hold the value from
             // before this refresh.
             _ = _audioEngineDriverService.RefreshStatusAsync();
-            if (_audioEngineDriverService.Status == DriverStatus.Uninstalled)
+            if (_audioEngineDriverService.Status == DriverStatus.NotInstalled)
             {
                 await InstallAudioEngineDriverAsync();
             }
@@ -321,7 +321,7 @@ namespace BELDATIX.ViewModels.General
             IsInstallationRunning = false;
             InstallationTitle = Resources.DriverInstallationPreparingTitle;
             InstallationSubtitle = Resources.DriverInstallationPreparingSubtitle;
-            InstallationState = AudioDriverInstallationState.Default;
+            InstallationState = AudioDriverInstallationState.Installing;
             InstallationInfoText = Resources.DriverInstallationPreparingInfo;
             InstallationProgress = 0;
             InstallationProgressText = "0%";

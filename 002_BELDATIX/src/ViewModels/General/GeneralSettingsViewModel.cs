@@ -171,7 +171,7 @@ internal partial class GeneralSettingsViewModel : ObservableRecipient
         // Updates are offered only for an installed copy. Every update property is gated on this.
         IsUpdatesEnabled = _appUpdateService.IsInstalled();
 
-        IsDriverInstalled = _audioEngineDriverService.Status != DriverStatus.NOT_INSTALLED;
+        IsDriverInstalled = _audioEngineDriverService.Status != DriverStatus.NotInstalled;
 
         var driverVersion = IsDriverInstalled
             ? AudioEngineDriverHelper.FindSelviTecDriverVersion()
@@ -269,13 +269,13 @@ internal partial class GeneralSettingsViewModel : ObservableRecipient
 
         WeakReferenceMessenger.Default.Register<DriverStatusChangedMessage>(this, (r, m) =>
         {
-            IsDriverInstalled = m.Value != DriverStatus.NOT_INSTALLED;
+            IsDriverInstalled = m.Value != DriverStatus.NotInstalled;
         });
         
         // Started without awaiting, so Status read on the next line may still be the old value.
         // The later change arrives through DriverStatusChangedMessage.
         _ = _audioEngineDriverService.RefreshStatusAsync();
-        IsDriverInstalled = _audioEngineDriverService.Status != DriverStatus.NOT_INSTALLED;
+        IsDriverInstalled = _audioEngineDriverService.Status != DriverStatus.NotInstalled;
 
         LocalizationManager.LanguageChanged += LocalizationManager_LanguageChanged;
     }

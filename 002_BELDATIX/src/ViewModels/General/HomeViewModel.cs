@@ -19,7 +19,6 @@ global using BELDATIX.Messages;
 global using BELDATIX.Messages.General;
 global using BELDATIX.Models.General;
 global using BELDATIX.Models.Storages;
-global using BELDATIX.Models.Storages.Constants;
 global using BELDATIX.Models.Storages.Settings;
 global using Serilog;
 global using System;
@@ -121,7 +120,7 @@ public partial class HomeViewModel : ObservableRecipient
 		// full feature set, are listed, ordered by category so that later inserts can keep that
 		// order.
 		var availableDevices = DorvoNor.Instance.GetAvailableDevices()
-			.Where(c => c.DeviceInfo.Category != ProductCategory.USBDongle)
+			.Where(c => c.DeviceInfo.Category != ProductCategory.Dongle3in1)
 			.Where(d => InstantPairHelper.IsStandardProduct(d.DeviceInfo) || InstantPairHelper.EmblemsDeviceSupportsFullFeatureSet(d.DeviceInfo))
 			.OrderBy(x => x.DeviceInfo.Category);
 
@@ -250,7 +249,7 @@ public partial class HomeViewModel : ObservableRecipient
 		{
 			// Besides the filter OnActivated uses, this also drops three-in-one children below
 			// that firmware version and any BaseId already shown.
-			if (targetDevice.DeviceInfo.Category == ProductCategory.USBDongle
+			if (targetDevice.DeviceInfo.Category == ProductCategory.Dongle3in1
 				|| (targetDevice.DeviceInfo.IsThreeInOneChild && targetDevice.DeviceInfo.PrimaryFirmwareVersion < 16664)
 				|| targetDevice.DeviceInfo.IsDfuMode
 				|| Devices.Any(x => x.BaseId == targetDevice.DeviceInfo.BaseId))
@@ -353,10 +352,10 @@ public partial class HomeViewModel : ObservableRecipient
 		var confingItem = displaySupportedFeatures.FirstOrDefault();
 		var (image, layouts, enableBlurKeys) = confingItem switch
 		{
-			ConfigFeature.Audio => (device.DeviceInfo.DeviceModel.GetDeviceAudioConfiguration().GetAudioLayoutImage(device.DeviceInfo.SKUColor), device.DeviceInfo.DeviceModel.GetDeviceAudioConfiguration().GetAudioLightLayout(), device.DeviceInfo.DeviceModel.GetDeviceAudioConfiguration().EnableBlurKeys),
-			ConfigFeature.Lighting => (device.DeviceInfo.DeviceModel.GetDeviceLightConfiguration().GetLightLayoutImage(device.DeviceInfo.CountryCode, device.DeviceInfo.SKUColor), device.DeviceInfo.DeviceModel.GetDeviceLightConfiguration().GetLightKeyLayout(device.DeviceInfo.CountryCode), device.DeviceInfo.DeviceModel.GetDeviceLightConfiguration().EnableBlurKeys),
-			ConfigFeature.Sensors => (device.DeviceInfo.DeviceModel.GetSensorConfiguration().GetLightLayoutImage(device.DeviceInfo.CountryCode, device.DeviceInfo.SKUColor), device.DeviceInfo.DeviceModel.GetSensorConfiguration().GetLightKeyLayout(device.DeviceInfo.CountryCode), device.DeviceInfo.DeviceModel.GetSensorConfiguration().EnableBlurKeys),
-			ConfigFeature.KeyMap or ConfigFeature.MacroKeys => (device.DeviceInfo.DeviceModel.GetDeviceKeyConfiguration().GetKeyLayoutImage(device.DeviceInfo.CountryCode, device.DeviceInfo.SKUColor), new ObservableCollection<LightElement>(), false),
+			ConfigFeature.Audios => (device.DeviceInfo.DeviceModel.GetDeviceAudioConfiguration().GetAudioLayoutImage(device.DeviceInfo.SKUColor), device.DeviceInfo.DeviceModel.GetDeviceAudioConfiguration().GetAudioLightLayout(), device.DeviceInfo.DeviceModel.GetDeviceAudioConfiguration().EnableBlurKeys),
+			ConfigFeature.Lights => (device.DeviceInfo.DeviceModel.GetDeviceLightConfiguration().GetLightLayoutImage(device.DeviceInfo.CountryCode, device.DeviceInfo.SKUColor), device.DeviceInfo.DeviceModel.GetDeviceLightConfiguration().GetLightKeyLayout(device.DeviceInfo.CountryCode), device.DeviceInfo.DeviceModel.GetDeviceLightConfiguration().EnableBlurKeys),
+			ConfigFeature.Sensor => (device.DeviceInfo.DeviceModel.GetSensorConfiguration().GetLightLayoutImage(device.DeviceInfo.CountryCode, device.DeviceInfo.SKUColor), device.DeviceInfo.DeviceModel.GetSensorConfiguration().GetLightKeyLayout(device.DeviceInfo.CountryCode), device.DeviceInfo.DeviceModel.GetSensorConfiguration().EnableBlurKeys),
+			ConfigFeature.Keys or ConfigFeature.Keys => (device.DeviceInfo.DeviceModel.GetDeviceKeyConfiguration().GetKeyLayoutImage(device.DeviceInfo.CountryCode, device.DeviceInfo.SKUColor), new ObservableCollection<LightElement>(), false),
 			ConfigFeature.Calibration => (device.DeviceInfo.DeviceModel.GetDeviceCalibrationConfiguration().GetCalibrationLayoutImage(device.DeviceInfo.CountryCode, device.DeviceInfo.SKUColor), new ObservableCollection<LightElement>(), false),
 			_ => ((Bitmap)null, new ObservableCollection<LightElement>(), false)
 		};

@@ -3,7 +3,6 @@ using CommunityToolkit.Mvvm.Input;
 using BELDATIX.Common.Items;
 using BELDATIX.Commons;
 using BELDATIX.Common.Device;
-using BELDATIX.Common.Utilities;
 using BELDATIX.Devices;
 using BELDATIX.Messages;
 using BELDATIX.Messages.General;
@@ -244,7 +243,7 @@ namespace BELDATIX.ViewModels.General
             // never cleared here once set.
             WeakReferenceMessenger.Default.Register<AppUpdateStatusChangedMessage>(this, (recipient, message) =>
             {
-                var (status, _) = message.Value;
+                var (status, _, _) = message.Value;
                 switch (status)
                 {
                     case AppUpdateStatus.UpdatePending:

@@ -120,7 +120,7 @@ public partial class VirtualDemoViewModel : ObservableRecipient
             // value, if it is already listed, or if it has not launched. The Contains check
             // matters because enums can give the same value under two names.
             if (!prod.IsFrontSupported()
-                || prod == Products.PRODUCTS_DONT_CARE
+                || prod == Products.Unknown
                 || products.Contains(prod)
                 || !VirtualProductResources.IsProductLaunched(prod))
                 continue;
@@ -144,7 +144,7 @@ public partial class VirtualDemoViewModel : ObservableRecipient
             }
         }
 
-        var testItem = new DeviceInformation(43215717836080179, 1008, 2241, ProductCategory.GAMEPAD, Products.ONADA, CountryCode.COUNTRY_DONT_CARE, SKUColor.Black , new List<BELDATIX.Common.Device.Enums.ConfigFeature>{BELDATIX.Common.Device.Enums.ConfigFeature.RGB, BELDATIX.Common.Device.Enums.ConfigFeature.SoundMode, BELDATIX.Common.Device.Enums.ConfigFeature.KeypadGames, BELDATIX.Common.Device.Enums.ConfigFeature.KeyAssignment},supported: true);
+        var testItem = new DeviceInformation(43215717836080179, 1008, 2241, ProductCategory.Gamepad, Products.ClutchTachi, CountryCode.Unknown, SKUColor.BlackBlack , new List<BELDATIX.Common.Device.Enums.ConfigFeature>{BELDATIX.Common.Device.Enums.ConfigFeature.Lights, BELDATIX.Common.Device.Enums.ConfigFeature.Settings, BELDATIX.Common.Device.Enums.ConfigFeature.Calibration, BELDATIX.Common.Device.Enums.ConfigFeature.Buttons},isVirtualDevice: true);
         // Ordering by model descending before DistinctBy keeps, for each display name, the device
         // with the highest model value, because DistinctBy keeps the first element it meets in
         // each group.
@@ -157,15 +157,15 @@ public partial class VirtualDemoViewModel : ObservableRecipient
     {
         switch (category)
         {
-            case ProductCategory.KEYBOARD:
+            case ProductCategory.Keyboard:
                 return Resources.Keyboards;
-            case ProductCategory.MOUSE:
+            case ProductCategory.Mouse:
                 return Resources.Mice;
-            case ProductCategory.HEADSET:
+            case ProductCategory.Headset:
                 return Resources.Headsets;
-            case ProductCategory.MICROPHONE:
+            case ProductCategory.Microphone:
                 return Resources.Microphones;
-            case ProductCategory.GAMEPAD:
+            case ProductCategory.Gamepad:
                 return Resources.Gamepads;
             default:
                 return category.ToString().ToUpper();

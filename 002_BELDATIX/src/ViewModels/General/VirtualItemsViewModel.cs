@@ -1,13 +1,16 @@
 using CommunicationHub;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Common.Device;
 using BELDATIX.Controls.Commons;
 using BELDATIX.Extensions;
+using BELDATIX.Messages;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.General
 {
@@ -23,7 +26,7 @@ namespace BELDATIX.ViewModels.General
         private bool _isVisibility = true;
 
         [ObservableProperty]
-        private ProductCategory _category = ProductCategory.ProductCategoryUnknown;
+        private ProductCategory _category = ProductCategory.Unknown;
 
         public VirtualItemsViewModel()
         {
@@ -47,6 +50,15 @@ namespace BELDATIX.ViewModels.General
                     }
                 };
             }
+        }
+
+        /// <summary>
+        /// Opening a tile asks the navigation shell to show that product's virtual device page.
+        /// </summary>
+        [RelayCommand]
+        private void SelectProduct(ProductItem product)
+        {
+            WeakReferenceMessenger.Default.Send(new NavigationShellVirtualProductMessage { DeviceInfo = product.DeviceInformation });
         }
 
         public static VirtualItemsViewModel Create(string title, IEnumerable<DeviceInformation> devicesInfo, HashSet<Products> newProducts, ProductCategory category)
@@ -77,7 +89,7 @@ namespace BELDATIX.ViewModels.General
 
                 // The Unknown category, the default, enlarges every tile by 10%, e.g. a mouse tile
                 // of 203×156 becomes about 223.3×171.6.
-                if (category == ProductCategory.ProductCategoryUnknown)
+                if (category == ProductCategory.Unknown)
                 {
                     // Scale width and height
                     width *= 1.1;
@@ -102,11 +114,11 @@ namespace BELDATIX.ViewModels.General
         /// </summary>
         private static (double Width, double Height) GetProductItemSize(ProductCategory category) => category switch
         {
-            ProductCategory.ProductCategoryKeyboard => (300, 156),
-            ProductCategory.ProductCategoryHeadset => (186, 156),
-            ProductCategory.ProductCategoryMouse => (203, 156),
-            ProductCategory.ProductCategoryAccessory => (153, 156),
-            ProductCategory.Wireless_Pack => (300, 156),
+            ProductCategory.Keyboard => (300, 156),
+            ProductCategory.Headset => (186, 156),
+            ProductCategory.Mouse => (203, 156),
+            ProductCategory.MousePad => (153, 156),
+            ProductCategory.Dongle3in1 => (300, 156),
             _ => (300, 156)
         };
     }

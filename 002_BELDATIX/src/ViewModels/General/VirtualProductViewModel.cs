@@ -7,6 +7,7 @@ using BELDATIX.Messages.General;
 using System;
 using System.Threading.Tasks;
 using Avalonia.Threading;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.General
 {

@@ -19,6 +19,7 @@ using Media = Avalonia.Media;
 using BELDATIX.ViewModels.General.DeviceManager;
 using BELDATIX.Messages.Lights;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.InstantPair
 {
@@ -66,12 +67,12 @@ namespace BELDATIX.ViewModels.InstantPair
             {
                 BaseId = 0x7702E4;
                 BatteryLevel = 100;
-                BatteryStatus = BatteryStatusType.Normal;
+                BatteryStatus = BatteryStatusType.NotCharging;
 
                 var headsetConfig = new CloudFlight2PCPSConfiguration();
                 PreviewConfig = new()
                 {
-                    Image = headsetConfig.GetAudioLayoutImage(CommunicationHub.SKUColor.Black),
+                    Image = headsetConfig.GetAudioLayoutImage(CommunicationHub.SKUColor.BlackBlack),
                     KeyLayouts = headsetConfig.GetAudioLightLayout(),
                     EditedMode = false
                 };
@@ -142,7 +143,7 @@ namespace BELDATIX.ViewModels.InstantPair
                 {
                     if (deviceInfo.WirelessInfo.IsCharging is not null)
                     {
-                        BatteryStatus = deviceInfo.WirelessInfo.IsCharging.Value ? BatteryStatusType.Charging : BatteryStatusType.Normal;
+                        BatteryStatus = deviceInfo.WirelessInfo.IsCharging.Value ? BatteryStatusType.Charging : BatteryStatusType.NotCharging;
                     }
                     else
                     {
@@ -153,7 +154,7 @@ namespace BELDATIX.ViewModels.InstantPair
                 {
                     // A disconnected device shows as not connected, even though the level above is
                     // still updated.
-                    BatteryStatus = BatteryStatusType.NotConnected;
+                    BatteryStatus = BatteryStatusType.Disconnected;
                 }
             }
         }
@@ -186,7 +187,7 @@ namespace BELDATIX.ViewModels.InstantPair
             }
 
             // Unpairing goes through the instant-pair hub's BaseId, not the card's own device.
-            var instantPairHub = DorvoNor.Instance.GetAllDevices().FirstOrDefault(x => x.DeviceInfo.Category == ProductCategory.InstantPairHub);
+            var instantPairHub = DorvoNor.Instance.GetAllDevices().FirstOrDefault(x => x.DeviceInfo.Category == ProductCategory.Dongle3in1);
             if (instantPairHub == null)
             {
                 Log.Error("Cannot find instant pair device in ForgetDevice");

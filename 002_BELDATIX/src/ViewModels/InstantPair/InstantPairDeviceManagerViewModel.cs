@@ -10,6 +10,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Commons;
+using BELDATIX.Controls;
 using BELDATIX.Configurations;
 using BELDATIX.Configurations.Headsets;
 using BELDATIX.Controls.Previews.Models;
@@ -17,7 +18,6 @@ using BELDATIX.Controls.Status;
 using BELDATIX.Devices;
 using BELDATIX.Extensions;
 using BELDATIX.IPC.Managers;
-using BELDATIX.IPC.Pipe;
 using BELDATIX.Messages;
 using BELDATIX.Messages.General;
 using Serilog;
@@ -53,15 +53,15 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
         // hardware.
         if (Avalonia.Controls.Design.IsDesignMode)
         {
-            var testConfig = new Cloud3SWirelessConfiguration(Products.CH_PRODUCT_ID_SELVITEC_CLOUDIIIS_W);
+            var testConfig = new Cloud3SWirelessConfiguration(Products.CloudIIISWireless);
             Cards.Add(new InstantPairDeviceCardViewModel
             {
                 BaseId = 7799076,
                 BatteryLevel = 100f,
-                BatteryStatus = BatteryStatusType.BATTERY_CHARGING,
+                BatteryStatus = BatteryStatusType.Charging,
                 PreviewConfig = new LightsPreviewConfig
                 {
-                    Image = testConfig.GetAudioLayoutImage(),
+                    Image = testConfig.GetAudioLayoutImage(SKUColor.BlackBlack),
                     KeyLayouts = testConfig.GetAudioLightLayout(),
                     EditedMode = false
                 },
@@ -79,10 +79,10 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
             {
                 BaseId = 7799076,
                 BatteryLevel = 50f,
-                BatteryStatus = BatteryStatusType.BATTERY_UNKNOWN,
+                BatteryStatus = BatteryStatusType.Unknown,
                 PreviewConfig = new LightsPreviewConfig
                 {
-                    Image = testConfig2.GetAudioLayoutImage(),
+                    Image = testConfig2.GetAudioLayoutImage(SKUColor.BlackBlack),
                     KeyLayouts = testConfig2.GetAudioLightLayout(),
                     EditedMode = false
                 },
@@ -164,7 +164,7 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
         // The receiver is looked up whatever the dialog answer, but it is used only after
         // confirmation. If no receiver is found, the error is logged and nothing is sent.
         var dialogResult = await DialogType.ClearAllInstantPairDevice.ShowDialog<Controls.Dialogs.DialogResults>();
-        var device = DorvoNor.Instance.GetAllDevices().FirstOrDefault(x => x.DeviceInfo.Category == ProductCategory.PRODUCT_CATEGORY_DONGLE);
+        var device = DorvoNor.Instance.GetAllDevices().FirstOrDefault(x => x.DeviceInfo.Category == ProductCategory.Dongle3in1);
         if (dialogResult is { IsConfirmed: true })
         {
             if (device == null)
@@ -267,7 +267,7 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
         ObservableCollection<LightElement> keyLayouts;
         bool enableBlur;
         string iconPath;
-        if (deviceInfo.Category == ProductCategory.PRODUCT_CATEGORY_AUDIO)
+        if (deviceInfo.Category == ProductCategory.Headset)
         {
             var config = deviceInfo.DeviceModel.GetDeviceAudioConfiguration();
             keyLayouts = config.GetAudioLightLayout();
@@ -284,7 +284,7 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
             iconPath = "avares://BELDATIX/Assets/Icons/icon-device-mouse.svg";
         }
 
-        var status = BatteryStatusType.BATTERY_UNKNOWN;
+        var status = BatteryStatusType.Unknown;
         // Status stays unknown unless the device reports a connection. A connected device with no
         // charging value is shown as charging.
         if (deviceInfo.WirelessInfo != null && deviceInfo.WirelessInfo.IsConnected)
@@ -292,12 +292,12 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
             if (deviceInfo.WirelessInfo.IsCharging.HasValue)
             {
                 status = deviceInfo.WirelessInfo.IsCharging.Value
-                    ? BatteryStatusType.BATTERY_CHARGING
-                    : BatteryStatusType.BATTERY_FULLY_CHARGED;
+                    ? BatteryStatusType.Charging
+                    : BatteryStatusType.NotCharging;
             }
             else
             {
-                status = BatteryStatusType.BATTERY_CHARGING;
+                status = BatteryStatusType.Charging;
             }
         }
 

@@ -23,6 +23,7 @@ using BELDATIX.Messages.Lights;
 using Serilog;
 using Splat;
 using CommunicationHub;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.InstantPair;
 
@@ -46,7 +47,7 @@ public partial class InstantPairNotificationViewModel : ObservableRecipient
 	        var configuration = new CloudFlight2PCPSConfiguration();
 	        PreviewConfig = new LightsPreviewConfig
 	        {
-		        Image = configuration.GetAudioLayoutImage(SKUColor.Black),
+		        Image = configuration.GetAudioLayoutImage(SKUColor.BlackBlack),
 		        KeyLayouts = configuration.GetAudioLightLayout(),
 		        EditedMode = false,
 	        };
@@ -93,7 +94,7 @@ public partial class InstantPairNotificationViewModel : ObservableRecipient
 	    }
 
 		var instantPariDevice = DorvoNor.Instance.GetAllDevices()
-			.FirstOrDefault(x => x.DeviceInfo.Category == ProductCategory.InstantPairPod);
+			.FirstOrDefault(x => x.DeviceInfo.Category == ProductCategory.Dongle3in1);
 		if (instantPariDevice == null)
 		{
 			Log.Error("Cannot find instant pair device in ForgetDevice");
@@ -179,7 +180,7 @@ public partial class InstantPairNotificationViewModel : ObservableRecipient
 		bool enableBlurKeys;
 		// Speakers take their layout from the audio configuration, which does not depend on a
 		// country code. Other devices use the light layout for their region.
-		if (deviceInfo.Category == ProductCategory.NascentSpeakers)
+		if (deviceInfo.Category == ProductCategory.AudioMixer)
 		{
 			var configuration = deviceInfo.DeviceModel.GetDeviceAudioConfiguration();
 			layoutKeys = configuration.GetAudioLightLayout();

@@ -44,53 +44,53 @@ public partial class AssignKeyboardViewModel : ObservableObject
             IconPath = "avares://BELDATIX/Assets/Icons/icon-device-keyboard.svg", 
             DisplayKeyCodes = new ObservableCollection<object>
             {
-                new UnifiedKey(KeyboardKeyCode.KeyboardA),
-                new UnifiedKey(KeyboardKeyCode.KeyboardB),
-                new UnifiedKey(KeyboardKeyCode.KeyboardC),
-                new UnifiedKey(KeyboardKeyCode.KeyboardD),
-                new UnifiedKey(KeyboardKeyCode.KeyboardE),
-                new UnifiedKey(KeyboardKeyCode.KeyboardF),
-                new UnifiedKey(KeyboardKeyCode.KeyboardG),
-                new UnifiedKey(KeyboardKeyCode.KeyboardH),
-                new UnifiedKey(KeyboardKeyCode.KeyboardI),
-                new UnifiedKey(KeyboardKeyCode.KeyboardJ),
-                new UnifiedKey(KeyboardKeyCode.KeyboardK),
-                new UnifiedKey(KeyboardKeyCode.KeyboardL),
-                new UnifiedKey(KeyboardKeyCode.KeyboardM),
-                new UnifiedKey(KeyboardKeyCode.KeyboardN),
-                new UnifiedKey(KeyboardKeyCode.KeyboardO),
-                new UnifiedKey(KeyboardKeyCode.KeyboardP),
-                new UnifiedKey(KeyboardKeyCode.KeyboardQ),
-                new UnifiedKey(KeyboardKeyCode.KeyboardR),
-                new UnifiedKey(KeyboardKeyCode.KeyboardS),
-                new UnifiedKey(KeyboardKeyCode.KeyboardT),
-                new UnifiedKey(KeyboardKeyCode.KeyboardU),
-                new UnifiedKey(KeyboardKeyCode.KeyboardV),
-                new UnifiedKey(KeyboardKeyCode.KeyboardW),
-                new UnifiedKey(KeyboardKeyCode.KeyboardX),
-                new UnifiedKey(KeyboardKeyCode.KeyboardY),
-                new UnifiedKey(KeyboardKeyCode.KeyboardZ),
-                new UnifiedKey(KeyboardKeyCode.Keyboard1),
-                new UnifiedKey(KeyboardKeyCode.Keyboard2),
-                new UnifiedKey(KeyboardKeyCode.Keyboard3),
-                new UnifiedKey(KeyboardKeyCode.Keyboard4),
-                new UnifiedKey(KeyboardKeyCode.Keyboard5),
-                new UnifiedKey(KeyboardKeyCode.Keyboard6),
-                new UnifiedKey(KeyboardKeyCode.Keyboard7),
-                new UnifiedKey(KeyboardKeyCode.Keyboard8),
-                new UnifiedKey(KeyboardKeyCode.Keyboard9),
-                new UnifiedKey(KeyboardKeyCode.Keyboard0),
-                new UnifiedKey(KeyboardKeyCode.KeyboardMinusUnderscore),
-                new UnifiedKey(KeyboardKeyCode.KeyboardEqualsPlus),
-                new UnifiedKey(KeyboardKeyCode.KeyboardOpenBracketBrace),
-                new UnifiedKey(KeyboardKeyCode.KeyboardCloseBracketBrace),
-                new UnifiedKey(KeyboardKeyCode.KeyboardBackslashAndPipe),
-                new UnifiedKey(KeyboardKeyCode.KeyboardSlashAndQuestionMark),
-                new UnifiedKey(KeyboardKeyCode.KeyboardSemicolonColon),
-                new UnifiedKey(KeyboardKeyCode.KeyboardSingleAndDoubleQuote),
-                new UnifiedKey(KeyboardKeyCode.KeyboardGraveAccentAndTilde),
-                new UnifiedKey(KeyboardKeyCode.KeyboardCommaAndLess),
-                new UnifiedKey(KeyboardKeyCode.KeyboardPeriodAndGreater)
+                new UnifiedKey(KeyboardKeyCode.A),
+                new UnifiedKey(KeyboardKeyCode.B),
+                new UnifiedKey(KeyboardKeyCode.C),
+                new UnifiedKey(KeyboardKeyCode.D),
+                new UnifiedKey(KeyboardKeyCode.E),
+                new UnifiedKey(KeyboardKeyCode.F),
+                new UnifiedKey(KeyboardKeyCode.G),
+                new UnifiedKey(KeyboardKeyCode.H),
+                new UnifiedKey(KeyboardKeyCode.I),
+                new UnifiedKey(KeyboardKeyCode.J),
+                new UnifiedKey(KeyboardKeyCode.K),
+                new UnifiedKey(KeyboardKeyCode.L),
+                new UnifiedKey(KeyboardKeyCode.M),
+                new UnifiedKey(KeyboardKeyCode.N),
+                new UnifiedKey(KeyboardKeyCode.O),
+                new UnifiedKey(KeyboardKeyCode.P),
+                new UnifiedKey(KeyboardKeyCode.Q),
+                new UnifiedKey(KeyboardKeyCode.R),
+                new UnifiedKey(KeyboardKeyCode.S),
+                new UnifiedKey(KeyboardKeyCode.T),
+                new UnifiedKey(KeyboardKeyCode.U),
+                new UnifiedKey(KeyboardKeyCode.V),
+                new UnifiedKey(KeyboardKeyCode.W),
+                new UnifiedKey(KeyboardKeyCode.X),
+                new UnifiedKey(KeyboardKeyCode.Y),
+                new UnifiedKey(KeyboardKeyCode.Z),
+                new UnifiedKey(KeyboardKeyCode.E1),
+                new UnifiedKey(KeyboardKeyCode.E2),
+                new UnifiedKey(KeyboardKeyCode.E3),
+                new UnifiedKey(KeyboardKeyCode.E4),
+                new UnifiedKey(KeyboardKeyCode.E5),
+                new UnifiedKey(KeyboardKeyCode.E6),
+                new UnifiedKey(KeyboardKeyCode.E7),
+                new UnifiedKey(KeyboardKeyCode.E8),
+                new UnifiedKey(KeyboardKeyCode.E9),
+                new UnifiedKey(KeyboardKeyCode.E0),
+                new UnifiedKey(KeyboardKeyCode.Minus),
+                new UnifiedKey(KeyboardKeyCode.Equal),
+                new UnifiedKey(KeyboardKeyCode.Leftbrace),
+                new UnifiedKey(KeyboardKeyCode.Rightbrace),
+                new UnifiedKey(KeyboardKeyCode.Backslash),
+                new UnifiedKey(KeyboardKeyCode.Slash),
+                new UnifiedKey(KeyboardKeyCode.Semicolon),
+                new UnifiedKey(KeyboardKeyCode.Apostrophe),
+                new UnifiedKey(KeyboardKeyCode.Grave),
+                new UnifiedKey(KeyboardKeyCode.Comma),
+                new UnifiedKey(KeyboardKeyCode.Dot)
             }
         },
         new KeysCategoryItem
@@ -99,62 +99,62 @@ public partial class AssignKeyboardViewModel : ObservableObject
             IconPath = "avares://BELDATIX/Assets/Icons/icon-device-keyboard.svg", 
             DisplayKeyCodes = new ObservableCollection<object>
             {
-                new UnifiedKey(KeyboardKeyCode.KeyboardEscape),
-                new UnifiedKey(KeyboardKeyCode.KeyboardTab),
-                new UnifiedKey(KeyboardKeyCode.KeyboardCapsLock),
-                new UnifiedKey(KeyboardKeyCode.KeyboardBackspace),
-                new UnifiedKey(KeyboardKeyCode.KeyboardSpacebar),
-                new UnifiedKey(KeyboardKeyCode.KeyboardEnter),
-                new UnifiedKey(KeyboardKeyCode.KeyboardLeftControl),
-                new UnifiedKey(KeyboardKeyCode.KeyboardLeftShift),
-                new UnifiedKey(KeyboardKeyCode.KeyboardLeftAlt),
-                new UnifiedKey(KeyboardKeyCode.KeyboardLeftGUI),
-                new UnifiedKey(KeyboardKeyCode.KeyboardRightControl),
-                new UnifiedKey(KeyboardKeyCode.KeyboardRightShift),
-                new UnifiedKey(KeyboardKeyCode.KeyboardRightAlt),
-                new UnifiedKey(KeyboardKeyCode.KeyboardApplication),
-                new UnifiedKey(KeyboardKeyCode.KeyboardPrintScreen),
-                new UnifiedKey(KeyboardKeyCode.KeyboardScrollLock),
-                new UnifiedKey(KeyboardKeyCode.KeyboardPause),
-                new UnifiedKey(KeyboardKeyCode.KeyboardInsert),
-                new UnifiedKey(KeyboardKeyCode.KeyboardDelete),
-                new UnifiedKey(KeyboardKeyCode.KeyboardHome),
-                new UnifiedKey(KeyboardKeyCode.KeyboardEnd),
-                new UnifiedKey(KeyboardKeyCode.KeyboardPageUp),
-                new UnifiedKey(KeyboardKeyCode.KeyboardPageDown),
-                new UnifiedKey(KeyboardKeyCode.KeyboardUpArrow),
-                new UnifiedKey(KeyboardKeyCode.KeyboardDownArrow),
-                new UnifiedKey(KeyboardKeyCode.KeyboardLeftArrow),
-                new UnifiedKey(KeyboardKeyCode.KeyboardRightArrow),
-                new UnifiedKey(KeyboardKeyCode.KeyboardNumLock),
-                new UnifiedKey(KeyboardKeyCode.KeypadDivide),
-                new UnifiedKey(KeyboardKeyCode.KeypadMultiply),
-                new UnifiedKey(KeyboardKeyCode.KeypadMinus),
-                new UnifiedKey(KeyboardKeyCode.KeypadPlus),
-                new UnifiedKey(KeyboardKeyCode.KeypadPeriodAndDelete),
-                new UnifiedKey(KeyboardKeyCode.KeypadEnter),
-                new UnifiedKey(KeyboardKeyCode.Keypad1),
-                new UnifiedKey(KeyboardKeyCode.Keypad2),
-                new UnifiedKey(KeyboardKeyCode.Keypad3),
-                new UnifiedKey(KeyboardKeyCode.Keypad4),
-                new UnifiedKey(KeyboardKeyCode.Keypad5),
-                new UnifiedKey(KeyboardKeyCode.Keypad6),
-                new UnifiedKey(KeyboardKeyCode.Keypad7),
-                new UnifiedKey(KeyboardKeyCode.Keypad8),
-                new UnifiedKey(KeyboardKeyCode.Keypad9),
-                new UnifiedKey(KeyboardKeyCode.Keypad0),
-                new UnifiedKey(KeyboardKeyCode.KeyboardF1),
-                new UnifiedKey(KeyboardKeyCode.KeyboardF2),
-                new UnifiedKey(KeyboardKeyCode.KeyboardF3),
-                new UnifiedKey(KeyboardKeyCode.KeyboardF4),
-                new UnifiedKey(KeyboardKeyCode.KeyboardF5),
-                new UnifiedKey(KeyboardKeyCode.KeyboardF6),
-                new UnifiedKey(KeyboardKeyCode.KeyboardF7),
-                new UnifiedKey(KeyboardKeyCode.KeyboardF8),
-                new UnifiedKey(KeyboardKeyCode.KeyboardF9),
-                new UnifiedKey(KeyboardKeyCode.KeyboardF10),
-                new UnifiedKey(KeyboardKeyCode.KeyboardF11),
-                new UnifiedKey(KeyboardKeyCode.KeyboardF12)
+                new UnifiedKey(KeyboardKeyCode.Esc),
+                new UnifiedKey(KeyboardKeyCode.Tab),
+                new UnifiedKey(KeyboardKeyCode.Capslock),
+                new UnifiedKey(KeyboardKeyCode.Backspace),
+                new UnifiedKey(KeyboardKeyCode.Space),
+                new UnifiedKey(KeyboardKeyCode.Enter),
+                new UnifiedKey(KeyboardKeyCode.Leftctrl),
+                new UnifiedKey(KeyboardKeyCode.Leftshift),
+                new UnifiedKey(KeyboardKeyCode.Leftalt),
+                new UnifiedKey(KeyboardKeyCode.Leftmeta),
+                new UnifiedKey(KeyboardKeyCode.Rightctrl),
+                new UnifiedKey(KeyboardKeyCode.Rightshift),
+                new UnifiedKey(KeyboardKeyCode.Rightalt),
+                new UnifiedKey(KeyboardKeyCode.Compose),
+                new UnifiedKey(KeyboardKeyCode.Sysrq),
+                new UnifiedKey(KeyboardKeyCode.Scrolllock),
+                new UnifiedKey(KeyboardKeyCode.Pause),
+                new UnifiedKey(KeyboardKeyCode.Insert),
+                new UnifiedKey(KeyboardKeyCode.Delete),
+                new UnifiedKey(KeyboardKeyCode.Home),
+                new UnifiedKey(KeyboardKeyCode.End),
+                new UnifiedKey(KeyboardKeyCode.Pageup),
+                new UnifiedKey(KeyboardKeyCode.Pagedown),
+                new UnifiedKey(KeyboardKeyCode.Up),
+                new UnifiedKey(KeyboardKeyCode.Down),
+                new UnifiedKey(KeyboardKeyCode.Left),
+                new UnifiedKey(KeyboardKeyCode.Right),
+                new UnifiedKey(KeyboardKeyCode.Numlock),
+                new UnifiedKey(KeyboardKeyCode.Kpslash),
+                new UnifiedKey(KeyboardKeyCode.Kpasterisk),
+                new UnifiedKey(KeyboardKeyCode.Kpminus),
+                new UnifiedKey(KeyboardKeyCode.Kpplus),
+                new UnifiedKey(KeyboardKeyCode.Kpdot),
+                new UnifiedKey(KeyboardKeyCode.Kpenter),
+                new UnifiedKey(KeyboardKeyCode.Kp1),
+                new UnifiedKey(KeyboardKeyCode.Kp2),
+                new UnifiedKey(KeyboardKeyCode.Kp3),
+                new UnifiedKey(KeyboardKeyCode.Kp4),
+                new UnifiedKey(KeyboardKeyCode.Kp5),
+                new UnifiedKey(KeyboardKeyCode.Kp6),
+                new UnifiedKey(KeyboardKeyCode.Kp7),
+                new UnifiedKey(KeyboardKeyCode.Kp8),
+                new UnifiedKey(KeyboardKeyCode.Kp9),
+                new UnifiedKey(KeyboardKeyCode.Kp0),
+                new UnifiedKey(KeyboardKeyCode.F1),
+                new UnifiedKey(KeyboardKeyCode.F2),
+                new UnifiedKey(KeyboardKeyCode.F3),
+                new UnifiedKey(KeyboardKeyCode.F4),
+                new UnifiedKey(KeyboardKeyCode.F5),
+                new UnifiedKey(KeyboardKeyCode.F6),
+                new UnifiedKey(KeyboardKeyCode.F7),
+                new UnifiedKey(KeyboardKeyCode.F8),
+                new UnifiedKey(KeyboardKeyCode.F9),
+                new UnifiedKey(KeyboardKeyCode.F10),
+                new UnifiedKey(KeyboardKeyCode.F11),
+                new UnifiedKey(KeyboardKeyCode.F12)
             }
         },
         new KeysCategoryItem
@@ -163,13 +163,13 @@ public partial class AssignKeyboardViewModel : ObservableObject
             IconPath = "avares://BELDATIX/Assets/Icons/icon-device-keyboard.svg",
             DisplayKeyCodes = new ObservableCollection<object>
             {
-                new UnifiedKey(ConsumerKeyCode.PlayOrPause),
-                new UnifiedKey(ConsumerKeyCode.PreviousTrack),
-                new UnifiedKey(ConsumerKeyCode.NextTrack),
-                new UnifiedKey(ConsumerKeyCode.StopPlayback),
-                new UnifiedKey(ConsumerKeyCode.VolumeUp),
-                new UnifiedKey(ConsumerKeyCode.VolumeDown),
-                new UnifiedKey(ConsumerKeyCode.Mute)
+                new UnifiedKey(ConsumerKeyCode.MediaPlay),
+                new UnifiedKey(ConsumerKeyCode.MediaPrev),
+                new UnifiedKey(ConsumerKeyCode.MediaNext),
+                new UnifiedKey(ConsumerKeyCode.MediaStop),
+                new UnifiedKey(ConsumerKeyCode.VolumeAdd),
+                new UnifiedKey(ConsumerKeyCode.VolumeSub),
+                new UnifiedKey(ConsumerKeyCode.VolumeMute)
             }
         },
         new KeysCategoryItem
@@ -178,13 +178,13 @@ public partial class AssignKeyboardViewModel : ObservableObject
             IconPath = "avares://BELDATIX/Assets/Icons/icon-device-mouse.svg", 
             DisplayKeyCodes = new ObservableCollection<object>
             {
-                new UnifiedKey(MouseKeyCode.Button1),
-                new UnifiedKey(MouseKeyCode.Button2),
-                new UnifiedKey(MouseKeyCode.Button3),
-                new UnifiedKey(MouseKeyCode.Button4),
-                new UnifiedKey(MouseKeyCode.Button5),
-                new UnifiedKey(MouseWheelCode.MouseWheelUp),
-                new UnifiedKey(MouseWheelCode.MouseWheelDown),
+                new UnifiedKey(MouseKeyCode.LeftButton),
+                new UnifiedKey(MouseKeyCode.RightButton),
+                new UnifiedKey(MouseKeyCode.MiddleButton),
+                new UnifiedKey(MouseKeyCode.BackButton),
+                new UnifiedKey(MouseKeyCode.ForwardButton),
+                new UnifiedKey(MouseWheelCode.ScrollUp),
+                new UnifiedKey(MouseWheelCode.ScrollDown),
             }
         }
     };
@@ -214,7 +214,7 @@ public partial class AssignKeyboardViewModel : ObservableObject
         // The initializer for Categories runs before this body, so the full lists already exist
         // here. This branch only trims them for one model, and every other model keeps all four
         // categories.
-        if (deviceModel == Products.KBD1)
+        if (deviceModel == Products.Unknown)
         {
             // Remove Mouse Buttons
             var mouseCategory = Categories.FirstOrDefault(x => Resources.MouseButtons.Equals(x.Name));
@@ -228,23 +228,23 @@ public partial class AssignKeyboardViewModel : ObservableObject
             // Remove relies on UnifiedKey equality, so a fresh instance only matches if UnifiedKey
             // compares by value; if it compares by reference nothing is removed. A key that is
             // absent is silently skipped, and the list is left as it was.
-            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.KeyboardLeftShift));
-            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.KeyboardLeftAlt));
-            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.KeyboardLeftControl));
-            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.KeyboardLeftGUI));
-            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.KeyboardRightShift));
-            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.KeyboardRightAlt));
-            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.KeyboardRightControl));
-            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.KeyboardRightGUI));
+            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.Leftshift));
+            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.Leftalt));
+            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.Leftctrl));
+            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.Leftmeta));
+            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.Rightshift));
+            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.Rightalt));
+            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.Rightctrl));
+            specialKeys?.DisplayKeyCodes.Remove(new UnifiedKey(KeyboardKeyCode.Rightmeta));
 
             // Remove Keys of Another Platform
             var mediaKeys = Categories.FirstOrDefault(x => Resources.MediaKeys.Equals(x.Name));
             // The media list keeps only play/pause and the track keys for this model. Removing a
             // key that is not in the list does nothing.
-            mediaKeys?.DisplayKeyCodes.Remove(new UnifiedKey(ConsumerKeyCode.StopPlayback));
-            mediaKeys?.DisplayKeyCodes.Remove(new UnifiedKey(ConsumerKeyCode.VolumeUp));
-            mediaKeys?.DisplayKeyCodes.Remove(new UnifiedKey(ConsumerKeyCode.VolumeDown));
-            mediaKeys?.DisplayKeyCodes.Remove(new UnifiedKey(ConsumerKeyCode.Mute));
+            mediaKeys?.DisplayKeyCodes.Remove(new UnifiedKey(ConsumerKeyCode.MediaStop));
+            mediaKeys?.DisplayKeyCodes.Remove(new UnifiedKey(ConsumerKeyCode.VolumeAdd));
+            mediaKeys?.DisplayKeyCodes.Remove(new UnifiedKey(ConsumerKeyCode.VolumeSub));
+            mediaKeys?.DisplayKeyCodes.Remove(new UnifiedKey(ConsumerKeyCode.VolumeMute));
         }
     }
     
@@ -256,7 +256,7 @@ public partial class AssignKeyboardViewModel : ObservableObject
         // The device is looked up by sending a request on the channel keyed by baseId. If no
         // recipient replies, HasReceivedResponse is false and the parameterless constructor is
         // used, so every category stays in place.
-        var message = WeakReferenceMessenger.Default.Send<DeviceMessage>(new DeviceMessage(), baseId);
+        var message = WeakReferenceMessenger.Default.Send<DeviceMessage, ulong>(new DeviceMessage(), baseId);
         // BaseId is set by the object initializer after the constructor runs. Because of that, the
         // constructor body can never read a real BaseId.
         return message.HasReceivedResponse ? new AssignKeyboardViewModel(message.Response.DeviceInfo.DeviceModel) { BaseId = baseId } : new AssignKeyboardViewModel() { BaseId = baseId };

@@ -18,6 +18,7 @@ using BELDATIX.Messages.Keys;
 using BELDATIX.Models.Keys;
 using BELDATIX.Models.Storages.Keys;
 using Serilog;
+using MacroAction = BELDATIX.Models.Keys.MacroAction;
 
 namespace BELDATIX.ViewModels.Keys
 {
@@ -426,14 +427,14 @@ namespace BELDATIX.ViewModels.Keys
         {
             object target = key switch
             {
-                KeyCode.Left => CommunicationHub.MouseKeyCode.Left,
-                KeyCode.Right => CommunicationHub.MouseKeyCode.Right,
-                KeyCode.Middle => CommunicationHub.MouseKeyCode.Middle,
-                KeyCode.X1 => CommunicationHub.MouseKeyCode.X1,
-                KeyCode.X2 => CommunicationHub.MouseKeyCode.X2,
-                KeyCode.X3 => CommunicationHub.MouseKeyCode.X3,
-                KeyCode.ScrollUp => CommunicationHub.MouseWheelCode.Up,
-                KeyCode.ScrollDown => CommunicationHub.MouseWheelCode.Down,
+                KeyCode.MouseLeft => CommunicationHub.MouseKeyCode.LeftButton,
+                KeyCode.MouseRight => CommunicationHub.MouseKeyCode.RightButton,
+                KeyCode.MouseWheel => CommunicationHub.MouseKeyCode.MiddleButton,
+                KeyCode.MouseBackward => CommunicationHub.MouseKeyCode.BackButton,
+                KeyCode.MouseForward => CommunicationHub.MouseKeyCode.ForwardButton,
+                KeyCode.MouseDPI => CommunicationHub.MouseKeyCode.DpiButton,
+                KeyCode.MouseWheelUp => CommunicationHub.MouseWheelCode.ScrollUp,
+                KeyCode.MouseWheelDown => CommunicationHub.MouseWheelCode.ScrollDown,
                 _ => (CommunicationHub.KeyboardKeyCode)(byte)key,
             };
 
@@ -442,10 +443,9 @@ namespace BELDATIX.ViewModels.Keys
 
         private CommunicationHub.PressAction ConvertActionType(MacroActionType type) => type switch
         {
-            MacroActionType.Delay => CommunicationHub.PressAction.BreakCode,
-            MacroActionType.Down => CommunicationHub.PressAction.MakeCode,
-            MacroActionType.Up => CommunicationHub.PressAction.MakeCode,
-            _ => CommunicationHub.PressAction.MakeCode,
+            MacroActionType.Up => CommunicationHub.PressAction.Released,
+            MacroActionType.Down => CommunicationHub.PressAction.Pressed,
+            _ => CommunicationHub.PressAction.Pressed,
         };
 
         /// <summary>
@@ -477,9 +477,9 @@ namespace BELDATIX.ViewModels.Keys
             {
                 return new()
                 {
-                    Key = keyboardKeyCode,
-                    Action = action.PressAction == CommunicationHub.PressAction.BreakCode ?
-                                    MacroActionType.Delay : MacroActionType.Down,
+                    Key = (KeyCode)keyboardKeyCode,
+                    Action = action.PressAction == CommunicationHub.PressAction.Released ?
+                                    MacroActionType.Up : MacroActionType.Down,
                     Time = Convert.ToInt32(action.DelayTime),
                 };
             }
@@ -489,20 +489,20 @@ namespace BELDATIX.ViewModels.Keys
                 var keyCode = (KeyCode)0;
                 switch (mouseKeyCode)
                 {
-                    case CommunicationHub.MouseKeyCode.Left: keyCode = KeyCode.Left; break;
-                    case CommunicationHub.MouseKeyCode.Right: keyCode = KeyCode.Right; break;
-                    case CommunicationHub.MouseKeyCode.Middle: keyCode = KeyCode.Middle; break;
-                    case CommunicationHub.MouseKeyCode.X1: keyCode = KeyCode.X1; break;
-                    case CommunicationHub.MouseKeyCode.X2: keyCode = KeyCode.X2; break;
-                    case CommunicationHub.MouseKeyCode.X3: keyCode = KeyCode.X3; break;
+                    case CommunicationHub.MouseKeyCode.LeftButton: keyCode = KeyCode.MouseLeft; break;
+                    case CommunicationHub.MouseKeyCode.RightButton: keyCode = KeyCode.MouseRight; break;
+                    case CommunicationHub.MouseKeyCode.MiddleButton: keyCode = KeyCode.MouseWheel; break;
+                    case CommunicationHub.MouseKeyCode.BackButton: keyCode = KeyCode.MouseBackward; break;
+                    case CommunicationHub.MouseKeyCode.ForwardButton: keyCode = KeyCode.MouseForward; break;
+                    case CommunicationHub.MouseKeyCode.DpiButton: keyCode = KeyCode.MouseDPI; break;
 
                 }
 
                 return new()
                 {
                     Key = keyCode,
-                    Action = action.PressAction == CommunicationHub.PressAction.BreakCode ?
-                            MacroActionType.Delay : MacroActionType.Down,
+                    Action = action.PressAction == CommunicationHub.PressAction.Released ?
+                            MacroActionType.Up : MacroActionType.Down,
                     Time = Convert.ToInt32(action.DelayTime),
                 };
             }
@@ -510,20 +510,20 @@ namespace BELDATIX.ViewModels.Keys
             {
                 // Only MakeCode wheel steps are shown. A BreakCode wheel step returns null and
                 // drops out of the panel.
-                if (mouseWheelCode == CommunicationHub.MouseWheelCode.Up && action.PressAction == CommunicationHub.PressAction.MakeCode)
+                if (mouseWheelCode == CommunicationHub.MouseWheelCode.ScrollUp && action.PressAction == CommunicationHub.PressAction.Pressed)
                 {
                     return new()
                     {
-                        Key = KeyCode.ScrollUp,
+                        Key = KeyCode.MouseWheelUp,
                         Action = MacroActionType.Up,
                         Time = Convert.ToInt32(action.DelayTime),
                     };
                 }
-                else if (mouseWheelCode == CommunicationHub.MouseWheelCode.Down && action.PressAction == CommunicationHub.PressAction.MakeCode)
+                else if (mouseWheelCode == CommunicationHub.MouseWheelCode.ScrollDown && action.PressAction == CommunicationHub.PressAction.Pressed)
                 {
                     return new()
                     {
-                        Key = KeyCode.ScrollDown,
+                        Key = KeyCode.MouseWheelDown,
                         Action = MacroActionType.Up,
                         Time = Convert.ToInt32(action.DelayTime),
                     };
@@ -551,9 +551,9 @@ namespace BELDATIX.ViewModels.Keys
             {
                 return new()
                 {
-                    Key = keyboardKeyCode,
-                    Action = action.PressAction == CommunicationHub.PressAction.BreakCode ?
-                                    MacroActionType.Delay : MacroActionType.Down,
+                    Key = (KeyCode)keyboardKeyCode,
+                    Action = action.PressAction == CommunicationHub.PressAction.Released ?
+                                    MacroActionType.Up : MacroActionType.Down,
                     Time = Convert.ToInt32(action.DelayTime),
                 };
             }
@@ -565,20 +565,20 @@ namespace BELDATIX.ViewModels.Keys
                     var keyCode = (KeyCode)0;
                     switch (mouseKeyCode)
                     {
-                        case CommunicationHub.MouseKeyCode.Left: keyCode = KeyCode.Left; break;
-                        case CommunicationHub.MouseKeyCode.Right: keyCode = KeyCode.Right; break;
-                        case CommunicationHub.MouseKeyCode.Middle: keyCode = KeyCode.Middle; break;
-                        case CommunicationHub.MouseKeyCode.X1: keyCode = KeyCode.X1; break;
-                        case CommunicationHub.MouseKeyCode.X2: keyCode = KeyCode.X2; break;
-                        case CommunicationHub.MouseKeyCode.X3: keyCode = KeyCode.X3; break;
+                        case CommunicationHub.MouseKeyCode.LeftButton: keyCode = KeyCode.MouseLeft; break;
+                        case CommunicationHub.MouseKeyCode.RightButton: keyCode = KeyCode.MouseRight; break;
+                        case CommunicationHub.MouseKeyCode.MiddleButton: keyCode = KeyCode.MouseWheel; break;
+                        case CommunicationHub.MouseKeyCode.BackButton: keyCode = KeyCode.MouseBackward; break;
+                        case CommunicationHub.MouseKeyCode.ForwardButton: keyCode = KeyCode.MouseForward; break;
+                        case CommunicationHub.MouseKeyCode.DpiButton: keyCode = KeyCode.MouseDPI; break;
 
                     }
 
                     return new()
                     {
                         Key = keyCode,
-                        Action = action.PressAction == CommunicationHub.PressAction.BreakCode ?
-                                MacroActionType.Delay : MacroActionType.Down,
+                        Action = action.PressAction == CommunicationHub.PressAction.Released ?
+                                MacroActionType.Up : MacroActionType.Down,
                         Time = Convert.ToInt32(action.DelayTime),
                     };
                 }
@@ -587,20 +587,20 @@ namespace BELDATIX.ViewModels.Keys
                     target = action.Key.Target;
                     if (target is CommunicationHub.MouseWheelCode mouseWheelCode)
                     {
-                        if (mouseWheelCode == CommunicationHub.MouseWheelCode.Up && action.PressAction == CommunicationHub.PressAction.MakeCode)
+                        if (mouseWheelCode == CommunicationHub.MouseWheelCode.ScrollUp && action.PressAction == CommunicationHub.PressAction.Pressed)
                         {
                             return new()
                             {
-                                Key = KeyCode.ScrollUp,
+                                Key = KeyCode.MouseWheelUp,
                                 Action = MacroActionType.Up,
                                 Time = Convert.ToInt32(action.DelayTime),
                             };
                         }
-                        else if (mouseWheelCode == CommunicationHub.MouseWheelCode.Down && action.PressAction == CommunicationHub.PressAction.MakeCode)
+                        else if (mouseWheelCode == CommunicationHub.MouseWheelCode.ScrollDown && action.PressAction == CommunicationHub.PressAction.Pressed)
                         {
                             return new()
                             {
-                                Key = KeyCode.ScrollDown,
+                                Key = KeyCode.MouseWheelDown,
                                 Action = MacroActionType.Up,
                                 Time = Convert.ToInt32(action.DelayTime),
                             };
@@ -653,11 +653,11 @@ namespace BELDATIX.ViewModels.Keys
             {
                 UpdateSelectedMacroPlayActionIdxSiliently(0);
             }
-            else if (preset.MacroPlayAction == CommunicationHub.MacroPlayAction.Toggle)
+            else if (preset.MacroPlayAction == CommunicationHub.MacroPlayAction.ToggleContinuously)
             {
                 UpdateSelectedMacroPlayActionIdxSiliently(1);
             }
-            else if (preset.MacroPlayAction == CommunicationHub.MacroPlayAction.HoldRepeat)
+            else if (preset.MacroPlayAction == CommunicationHub.MacroPlayAction.WhileKeyPressed)
             {
                 UpdateSelectedMacroPlayActionIdxSiliently(2);
             }
@@ -743,7 +743,7 @@ namespace BELDATIX.ViewModels.Keys
 
                 CurrentPreset.Actions = Macros.Select(m => new MacroAction()
                 {
-                    DelayTime = (m.Key == KeyCode.ScrollUp || m.Key == KeyCode.ScrollDown) ? MACRO_PRESSED_DELAY : Convert.ToUInt32(m.Time),
+                    DelayTime = (m.Key == KeyCode.MouseWheelUp || m.Key == KeyCode.MouseWheelDown) ? MACRO_PRESSED_DELAY : Convert.ToUInt32(m.Time),
                     Key = ConvertKey(m.Key),
                     PressAction = ConvertActionType(m.Action),
                 }).ToList();
@@ -1033,11 +1033,11 @@ namespace BELDATIX.ViewModels.Keys
                     }
                     else if (value == 1)
                     {
-                        CurrentPreset.MacroPlayAction = CommunicationHub.MacroPlayAction.Toggle;
+                        CurrentPreset.MacroPlayAction = CommunicationHub.MacroPlayAction.ToggleContinuously;
                     }
                     else if (value == 2)
                     {
-                        CurrentPreset.MacroPlayAction = CommunicationHub.MacroPlayAction.HoldRepeat;
+                        CurrentPreset.MacroPlayAction = CommunicationHub.MacroPlayAction.WhileKeyPressed;
                     }
 
                     var preset = CurrentPreset;

@@ -27,6 +27,7 @@ using MediaDACSourceKeyCode = CommunicationHub.MediaDACSourceKeyCode;
 using CommunicationHub;
 using Splat;
 using System.Collections.Frozen;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Keys;
 
@@ -70,11 +71,11 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
         {
             BaseId = 7799076;
             var configuration = new AlloyRiseConfiguration();
-            var countryCode = CommunicationHub.CountryCode.ENG;
+            var countryCode = CommunicationHub.CountryCode.KEY_105_UK;
             var keyLayouts = configuration.GetKeyLayout(countryCode);
             PreviewConfig = new KeysPreviewConfig
             {
-                Image = configuration.GetKeyLayoutImage(countryCode, CommunicationHub.SKUColor.BLACK),
+                Image = configuration.GetKeyLayoutImage(countryCode, CommunicationHub.SKUColor.BlackBlack),
                 KeyLayouts = keyLayouts
             };
 
@@ -94,8 +95,8 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
     private static readonly ReadOnlyDictionary<int, SwitchLayer> LAYER_INDEX_MAP =
         new(new Dictionary<int, SwitchLayer>
         {
-            [0] = SwitchLayer.BASE_LAYER,   // index 0 → "Base Layer"
-            [1] = SwitchLayer.FN_LAYER      // index 1 → "FN Layer"
+            [0] = SwitchLayer.Base,   // index 0 → "Base Layer"
+            [1] = SwitchLayer.Fn      // index 1 → "FN Layer"
         });
 
     [RelayCommand]
@@ -472,21 +473,21 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
                 continue;
             }
 
-            // Only media keys carry a colour; any media code not listed falls back to VOLUME_UP.
+            // Only media keys carry a colour; any media code not listed falls back to CustomLed1.
             var ledKey = mediaKey switch
             {
-                MediaDACSourceKeyCode.VOLUME_UP => LedKeyCode.VOLUME_UP, 
-                MediaDACSourceKeyCode.VOLUME_DOWN => LedKeyCode.VOLUME_DOWN, 
-                MediaDACSourceKeyCode.MUTE => LedKeyCode.MUTE, 
-                MediaDACSourceKeyCode.PLAY_PAUSE => LedKeyCode.PLAY_PAUSE, 
-                MediaDACSourceKeyCode.NEXT_TRACK => LedKeyCode.NEXT_TRACK, 
-                MediaDACSourceKeyCode.PREV_TRACK => LedKeyCode.PREV_TRACK, 
-                _ => LedKeyCode.VOLUME_UP // Default case
+                MediaDACSourceKeyCode.Custom1 => LedKeyCode.CustomLed1, 
+                MediaDACSourceKeyCode.Custom2 => LedKeyCode.CustomLed2, 
+                MediaDACSourceKeyCode.Custom3 => LedKeyCode.CustomLed3, 
+                MediaDACSourceKeyCode.Custom4 => LedKeyCode.CustomLed4, 
+                MediaDACSourceKeyCode.Custom5 => LedKeyCode.CustomLed5, 
+                MediaDACSourceKeyCode.Custom6 => LedKeyCode.CustomLed6, 
+                _ => LedKeyCode.CustomLed1 // Default case
             };
 
             // On DarkHex a black fill is sent as a colour with alpha 255 and blue 1 instead of
             // pure black.
-            var fillColor = _product == Products.DarkHex && keyElement.FillColor == Colors.Black 
+            var fillColor = _product == Products.Unknown && keyElement.FillColor == Colors.Black 
                 ? new Avalonia.Media.Color(255, 0, 0, 1) 
                 : keyElement.FillColor;
             colors.Add((ledKey, fillColor));
@@ -499,9 +500,9 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
             _communicationHubManager?.SetFrameLightData(BaseId,
                 [colors],
                 1U,
-                LightingStoringScenarios.COLOR,
+                LightingStoringScenarios.ApplicationLighting,
                 0,
-                CommunicationHub.FrameLightTarget.ZONE);
+                CommunicationHub.FrameLightTarget.Custom);
 
             if (isSave)
             {
@@ -528,7 +529,7 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
         
         switch (action)
         {
-            case KeyPressAction.Function:
+            case KeyPressAction.Select:
             {
                 ClearPreviewKeyElement();
 
@@ -835,7 +836,7 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
             }
 
             var unifiedKey = statusInfo.AssignedKey ?? assignmentInfo.OriginalKey;
-            if (currentLayer == SwitchLayer.FN_LAYER)
+            if (currentLayer == SwitchLayer.Fn)
             {
                 return statusInfo.GetCustomName(isShowShortName);
             }
@@ -856,7 +857,7 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
             }
 
             var unifiedKey = statusInfo.AssignedKey ?? assignmentInfo.OriginalKey;
-            if (currentLayer == SwitchLayer.FN_LAYER)
+            if (currentLayer == SwitchLayer.Fn)
             {
                 return statusInfo.GetCustomIconPath();
             }
@@ -921,7 +922,7 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
     {
         var configuration = deviceInfo.DeviceModel.GetDeviceKeyConfiguration();
         // Only DAC devices draw the preview with per-key colours.
-        var isDrawWithColor = deviceInfo.Category == CommunicationHub.ProductCategory.DAC;
+        var isDrawWithColor = deviceInfo.Category == CommunicationHub.ProductCategory.AudioDAC;
         var profileIndex = configuration.ProfileIndex;
         var image = configuration.GetKeyLayoutImage(deviceInfo.CountryCode, deviceInfo.SKUColor);
         var keyLayouts = configuration.GetKeyLayout(deviceInfo.CountryCode);
@@ -938,7 +939,7 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
         // non-null FN status.
         var context0 = context.KeyLayouts.First().Context as KeyAssignment;
 
-        if (context0 != null && context0.KeyStatus.TryGetValue(SwitchLayer.FN_LAYER, out var status))
+        if (context0 != null && context0.KeyStatus.TryGetValue(SwitchLayer.Fn, out var status))
         {
             if (status != null)
             {
@@ -965,7 +966,7 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
         return category switch
         {
             ProductCategory.Keyboard => ResourceCache.KeyboardResource,
-            ProductCategory.DAC => ResourceCache.DacResource,
+            ProductCategory.AudioDAC => ResourceCache.DacResource,
             ProductCategory.Mouse => ResourceCache.MouseResource,
             _ => ResourceCache.KeyboardResource
         };

@@ -7,7 +7,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Commons;
-using BELDATIX.ComponentModel;
 using BELDATIX.Common.Device;
 using BELDATIX.Common.Items;
 using BELDATIX.Common.Keys;
@@ -15,10 +14,10 @@ using BELDATIX.Extensions;
 using BELDATIX.Messages.Keys;
 using BELDATIX.Models.Keys;
 using BELDATIX.Models.Storages.Keys;
-using BELDATIX.ViewModels.Dialogs;
 using BELDATIX.ViewModels.Keys.Devices;
 using CommunityToolkit.Mvvm.Messaging.Messages;
 using BELDATIX.Assets.Languages;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 // ReSharper disable RedundantTypeArgumentsOfMethod
 
 namespace BELDATIX.ViewModels.Keys
@@ -43,7 +42,7 @@ namespace BELDATIX.ViewModels.Keys
             {
                 // This device is the one where buttons are picked on a preview, so it gets its own
                 // text instead of the shared localized resource.
-                if (this.DeviceModel == Products.Cloud_Alpha_2_Wireless)
+                if (this.DeviceModel == Products.CloudAlpha2Wireless)
                 {
                     return "Select a button to create a new assignment for it. Right click it to reset, disable, or change its color.";
                 }
@@ -93,7 +92,7 @@ namespace BELDATIX.ViewModels.Keys
             {
                 this.BaseId = 7799076;
 
-                var supportedActions = CommunicationHub.Products.Cloud_Alpha_3_Kiwi.GetDeviceKeyConfiguration().GetSupportedKeyActionTypes();
+                var supportedActions = CommunicationHub.Products.CloudAlpha2Wireless.GetDeviceKeyConfiguration().GetSupportedKeyActionTypes();
 
                 ObservableCollection<ListItemInfo> temp_actions = new ObservableCollection<ListItemInfo>();
 
@@ -101,9 +100,9 @@ namespace BELDATIX.ViewModels.Keys
                 {
                     temp_actions.Add(new ListItemInfo()
                     {
-                        Name = action.GetName(Products.Cloud_Alpha_3_Kiwi),
-                        IconPath = action.GetSvgPath(Products.Cloud_Alpha_3_Kiwi),
-                        Content = action.GetViewModel(this.BaseId, Products.Cloud_Alpha_3_Kiwi, new ObservableCollection<MacroStorageConfig>())
+                        Name = action.GetName(Products.CloudAlpha2Wireless),
+                        IconPath = action.GetSvgPath(Products.CloudAlpha2Wireless),
+                        Content = action.GetViewModel(this.BaseId, Products.CloudAlpha2Wireless, new ObservableCollection<MacroStorageConfig>())
                     });
                 }
 
@@ -168,9 +167,9 @@ namespace BELDATIX.ViewModels.Keys
             // Only these action types are offered, in the device's own order
             var tempSupportedList = new List<KeyActionType>
             {
-                KeyActionType.CloudKeypress,
-                KeyActionType.ThirdPartyKeypress,
-                KeyActionType.DoNothing,
+                KeyActionType.KeysAndButtons,
+                KeyActionType.Launcher,
+                KeyActionType.DeviceSpecific,
             };
 
             // Filtering the device's list keeps its order and drops every action type not named

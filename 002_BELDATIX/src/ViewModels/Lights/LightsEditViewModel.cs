@@ -103,13 +103,13 @@ public partial class LightsEditViewModel : ObservableRecipient
                 {
                     new()
                     {
-                        IconPath = EffectType.Static.GetSvgPath(),
-                        Name = EffectType.Static.GetSWEffectName()
+                        IconPath = EffectType.Solid.GetSvgPath(),
+                        Name = EffectType.Solid.GetSWEffectName()
                     },
                     new()
                     {
-                        IconPath = EffectType.Breath.GetSvgPath(),
-                        Name = EffectType.Breath.GetSWEffectName()
+                        IconPath = EffectType.Breathing.GetSvgPath(),
+                        Name = EffectType.Breathing.GetSWEffectName()
                     },
                 },
             };

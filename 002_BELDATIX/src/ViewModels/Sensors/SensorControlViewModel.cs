@@ -23,6 +23,7 @@ using BELDATIX.Models.Storages.Settings;
 using CommunicationHub;
 using Serilog;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Sensors;
 
@@ -73,15 +74,15 @@ public partial class SensorControlViewModel : ObservableRecipient, IDeviceTabVie
     // Palette
     [ObservableProperty] private ObservableCollection<ColorItem> _paletteColors =
     [
-        new(ColorType.SolidColor, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(255, 0, 0) } }),
-        new(ColorType.SolidColor, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(255, 102, 0) } }),
-        new(ColorType.SolidColor, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(247, 181, 0) } }),
-        new(ColorType.SolidColor, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(109, 212, 0) } }),
-        new(ColorType.SolidColor, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(68, 215, 182) } }),
-        new(ColorType.SolidColor, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(50, 197, 255) } }),
-        new(ColorType.SolidColor, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(0, 145, 255) } }),
-        new(ColorType.SolidColor, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(98, 54, 255) } }),
-        new(ColorType.SolidColor, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(182, 32, 224) } })
+        new(ColorType.Solid, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(255, 0, 0) } }),
+        new(ColorType.Solid, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(255, 102, 0) } }),
+        new(ColorType.Solid, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(247, 181, 0) } }),
+        new(ColorType.Solid, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(109, 212, 0) } }),
+        new(ColorType.Solid, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(68, 215, 182) } }),
+        new(ColorType.Solid, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(50, 197, 255) } }),
+        new(ColorType.Solid, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(0, 145, 255) } }),
+        new(ColorType.Solid, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(98, 54, 255) } }),
+        new(ColorType.Solid, new ObservableCollection<ColorStop> { new() { Color = Color.FromRgb(182, 32, 224) } })
     ];
 
     [ObservableProperty] private ColorItem _paletteCurrentColor;
@@ -108,12 +109,12 @@ public partial class SensorControlViewModel : ObservableRecipient, IDeviceTabVie
         {
             var pollingRates = new ObservableCollection<UniversalPollingRate>
             {
-                UniversalPollingRate._125,
-                UniversalPollingRate._500,
-                UniversalPollingRate._1k,
-                UniversalPollingRate._2k,
-                UniversalPollingRate._4k,
-                UniversalPollingRate._8k
+                UniversalPollingRate.Rate125Hz,
+                UniversalPollingRate.Rate500Hz,
+                UniversalPollingRate.Rate1KHz,
+                UniversalPollingRate.Rate2KHz,
+                UniversalPollingRate.Rate4KHz,
+                UniversalPollingRate.Rate8KHz
             };
             PollingRateItems = GetPollingRateData(pollingRates);
             SelectedPollingRateItem = PollingRateItems.First();
@@ -133,13 +134,13 @@ public partial class SensorControlViewModel : ObservableRecipient, IDeviceTabVie
             [
                 new DropdownInfo
                 {
-                    DisplayName = SensorLiftDistanceConfigExtension.GetDisplayName(SensorLiftDistanceConfig._1_0mm),
-                    TargetType = SensorLiftDistanceConfig._1_0mm
+                    DisplayName = SensorLiftDistanceConfigExtension.GetDisplayName(SensorLiftDistanceConfig.Lift1mm),
+                    TargetType = SensorLiftDistanceConfig.Lift1mm
                 },
                 new DropdownInfo
                 {
-                    DisplayName = SensorLiftDistanceConfigExtension.GetDisplayName(SensorLiftDistanceConfig._2_0mm),
-                    TargetType = SensorLiftDistanceConfig._2_0mm
+                    DisplayName = SensorLiftDistanceConfigExtension.GetDisplayName(SensorLiftDistanceConfig.Lift2mm),
+                    TargetType = SensorLiftDistanceConfig.Lift2mm
                 }
             ];
             SelectedLiftOffDistanceItem = LiftOffDistanceItems.First();
@@ -254,7 +255,7 @@ public partial class SensorControlViewModel : ObservableRecipient, IDeviceTabVie
             DpiLevelItemActive == null) return;
         // If no polling rate is selected, or it holds something other than a UniversalPollingRate,
         // 1k is sent.
-        var pollingRate = SelectedPollingRateItem?.TargetType is UniversalPollingRate rate ? rate : UniversalPollingRate._1k;
+        var pollingRate = SelectedPollingRateItem?.TargetType is UniversalPollingRate rate ? rate : UniversalPollingRate.Rate1KHz;
         // The index is narrowed to a byte for the service call. A level that is not in the list
         // gives -1, which becomes 255.
         var activeIndex = (byte)DpiLevelItems.IndexOf(DpiLevelItemActive);
@@ -401,7 +402,7 @@ public partial class SensorControlViewModel : ObservableRecipient, IDeviceTabVie
         // LiftDistanceConfigs, the saved index becomes -1.
         var liftOffDistance = SelectedLiftOffDistanceItem?.TargetType is SensorLiftDistanceConfig distance
             ? distance
-            : SensorLiftDistanceConfig._1_0mm;
+            : SensorLiftDistanceConfig.Lift1mm;
 
         _communicationHubManager.SetSensorAdditionalCustomization(
             BaseId,
@@ -434,29 +435,29 @@ public partial class SensorControlViewModel : ObservableRecipient, IDeviceTabVie
         if (sliderAngle == null)
         {
             Log.Debug("Angle Adjumsnt is NULL");
-            return SensorAngleTuneConfig._0_;
+            return SensorAngleTuneConfig.ZeroDegree;
         }
 
         switch (sliderAngle)
         {
             case 0:
-                return SensorAngleTuneConfig._0_;
+                return SensorAngleTuneConfig.ZeroDegree;
 
             case 15:
-                return SensorAngleTuneConfig._15;
+                return SensorAngleTuneConfig.Positive15Degree;
 
             case 30:
-                return SensorAngleTuneConfig._30;
+                return SensorAngleTuneConfig.Positive30Degree;
 
             case -10:
-                return SensorAngleTuneConfig._Neg_10;
+                return SensorAngleTuneConfig.Negative10Degree;
 
             case -30:
-                return SensorAngleTuneConfig._Neg_30;
+                return SensorAngleTuneConfig.Negative30Degree;
 
             default:
                 Log.Debug("Angle Adjumsnt is Out of bound with value {value}", sliderAngle);
-                return SensorAngleTuneConfig._0_;
+                return SensorAngleTuneConfig.ZeroDegree;
         }
     }
     // Polling rate
@@ -513,7 +514,7 @@ public partial class SensorControlViewModel : ObservableRecipient, IDeviceTabVie
         if (value is not SensorLevelItem levelItem) return;
 
         _triggeredByLevelItemSelection = true;
-        PaletteCurrentColor = new ColorItem(ColorType.SolidColor, new ObservableCollection<ColorStop> { new(levelItem.Color, 0, false) });
+        PaletteCurrentColor = new ColorItem(ColorType.Solid, new ObservableCollection<ColorStop> { new(levelItem.Color, 0, false) });
         _triggeredByLevelItemSelection = false;
     }
 

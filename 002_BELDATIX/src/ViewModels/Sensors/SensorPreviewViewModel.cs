@@ -13,6 +13,7 @@ using Splat;
 using System;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Sensors;
 
@@ -38,8 +39,8 @@ public partial class SensorPreviewViewModel : PreviewViewModelBase
         if (Avalonia.Controls.Design.IsDesignMode)
         {
             BaseId = 7799076;
-            var countryCode = CommunicationHub.CountryCode.CHT;
-            var skuColor = CommunicationHub.SKUColor.Off_White;
+            var countryCode = CommunicationHub.CountryCode.KEY_104_TW;
+            var skuColor = CommunicationHub.SKUColor.WhiteWhite;
             var sensorConfig = new AlloyRiseConfiguration();
             PreviewConfig = new LightsPreviewConfig
             {

@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using CommunicationHub;
 using Panel = BELDATIX.Configurations.Panel;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Settings
 {
@@ -68,7 +69,7 @@ namespace BELDATIX.ViewModels.Settings
 
                 // An Emptiness panel becomes the device overview panel instead of a settings
                 // panel.
-                if (panelPair.Value.Panel == Panel.Emptiness)
+                if (panelPair.Value.Panel == Panel.Device)
                 {
                     view = DevicePanelViewModel.Create(deviceInfo, settingConfig.DevicePanelInformation.IsShowHear360, settingConfig.DevicePanelInformation.IsShowWindowsSoundDevice, 
                         settingConfig.DevicePanelInformation.RowDefinitions, panelPair.Value.PanelSize.Width, panelPair.Value.PanelSize.Height);

@@ -1,8 +1,5 @@
 using Avalonia.Controls;
 using CommunityToolkit.Mvvm.DependencyInjection;
-using Common.Audio;
-using BELDATIX.Core.Audio;
-using BELDATIX.Audio.Models;
 using Avalonia.Interactivity;
 using Avalonia.VisualTree;
 

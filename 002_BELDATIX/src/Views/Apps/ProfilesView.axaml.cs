@@ -12,7 +12,6 @@ using Avalonia.Styling;
 using BELDATIX.Assets.Languages;
 using BELDATIX.Common.Views;
 using BELDATIX.Controls.Collection;
-using BELDATIX.Controls.FunctionalControls;
 using BELDATIX.ViewModels.Apps;
 
 namespace BELDATIX.Views.Apps

@@ -1,5 +1,3 @@
-using BELDATIX.NETZero.Enums.Endpoints;
-using BELDATIX.NETZero.Models.Device.Endpoints;
 using BELDATIX.Platform.Common.Audio;
 using Serilog;
 using System.Collections.Concurrent;

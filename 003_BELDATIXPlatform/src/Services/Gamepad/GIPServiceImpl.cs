@@ -13,6 +13,7 @@ using System.Collections.ObjectModel;
 using System.IO.Compression;
 using System.Runtime.InteropServices;
 using static BELDATIX.Common.ClutchTachi.Constants;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 namespace BELDATIX.Platform.Services.Gamepad;
 
 public class GIPServiceImpl : IGIPService

@@ -76,8 +76,8 @@ internal class GipDeviceLightEngine
             {
                 Offset<LightEngine.Message> message = LightEngine.Message.CreateMessage(builder,
                 BaseId,
-                      action: LightEngine.Action.UpdateLightsSet,
-                      framesDataOffset: framesData.Value.Value);
+                      action_type: LightEngine.Action.FramesData,
+                      actionOffset: framesData.Value.Value);
 
                 LightEngine.Message.FinishMessageBuffer(builder, message);
                 lock (_handlers)

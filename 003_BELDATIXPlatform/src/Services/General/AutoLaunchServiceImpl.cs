@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Common.Messages.General;
 using BELDATIX.Platform.Common;
 using Microsoft.Win32;

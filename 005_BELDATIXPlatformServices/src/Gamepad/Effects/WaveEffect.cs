@@ -27,7 +27,7 @@ namespace BELDATIX.Platform.Services.Gamepad.Effects
 
         public WaveEffect() : base()
         {
-            Type = LightEngine.Strategy.WAVE;
+            Type = LightEngine.Strategy.Wave;
         }
 
         private double GetAngle()
@@ -244,7 +244,7 @@ namespace BELDATIX.Platform.Services.Gamepad.Effects
                 // Position is an inline struct of two ushorts written in reverse order, Y and then
                 // X, because FlatBuffers builds from the end of the buffer. The struct must be
                 // written while the table is open, just before AddPosition records its offset.
-                builder.Prep(minAlign: 2, additionalBytes: 4);
+                builder.Prep(size: 2, additionalBytes: 4);
 
                 builder.PutUshort((ushort)context.Position.Y);
                 builder.PutUshort((ushort)context.Position.X);
@@ -252,7 +252,7 @@ namespace BELDATIX.Platform.Services.Gamepad.Effects
                 PositionColorMap.AddPosition(builder, new Offset<LightEngine.Position>(builder.Offset));    // Arg 2: Offset of the position struct
                 // Color is an inline three-byte struct. Its bytes are put here before AddColor
                 // takes the current offset.
-                builder.Prep(minAlign: 1, additionalBytes: 3);
+                builder.Prep(size: 1, additionalBytes: 3);
 
                 builder.PutByte(rgb.R);
                 builder.PutByte(rgb.G);

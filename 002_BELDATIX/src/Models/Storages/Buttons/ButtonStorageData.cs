@@ -1,4 +1,5 @@
 using BELDATIX.Common.Device;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Models.Storages.Buttons
 {

@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using BELDATIX.Common.Device;
 using BELDATIX.Extensions;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Models.Storages.Calibration
 {

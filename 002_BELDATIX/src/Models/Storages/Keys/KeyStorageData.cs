@@ -7,7 +7,9 @@ using BELDATIX.Common.Device;
 using BELDATIX.Commons;
 using BELDATIX.Controls.Previews.Models;
 using BELDATIX.Models.Keys;
+using MacroAction = BELDATIX.Models.Keys.MacroAction;
 using Serilog;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Models.Storages.Keys
 {

@@ -7,6 +7,7 @@ using BELDATIX.Extensions;
 using BELDATIX.ViewModels;
 using BELDATIX.ViewModels.Effects.Software;
 using System.Collections.ObjectModel;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Models.Storages.Lights
 {

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using BELDATIX.Common;
 using BELDATIX.Common.Device;
 using BELDATIX.Common.Items;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Models.Storages.Sensor
 {

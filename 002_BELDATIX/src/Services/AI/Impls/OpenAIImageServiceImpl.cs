@@ -25,6 +25,14 @@ public class OpenAIImageServiceImpl : IAIImageServices
 	}
 
 	/// <summary>
+	/// Blocking form of GenerateImageAsync.
+	/// </summary>
+	public List<string> GenerateImage(string prompt)
+	{
+		return GenerateImageAsync(prompt).GetAwaiter().GetResult();
+	}
+
+	/// <summary>
 	/// Returns base64 image strings; the list is empty on any non-success status rather than an
 	/// exception.
 	/// </summary>

@@ -16,6 +16,7 @@ using Splat;
 using System;
 using System.Threading;
 using Timer = System.Threading.Timer;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Controls;
 
@@ -156,8 +157,8 @@ public partial class AudioEngineSpatialControlViewModel : ObservableRecipient, I
             {
                 UnregisterAudioEngineMessages();
                 UpdateSpatialStateSilently(false);
-                SpatialSoundOutputType = SpatialSoundType.Unknown;
-                SpatialSoundInputType = SpatialSoundType.Unknown;
+                SpatialSoundOutputType = SpatialSoundType.None;
+                SpatialSoundInputType = SpatialSoundType.None;
                 UninitializePollingTimer();
             }
         });

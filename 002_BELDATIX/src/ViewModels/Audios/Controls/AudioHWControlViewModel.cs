@@ -5,23 +5,17 @@ using System.Threading;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
-using HarProtocol;
 using BELDATIX.Common.Device;
 using BELDATIX.Commons;
-using BELDATIX.Communications;
 using BELDATIX.Configurations;
 using BELDATIX.Extensions;
 using BELDATIX.FeatureControllers;
-using BELDATIX.Features.Options;
 using BELDATIX.IPC.Managers;
 using BELDATIX.Messages;
-using BELDATIX.Messages.Devices;
 using BELDATIX.Models.Storages.Audios;
-using BELDATIX.Models.Storages.Common;
-using BELDATIX.Models.Storages.Devices;
-using BELDATIX.Models.Storages.Options;
 using BELDATIX.Platform.Services.Audio;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Controls;
 
@@ -492,7 +486,7 @@ public partial class AudioHWControlViewModel : ObservableRecipient
             // Writes the whole first band list as a voice EQ on the headset. The other numeric
             // arguments are passed as they stand. Any band edit within the last 50 ms cancels the
             // earlier write, so only the final set of gains is sent.
-            _communicationHubManager.SetOnboardEQConfiguration(BaseId, 1, 0, CommunicationHub.EQType.Voice, 1, EqualizerBandsList[0], false);
+            _communicationHubManager.SetOnboardEQConfiguration(BaseId, 1, 0, CommunicationHub.EQType.Microphone, 1, EqualizerBandsList[0], false);
         });
     }
 }

@@ -5,6 +5,7 @@ using BELDATIX.Common.Device;
 using BELDATIX.Models.Storages.Audios;
 using BELDATIX.ViewModels.Audios;
 using BELDATIX.ViewModels.Audios.Controls.Devices;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Controls;
 
@@ -39,31 +40,31 @@ public partial class AudioSWControlViewModel : ObservableObject, IDeviceTabViewM
 
             // Colour and size variants of one model share a single panel, so these cases fall
             // through to the same Create call.
-            case Products.Cloud3SWireless_Black_42:
-            case Products.Cloud3SWireless_Black_20:
-            case Products.Cloud3SWireless_Green:
+            case Products.CloudIIISWireless:
+            case Products.CloudIIISWirelessDTS:
+            case Products.CloudIIISWirelessInstantPair:
                 content = Cloud3SWirelessAudioViewModel.Create(deviceInformation, audioStorage);
                 break;
 
-            case Products.CloudFlight2_Black_42:
-            case Products.CloudFlight2_Black_20:
-            case Products.CloudFlight2_Green:
+            case Products.CloudFlight2PCPS:
+            case Products.CloudFlight2PCPSInstantPair:
+            case Products.CloudXFlight2Xbox:
                 content = CloudFlight2AudioViewModel.Create(deviceInformation, audioStorage);
                 break;
 
-            case Products.Cloud3_Black_42:
-            case Products.Cloud3_Black_20:
-            case Products.Cloud3_Green:
+            case Products.CloudIII:
+            case Products.CloudIIIDTS:
+            case Products.CloudIIISecondSource:
                 content = Cloud3AudioViewModel.Create(deviceInformation, audioStorage);
                 break;
 
-            case Products.Cloud3Wireless_White:
-            case Products.Cloud3Wireless_Black:
+            case Products.CloudIIIWireless:
+            case Products.CloudIIIWirelessDTS:
                 content = Cloud3WirelessAudioViewModel.Create(deviceInformation, audioStorage);
                 break;
-            case Products.CloudStinger3Wireless_Black_42:
-            case Products.CloudStinger3Wireless_Black_20:
-            case Products.CloudStinger3Wireless_Green:
+            case Products.CloudStinger3WirelessPC:
+            case Products.CloudXStinger3WirelessXbox:
+            case Products.CloudStinger3WirelessPS:
                 content = CloudStinger3WirelessAudioViewModel.Create(deviceInformation, audioStorage);
                 break;
             case Products.SoloCast2Pro:

@@ -32,29 +32,29 @@ public partial class AssignClutchTachiViewModel : ObservableRecipient
     /// </summary>
     [ObservableProperty]
     private ObservableCollection<UnifiedKey> _topButtons = [
-                new(GamePadDestinationKeyCode.BtnUp),
-                new(GamePadDestinationKeyCode.BtnLeft),
-                new(GamePadDestinationKeyCode.BtnRight),
-                new(GamePadDestinationKeyCode.BtnDown),
-                new(GamePadDestinationKeyCode.BtnX),
-                new(GamePadDestinationKeyCode.BtnY),
-                new(GamePadDestinationKeyCode.BtnSelect)
+                new(GamePadDestinationKeyCode.DPadUp),
+                new(GamePadDestinationKeyCode.DPadLeft),
+                new(GamePadDestinationKeyCode.DPadRight),
+                new(GamePadDestinationKeyCode.DPadDown),
+                new(GamePadDestinationKeyCode.X),
+                new(GamePadDestinationKeyCode.Y),
+                new(GamePadDestinationKeyCode.LeftThumbstick)
             ];
 
     [ObservableProperty]
     private ObservableCollection<UnifiedKey> _bottomButtons = [
-                new(GamePadDestinationKeyCode.BtnStart),
-                new(GamePadDestinationKeyCode.BtnA),
-                new(GamePadDestinationKeyCode.BtnB),
-                new(GamePadDestinationKeyCode.Btn2Down),
-                new(GamePadDestinationKeyCode.Btn2Up)
+                new(GamePadDestinationKeyCode.RightThumbstick),
+                new(GamePadDestinationKeyCode.A),
+                new(GamePadDestinationKeyCode.B),
+                new(GamePadDestinationKeyCode.RightTrigger),
+                new(GamePadDestinationKeyCode.RightBumper)
             ];
 
     /// <summary>
     /// Starts on Btn2Up, the same code as the last bottom button.
     /// </summary>
     [ObservableProperty]
-    private UnifiedKey _upKey = new UnifiedKey((object)GamePadDestinationKeyCode.Btn2Up);
+    private UnifiedKey _upKey = new UnifiedKey((object)GamePadDestinationKeyCode.RightBumper);
 
     // ------------------------------------------------------------------
     // Assignment controls.

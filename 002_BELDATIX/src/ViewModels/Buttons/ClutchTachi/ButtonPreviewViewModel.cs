@@ -20,6 +20,7 @@ using System.Linq;
 using BELDATIX.Platform.Services.Gamepad;
 using BELDATIX.ViewModels.DeviceSpecific.ClutchTachi;
 using System.Collections.Generic;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Buttons.ClutchTachi;
 
@@ -40,11 +41,11 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
             // Design-time sample data only; the constructor does nothing at run time.
             BaseId = 7799076;
             var keyConfig = new ClutchTachiConfiguration();
-            var keyLayouts = keyConfig.GetKeyLayout(CountryCode.CHN);
+            var keyLayouts = keyConfig.GetKeyLayout(CountryCode.KEY_104_US);
 
             Config = new KeysPreviewConfig
             {
-                Image = keyConfig.GetKeyLayoutImage(CountryCode.CHN, SKUColor.White),
+                Image = keyConfig.GetKeyLayoutImage(CountryCode.KEY_104_US, SKUColor.WhiteWhite),
                 KeyLayouts = keyLayouts
             };
         }
@@ -80,7 +81,7 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
             // is not disabled; otherwise the chosen key is discarded.
             if (_previewKeyElement is { Context: KeyAssignment keyAssignment, IsDisable: false })
             {
-                keyAssignment.SetAssignedKey(SwitchLayer.Default, selectedUnifiedKey);
+                keyAssignment.SetAssignedKey(SwitchLayer.Base, selectedUnifiedKey);
                 _previewKeyElement.DisplayName = GetDisplayName(keyAssignment, IsShowShortName(_previewKeyElement));
                 _previewKeyElement.IconPath = GetIconPath(keyAssignment);
                 _previewKeyElement.IsSelected = false;
@@ -101,7 +102,7 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
                 // Only keys that have a state for the default layer are reset; keys never touched
                 // have nothing to clear.
                 if (keyElement.Context is KeyAssignment keyAssignment
-                    && keyAssignment.KeyStatus.TryGetValue(SwitchLayer.Default, out var keyAssignmentState)
+                    && keyAssignment.KeyStatus.TryGetValue(SwitchLayer.Base, out var keyAssignmentState)
                     && keyAssignmentState is not null)
                 {
                     ResetToOrigin(keyElement);
@@ -160,13 +161,13 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
                 // key at its original state from the reset above.
                 if (_deviceProfile.RemappableButtonConfig.TryGetValue(originalKey, out var mappedKey) && mappedKey != null)
                 {
-                    if (mappedKey == GamePadDestinationKeyCode.Invalid)
+                    if (mappedKey == GamePadDestinationKeyCode.Unknown)
                     {
                         SetKeyDisable(keyElement, true);
                         continue;
                     }
 
-                    assignmentInfo.SetAssignedKey(SwitchLayer.Default, new UnifiedKey(mappedKey.Value));
+                    assignmentInfo.SetAssignedKey(SwitchLayer.Base, new UnifiedKey(mappedKey.Value));
                     keyElement.IsDisable = false;
                     keyElement.DisplayName = GetDisplayName(assignmentInfo, IsShowShortName(keyElement));
                     keyElement.IconPath = GetIconPath(assignmentInfo);
@@ -182,8 +183,8 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
 
     private void ResetKeyElementToOrigin(KeyElement keyElement, KeyAssignment assignmentInfo)
     {
-        assignmentInfo.SetAssignedKey(SwitchLayer.Default, null);
-        assignmentInfo.SetKeyDisable(SwitchLayer.Default, false);
+        assignmentInfo.SetAssignedKey(SwitchLayer.Base, null);
+        assignmentInfo.SetKeyDisable(SwitchLayer.Base, false);
 
         keyElement.IsDisable = false;
         keyElement.IsSelected = false;
@@ -236,7 +237,7 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
 
         switch (action)
         {
-            case KeyPressAction.Press:
+            case KeyPressAction.Select:
 
                 var assignmentInfo = (keyElement.Context as KeyAssignment)?.OriginalKey?.Target;
                 if (assignmentInfo is GamePadDestinationKeyCode key)
@@ -262,7 +263,7 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
                 }
                 // Sent even for a disabled key, so listeners learn of the press although the key
                 // is not marked as selected.
-                WeakReferenceMessenger.Default.Send(new KeySelectMessage(keyElement, SwitchLayer.Default), BaseId);
+                WeakReferenceMessenger.Default.Send(new KeySelectMessage(keyElement, SwitchLayer.Base), BaseId);
                 break;
 
             case KeyPressAction.Reset:
@@ -283,7 +284,7 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
                 ApplyAndSaveKeyAssignment(Config, true);
                 break;
 
-            case KeyPressAction.Cancel:
+            case KeyPressAction.Unselect:
                 _previewKeyElement = null;
                 break;
         }
@@ -299,7 +300,7 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
             {
                 // A key without a default-layer state keeps its blank name and selected flag.
                 if (previousKey.Context is KeyAssignment previousKeyAssignment &&
-                    previousKeyAssignment.KeyStatus.TryGetValue(SwitchLayer.Default, out var previousKeyAssignmentState)
+                    previousKeyAssignment.KeyStatus.TryGetValue(SwitchLayer.Base, out var previousKeyAssignmentState)
                     && previousKeyAssignmentState is not null)
                 {
                     previousKey.DisplayName = GetDisplayName(previousKeyAssignment, IsShowShortName(previousKey));
@@ -333,7 +334,7 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
             foreach (var element in previewConfig.KeyLayouts)
             {
                 if (element.Context is KeyAssignment assignmentInfo
-                    && assignmentInfo.KeyStatus.TryGetValue(SwitchLayer.Default, out var keyAssignmentState)
+                    && assignmentInfo.KeyStatus.TryGetValue(SwitchLayer.Base, out var keyAssignmentState)
                     && keyAssignmentState is not null)
                 {
                     // Keys that are neither reassigned nor disabled are left out of storage, which
@@ -344,7 +345,7 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
                     }
 
                     var storageItem = new FunctionAssignmentStorage();
-                    storageItem.Init(keyAssignmentState.IsDisable, SwitchLayer.Default, assignmentInfo.OriginalKey, keyAssignmentState.AssignedKey);
+                    storageItem.Init(keyAssignmentState.IsDisable, SwitchLayer.Base, assignmentInfo.OriginalKey, keyAssignmentState.AssignedKey);
                     keyAssignments.Add(storageItem);
                     walkingAssignments.Add(storageItem);
                 }
@@ -371,7 +372,7 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
                     {
                         // A disabled key is sent as Invalid; UpdateRemappableButtons reads Invalid
                         // back as disabled, so both directions must keep this pairing.
-                        mappings[originalKey] = GamePadDestinationKeyCode.Invalid;
+                        mappings[originalKey] = GamePadDestinationKeyCode.Unknown;
                     }
                     else
                     {
@@ -387,7 +388,7 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
     private static string? GetDisplayName(KeyAssignment assignmentInfo, bool isShowShortName)
     {
         // Falls back to the original key when no key is assigned for the default layer.
-        var unifiedKey = (assignmentInfo.KeyStatus.TryGetValue(SwitchLayer.Default, out var keyAssignmentState)
+        var unifiedKey = (assignmentInfo.KeyStatus.TryGetValue(SwitchLayer.Base, out var keyAssignmentState)
             && keyAssignmentState is not null) && keyAssignmentState.AssignedKey is not null ? keyAssignmentState.AssignedKey : assignmentInfo.OriginalKey;
 
         return isShowShortName ? unifiedKey.GetShortName() : unifiedKey.GetNormalName();
@@ -396,7 +397,7 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
     // Returns the path to the key's icon
     private static string? GetIconPath(KeyAssignment assignmentInfo)
     {
-        var unifiedKey = (assignmentInfo.KeyStatus.TryGetValue(SwitchLayer.Default, out var keyAssignmentState)
+        var unifiedKey = (assignmentInfo.KeyStatus.TryGetValue(SwitchLayer.Base, out var keyAssignmentState)
             && keyAssignmentState is not null) && keyAssignmentState.AssignedKey is not null ? keyAssignmentState.AssignedKey : assignmentInfo.OriginalKey;
 
         return unifiedKey.GetIconPath();
@@ -406,7 +407,7 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
     {
         if (keyElement.Context is KeyAssignment assignmentInfo)
         {
-            assignmentInfo.SetAssignedKey(SwitchLayer.Default, null);
+            assignmentInfo.SetAssignedKey(SwitchLayer.Base, null);
             // Always uses the full name here, unlike the other paths that check the key width.
             keyElement.DisplayName = GetDisplayName(assignmentInfo, false);
             keyElement.IconPath = GetIconPath(assignmentInfo);
@@ -420,12 +421,12 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
     {
         if (keyElement.Context is KeyAssignment assignmentInfo)
         {
-            assignmentInfo.SetKeyDisable(SwitchLayer.Default, disable);
+            assignmentInfo.SetKeyDisable(SwitchLayer.Base, disable);
 
             // Name and icon are only rebuilt when the key was left blank by a selection, so a
             // disable does not overwrite a name already shown.
             if (string.IsNullOrEmpty(keyElement.DisplayName)
-                && assignmentInfo.KeyStatus.TryGetValue(SwitchLayer.Default, out var keyAssignmentState)
+                && assignmentInfo.KeyStatus.TryGetValue(SwitchLayer.Base, out var keyAssignmentState)
                 && keyAssignmentState is not null)
             {
                 keyElement.DisplayName = GetDisplayName(assignmentInfo, IsShowShortName(keyElement));

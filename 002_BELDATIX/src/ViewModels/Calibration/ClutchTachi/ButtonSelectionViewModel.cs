@@ -27,11 +27,11 @@ namespace BELDATIX.ViewModels.Calibration.ClutchTachi
                 WeakReferenceMessenger.Default.Send(new CommunityToolkit.Mvvm.Messaging.Messages.ValueChangedMessage<CalibrationSelectionAction>(result), BaseId);
 
                 // 「取得」は押したら即Noneに戻り、UIは選択状態を維持しないクリック型ボタンになる
-                if (result == CalibrationSelectionAction.Read)
+                if (result == CalibrationSelectionAction.Reset)
                 {
                     // A second message tells listeners the selection is back to None, so they get
                     // Read and then None in that order.
-                    Action = CalibrationSelectionAction.None;
+                    Action = CalibrationSelectionAction.Free;
                     WeakReferenceMessenger.Default.Send(new CommunityToolkit.Mvvm.Messaging.Messages.ValueChangedMessage<CalibrationSelectionAction>(Action), BaseId);
                 }
             }

@@ -75,10 +75,10 @@ internal partial class CalibrationActuationPointViewModel : ObservableRecipient
         if (Design.IsDesignMode)
         {
             var config = new ClutchTachiConfiguration();
-            var layout = config.GetCalibrationKeyLayout(CountryCode.Canada);
+            var layout = config.GetCalibrationKeyLayout(CountryCode.KEY_104_US);
             Config = new CalibrationPreviewConfig
             {
-                Image = config.GetKeyLayoutImage(CountryCode.Canada, SKUColor.Black),
+                Image = config.GetKeyLayoutImage(CountryCode.KEY_104_US, SKUColor.BlackBlack),
                 KeyLayouts = layout,
             };
         }
@@ -178,16 +178,16 @@ internal partial class CalibrationActuationPointViewModel : ObservableRecipient
 
         switch (action)
         {
-            case KeyPressAction.Hover:
+            case KeyPressAction.Select:
                 key.IsSelected = true;
                 break;
 
-            case KeyPressAction.Out:
+            case KeyPressAction.Unselect:
                 key.IsSelected = false;
                 break;
 
             // Double tap clears the whole selection instead of toggling a single key.
-            case KeyPressAction.DoubleTap:
+            case KeyPressAction.Reset:
                 Config?.KeyLayouts.ForEach(k => k.IsSelected = false);
                 break;
         }
@@ -207,7 +207,7 @@ internal partial class CalibrationActuationPointViewModel : ObservableRecipient
             ActuationPoint = DefaultActuationPoint;
             ImageProgress = DefaultActuationPoint / DefaultScale;
             IsButtonsAvailable = false;
-            _selectionViewModel.Action = CalibrationSelectionAction.None;
+            _selectionViewModel.Action = CalibrationSelectionAction.Free;
             TestItems.Clear();
         }
         finally

@@ -11,7 +11,6 @@ using BELDATIX.Configurations.Gamepads;
 using BELDATIX.Controls.Previews.Models;
 using BELDATIX.Extensions;
 using BELDATIX.Models.Keys;
-using BELDATIX.Platform.Common.Gamepads;
 using BELDATIX.Platform.Services.Gamepad;
 using BELDATIX.ViewModels.DeviceSpecific.ClutchTachi;
 using Splat;
@@ -20,6 +19,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Messaging.Messages;
 using Avalonia.Controls;
 using Avalonia.Media.Imaging;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Calibration.ClutchTachi
 {
@@ -41,7 +41,7 @@ namespace BELDATIX.ViewModels.Calibration.ClutchTachi
                 var keyLayouts = config.GetCalibrationKeyLayout(CountryCode.Unknown);
                 Config = new CalibrationPreviewConfig
                 {
-                    Image = config.GetKeyLayoutImage(CountryCode.Unknown, SKUColor.Black),
+                    Image = config.GetKeyLayoutImage(CountryCode.Unknown, SKUColor.BlackBlack),
                     KeyLayouts = keyLayouts
                 };
             }
@@ -201,9 +201,9 @@ namespace BELDATIX.ViewModels.Calibration.ClutchTachi
         {
             return profileId switch
             {
-                1 => GIPSOCDStatus.NEUTRAL,
-                2 => GIPSOCDStatus.LAST_INPUT_WIN,
-                3 => GIPSOCDStatus.IGNORING_CHANGES,
+                1 => GIPSOCDStatus.Off,
+                2 => GIPSOCDStatus.Legacy,
+                3 => GIPSOCDStatus.Capcom,
                 _ => null
             };
         }
@@ -272,10 +272,10 @@ namespace BELDATIX.ViewModels.Calibration.ClutchTachi
         {
             switch (action)
             {
-                case CalibrationSelectionAction.FreeMode:
+                case CalibrationSelectionAction.Free:
                     Config.FreeSelectionMode = true;
                     break;
-                case CalibrationSelectionAction.ResetSelected:
+                case CalibrationSelectionAction.Reset:
                     var changes = false;
                     // Only selected keys are reset, and the device is written only when at least
                     // one was, so an empty selection sends nothing.
@@ -333,14 +333,14 @@ namespace BELDATIX.ViewModels.Calibration.ClutchTachi
                         k.IsSelected = CommonUtils.IsActionGamepadButton(code);
                     });
                     break;
-                case CalibrationSelectionAction.Shoulder:
+                case CalibrationSelectionAction.Shoulders:
                     Config?.KeyLayouts.ForEach((k) =>
                     {
                         var code = (GamePadDestinationKeyCode)(k.Context as UnifiedKey)!.Target;
                         k.IsSelected = CommonUtils.IsShoulderGamepadButton(code);
                     });
                     break;
-                case CalibrationSelectionAction.Invert:
+                case CalibrationSelectionAction.Inverse:
                     Config?.KeyLayouts.ForEach((k) =>
                     {
                         k.IsSelected = !k.IsSelected;
@@ -350,7 +350,7 @@ namespace BELDATIX.ViewModels.Calibration.ClutchTachi
 
             // Any group or reset action leaves free selection mode. Only FreeMode turns it on, and
             // ResetAll returns before reaching this line.
-            if (action != CalibrationSelectionAction.FreeMode)
+            if (action != CalibrationSelectionAction.Free)
             {
                 Config.FreeSelectionMode = false;
             }

@@ -33,10 +33,10 @@ internal partial class CalibrationRapidTriggerViewModel : ObservableRecipient
         if (Design.IsDesignMode)
         {
             var configuration = new ClutchTachiConfiguration();
-            var layout = configuration.GetCalibrationKeyLayout(CountryCode.Eu);
+            var layout = configuration.GetCalibrationKeyLayout(CountryCode.KEY_105_UK);
             Config = new CalibrationPreviewConfig
             {
-                Image = configuration.GetKeyLayoutImage(CountryCode.Eu, SKUColor.Black),
+                Image = configuration.GetKeyLayoutImage(CountryCode.KEY_105_UK, SKUColor.BlackBlack),
                 KeyLayouts = layout,
             };
         }
@@ -133,13 +133,13 @@ internal partial class CalibrationRapidTriggerViewModel : ObservableRecipient
 
         switch (action)
         {
-            case KeyPressAction.Hover:
+            case KeyPressAction.Select:
                 key.IsSelected = true;
                 break;
-            case KeyPressAction.Moved:
+            case KeyPressAction.Unselect:
                 key.IsSelected = false;
                 break;
-            case KeyPressAction.Pressed:
+            case KeyPressAction.Reset:
                 // A press clears the whole selection rather than toggling, so selection only grows
                 // through hover.
                 Config?.KeyLayouts.ForEach(k => { k.IsSelected = false; });
@@ -295,7 +295,7 @@ internal partial class CalibrationRapidTriggerViewModel : ObservableRecipient
             ButtonPress = DefaultRapidTriggerValue;
             ButtonRelease = DefaultRapidTriggerValue;
             IsButtonsAvailable = false;
-            _selectionViewModel.Action = CalibrationSelectionAction.None;
+            _selectionViewModel.Action = CalibrationSelectionAction.Free;
             TestItems.Clear();
         }
         finally

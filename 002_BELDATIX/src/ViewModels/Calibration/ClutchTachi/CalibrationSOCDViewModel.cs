@@ -106,9 +106,9 @@ internal partial class CalibrationSOCDViewModel : ObservableRecipient
         // 设备 → 下拉框索引映射
         int index = _deviceProfile!.SOCDStatus switch
         {
-            GIPSOCDStatus.Cpacom => 3,
-            GIPSOCDStatus.Second => 0,
-            GIPSOCDStatus.Last => 1,
+            GIPSOCDStatus.Capcom => 3,
+            GIPSOCDStatus.SecondaryPriority => 0,
+            GIPSOCDStatus.Legacy => 1,
             _ => 2
         };
 
@@ -169,10 +169,10 @@ internal partial class CalibrationSOCDViewModel : ObservableRecipient
         // Index 2 and any out-of-range index send None to the device.
         GIPSOCDStatus gIPSOCD = index switch
         {
-            0 => GIPSOCDStatus.Second,
-            1 => GIPSOCDStatus.Last,
-            3 => GIPSOCDStatus.Cpacom,
-            _ => GIPSOCDStatus.None
+            0 => GIPSOCDStatus.SecondaryPriority,
+            1 => GIPSOCDStatus.Legacy,
+            3 => GIPSOCDStatus.Capcom,
+            _ => GIPSOCDStatus.Off
         };
 
         AppLocator.Current.GetService<IGIPService>()?.ChangeSOCDStatus(BaseId, gIPSOCD);

@@ -8,6 +8,7 @@ using BELDATIX.Common.Device;
 using System.Collections.ObjectModel;
 using BELDATIX.Common.ClutchTachi;
 using BELDATIX.Common.Items;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Calibration.ClutchTachi;
 
@@ -74,7 +75,7 @@ internal partial class CalibrationsControlViewModel : ObservableRecipient, IDevi
         // The message goes out on the BaseId channel, so only recipients registered with the same
         // device id receive the cancel.
         WeakReferenceMessenger.Default.Send(
-            new ValueChangedMessage<CalibrationSelectionAction>(CalibrationSelectionAction.Cancle), BaseId);
+            new ValueChangedMessage<CalibrationSelectionAction>(CalibrationSelectionAction.ResetAll), BaseId);
     }
 
     public static CalibrationsControlViewModel Create(DeviceInformation deviceInfo)

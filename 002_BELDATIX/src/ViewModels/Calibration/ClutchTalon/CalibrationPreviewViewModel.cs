@@ -11,6 +11,7 @@ using BELDATIX.Messages.Calibration;
 using BELDATIX.Models.Calibration;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Calibration.ClutchTalon
 {
@@ -41,10 +42,10 @@ namespace BELDATIX.ViewModels.Calibration.ClutchTalon
             // config instead.
             if (Avalonia.Controls.Design.IsDesignMode)
             {
-                var config = DeviceModelExtension.GetDeviceCalibrationConfiguration(CommunicationHub.Products.NCKKit_J2_1);
+                var config = DeviceModelExtension.GetDeviceCalibrationConfiguration(CommunicationHub.Products.ClutchTalon);
 
                 var key = config.GetCalibrationKeyLayout(CommunicationHub.CountryCode.Unknown);
-                var image = config.GetCalibrationLayoutImage(CommunicationHub.CountryCode.Unknown, CommunicationHub.SKUColor.Default);
+                var image = config.GetCalibrationLayoutImage(CommunicationHub.CountryCode.Unknown, CommunicationHub.SKUColor.Unknown);
 
                 PreviewConfig = new CalibrationPreviewConfig
                 {

@@ -16,6 +16,7 @@ using BELDATIX.Models.Calibration;
 using BELDATIX.Models.Storages.Calibration;
 using BELDATIX.ViewModels.Apps;
 using System.Collections.Immutable;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Calibration.Gamepad
 {

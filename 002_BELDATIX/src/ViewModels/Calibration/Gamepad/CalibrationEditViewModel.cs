@@ -20,7 +20,7 @@ namespace BELDATIX.ViewModels.Calibration.Gamepad
     {
         private const byte DefaultThumbstickDeadzone = 0;
         private const byte DefaultThumbstickOuterzone = 100;
-        private const ThumbstickMode DefaultThumbstickMode = ThumbstickMode.Linear;
+        private const ThumbstickMode DefaultThumbstickMode = ThumbstickMode.Normal;
         private const byte DefaultTriggerStartPoint = 0;
         private const byte DefaultTriggerEndPoint = 100;
         private const byte DefaultVibrationStrength = 100;

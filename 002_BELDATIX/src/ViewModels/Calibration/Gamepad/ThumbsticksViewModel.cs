@@ -105,24 +105,24 @@ public partial class ThumbsticksViewModel : ObservableRecipient, IGamepadCalibra
 
     private static SensitivityShape ToSensitivityShape(ThumbstickMode mode) => mode switch
     {
-        ThumbstickMode.S1 => SensitivityShape.S1,
-        ThumbstickMode.S2 => SensitivityShape.S2,
-        ThumbstickMode.CUSTOMIZED => SensitivityShape.CUSTOM,
-        ThumbstickMode.Step => SensitivityShape.Step,
-        _ => SensitivityShape.S2
+        ThumbstickMode.Agressive => SensitivityShape.Aggressive,
+        ThumbstickMode.Normal => SensitivityShape.Normal,
+        ThumbstickMode.Customize => SensitivityShape.Custom,
+        ThumbstickMode.Smooth => SensitivityShape.Smooth,
+        _ => SensitivityShape.Normal
     };
 
     /// <summary>
-    /// Unknown shapes map to OFF here, while unknown modes map back to S2 in ToSensitivityShape, so
-    /// OFF loaded from a device shows as S2.
+    /// Unknown shapes map to Unknown here, while unknown modes map back to Normal in
+    /// ToSensitivityShape, so Unknown loaded from a device shows as Normal.
     /// </summary>
     private static ThumbstickMode ToThumbstickMode(SensitivityShape mode) => mode switch
     {
-        SensitivityShape.S1 => ThumbstickMode.S1,
-        SensitivityShape.S2 => ThumbstickMode.S2,
-        SensitivityShape.CUSTOM => ThumbstickMode.CUSTOMIZED,
-        SensitivityShape.Step => ThumbstickMode.Step,
-        _ => ThumbstickMode.OFF
+        SensitivityShape.Aggressive => ThumbstickMode.Agressive,
+        SensitivityShape.Normal => ThumbstickMode.Normal,
+        SensitivityShape.Custom => ThumbstickMode.Customize,
+        SensitivityShape.Smooth => ThumbstickMode.Smooth,
+        _ => ThumbstickMode.Unknown
     };
 
     public GamepadInputStoragePreset? CreatePresetByUI()

@@ -144,14 +144,14 @@ public partial class TriggersViewModel : ObservableRecipient, IGamepadCalibratio
                 {
                     Deadzone = CurrentPreset?.Thumbstick.Left.Deadzone ?? 0,
                     Outerzone = CurrentPreset?.Thumbstick.Left.Outerzone ?? 100,
-                    Mode = CurrentPreset?.Thumbstick.Left.Mode ?? CommunicationHub.ThumbstickMode.StandardJoystick,
+                    Mode = CurrentPreset?.Thumbstick.Left.Mode ?? CommunicationHub.ThumbstickMode.Normal,
                     CustomizePoints = CurrentPreset?.Thumbstick.Left.CustomizePoints ?? [10, 10, 20, 80, 95, 100]
                 },
                 Right = new Thumbstick
                 {
                     Deadzone = CurrentPreset?.Thumbstick.Right.Deadzone ?? 0,
                     Outerzone = CurrentPreset?.Thumbstick.Right.Outerzone ?? 100,
-                    Mode = CurrentPreset?.Thumbstick.Right.Mode ?? CommunicationHub.ThumbstickMode.StandardJoystick,
+                    Mode = CurrentPreset?.Thumbstick.Right.Mode ?? CommunicationHub.ThumbstickMode.Normal,
                     CustomizePoints = CurrentPreset?.Thumbstick.Right.CustomizePoints ?? [10, 10, 20, 80, 95, 100]
                 }
             },

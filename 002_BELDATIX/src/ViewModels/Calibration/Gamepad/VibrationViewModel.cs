@@ -165,14 +165,14 @@ public partial class VibrationViewModel : ObservableRecipient, IGamepadCalibrati
                 {
                     Deadzone = CurrentPreset?.Thumbstick.Left.Deadzone ?? 0,
                     Outerzone = CurrentPreset?.Thumbstick.Left.Outerzone ?? 100,
-                    Mode = CurrentPreset?.Thumbstick.Left.Mode ?? global::CommunicationHub.ThumbstickMode.LINEAR,
+                    Mode = CurrentPreset?.Thumbstick.Left.Mode ?? global::CommunicationHub.ThumbstickMode.Normal,
                     CustomizePoints = CurrentPreset?.Thumbstick.Left.CustomizePoints ?? new int[] { 10, 10, 20, 80, 95, 100 },
                 },
                 Right = new Thumbstick
                 {
                     Deadzone = CurrentPreset?.Thumbstick.Right.Deadzone ?? 0,
                     Outerzone = CurrentPreset?.Thumbstick.Right.Outerzone ?? 100,
-                    Mode = CurrentPreset?.Thumbstick.Right.Mode ?? global::CommunicationHub.ThumbstickMode.LINEAR,
+                    Mode = CurrentPreset?.Thumbstick.Right.Mode ?? global::CommunicationHub.ThumbstickMode.Normal,
                     CustomizePoints = CurrentPreset?.Thumbstick.Right.CustomizePoints ?? new int[] { 10, 10, 20, 80, 95, 100 },
                 },
             },

@@ -6,7 +6,11 @@ namespace BELDATIX.ViewModels.Effects.ClutchTachi;
 
 public class BreathingViewModel : ClutchTachiEffectViewModelBase
 {
-    public override EffectType EffectType => EffectType.BreathingLighteffect;
+    // Device speed bytes: BriSpeedMin is the fastest breathing, BriSpeedMax the slowest.
+    private const int BriSpeedMin = 8;
+    private const int BriSpeedMax = 124;
+
+    public override EffectType EffectType => EffectType.Breathing;
 
     public override GIPLightEffect ToGIPLightEffect()
     {
@@ -15,9 +19,9 @@ public class BreathingViewModel : ClutchTachiEffectViewModelBase
 
         var gipLightEffect = new GIPLightEffect
         {
-            Mode = GIPLightEffectMode.LightingEffect_Breath,
+            Mode = GIPLightEffectMode.Breathe,
             Speed = gipSpeed,
-            ColorType = GIPLightColorType.Single
+            ColorType = GIPLightColorType.Color1
         };
 
         gipLightEffect.Colors[0] = PaletteCurrentColor.SolidColor;

@@ -7,7 +7,7 @@ namespace BELDATIX.ViewModels.Effects.ClutchTachi;
 
 public class SolidViewModel : ClutchTachiEffectViewModelBase
 {
-    public override EffectType EffectType => EffectType.ClutchTachiSolid;
+    public override EffectType EffectType => EffectType.Solid;
 
     public SolidViewModel() : base()
     {
@@ -18,8 +18,8 @@ public class SolidViewModel : ClutchTachiEffectViewModelBase
     {
         GIPLightEffect lightEffect = new()
         {
-            Mode = GIPLightEffectMode.CLUTCH,
-            ColorType = GIPLightColorType.SOLID,
+            Mode = GIPLightEffectMode.Solid,
+            ColorType = GIPLightColorType.Color1,
         };
 
         // Solid mode uses only the first colour slot; the others keep their defaults.

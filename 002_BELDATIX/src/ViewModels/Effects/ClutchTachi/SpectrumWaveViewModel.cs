@@ -12,7 +12,7 @@ namespace BELDATIX.ViewModels.Effects.ClutchTachi;
 
 public partial class SpectrumWaveViewModel : ClutchTachiEffectViewModelBase
 {
-    public override EffectType EffectType => EffectType.ClutchTachiSpectrumWave;
+    public override EffectType EffectType => EffectType.SpectrumWave;
 
     public SpectrumWaveViewModel() : base()
     {
@@ -25,9 +25,9 @@ public partial class SpectrumWaveViewModel : ClutchTachiEffectViewModelBase
     {
         GIPLightEffect lightEffect = new()
         {
-            Mode = GIPLightEffectMode.WAVE,
+            Mode = GIPLightEffectMode.Wave,
             Speed = (byte)(((1 - (SpeedPercentage / 100)) * 116) + 8),
-            ColorType = GIPLightColorType.POLYCHROME,
+            ColorType = GIPLightColorType.Spectrum,
         };
 
         lightEffect.Colors[0] = GradientCurrentColor.Colors[0].Color;

@@ -65,7 +65,7 @@ public partial class WaveViewModel : ClutchTachiEffectViewModelBase
         {
             Mode = GIPLightEffectMode.Wave,
             Speed = (byte)((1 - ((double)SpeedPercentage / 100)) * 116 + 8),
-            ColorType = GIPLightColorType.FromColors,
+            ColorType = GIPLightColorType.Color3,
         };
         // The first stop always feeds the effect; later slots are set only when the stops exist,
         // so fewer stops leave them at whatever the new effect holds.

@@ -25,7 +25,7 @@ internal partial class AlternatingViewModel: HWEffectViewModelBase
         new () { Color = Color.FromUInt32(0xFF44D7B6) },
     });
 
-    public override LightingPresetMode PresetMode => LightingPresetMode.PresetAlternating;
+    public override LightingPresetMode PresetMode => LightingPresetMode.Alternating;
 
     /// <summary>
     /// Built fresh on every read, so it always reflects the current speed and both palette colours.
@@ -34,8 +34,8 @@ internal partial class AlternatingViewModel: HWEffectViewModelBase
     public override CommunicationHubManager.LayerConfig PresetModeConfig => new()
     {
         Duration = DurationSpeedMapper.FromSpeedPercent(SpeedPercentage, DurationRange),
-        Direction = LightingPresetDirection.PresetDirectionForward,
-        ColorType = LightingPresetColorType.ColorTypeMultiple,
+        Direction = LightingPresetDirection.Right,
+        ColorType = LightingPresetColorType.TwoColorLevel,
         Colors = [PaletteColor1.SolidColor, PaletteColor2.SolidColor]
     };
     
@@ -64,9 +64,9 @@ internal partial class AlternatingViewModel: HWEffectViewModelBase
         new()
         {
             BaseId = baseId,
-            IsSupportColorChanged = effectConfs.FirstOrDefault(e => e.Key == EffectType.PresetAlternating).Value.IsSupportColorChanged,
-            IsSupportSpeedChanged = effectConfs.FirstOrDefault(e => e.Key == EffectType.PresetAlternating).Value.IsSupportSpeedChanged,
-            DurationRange = effectConfs.FirstOrDefault(e => e.Key == EffectType.PresetAlternating).Value.DurationRange
+            IsSupportColorChanged = effectConfs.FirstOrDefault(e => e.Key == EffectType.Alternating).Value.IsSupportColorChanged,
+            IsSupportSpeedChanged = effectConfs.FirstOrDefault(e => e.Key == EffectType.Alternating).Value.IsSupportSpeedChanged,
+            DurationRange = effectConfs.FirstOrDefault(e => e.Key == EffectType.Alternating).Value.DurationRange
         };
     
 }

@@ -4,7 +4,6 @@ using CommunicationHub;
 using BELDATIX.IPC.Managers;
 using BELDATIX.ViewModels;
 using BELDATIX.Controls.Colors;
-using BELDATIX.Common.Locale;
 using BELDATIX.Common.Lights;
 using BELDATIX.Configurations;
 
@@ -12,7 +11,7 @@ namespace BELDATIX.ViewModels.Effects.Hardware;
 
 internal class BreathingViewModel: HWEffectViewModelBase
 {
-    public override LightingPresetMode PresetMode => LightingPresetMode.PresetBreathing;
+    public override LightingPresetMode PresetMode => LightingPresetMode.Breath;
 
     /// <summary>
     /// Single-colour preset: only the current palette colour is sent, always with forward
@@ -21,8 +20,8 @@ internal class BreathingViewModel: HWEffectViewModelBase
     public override CommunicationHubManager.LayerConfig PresetModeConfig => new()
     {
         Duration = DurationSpeedMapper.FromSpeedPercent(SpeedPercentage, DurationRange),
-        Direction =  LightingPresetDirection.PresetDirectionForward,
-        ColorType =  LightingPresetColorType.ColorTypeSingle,
+        Direction =  LightingPresetDirection.Right,
+        ColorType =  LightingPresetColorType.OneColorLevel,
         Colors = [PaletteCurrentColor.SolidColor]
     };
     
@@ -43,8 +42,8 @@ internal class BreathingViewModel: HWEffectViewModelBase
         new()
         {
             BaseId = baseId,
-            IsSupportColorChanged = effectConfs.FirstOrDefault(e => e.Key == EffectType.PresetBreathing).Value.IsSupportColorChanged,
-            IsSupportSpeedChanged = effectConfs.FirstOrDefault(e => e.Key == EffectType.PresetBreathing).Value.IsSupportSpeedChanged,
-            DurationRange = effectConfs.FirstOrDefault(e => e.Key == EffectType.PresetBreathing).Value.DurationRange
+            IsSupportColorChanged = effectConfs.FirstOrDefault(e => e.Key == EffectType.Breathing).Value.IsSupportColorChanged,
+            IsSupportSpeedChanged = effectConfs.FirstOrDefault(e => e.Key == EffectType.Breathing).Value.IsSupportSpeedChanged,
+            DurationRange = effectConfs.FirstOrDefault(e => e.Key == EffectType.Breathing).Value.DurationRange
         };
 }

@@ -22,7 +22,7 @@ internal partial class CycleViewModel: HWEffectViewModelBase
         new () { Color = Color.FromRgb(0x00, 0x00, 0xFF), Position = 1.0000 }
     });
 
-    public override LightingPresetMode PresetMode => LightingPresetMode.PresetCycle;
+    public override LightingPresetMode PresetMode => LightingPresetMode.ColorCycle;
 
     /// <summary>
     /// Only the first three gradient stops are sent, and their positions are ignored; the gradient
@@ -31,8 +31,8 @@ internal partial class CycleViewModel: HWEffectViewModelBase
     public override CommunicationHubManager.LayerConfig PresetModeConfig => new ()
     {
         Duration = DurationSpeedMapper.FromSpeedPercent(SpeedPercentage, DurationRange),
-        Direction =  LightingPresetDirection.PresetDirectionForward,
-        ColorType =  LightingPresetColorType.ColorTypeMultiple,
+        Direction =  LightingPresetDirection.Right,
+        ColorType =  LightingPresetColorType.TwoColorLevel,
         Colors =  [GradientCurrentColor.Colors[(int)GradientColor.Color1].Color, GradientCurrentColor.Colors[(int)GradientColor.Color2].Color, GradientCurrentColor.Colors[(int)GradientColor.Color3].Color]
     };
     
@@ -66,8 +66,8 @@ internal partial class CycleViewModel: HWEffectViewModelBase
         new()
         {
             BaseId = baseId,
-            IsSupportColorChanged = effectConfs.FirstOrDefault(e => e.Key == EffectType.PresetCycle).Value.IsSupportColorChanged,
-            IsSupportSpeedChanged = effectConfs.FirstOrDefault(e => e.Key == EffectType.PresetCycle).Value.IsSupportSpeedChanged,
-            DurationRange = effectConfs.FirstOrDefault(e => e.Key == EffectType.PresetCycle).Value.DurationRange
+            IsSupportColorChanged = effectConfs.FirstOrDefault(e => e.Key == EffectType.Cycle).Value.IsSupportColorChanged,
+            IsSupportSpeedChanged = effectConfs.FirstOrDefault(e => e.Key == EffectType.Cycle).Value.IsSupportSpeedChanged,
+            DurationRange = effectConfs.FirstOrDefault(e => e.Key == EffectType.Cycle).Value.DurationRange
         };
 }

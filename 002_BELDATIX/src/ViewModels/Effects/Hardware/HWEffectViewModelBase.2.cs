@@ -4,7 +4,6 @@ using Avalonia.Media;
 using CommunicationHub;
 using CommunityToolkit.Mvvm.ComponentModel;
 using BELDATIX.Common;
-using BELDATIX.Common.ext;
 using BELDATIX.Common.Lights;
 using BELDATIX.Commons;
 using BELDATIX.Controls.Colors;
@@ -219,7 +218,7 @@ internal abstract partial class HWEffectViewModelBase : ObservableRecipient
         {
             // Reset trigger with an empty steps config; the preset itself travels in
             // presetModeConfig.
-            var triggerMode = LightingPresetTriggerMode.Reset;
+            var triggerMode = LightingPresetTriggerMode.TurnOff;
             var stepsConfig = new CommunicationHubManager.LayerConfig {Colors = []};
             _communicationHubManager.SetLightingEffectControlPresetModeConfiguration(
                 BaseId,

@@ -5,7 +5,6 @@ using CommunicationHub;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using BELDATIX.Common;
-using BELDATIX.Common.ext;
 using BELDATIX.Common.Items;
 using BELDATIX.Common.Lights;
 using BELDATIX.Configurations;
@@ -27,7 +26,7 @@ internal partial class MirrorWaveViewModel : HWEffectViewModelBase
     [ObservableProperty]
     [NotNull]
     private ColorItem _gradientCurrentColor = new(
-        ColorType.Gradual, 
+        ColorType.Gradient, 
         [
             new ColorStop() { Color = Color.FromRgb(255, 0, 0), Position = 0 },
             new ColorStop() { Color = Color.FromRgb(0, 255, 0), Position = 0.5 },
@@ -43,19 +42,19 @@ internal partial class MirrorWaveViewModel : HWEffectViewModelBase
         new ListItemInfo
         {
             Name = "Center Out",
-            Content = LightingPresetDirection.RBG
+            Content = LightingPresetDirection.CenterOut
         },
         new ListItemInfo
         {
             Name = "Center In",
-            Content = LightingPresetDirection.BGR
+            Content = LightingPresetDirection.CenterIn
         }
     ];
 
     private static readonly Dictionary<LightingPresetDirection, string> DirectionNames = new()
     {
-        [LightingPresetDirection.RBG] = "Center Out",
-        [LightingPresetDirection.BGR] = "Center In"
+        [LightingPresetDirection.CenterOut] = "Center Out",
+        [LightingPresetDirection.CenterIn] = "Center In"
     };
 
     #region PROPERTY
@@ -69,7 +68,7 @@ internal partial class MirrorWaveViewModel : HWEffectViewModelBase
     {
         Duration = DurationSpeedMapper.FromSpeedPercent(SpeedPercentage, DurationRange),
         Direction = (LightingPresetDirection)(SelectedDirectionItem!.Content!),
-        ColorType = LightingPresetColorType.Gradual,
+        ColorType = LightingPresetColorType.Spectrum,
         Colors = 
         [
             GradientCurrentColor.Colors[0].Color, GradientCurrentColor.Colors[1].Color, GradientCurrentColor.Colors[2].Color,

@@ -1,10 +1,8 @@
 using CommunicationHub;
 using BELDATIX.Common;
-using BELDATIX.Common.ext;
 using BELDATIX.Common.Lights;
 using BELDATIX.Configurations;
 using BELDATIX.IPC.Managers;
-using BELDATIX.IPC.Managers.Devices;
 
 namespace BELDATIX.ViewModels.Effects.Hardware;
 
@@ -20,8 +18,8 @@ internal partial class SolidViewModel : HWEffectViewModelBase
     public override CommunicationHubManager.LayerConfig PresetModeConfig => new()
     {
         Duration = DurationSpeedMapper.FromSpeedPercent(SpeedPercentage, DurationRange),
-        Direction = LightingPresetDirection.RGB,
-        ColorType = LightingPresetColorType.Solid,
+        Direction = LightingPresetDirection.Unknown,
+        ColorType = LightingPresetColorType.OneColorLevel,
         Colors = [PaletteCurrentColor.SolidColor]
     };
     #endregion

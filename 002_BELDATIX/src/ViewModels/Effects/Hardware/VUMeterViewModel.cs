@@ -18,7 +18,7 @@ internal partial class VUMeterViewModel : HWEffectViewModelBase
     /// <summary>
     /// LED VUMeter
     /// </summary>
-    public override LightingPresetMode PresetMode => LightingPresetMode.LVumeter;
+    public override LightingPresetMode PresetMode => LightingPresetMode.VUMeter;
 
     /// <summary>
     /// Built fresh on every read, so it always reflects the current speed and the three palette
@@ -31,8 +31,8 @@ internal partial class VUMeterViewModel : HWEffectViewModelBase
             return new CommunicationHubManager.LayerConfig
             {
                 Duration = DurationSpeedMapper.FromSpeedPercent(SpeedPercentage, DurationRange),
-                Direction = LightingPresetDirection.LightingPresetDirectionNone,
-                ColorType = LightingPresetColorType.LightingPresetColorTypeSingle,
+                Direction = LightingPresetDirection.Unknown,
+                ColorType = LightingPresetColorType.OneColorLevel,
                 Colors =
                 [
                     PaletteColor1.SolidColor,
@@ -69,7 +69,7 @@ internal partial class VUMeterViewModel : HWEffectViewModelBase
     {
         // If the dictionary has no VU meter entry, the default pair has a null Value and the reads
         // below throw.
-        var effectConfKVP = effectConfs.FirstOrDefault(e => e.Key == EffectType.RGBEffectVUMeter);
+        var effectConfKVP = effectConfs.FirstOrDefault(e => e.Key == EffectType.VUMeter);
 
         var viewModel = new VUMeterViewModel
         {

@@ -20,7 +20,7 @@ internal partial class WaveViewModel : HWEffectViewModelBase
     /// <summary>
     /// LED Wave (LView)
     /// </summary>
-    public override LightingPresetMode PresetMode => LightingPresetMode.LView;
+    public override LightingPresetMode PresetMode => LightingPresetMode.Wave;
 
     /// <summary>
     /// The gradient must keep at least three colour stops; only the first three are sent, and fewer
@@ -34,7 +34,7 @@ internal partial class WaveViewModel : HWEffectViewModelBase
             {
                 Duration = DurationSpeedMapper.FromSpeedPercent(SpeedPercentage, DurationRange),
                 Direction = (LightingPresetDirection)SelectedDirectionItem.Content,
-                ColorType = LightingPresetColorType.LightingPresetColorTypeGradient,
+                ColorType = LightingPresetColorType.Spectrum,
                 Colors =
                 [
                     GradientCurrentColor.Colors[0].Color,
@@ -51,10 +51,10 @@ internal partial class WaveViewModel : HWEffectViewModelBase
     /// </summary>
     private static readonly Dictionary<LightingPresetDirection, string> DirectionNames = new()
     {
-        { LightingPresetDirection.LightingPresetDirectionLeft, "Left" },
-        { LightingPresetDirection.LightingPresetDirectionRight, "Right" },
-        { LightingPresetDirection.LightingPresetDirectionUp, "Up" },
-        { LightingPresetDirection.LightingPresetDirectionDown, "Down" },
+        { LightingPresetDirection.Left, "Left" },
+        { LightingPresetDirection.Right, "Right" },
+        { LightingPresetDirection.Up, "Up" },
+        { LightingPresetDirection.Down, "Down" },
     };
 
     #region Cmd
@@ -99,7 +99,7 @@ internal partial class WaveViewModel : HWEffectViewModelBase
         Dictionary<EffectType, ILightConfiguration.HWEffectConfiguration> effectConfs)
     {
         // A missing wave entry gives a null Value, and the reads below throw.
-        var effectConfKVP = effectConfs.FirstOrDefault(e => e.Key == EffectType.RGBEffectWave);
+        var effectConfKVP = effectConfs.FirstOrDefault(e => e.Key == EffectType.Wave);
         var effectConf = effectConfKVP.Value;
         var viewModel = new WaveViewModel
         {
@@ -144,22 +144,22 @@ internal partial class WaveViewModel : HWEffectViewModelBase
         new()
         {
             Name = "Left",
-            Content = LightingPresetDirection.LightingPresetDirectionLeft
+            Content = LightingPresetDirection.Left
         },
         new()
         {
             Name = "Right",
-            Content = LightingPresetDirection.LightingPresetDirectionRight
+            Content = LightingPresetDirection.Right
         },
         new()
         {
             Name = "Up",
-            Content = LightingPresetDirection.LightingPresetDirectionUp
+            Content = LightingPresetDirection.Up
         },
         new()
         {
             Name = "Down",
-            Content = LightingPresetDirection.LightingPresetDirectionDown
+            Content = LightingPresetDirection.Down
         },
     ];
 

@@ -17,6 +17,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Avalonia.Media.Imaging;
+using Image = LightEngine.Image;
 using Splat;
 
 namespace BELDATIX.ViewModels.Effects.Software;

@@ -13,8 +13,6 @@ using BELDATIX.Extensions;
 using BELDATIX.IPC.Commons;
 using BELDATIX.Messages;
 using BELDATIX.Models;
-using BELDATIX.Properties;
-using BELDATIX.Services.Data;
 using LightEngine;
 using Color = Common.Color;
 
@@ -79,7 +77,7 @@ namespace BELDATIX.ViewModels.Effects.Software
                     var message = WeakReferenceMessenger.Default.Send<DeviceMessage, ulong>(new DeviceMessage(), BaseId);
                     // A missing response or missing device info gives null, which never equals the
                     // model, so those devices keep their settings.
-                    if (message != null && message.Response?.DeviceInfo.DeviceModel == CommunicationHub.Products.McuV128ZeplinIi20241021_20250227)
+                    if (message != null && message.Response?.DeviceInfo.DeviceModel == CommunicationHub.Products.Unknown)
                     {
                         OpacityIsEnabled = false;
                     }

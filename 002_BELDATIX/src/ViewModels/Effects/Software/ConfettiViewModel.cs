@@ -8,8 +8,6 @@ using BELDATIX.Controls.Colors;
 using BELDATIX.Extensions;
 using BELDATIX.IPC.Commons;
 using BELDATIX.Models;
-using BELDATIX.Properties;
-using BELDATIX.Services.Data;
 using LightEngine;
 using Color = Common.Color;
 

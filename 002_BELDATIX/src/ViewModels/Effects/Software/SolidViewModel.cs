@@ -12,8 +12,6 @@ using BELDATIX.Extensions;
 using BELDATIX.IPC.Commons;
 using BELDATIX.Messages;
 using BELDATIX.Models;
-using BELDATIX.Properties;
-using BELDATIX.Services.Data;
 using LightEngine;
 using Color = Common.Color;
 
@@ -88,7 +86,7 @@ namespace BELDATIX.ViewModels.Effects.Software
                     var message = WeakReferenceMessenger.Default.Send<DeviceMessage, ulong>(new DeviceMessage(), BaseId);
                     // If either the message or its response is null, the comparison is false and
                     // nothing is disabled.
-                    if (message != null && message.Response?.DeviceInfo.DeviceModel == CommunicationHub.Products.McuV128ZeplinIi20241021_20250227)
+                    if (message != null && message.Response?.DeviceInfo.DeviceModel == CommunicationHub.Products.Unknown)
                     {
                         OpacityIsEnabled = false;
                         PaintingIsEnabled = false;

@@ -14,8 +14,6 @@ using BELDATIX.Extensions;
 using BELDATIX.IPC.Commons;
 using BELDATIX.Messages;
 using BELDATIX.Models;
-using BELDATIX.Properties;
-using BELDATIX.Services.Data;
 using LightEngine;
 using Avalonia;
 using CommunicationHub;
@@ -48,7 +46,7 @@ namespace BELDATIX.ViewModels.Effects.Software
         [ObservableProperty]
         private ObservableCollection<ColorItem> _gradientColors = new()
         {
-            new ColorItem(ColorType.LinearGradient,
+            new ColorItem(ColorType.Gradient,
                                         new ObservableCollection<ColorStop>()
                                         {
                                             new (){ Color=Color.FromRgb(255,0,0),Position=0}, // 红
@@ -150,7 +148,7 @@ namespace BELDATIX.ViewModels.Effects.Software
                 {
                     // 查询mac是否为：白牒20241021_20250227 - 5.1 (92)
                     var message = WeakReferenceMessenger.Default.Send<DeviceMessage, ulong>(new DeviceMessage(), BaseId);
-                    if (message != null && message.Response?.DeviceInfo.DeviceModel == Products.McuV128ZeplinIi20241021_20250227)
+                    if (message != null && message.Response?.DeviceInfo.DeviceModel == Products.Unknown)
                     {
                         DirectionIsEnabled = false;
                         OpacityIsEnabled = false;

@@ -13,7 +13,7 @@ public partial class SwipeViewModel : SWEffectViewModelBase, IFlatBufferEffect
     /// <summary>
     /// Effect view model for a sweep between Color1 and Color2 at Angle across the selected keys.
     /// </summary>
-    public override Common.Lights.EffectType EffectType => Common.Lights.EffectType.FBE_Swipe;
+    public override Common.Lights.EffectType EffectType => Common.Lights.EffectType.Swipe;
 
     [ObservableProperty]
     Avalonia.Media.Color _color1 = Avalonia.Media.Color.FromRgb(255, 0, 0);

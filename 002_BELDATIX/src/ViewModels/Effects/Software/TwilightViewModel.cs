@@ -13,7 +13,7 @@ public partial class TwilightViewModel : SWEffectViewModelBase, IFlatBufferEffec
     /// <summary>
     /// Effect view model for a dusk-style fade over the selected keys; it sends no colours.
     /// </summary>
-    public override Common.Lights.EffectType EffectType => Common.Lights.EffectType.FBE_Twilight;
+    public override Common.Lights.EffectType EffectType => Common.Lights.EffectType.Twilight;
 
     /// <summary>
     /// With the base formula, speed 0 gives 2400 ms per round and speed 100 gives 800 ms.

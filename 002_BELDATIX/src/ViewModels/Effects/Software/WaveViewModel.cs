@@ -5,7 +5,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using CommunicationHub;
 using LightEngine;
 using BELDATIX.Common.Lights;
-using BELDATIX.Common.Locale;
 using BELDATIX.Commons;
 using BELDATIX.IPC.Commons;
 using BELDATIX.Controls.Colors;
@@ -131,7 +130,7 @@ public partial class WaveViewModel: SWEffectViewModelBase, IFlatBufferEffect
             if (BaseId > 0)
             {
                 var reply = WeakReferenceMessenger.Default.Send<DeviceMessage, ulong>(new DeviceMessage(), BaseId);
-                if (reply?.Response?.DeviceInfo.DeviceModel == Products.SelvitecBeldatixTvBox)
+                if (reply?.Response?.DeviceInfo.DeviceModel == Products.Unknown)
                 {
                     OpacityIsEnabled = false;
                     DirectionIsEnabled = true;

@@ -15,6 +15,7 @@ using BELDATIX.Messages.General;
 using BELDATIX.Models.General;
 using BELDATIX.Models.Storages;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.General.DeviceManager;
 
@@ -134,7 +135,7 @@ internal partial class DeviceInformationViewModel : ObservableRecipient
         string component;
         // A standalone dongle shows no battery and a plain "Firmware" label, whereas a device
         // flagged IsDongle in another category still gets "Dongle Firmware".
-        if (deviceInfo.Category == CommunicationHub.ProductCategory.Dongle)
+        if (deviceInfo.Category == CommunicationHub.ProductCategory.Dongle3in1)
         {
             IsDisplayBattery = false;
             component = "Firmware";
@@ -170,7 +171,7 @@ internal partial class DeviceInformationViewModel : ObservableRecipient
             {
                 if (deviceInfo.WirelessInfo.IsCharging.HasValue)
                 {
-                    BatteryStatus = deviceInfo.WirelessInfo.IsCharging.Value ? BatteryStatusType.Charging : BatteryStatusType.Discharging;
+                    BatteryStatus = deviceInfo.WirelessInfo.IsCharging.Value ? BatteryStatusType.Charging : BatteryStatusType.NotCharging;
                 }
                 else
                 {
@@ -181,7 +182,7 @@ internal partial class DeviceInformationViewModel : ObservableRecipient
             }
             else
             {
-                BatteryStatus = BatteryStatusType.PowerOff;
+                BatteryStatus = BatteryStatusType.Disconnected;
             }
         }
     }

@@ -130,7 +130,7 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
             // While any firmware update is downloading, updating or waiting for a reconnect,
             // device drop-outs are ignored. Rebuilding here would clear the list and wipe the
             // progress shown for the device being flashed.
-            if (existingList.Any(s => s.State == FirmwareUpdateState.Downloading || s.State == FirmwareUpdateState.Updating || s.State == FirmwareUpdateState.RequiresReconnect))
+            if (existingList.Any(s => s.State == FirmwareUpdateState.Queued || s.State == FirmwareUpdateState.Updating || s.State == FirmwareUpdateState.Pause))
             {
                 return;
             }
@@ -149,7 +149,7 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
         {
             // Same guard as on removal: a device re-enumerating during an update must not rebuild
             // the list and lose progress state.
-            if (existingList.Any(s => s.State == FirmwareUpdateState.Downloading || s.State == FirmwareUpdateState.Updating || s.State == FirmwareUpdateState.RequiresReconnect))
+            if (existingList.Any(s => s.State == FirmwareUpdateState.Queued || s.State == FirmwareUpdateState.Updating || s.State == FirmwareUpdateState.Pause))
             {
                 return;
             }
@@ -220,7 +220,7 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
                     case FirmwareUpdateState.Unknown:
                         device.NewFirmwareIsAvailable = false;
                         break;
-                    case FirmwareUpdateState.FirmwareAvailable:
+                    case FirmwareUpdateState.UpdateAvalable:
                         device.NewFirmwareIsAvailable = true;
                         if (status.RequiresElevation && !CommonUtils.IsProcessElevated())
                         {
@@ -264,18 +264,18 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
                         component.Status = FirmwareStatus.Updating;
                         component.UpdateProgress = 0;
                         break;
-                    case FirmwareUpdateState.Downloading:
-                    case FirmwareUpdateState.RequiresReconnect:
+                    case FirmwareUpdateState.Queued:
+                    case FirmwareUpdateState.Pause:
                         device.NewFirmwareIsAvailable = true;
                         switch (status.TargetType)
                         {
-                            case FirmwareUpdateTargetType.Device:
+                            case FirmwareUpdateTargetType.Wired:
                                 device.UpdateState = UpdateFirmwareState.UpdatingWiredProduct;
                                 break;
                             case FirmwareUpdateTargetType.Dongle:
                                 device.UpdateState = UpdateFirmwareState.UpdatingDongle;
                                 break;
-                            case FirmwareUpdateTargetType.WirelessDevice:
+                            case FirmwareUpdateTargetType.Wireless1:
                                 device.UpdateState = UpdateFirmwareState.UpdatingWirelessProduct;
                                 break;
                         }
@@ -285,7 +285,7 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
                         // resets it to 0, and Completed pins it to 100.
                         component.UpdateProgress = status.Progress;
                         break;
-                    case FirmwareUpdateState.Completed:
+                    case FirmwareUpdateState.Succeeded:
                         device.NewFirmwareIsAvailable = true;
                         // A completed sub-component leaves the device-level state unchanged. Only
                         // the main component marks the whole entry complete.
@@ -296,7 +296,7 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
                         // New/current status updates for quick component window height resizing
                         component.Status = FirmwareStatus.Updated;
                         component.UpdateProgress = 100;
-                        if (device.DeviceInformation.Category == ProductCategory.PRODUCT_CATEGORY_MICROPHONE)
+                        if (device.DeviceInformation.Category == ProductCategory.Microphone)
                         {
                             // When Stream Mic updates, we want to refresh the "empty dongle" list -
                             // essentially device enumeration but where the device doesn't trigger because still the same device in the Windows system.
@@ -314,14 +314,14 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
     {
         switch (product)
         {
-            case Products.PRODUCTS_HS80:
-            case Products.PRODUCTS_HS65:
-            case Products.PRODUCTS_HS65_SE:
-            case Products.PRODUCTS_HS35:
-            case Products.PRODUCTS_HS60pro:
-            case Products.PRODUCTS_HS80_uwu:
-            case Products.PRODUCTS_HS65_se_uwu:
-            case Products.PRODUCTS_HS60pro_uwu:
+            case Products.CloudAlpha2Wireless:
+            case Products.CloudIIIWireless:
+            case Products.CloudIIISWireless:
+            case Products.CloudFlight2PCPS:
+            case Products.CloudXFlight2Xbox:
+            case Products.CloudStinger3WirelessPC:
+            case Products.CloudXStinger3WirelessXbox:
+            case Products.CloudStinger3WirelessPS:
                 return true;
             default:
                 return false;

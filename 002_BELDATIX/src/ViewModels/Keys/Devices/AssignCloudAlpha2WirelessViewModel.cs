@@ -109,12 +109,12 @@ namespace BELDATIX.ViewModels.Keys.Devices
                 IconPath = "avares://BELDATIX/Assets/Icons/icon-key-dac.svg",
                 DisplayKeyCodes = new ObservableCollection<object>()
                 {
-                    new UnifiedKey(MediaDACDestinationKeyCode.MediaDACDestinationKeyCode_Start),
-                    new UnifiedKey(MediaDACDestinationKeyCode.MediaDACDestinationKeyCode_Next),
-                    new UnifiedKey(MediaDACDestinationKeyCode.MediaDACDestinationKeyCode_Previous),
-                    new UnifiedKey(MediaDACDestinationKeyCode.MediaDACDestinationKeyCode_AndroidTV_PlayPause),
-                    new UnifiedKey(MediaDACDestinationKeyCode.MediaDACDestinationKeyCode_AndroidTV_Rewind),
-                    new UnifiedKey(ConsumerKeyCode.PLAY_PAUSE),
+                    new UnifiedKey(MediaDACDestinationKeyCode.Microphone_Mute),
+                    new UnifiedKey(MediaDACDestinationKeyCode.Playback_Volume_Up),
+                    new UnifiedKey(MediaDACDestinationKeyCode.Playback_Volume_Down),
+                    new UnifiedKey(MediaDACDestinationKeyCode.Bluetooth_Play_Pause),
+                    new UnifiedKey(MediaDACDestinationKeyCode.EQ_Switch_Preset_1),
+                    new UnifiedKey(ConsumerKeyCode.MediaPlay),
                 }
             },
             

@@ -19,10 +19,10 @@ using BELDATIX.Messages;
 using BELDATIX.Messages.Lights;
 using BELDATIX.Platform.Services.Gamepad;
 using BELDATIX.ViewModels.DeviceSpecific.ClutchTachi;
-using BELDATIX.ViewModels.Base;
 using Color = Avalonia.Media.Color;
 using Point = Avalonia.Point;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Lights.ClutchTachi;
 

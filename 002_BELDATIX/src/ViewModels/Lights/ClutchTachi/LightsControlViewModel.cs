@@ -18,6 +18,7 @@ using BELDATIX.Messages.Lights;
 using BELDATIX.Platform.Services.Gamepad;
 using BELDATIX.ViewModels.Effects.ClutchTachi;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Lights.ClutchTachi;
 
@@ -84,7 +85,7 @@ internal partial class LightsControlViewModel : ObservableRecipient, IDeviceTabV
         };
         effectListInfo.Add(fnEffect);
 
-        svgEffect = EffectType.SpectramWave;
+        svgEffect = EffectType.SpectrumWave;
         fnEffect = new ListItemInfo()
         {
             IconPath = svgEffect.GetSvgPath(),
@@ -163,9 +164,9 @@ internal partial class LightsControlViewModel : ObservableRecipient, IDeviceTabV
             // Any mode not listed here, Solid included, maps to the solid effect entry.
             return profile.LightEffect.Mode switch
             {
-                GIPLightEffectMode.Breathing => o.Content is BreathingViewModel,
+                GIPLightEffectMode.Breathe => o.Content is BreathingViewModel,
                 GIPLightEffectMode.Wave => o.Content is WaveViewModel,
-                GIPLightEffectMode.CpolorWave => o.Content is SpectrumWaveViewModel,
+                GIPLightEffectMode.ColorCycle => o.Content is SpectrumWaveViewModel,
                 _ => o.Content is SolidViewModel
             };
         }).FirstOrDefault();

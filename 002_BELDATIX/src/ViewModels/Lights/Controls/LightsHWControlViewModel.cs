@@ -19,6 +19,8 @@ using System;
 using System.Linq;
 using BELDATIX.IPC.Managers;
 using System.Threading.Tasks;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
+using Action = System.Action;
 
 namespace BELDATIX.ViewModels.Lights.Controls;
 
@@ -267,17 +269,17 @@ public partial class LightsHWControlViewModel : ObservableRecipient, IDeviceTabV
             return;
         }
 
-        var presetMode = CommunicationHub.LightingPresetMode.SteadyColor;
+        var presetMode = CommunicationHub.LightingPresetMode.Solid;
         var presetModeConfigDensity = new CommunicationHubManager.LayerConfig
         {
             Duration = 0,
-            Direction = CommunicationHub.LightingPresetDirection.ColorType0,
-            ColorType = CommunicationHub.LightingPresetColorType.Type1,
+            Direction = CommunicationHub.LightingPresetDirection.Unknown,
+            ColorType = CommunicationHub.LightingPresetColorType.OneColorLevel,
             Colors = [Color.FromRgb(0, 0, 0)]
         };
 
         // Sends a steady colour with a single black colour and an empty trigger layer.
-        _communicationHubManager.SetLightingEffectControlPresetModeConfiguration(BaseId, 0x01, presetMode, presetModeConfigDensity, CommunicationHub.LightingPresetTriggerMode.NonTrigger, 
+        _communicationHubManager.SetLightingEffectControlPresetModeConfiguration(BaseId, 0x01, presetMode, presetModeConfigDensity, CommunicationHub.LightingPresetTriggerMode.None, 
             new CommunicationHubManager.LayerConfig
             {
                 Colors = []
@@ -304,7 +306,7 @@ public partial class LightsHWControlViewModel : ObservableRecipient, IDeviceTabV
         // arrives during sending cannot queue a second toast.
         if (value > 50 && IsActive && _isBrightnessToastSent == false)
         {
-            var toast = new ToastMessage(ToastPriority.Highest,
+            var toast = new ToastMessage(ToastPriority.High,
                 "Heads up! Increasing your headset’s brightness level will reduce its battery life.");
             _isBrightnessToastSent = true;
 

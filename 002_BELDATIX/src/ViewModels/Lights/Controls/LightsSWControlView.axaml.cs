@@ -23,7 +23,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Common.Items;
-using BELDATIX.ViewModels.Effects.Item;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Lights.Controls;
 
@@ -197,7 +197,7 @@ public partial class LightsSWControlViewModel : ObservableRecipient, IDeviceTabV
             int intensity = value ?? default;
             
             // 使用 IGIPService 判別：內部 legacy 用視窗訊息，外部 legacy / AIO 用 CommunicationHub
-            if (WeakReferenceMessenger.Default.Send<DeviceMessage, ulong>(new DeviceMessage(), BaseId)?.Response?.DeviceInfo.DeviceModel == Products.R_Lighting)
+            if (WeakReferenceMessenger.Default.Send<DeviceMessage, ulong>(new DeviceMessage(), BaseId)?.Response?.DeviceInfo.DeviceModel == Products.Unknown)
             {
                 var gipService = AppLocator.Current.GetService<IGIPService>();
                 // The cast to byte keeps only the low 8 bits, so values above 255 wrap around
@@ -244,9 +244,9 @@ public partial class LightsSWControlViewModel : ObservableRecipient, IDeviceTabV
         {
             var effect = item.Content as SWEffectViewModelBase;
             if (effect != null && (effect.EffectType == EffectType.Confetti
-                                   || effect.EffectType == EffectType.RunningStarLight
+                                   || effect.EffectType == EffectType.Sunrise
                                    || effect.EffectType == EffectType.Twilight
-                                   || effect.EffectType == EffectType.AIImageGenerate))
+                                   || effect.EffectType == EffectType.AIImage))
             {
                 continue;
             }
@@ -272,7 +272,7 @@ public partial class LightsSWControlViewModel : ObservableRecipient, IDeviceTabV
 
         switch (selectedItem.EffectType)
         {
-            case EffectType.Alternate : 
+            case EffectType.Alternating : 
             {
                 var viewModel = (AlternatingViewModel)selectedItem;
                 
@@ -282,8 +282,8 @@ public partial class LightsSWControlViewModel : ObservableRecipient, IDeviceTabV
                     new(viewModel.Color2)
                 };
 
-                preset.ColorItem = new ColorItem(ColorType.Multi_Gradient, colorStops);
-                preset.SwatchGradientMode = SwatchGradientMode.Cross;
+                preset.ColorItem = new ColorItem(ColorType.Gradient, colorStops);
+                preset.SwatchGradientMode = SwatchGradientMode.PieChart;
                 break;
             }
             case EffectType.Breathing :
@@ -298,7 +298,7 @@ public partial class LightsSWControlViewModel : ObservableRecipient, IDeviceTabV
                 preset.ColorItem = viewModel.PaletteCurrentColor;
                 break;
             }
-            case EffectType.Colorful :  
+            case EffectType.Solid :  
             {
                 var viewModel = (SolidViewModel)selectedItem;
                 preset.ColorItem = viewModel.PaletteCurrentColor;
@@ -308,10 +308,10 @@ public partial class LightsSWControlViewModel : ObservableRecipient, IDeviceTabV
             {
                 var viewModel = (SpectrumWaveViewModel)selectedItem;
                 preset.ColorItem = viewModel.GradientCurrentColor;
-                preset.SwatchGradientMode = SwatchGradientMode.Linear;
+                preset.SwatchGradientMode = SwatchGradientMode.Gradient;
                 break;
             }
-            case EffectType.RunningStarLight :  
+            case EffectType.Sunrise :  
             {
                 preset.ColorItem = new ColorItem(ColorType.Solid, new ObservableCollection<ColorStop>
                 {
@@ -329,8 +329,8 @@ public partial class LightsSWControlViewModel : ObservableRecipient, IDeviceTabV
                     new(viewModel.Color2)
                 };
 
-                preset.ColorItem = new ColorItem(ColorType.Multi_Gradient, colorStops);
-                preset.SwatchGradientMode = SwatchGradientMode.Cross;
+                preset.ColorItem = new ColorItem(ColorType.Gradient, colorStops);
+                preset.SwatchGradientMode = SwatchGradientMode.PieChart;
                 break;
             }
             case EffectType.Twilight :
@@ -343,10 +343,10 @@ public partial class LightsSWControlViewModel : ObservableRecipient, IDeviceTabV
             {
                 var viewModel = (WaveViewModel)selectedItem;
                 preset.ColorItem = viewModel.GradientCurrentColor;
-                preset.SwatchGradientMode = SwatchGradientMode.Linear;
+                preset.SwatchGradientMode = SwatchGradientMode.Gradient;
                 break;
             }
-            case EffectType.AIImageGenerate:
+            case EffectType.AIImage:
             {
                 var viewModel = (AIImageViewModel)selectedItem;
                 preset.ColorItem = viewModel.PaletteCurrentColor;

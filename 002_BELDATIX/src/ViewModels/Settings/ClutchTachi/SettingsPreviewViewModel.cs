@@ -13,6 +13,7 @@ using BELDATIX.Extensions;
 using BELDATIX.Messages.Lights;
 using BELDATIX.Platform.Services.Gamepad;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Settings.ClutchTachi;
 

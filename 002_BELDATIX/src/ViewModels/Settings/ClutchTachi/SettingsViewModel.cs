@@ -10,6 +10,7 @@ using Splat;
 using System.Diagnostics;
 using BELDATIX.Platform.Services.Gamepad;
 using BELDATIX.ViewModels.General;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Settings.ClutchTachi;
 

@@ -3,6 +3,7 @@ using Avalonia.Threading;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Commons;
+using BELDATIX.Controls;
 using BELDATIX.Controls.Dialogs;
 using BELDATIX.Messages;
 using BELDATIX.Models.Storages.Settings;

@@ -13,6 +13,7 @@ using BELDATIX.ViewModels.General;
 using BELDATIX.Messages;
 using BELDATIX.Commons;
 using BELDATIX.ViewModels.General.DeviceManager;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Settings.Subpanels
 {

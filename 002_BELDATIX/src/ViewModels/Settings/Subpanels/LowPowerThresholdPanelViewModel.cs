@@ -6,7 +6,6 @@ using CommunityToolkit.Mvvm.Messaging.Messages;
 using BELDATIX.Commons;
 using BELDATIX.IPC.Managers;
 using BELDATIX.Messages;
-using BELDATIX.ViewModels.Theme;
 using Serilog;
 using Splat;
 

@@ -89,7 +89,7 @@ internal partial class NotificationsPanelViewModel : ObservableRecipient
         if (soundInfo.HasValue)
         {
             // Any value other than Tone is shown as Voice.
-            string mode = soundInfo == PromptSoundModule.Tone
+            string mode = soundInfo == PromptSoundModule.BeepSound
                 ? Resources.Tone
                 : Resources.Voice;
 
@@ -138,8 +138,8 @@ internal partial class NotificationsPanelViewModel : ObservableRecipient
         }
         // Every value other than "Voice" is sent as Tone.
         var soundInfo = newValue == "Voice"
-                ? PromptSoundModule.Voice
-                : PromptSoundModule.Tone;
+                ? PromptSoundModule.VoiceSound
+                : PromptSoundModule.BeepSound;
 
         NotificationTypeDescription(newValue);
         _communicationHubManager.SetAdvancedAudioPromptSoundInfo(BaseId, soundInfo);

@@ -1,11 +1,9 @@
 namespace BELDATIX.Common.Device;
 
-using Comms.CommandSystem.Communication.V3.Flatbuffers;
+using CommunicationHub;
 using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Common.Device.Enums;
 using BELDATIX.Common.Messages.General;
-
-using CommunicationHub = Comms.CommandSystem.Communication.V3.Flatbuffers;
 
 using System.Collections.Generic;
 

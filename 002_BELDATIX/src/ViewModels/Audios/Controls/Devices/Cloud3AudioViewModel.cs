@@ -14,6 +14,7 @@ using BELDATIX.Messages.Drivers;
 using BELDATIX.Models.Storages.Audios;
 using BELDATIX.Platform.Services.Audio;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Controls.Devices;
 

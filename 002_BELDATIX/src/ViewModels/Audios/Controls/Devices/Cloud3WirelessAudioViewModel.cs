@@ -3,7 +3,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Commons;
 using BELDATIX.Common.Device;
 using BELDATIX.Configurations;
-using BELDATIX.Enums;
 using BELDATIX.Extensions;
 using BELDATIX.FeatureControllers;
 using BELDATIX.IPC.Managers;
@@ -14,6 +13,7 @@ using Splat;
 using System.Threading;
 using System.Threading.Tasks;
 using Avalonia;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Controls.Devices;
 
@@ -125,11 +125,11 @@ internal partial class Cloud3WirelessAudioViewModel : ObservableRecipient, IDevi
         {
             switch (endpoint.Type)
             {
-                case AudioEndpointType.Out:
+                case AudioEndpointType.Output:
                     UpdateOutputMutedSilently(muted);
                     UpdateOutputVolumeSilently(volume);
                     break;
-                case AudioEndpointType.In:
+                case AudioEndpointType.Input:
                     UpdateInputMutedSilently(muted);
                     UpdateInputVolumeSilently(volume);
                     break;
@@ -229,7 +229,7 @@ internal partial class Cloud3WirelessAudioViewModel : ObservableRecipient, IDevi
                 // type exist, the last one processed wins.
                 if (!string.IsNullOrEmpty(deviceEndpoint.FriendlyName))
                 {
-                    if (deviceEndpoint.Type == AudioEndpointType.In)
+                    if (deviceEndpoint.Type == AudioEndpointType.Input)
                     {
                         UpdateInputVolumeSilently(_audioService.GetVolume(deviceEndpoint.Id));
 
@@ -240,7 +240,7 @@ internal partial class Cloud3WirelessAudioViewModel : ObservableRecipient, IDevi
                             UpdateInputMutedSilently((bool)isMicEnabled);
                     }
 
-                    if (deviceEndpoint.Type == AudioEndpointType.Out)
+                    if (deviceEndpoint.Type == AudioEndpointType.Output)
                     {
                         UpdateOutputVolumeSilently(_audioService.GetVolume(deviceEndpoint.Id));
 
@@ -320,7 +320,7 @@ internal partial class Cloud3WirelessAudioViewModel : ObservableRecipient, IDevi
                 if (CommonUtils.IsVirtualDevice(BaseId)) return;
 
                 var endpoint = _audioService?.GetAudioEndpoints().Find(endpoint =>
-                    endpoint.ProductId == _audioConfiguration.AudioOutputEndpointProductId && endpoint.Type == AudioEndpointType.Out);
+                    endpoint.ProductId == _audioConfiguration.AudioOutputEndpointProductId && endpoint.Type == AudioEndpointType.Output);
                 
                 if (endpoint is null)
                     return;
@@ -345,7 +345,7 @@ internal partial class Cloud3WirelessAudioViewModel : ObservableRecipient, IDevi
                 if (CommonUtils.IsVirtualDevice(BaseId)) return;
 
                 var endpoint = _audioService?.GetAudioEndpoints().Find(endpoint =>
-                    endpoint.ProductId == _audioConfiguration.AudioInputEndpointProductId && endpoint.Type == AudioEndpointType.In);
+                    endpoint.ProductId == _audioConfiguration.AudioInputEndpointProductId && endpoint.Type == AudioEndpointType.Input);
                 
                 if (endpoint is null)
                     return;
@@ -365,7 +365,7 @@ internal partial class Cloud3WirelessAudioViewModel : ObservableRecipient, IDevi
         if (CommonUtils.IsVirtualDevice(BaseId)) return;
         
         var endpoint = _audioService?.GetAudioEndpoints().Find(endpoint =>
-            endpoint.ProductId == _audioConfiguration.AudioOutputEndpointProductId && endpoint.Type == AudioEndpointType.Out);
+            endpoint.ProductId == _audioConfiguration.AudioOutputEndpointProductId && endpoint.Type == AudioEndpointType.Output);
         if (endpoint is null)
             return;
 
@@ -380,7 +380,7 @@ internal partial class Cloud3WirelessAudioViewModel : ObservableRecipient, IDevi
         if (CommonUtils.IsVirtualDevice(BaseId)) return;
         
         var endpoint = _audioService?.GetAudioEndpoints().Find(endpoint =>
-            endpoint.ProductId == _audioConfiguration.AudioInputEndpointProductId && endpoint.Type == AudioEndpointType.In);
+            endpoint.ProductId == _audioConfiguration.AudioInputEndpointProductId && endpoint.Type == AudioEndpointType.Input);
         if (endpoint is null)
             return;
 

@@ -28,6 +28,7 @@ using BELDATIX.Models.Audio.Devices;
 using BELDATIX.Models.Storages.Audios;
 using BELDATIX.Platform.Services.Audio;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Controls.Devices;
 
@@ -133,12 +134,12 @@ public partial class CloudAlpha2WirelessAudioViewModel : ObservableRecipient, ID
         WeakReferenceMessenger.Default.Send(new NavigateDeviceContentOverlayMessage
         {
             OverlayViewModel = AudioSimpleEqualizerEditViewModel.Create(
-                baseID: BaseId,
-                equalizerPresets: HardwareEqPresetList,
-                defaultPreset: preset,
-                supportedGainRange: _audioConfiguration.GetSupportedEqualizerGainRanges()[EqualizerType.OnboardOutputSimple],
-                isCustomAddMode: false, 
-                isShowTab: false),
+                baseId: BaseId,
+                allEqPresets: HardwareEqPresetList,
+                selectedPreset: preset,
+                gainRanges: _audioConfiguration.GetSupportedEqualizerGainRanges()[EqualizerType.OnboardOutputSimple],
+                allowAddNewPreset: false, 
+                allowEditPresetName: false),
             IsShowTab = false
         }, BaseId);
     }
@@ -229,7 +230,7 @@ public partial class CloudAlpha2WirelessAudioViewModel : ObservableRecipient, ID
                 EqualizerType = EqualizerType.OnboardOutputSimple,
                 UniversalOnboardProfileLowByte = 0x01,
                 UniversalOnboardProfileHighByte = 0x00,
-                UniversalOnboardEqType = EQType.Preset,
+                UniversalOnboardEqType = EQType.Playback,
                 UniversalOnboardEqIndex = 0x01
             },
             // POSITION 2
@@ -240,7 +241,7 @@ public partial class CloudAlpha2WirelessAudioViewModel : ObservableRecipient, ID
                 EqualizerType = EqualizerType.OnboardOutputSimple,
                 UniversalOnboardProfileLowByte = 0x02,
                 UniversalOnboardProfileHighByte = 0x00,
-                UniversalOnboardEqType = EQType.Preset,
+                UniversalOnboardEqType = EQType.Playback,
                 UniversalOnboardEqIndex = 0x02,
                 DefaultEqualizerBands = musicBands
             },
@@ -252,7 +253,7 @@ public partial class CloudAlpha2WirelessAudioViewModel : ObservableRecipient, ID
                 EqualizerType = EqualizerType.OnboardOutputSimple,
                 UniversalOnboardProfileLowByte = 0x04,
                 UniversalOnboardProfileHighByte = 0x00,
-                UniversalOnboardEqType = EQType.Preset,
+                UniversalOnboardEqType = EQType.Playback,
                 UniversalOnboardEqIndex = 0x03,
                 DefaultEqualizerBands = movieBands
             }
@@ -354,21 +355,21 @@ public partial class CloudAlpha2WirelessAudioViewModel : ObservableRecipient, ID
         
         switch (notificaiton)
         {
-            case Notification.PlaybackLevelChanged:
+            case Notification.PlaybackLevelChangedNotification:
                 // Every case applies the value silently, so a device-originated change is never
                 // written back to the device.
                 PlaybackLevelChangedNotification outputVolNotification = message.ActionAsIncomingNotification().NotificationAsPlaybackLevelChangedNotification();
                 UpdateOutputVolumeSilently(outputVolNotification.Level);
                 break;
-            case Notification.MicrophoneGainLevelChanged:
+            case Notification.MicrophoneGainLevelChangedNotification:
                 MicrophoneGainLevelChangedNotification inputVolNotification = message.ActionAsIncomingNotification().NotificationAsMicrophoneGainLevelChangedNotification();
                 UpdateInputVolumeSilently(inputVolNotification.GainLevel);
                 break;
-            case Notification.SidetoneLevelChanged:
+            case Notification.SidetoneLevelChangedNotification:
                 SidetoneLevelChangedNotification sidetoneVolNotification = message.ActionAsIncomingNotification().NotificationAsSidetoneLevelChangedNotification();
                 UpdateSidetoneVolumeSilently(sidetoneVolNotification.CurrentLevel);
                 break;
-            case Notification.ChatMixLevelChanged:
+            case Notification.ChatMixLevelChangedNotification:
                 ChatMixLevelChangedNotification chatMixLevelChangedNotification = message.ActionAsIncomingNotification().NotificationAsChatMixLevelChangedNotification();
                 int gameChatBalance = ParseChatMixLevel(chatMixLevelChangedNotification.MixLevel);
                 UpdateGameChatBalanceSilently(gameChatBalance);
@@ -381,19 +382,19 @@ public partial class CloudAlpha2WirelessAudioViewModel : ObservableRecipient, ID
                 MicrophoneMuteNotification inputMutedNotification = message.ActionAsIncomingNotification().NotificationAsMicrophoneMuteNotification();
                 UpdateInputMutedSilently(inputMutedNotification.IsMuted);
                 break;
-            case Notification.SidetoneMuteStateChanged:
+            case Notification.SidetoneMuteStateChangedNotification:
                 SidetoneMuteStateChangedNotification sidetoneMutedNotification = message.ActionAsIncomingNotification().NotificationAsSidetoneMuteStateChangedNotification();
                 // The device reports whether sidetone is on. The UI stores the inverse, as a muted
                 // flag.
                 UpdateSidetoneMutedSilently(!sidetoneMutedNotification.IsOn);
                 break;
-            case Notification.PlaybackEqChanged:
+            case Notification.PlaybackEqChangedNotification:
                 PlaybackEqChangedNotification playbackEqChangedNotification = message.ActionAsIncomingNotification().NotificationAsPlaybackEqChangedNotification();
                 // The device EQ index is 1-based and the list is 0-based. For example, device
                 // index 2 selects list item 1, and device index 0 gives -1, meaning no selection.
                 UpdateSelectedHardwareEqPresetIndexSilently(playbackEqChangedNotification.Index - 1);
                 break;
-            case Notification.WirelessRFDongleStatusChanged:
+            case Notification.WirelessRFDongleStatusNotification:
                 WirelessRFDongleStatusNotification wirelessRFDongleStatusNotification = message.ActionAsIncomingNotification().NotificationAsWirelessRFDongleStatusNotification();
                 // After the dongle reconnects, all settings are read again, because changes made
                 // while it was disconnected were not notified.
@@ -595,19 +596,19 @@ public partial class CloudAlpha2WirelessAudioViewModel : ObservableRecipient, ID
             // Get onboard EQs
             OnboardEQInformationResponse? eq0 = _communicationHubManager.GetOnboardEQConfiguration(
                 baseId: BaseId,
-                lowByte: ((GeneralEqualizerPreset)HardwareEqPresetList[0]).UniversalOnboardProfileLowByte!.Value,
-                onboardEqType: EQType.Preset,
-                onboardEqIndex: ((GeneralEqualizerPreset)HardwareEqPresetList[0]).UniversalOnboardEqIndex!.Value);
+                desiredProfile: ((GeneralEqualizerPreset)HardwareEqPresetList[0]).UniversalOnboardProfileLowByte!.Value,
+                eQType: EQType.Playback,
+                eQIndex: ((GeneralEqualizerPreset)HardwareEqPresetList[0]).UniversalOnboardEqIndex!.Value);
             OnboardEQInformationResponse? eq1 = _communicationHubManager.GetOnboardEQConfiguration(
                 baseId: BaseId,
-                lowByte: ((GeneralEqualizerPreset)HardwareEqPresetList[1]).UniversalOnboardProfileLowByte!.Value,
-                onboardEqType: EQType.Preset,
-                onboardEqIndex: ((GeneralEqualizerPreset)HardwareEqPresetList[1]).UniversalOnboardEqIndex!.Value);
+                desiredProfile: ((GeneralEqualizerPreset)HardwareEqPresetList[1]).UniversalOnboardProfileLowByte!.Value,
+                eQType: EQType.Playback,
+                eQIndex: ((GeneralEqualizerPreset)HardwareEqPresetList[1]).UniversalOnboardEqIndex!.Value);
             OnboardEQInformationResponse? eq2 = _communicationHubManager.GetOnboardEQConfiguration(
                 baseId: BaseId,
-                lowByte: ((GeneralEqualizerPreset)HardwareEqPresetList[2]).UniversalOnboardProfileLowByte!.Value,
-                onboardEqType: EQType.Preset,
-                onboardEqIndex: ((GeneralEqualizerPreset)HardwareEqPresetList[2]).UniversalOnboardEqIndex!.Value);
+                desiredProfile: ((GeneralEqualizerPreset)HardwareEqPresetList[2]).UniversalOnboardProfileLowByte!.Value,
+                eQType: EQType.Playback,
+                eQIndex: ((GeneralEqualizerPreset)HardwareEqPresetList[2]).UniversalOnboardEqIndex!.Value);
             // Presets are updated only when all three reads succeed. If any read fails, all three
             // keep their previous gains.
             if (eq0.HasValue && eq1.HasValue && eq2.HasValue)
@@ -713,7 +714,7 @@ public partial class CloudAlpha2WirelessAudioViewModel : ObservableRecipient, ID
         };
         _communicationHubManager.SetGenericAudioSettingsConfiguration(
             baseId: BaseId,
-            configuration: configuration);
+            audioConfiguration: configuration);
     }
     #endregion
     #endregion

@@ -14,6 +14,7 @@ using BELDATIX.FeatureControllers;
 using BELDATIX.Models.Storages.Audios;
 using BELDATIX.Platform.Services.Audio;
 using BELDATIX.IPC.Managers;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Controls.Devices;
 
@@ -99,11 +100,11 @@ public partial class CloudAlphaAirAudioViewModel : ObservableRecipient, IDeviceT
         {
             switch (endpoint.Type)
             {
-                case AudioEndpointType.Playback:
+                case AudioEndpointType.Output:
                     UpdateOutputMuted(muted);
                     UpdateOutputVolume(volume);
                     break;
-                case AudioEndpointType.Capture:
+                case AudioEndpointType.Input:
                     UpdateInputMuted(muted);
                     UpdateInputVolume(volume);
                     break;
@@ -169,7 +170,7 @@ public partial class CloudAlphaAirAudioViewModel : ObservableRecipient, IDeviceT
             {
                 // Endpoints without a friendly name are skipped.
                 if (string.IsNullOrEmpty(item.FriendlyName)) continue;
-                if (item.Type is AudioEndpointType.Capture)
+                if (item.Type is AudioEndpointType.Input)
                 {
                     UpdateInputVolume(_audioService.GetVolume(item.Id));
 
@@ -177,7 +178,7 @@ public partial class CloudAlphaAirAudioViewModel : ObservableRecipient, IDeviceT
                     if (isMute != null) UpdateInputMuted((bool)isMute);
                 }
 
-                if (item.Type is AudioEndpointType.Playback)
+                if (item.Type is AudioEndpointType.Output)
                 {
                     UpdateOutputVolume(_audioService.GetVolume(item.Id));
 
@@ -229,7 +230,7 @@ public partial class CloudAlphaAirAudioViewModel : ObservableRecipient, IDeviceT
             if (CommonUtils.IsVirtualDevice(BaseId)) return;
             var endpoint = _audioService?
                 .GetAudioEndpoints()
-                .Find(x => x.ProductId == _audioConfiguration.AudioOutputEndpointProductId && x.Type == AudioEndpointType.Playback);
+                .Find(x => x.ProductId == _audioConfiguration.AudioOutputEndpointProductId && x.Type == AudioEndpointType.Output);
             if (endpoint is null) return;
             if (!string.IsNullOrEmpty(endpoint.Id))
                 _audioService.SetVolume(endpoint.Id, newValue);
@@ -247,7 +248,7 @@ public partial class CloudAlphaAirAudioViewModel : ObservableRecipient, IDeviceT
             if (CommonUtils.IsVirtualDevice(BaseId)) return;
             var endpoint = _audioService?
                 .GetAudioEndpoints()
-                .Find(x => x.ProductId == _audioConfiguration.AudioInputEndpointProductId && x.Type == AudioEndpointType.Capture);
+                .Find(x => x.ProductId == _audioConfiguration.AudioInputEndpointProductId && x.Type == AudioEndpointType.Input);
             if (endpoint is null) return;
             if (!string.IsNullOrEmpty(endpoint.Id))
                 _audioService.SetVolume(endpoint.Id, newValue);
@@ -265,7 +266,7 @@ public partial class CloudAlphaAirAudioViewModel : ObservableRecipient, IDeviceT
         if (CommonUtils.IsVirtualDevice(BaseId)) return;
         var endpoint = _audioService?
             .GetAudioEndpoints()
-            .Find(x => x.ProductId == _audioConfiguration.AudioOutputEndpointProductId && x.Type == AudioEndpointType.Playback);
+            .Find(x => x.ProductId == _audioConfiguration.AudioOutputEndpointProductId && x.Type == AudioEndpointType.Output);
         if (endpoint is null) return;
         if (!string.IsNullOrEmpty(endpoint.Id))
             _audioService.SetMuteState(endpoint.Id, newValue);
@@ -277,7 +278,7 @@ public partial class CloudAlphaAirAudioViewModel : ObservableRecipient, IDeviceT
         if (CommonUtils.IsVirtualDevice(BaseId)) return;
         var endpoint = _audioService?
             .GetAudioEndpoints()
-            .Find(x => x.ProductId == _audioConfiguration.AudioInputEndpointProductId && x.Type == AudioEndpointType.Capture);
+            .Find(x => x.ProductId == _audioConfiguration.AudioInputEndpointProductId && x.Type == AudioEndpointType.Input);
         if (endpoint is null) return;
         if (!string.IsNullOrEmpty(endpoint.Id))
             _audioService.SetMuteState(endpoint.Id, newValue);

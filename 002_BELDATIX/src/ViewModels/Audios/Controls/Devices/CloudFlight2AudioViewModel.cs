@@ -20,6 +20,7 @@ using BELDATIX.Platform.Services.Audio;
 using BELDATIX.Models.Storages.Audios;
 using Google.FlatBuffers;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Controls.Devices
 {

@@ -16,6 +16,7 @@ using BELDATIX.Messages.Drivers;
 using BELDATIX.Models.Storages.Audios;
 using BELDATIX.Platform.Services.Audio;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Controls.Devices;
 
@@ -221,21 +222,21 @@ public partial class CloudStinger3WirelessAudioViewModel : ObservableRecipient, 
 
         switch (notification)
         {
-            case CommunicationHub.Notification.IncomingMicrophoneMuteNotification:
+            case CommunicationHub.Notification.MicrophoneMuteNotification:
                 {
                     var notificationData = incomingMessage.ActionAsIncomingNotification().NotificationAsMicrophoneMuteNotification();
                     UpdateInputMutedSilently(notificationData.IsMuted);
                 }
                 break;
 
-            case CommunicationHub.Notification.IncomingSidetoneMuteStateChangedNotification:
+            case CommunicationHub.Notification.SidetoneMuteStateChangedNotification:
                 {
                     var notificationData = incomingMessage.ActionAsIncomingNotification().NotificationAsSidetoneMuteStateChangedNotification();
                     UpdateSidetoneEnabledSilently(notificationData.IsOn);
                 }
                 break;
 
-            case CommunicationHub.Notification.IncomingWirelessRFDongleStatusNotification:
+            case CommunicationHub.Notification.WirelessRFDongleStatusNotification:
                 {
                     var notificationData = incomingMessage.ActionAsIncomingNotification().NotificationAsWirelessRFDongleStatusNotification();
                     // Only a reconnect triggers a full re-read. A disconnect leaves the last known

@@ -17,6 +17,7 @@ using BELDATIX.Models.Storages.Audios;
 using BELDATIX.Platform.Services.Audio;
 using Splat;
 using CommunicationHub;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Controls.Devices;
 
@@ -141,11 +142,11 @@ public partial class FlipCastAudioViewModel : ObservableRecipient, IDeviceTabVie
             {
                 switch (endpoint.Type)
                 {
-                    case AudioEndpointType.RENDER:
+                    case AudioEndpointType.Output:
                         UpdateOutputMutedSilently(muted);
                         UpdateOutputVolumeSilently(volume);
                         break;
-                    case AudioEndpointType.CAPTURE:
+                    case AudioEndpointType.Input:
                         UpdateInputMutedSilently(muted);
                         UpdateInputVolumeSilently(volume);
                         break;
@@ -270,7 +271,7 @@ public partial class FlipCastAudioViewModel : ObservableRecipient, IDeviceTabVie
             {
                 // Only the first matching endpoint of each type is used, and any duplicates after
                 // it are ignored.
-                if (endpoint.Type == AudioEndpointType.CAPTURE && inputEndpointFound == false)
+                if (endpoint.Type == AudioEndpointType.Input && inputEndpointFound == false)
                 {
                     inputEndpointFound = true;
                     _inputEndpointSnapshot = endpoint;
@@ -284,7 +285,7 @@ public partial class FlipCastAudioViewModel : ObservableRecipient, IDeviceTabVie
                         UpdateInputMutedSilently((bool)muted);
                 }
 
-                if (endpoint.Type == AudioEndpointType.RENDER && outputEndpointFound == false)
+                if (endpoint.Type == AudioEndpointType.Output && outputEndpointFound == false)
                 {
                     outputEndpointFound = true;
                     // Likewise, a render endpoint without an Id ends the scan, and any capture
@@ -328,7 +329,7 @@ public partial class FlipCastAudioViewModel : ObservableRecipient, IDeviceTabVie
             {
                 if (CommonUtils.IsVirtualDevice(BaseId)) return;
                 var endpoint = _audioService?.GetAudioEndpoints()
-                    .Find(d => d.ProductId == _audioConfiguration.AudioInputEndpointProductId && d.Type == AudioEndpointType.CAPTURE);
+                    .Find(d => d.ProductId == _audioConfiguration.AudioInputEndpointProductId && d.Type == AudioEndpointType.Input);
                 if (endpoint == null) return;
                 if (!string.IsNullOrEmpty(endpoint.Id))
                 {
@@ -349,7 +350,7 @@ public partial class FlipCastAudioViewModel : ObservableRecipient, IDeviceTabVie
         if (_ignoreInputMutedUpdate) return;
         if (CommonUtils.IsVirtualDevice(BaseId)) return;
 
-        var endpoint = _audioService?.GetAudioEndpoints().Find(d => d.ProductId == _audioConfiguration.AudioInputEndpointProductId && d.Type == AudioEndpointType.CAPTURE);
+        var endpoint = _audioService?.GetAudioEndpoints().Find(d => d.ProductId == _audioConfiguration.AudioInputEndpointProductId && d.Type == AudioEndpointType.Input);
         if (endpoint == null) return;
         if (!string.IsNullOrEmpty(endpoint.Id))
         {
@@ -367,7 +368,7 @@ public partial class FlipCastAudioViewModel : ObservableRecipient, IDeviceTabVie
             {
                 if (CommonUtils.IsVirtualDevice(BaseId)) return;
                 var endpoint = _audioService?.GetAudioEndpoints()
-                    .Find(d => d.ProductId == _audioConfiguration.AudioInputEndpointProductId && d.Type == AudioEndpointType.RENDER);
+                    .Find(d => d.ProductId == _audioConfiguration.AudioInputEndpointProductId && d.Type == AudioEndpointType.Output);
                 if (endpoint == null) return;
                 if (!string.IsNullOrEmpty(endpoint.Id))
                 {
@@ -384,7 +385,7 @@ public partial class FlipCastAudioViewModel : ObservableRecipient, IDeviceTabVie
         if (_ignoreOutputMutedUpdate) return;
         if (CommonUtils.IsVirtualDevice(BaseId)) return;
 
-        var endpoint = _audioService?.GetAudioEndpoints().Find(d => d.ProductId == _audioConfiguration.AudioInputEndpointProductId && d.Type == AudioEndpointType.RENDER);
+        var endpoint = _audioService?.GetAudioEndpoints().Find(d => d.ProductId == _audioConfiguration.AudioInputEndpointProductId && d.Type == AudioEndpointType.Output);
         if (endpoint == null) return;
         if (!string.IsNullOrEmpty(endpoint.Id))
         {

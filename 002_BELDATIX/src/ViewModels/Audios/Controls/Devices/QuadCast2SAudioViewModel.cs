@@ -19,6 +19,7 @@ using Splat;
 using CustomDeviceNotification = CommunicationHub.Notification;
 using Message = CommunicationHub.Message;
 using PolarPattern = CommunicationHub.PolarPattern;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Controls.Devices;
 
@@ -137,13 +138,13 @@ public partial class QuadCast2SAudioViewModel : ObservableRecipient, IDeviceTabV
 
             switch (type)
             {
-                case CustomDeviceNotification.AudioInputPolarPatternChanged:
+                case CustomDeviceNotification.MicrophonePolarPatternChangedNotification:
                 {
                     var notification = message.ActionAsIncomingNotification().NotificationAsMicrophonePolarPatternChangedNotification();
                     UpdateSelectedPolarPattern(notification.Pattern);
                     break;
                 }
-                case CustomDeviceNotification.AudioInputMonitoringBalanceLevelChanged when !_ignoreDeviceBalanceNotificationUpdate:
+                case CustomDeviceNotification.BalanceLevelChangedNotification when !_ignoreDeviceBalanceNotificationUpdate:
                 {
                     var notification = message.ActionAsIncomingNotification().NotificationAsBalanceLevelChangedNotification();
                     // The device level is shifted down by 3 to get the slider value. For example,
@@ -366,12 +367,12 @@ public partial class QuadCast2SAudioViewModel : ObservableRecipient, IDeviceTabV
     {
         switch (polarPattern)
         {
-            case PolarPattern.Standard:
+            case PolarPattern.Cardioid:
                 UpdateSelectedPolarPatternIndexSilently(0);
                 UpdatePolarPatternDescVisibility(cardioid: true, omni: false,
                     stereo: false, bidirection: false);
                 break;
-            case PolarPattern.Omnidirectional:
+            case PolarPattern.Omni:
                 UpdateSelectedPolarPatternIndexSilently(1);
                 UpdatePolarPatternDescVisibility(cardioid: false, omni: true,
                     stereo: false, bidirection: false);
@@ -430,12 +431,12 @@ public partial class QuadCast2SAudioViewModel : ObservableRecipient, IDeviceTabV
         switch (newValue)
         {
             case 0:
-                _communicationHubManager.SetAudioInputPolarPattern(BaseId, PolarPattern.Standard);
+                _communicationHubManager.SetAudioInputPolarPattern(BaseId, PolarPattern.Cardioid);
                 UpdatePolarPatternDescVisibility(cardioid: true, omni: false,
                     stereo: false, bidirection: false);
                 break;
             case 1:
-                _communicationHubManager.SetAudioInputPolarPattern(BaseId, PolarPattern.Omnidirectional);
+                _communicationHubManager.SetAudioInputPolarPattern(BaseId, PolarPattern.Omni);
                 UpdatePolarPatternDescVisibility(cardioid: false, omni: true,
                     stereo: false, bidirection: false);
                 break;

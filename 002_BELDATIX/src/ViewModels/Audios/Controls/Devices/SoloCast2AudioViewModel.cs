@@ -16,7 +16,7 @@ using BELDATIX.Messages.Drivers;
 using BELDATIX.Models.Storages.Audios;
 using BELDATIX.Platform.Services.Audio;
 using Splat;
-using static CommunicationHub;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Controls.Devices
 {
@@ -178,7 +178,7 @@ namespace BELDATIX.ViewModels.Audios.Controls.Devices
             {
                 // The type check runs inside the UI-thread callback, and the two updates go
                 // through the silent path so the new values are not written back to the system.
-                if (endpoint.Type == AudioEndpointType.Capture)
+                if (endpoint.Type == AudioEndpointType.Input)
                 {
                     UpdateInputMutedSilently(muted);
                     UpdateInputVolumeSilently(volume);
@@ -311,7 +311,7 @@ namespace BELDATIX.ViewModels.Audios.Controls.Devices
 
                 // Band 0 of the manual onboard EQ holds the presence boost gain. The level is only
                 // read when at least one band is returned.
-                OnboardEQInformationResponse? onboardEqInformationResponse = _communicationHubManager.GetOnboardEQConfiguration(BaseId, 0, EQType.Manual, 0);
+                OnboardEQInformationResponse? onboardEqInformationResponse = _communicationHubManager.GetOnboardEQConfiguration(BaseId, 0, EQType.Microphone, 0);
                 if (onboardEqInformationResponse is not null && onboardEqInformationResponse.Value.BandsLength > 0)
                 {
                     var band = onboardEqInformationResponse.Value.Bands(0);
@@ -341,7 +341,7 @@ namespace BELDATIX.ViewModels.Audios.Controls.Devices
                 _inputEndpointSnapshot = null;
                 foreach (var endpoint in audioEndpoints)
                 {
-                    if (endpoint.Type == AudioEndpointType.Capture && !hasInputEndpoint)
+                    if (endpoint.Type == AudioEndpointType.Input && !hasInputEndpoint)
                     {
                         hasInputEndpoint = true;
                         _inputEndpointSnapshot = endpoint;
@@ -391,7 +391,7 @@ namespace BELDATIX.ViewModels.Audios.Controls.Devices
                         return;
                     }
 
-                    AudioEndpoint? endpoint = _audioService?.GetAudioEndpoints().Find(x => x.ProductId == _audioConfiguration.AudioInputEndpointProductId && x.Type == AudioEndpointType.Capture);
+                    AudioEndpoint? endpoint = _audioService?.GetAudioEndpoints().Find(x => x.ProductId == _audioConfiguration.AudioInputEndpointProductId && x.Type == AudioEndpointType.Input);
                     if (endpoint is not null && !string.IsNullOrEmpty(endpoint.Id))
                     {
                         _audioService.SetVolume(endpoint.Id, newValue);
@@ -416,7 +416,7 @@ namespace BELDATIX.ViewModels.Audios.Controls.Devices
 
             // Muting is applied at once, without the timer, to the first capture endpoint whose
             // product id matches.
-            AudioEndpoint? endpoint = _audioService?.GetAudioEndpoints().Find(x => x.ProductId == _audioConfiguration.AudioInputEndpointProductId && x.Type == AudioEndpointType.Capture);
+            AudioEndpoint? endpoint = _audioService?.GetAudioEndpoints().Find(x => x.ProductId == _audioConfiguration.AudioInputEndpointProductId && x.Type == AudioEndpointType.Input);
             if (endpoint is not null && !string.IsNullOrEmpty(endpoint.Id))
             {
                 _audioService.SetMuteState(endpoint.Id, newValue);
@@ -476,7 +476,7 @@ namespace BELDATIX.ViewModels.Audios.Controls.Devices
                 {
                     ObservableCollection<EqualizerBand>? bands = new();
                     bands.Add(new EqualizerBand { Gain = PresenceBoostLevel });
-                    _communicationHubManager.SetOnboardEQConfiguration(BaseId, 1, 0, EQType.Manual, 0, bands);
+                    _communicationHubManager.SetOnboardEQConfiguration(BaseId, 1, 0, EQType.Microphone, 0, bands);
                 }
             }
             else
@@ -485,7 +485,7 @@ namespace BELDATIX.ViewModels.Audios.Controls.Devices
                 // A default EqualizerBand carries the gain used to switch the boost off on the
                 // device.
                 bands.Add(new EqualizerBand());
-                _communicationHubManager.SetOnboardEQConfiguration(BaseId, 1, 0, EQType.Manual, 0, bands);
+                _communicationHubManager.SetOnboardEQConfiguration(BaseId, 1, 0, EQType.Microphone, 0, bands);
             }
         }
 
@@ -499,13 +499,13 @@ namespace BELDATIX.ViewModels.Audios.Controls.Devices
                 ObservableCollection<EqualizerBand>? bands = new();
                 bands.Add(new EqualizerBand { Gain = PresenceBoostLevel });
                 // Enabling the boost sends the current level as the gain of band 0.
-                _communicationHubManager.SetOnboardEQConfiguration(BaseId, 1, 0, EQType.Manual, 0, bands);
+                _communicationHubManager.SetOnboardEQConfiguration(BaseId, 1, 0, EQType.Microphone, 0, bands);
             }
             else
             {
                 ObservableCollection<EqualizerBand>? bands = new();
                 bands.Add(new EqualizerBand());
-                _communicationHubManager.SetOnboardEQConfiguration(BaseId, 1, 0, EQType.Manual, 0, bands);
+                _communicationHubManager.SetOnboardEQConfiguration(BaseId, 1, 0, EQType.Microphone, 0, bands);
             }
         }
 
@@ -521,7 +521,7 @@ namespace BELDATIX.ViewModels.Audios.Controls.Devices
             {
                 ObservableCollection<EqualizerBand>? bands = new();
                 bands.Add(new EqualizerBand { Gain = newValue });
-                _communicationHubManager.SetOnboardEQConfiguration(BaseId, 1, 0, EQType.Manual, 0, bands);
+                _communicationHubManager.SetOnboardEQConfiguration(BaseId, 1, 0, EQType.Microphone, 0, bands);
             });
         }
     }

@@ -1,5 +1,4 @@
 using Avalonia;
-using CommonNative.Logging;
 using CommunicationHub;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
@@ -528,7 +527,7 @@ public partial class SoloCast2ProAudioViewModel : ObservableRecipient, IDeviceTa
         {
             MicrophoneMuted = InputMuted, /*Internal handled by OnInputMutedChanged*/
             MicrophoneLevel = (byte)InputVolume,
-            MicrophonePolarPattern = CommunicationHub.PolarPattern.None,
+            MicrophonePolarPattern = CommunicationHub.PolarPattern.NotSupported,
             HighPassEnabled = false,
             LowPassEnabled = false,
             SidetoneEnabled = false,

@@ -32,8 +32,8 @@ namespace BELDATIX.ViewModels.Audios.Previews.Devices
             if (Avalonia.Controls.Design.IsDesignMode)
             {
                 BaseId = 0x770124;
-                var countryCode = CommunicationHub.CountryCode.Global;
-                var skuColor = CommunicationHub.SKUColor.None;
+                var countryCode = CommunicationHub.CountryCode.KEY_104_US;
+                var skuColor = CommunicationHub.SKUColor.Unknown;
                 var audioConfig = new CloudAlpha2WirelessConfiguration();
                 PreviewConfig = new LightsPreviewConfig
                 {

@@ -14,6 +14,7 @@ using BELDATIX.Common.Device;
 using BELDATIX.Messages.Lights;
 using Serilog;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Previews.Devices;
 
@@ -44,7 +45,7 @@ public partial class FlipCastAudioPreviewViewModel : PreviewViewModelBase
     /// </summary>
     private void AudioServiceOnEndpointVolumeChanged(AudioEndpoint endpoint, bool muted, int volume, bool triggerBySystem)
     {
-        if (endpoint.Type == AudioEndpointType.Capture)
+        if (endpoint.Type == AudioEndpointType.Input)
         {
             InputMuted = muted;
         }
@@ -90,7 +91,7 @@ public partial class FlipCastAudioPreviewViewModel : PreviewViewModelBase
                             .FindAll(x => x.ProductId is AUDIO_DECIVE_PID);
         foreach (var item in audioEndpoints)
         {
-            if (item.Type != AudioEndpointType.Capture)
+            if (item.Type != AudioEndpointType.Input)
             {
                 continue;
             }

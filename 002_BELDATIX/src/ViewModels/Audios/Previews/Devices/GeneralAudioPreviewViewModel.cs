@@ -12,6 +12,7 @@ using System;
 using System.Runtime.CompilerServices;
 using BELDATIX.Common.Device;
 using BELDATIX.Messages.Lights;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Previews.Devices
 {
@@ -27,8 +28,8 @@ namespace BELDATIX.ViewModels.Audios.Previews.Devices
             // colour there.
             if (Avalonia.Controls.Design.IsDesignMode)
             {
-                var audioConfig = new Cloud3SWirelessConfiguration(CommunicationHub.Products.Cloud3S);
-                var audioBitmap = audioConfig.GetAudioLayoutImage(CommunicationHub.SKUColor.None);
+                var audioConfig = new Cloud3SWirelessConfiguration(CommunicationHub.Products.CloudIIISWireless);
+                var audioBitmap = audioConfig.GetAudioLayoutImage(CommunicationHub.SKUColor.Unknown);
                 PreviewConfig = new LightsPreviewConfig
                 {
                     Image          = audioBitmap,

@@ -14,6 +14,7 @@ using BELDATIX.Messages.Lights;
 using Avalonia.Media.Imaging;
 using Avalonia.Controls;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Previews.Devices;
 
@@ -40,8 +41,8 @@ public partial class QuadCast2SAudioPreviewViewModel : PreviewViewModelBase
         if (Design.IsDesignMode)
         {
             BaseId = 7799076;
-            var countryCode = CountryCode.US;
-            var skuColor = SKUColor.PureBlack;
+            var countryCode = CountryCode.KEY_104_US;
+            var skuColor = SKUColor.BlackBlack;
             var configuration = new QuadCast2SConfiguration();
             PreviewConfig = new LightsPreviewConfig
             {

@@ -10,6 +10,7 @@ using Avalonia.Controls;
 using BELDATIX.Platform.Services.Audio;
 using BELDATIX.Commons;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Previews.Devices;
 

@@ -15,6 +15,7 @@ using Avalonia.Media.Imaging;
 using Avalonia.Controls;
 using BELDATIX.Platform.Services.Audio;
 using Splat;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.ViewModels.Audios.Previews.Devices;
 

@@ -4,7 +4,7 @@ using BELDATIX.Common.Views;
 
 namespace BELDATIX.Views.Audios.Controls.Devices;
 
-public class CloudAlpha2WirelessAudioView : UserControl
+public partial class CloudAlpha2WirelessAudioView : UserControl
 {
     public CloudAlpha2WirelessAudioView() {
         InitializeComponent();
@@ -12,14 +12,5 @@ public class CloudAlpha2WirelessAudioView : UserControl
         // Enabled after InitializeComponent so the behavior is attached once the XAML content
         // exists.
         ViewModelActivationBehavior.SetEnableAutoIsActive(this, true);
-    }
-
-    /// <summary>
-    /// Passing false skips loading the XAML, leaving the control without its markup content.
-    /// </summary>
-    public void InitializeComponent(bool loadXaml = true) {
-        if (loadXaml) {
-            AvaloniaXamlLoader.Load(this);
-        }
     }
 }

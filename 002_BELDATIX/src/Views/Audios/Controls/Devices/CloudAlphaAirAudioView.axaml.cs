@@ -8,21 +8,13 @@ namespace BELDATIX.Views.Audios.Controls.Devices
     /// Code-behind for the headset's audio-mode view; the layout and item templates come from the
     /// loaded XAML.
     /// </summary>
-    public class CloudAlphaAirAudioView : UserControl
+    public partial class CloudAlphaAirAudioView : UserControl
     {
         public CloudAlphaAirAudioView()
         {
             InitializeComponent();
             // Turns on automatic IsActive handling for this view's view model.
             ViewModelActivationBehavior.SetEnableAutoIsActive(this, true);
-        }
-
-        public void InitializeComponent(bool loadXaml = true)
-        {
-            if (loadXaml)
-            {
-                AvaloniaXamlLoader.Load(this);
-            }
         }
     }
 }

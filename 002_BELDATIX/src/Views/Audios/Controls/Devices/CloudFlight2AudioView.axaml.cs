@@ -14,25 +14,14 @@ using BELDATIX.Common.Views;
 using BELDATIX.Controls.Buttons;
 using BELDATIX.Controls.Collection;
 using BELDATIX.ViewModels.Audios.Controls.Devices;
-using BELDATIX.Views.Environments.Controls;
 
 namespace BELDATIX.Views.Audios.Controls.Devices;
 
-public class CloudFlight2AudioView : UserControl
+public partial class CloudFlight2AudioView : UserControl
 {
     public CloudFlight2AudioView()
     {
         InitializeComponent(loadXaml: true);
         ViewModelActivationBehavior.SetEnableAutoIsActive(this, true);
-    }
-
-    [GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "12.0.4.0")]
-    [ExcludeFromCodeCoverage]
-    public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml)
-        {
-            AvaloniaXamlLoader.Load(this);
-        }
     }
 }

@@ -13,6 +13,6 @@ public partial class CloudStinger3WirelessAudioView : UserControl
     {
         InitializeComponent();
         // Activation is enabled after InitializeComponent so the control already exists.
-        ViewModelActivationBehavior.SetEnableAutoIsActive(this, enableAutoIsActive: true);
+        ViewModelActivationBehavior.SetEnableAutoIsActive(this, enabled: true);
     }
 }

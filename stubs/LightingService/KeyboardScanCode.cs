@@ -1,0 +1,32 @@
+// Stand-in for the KeyboardScanCode enum of the keyboard lighting service library
+// (LightingService.Payload), which no registry here serves: only the keys BELDATIX names.
+// Values are the USB HID keyboard usage IDs, the numbering CommunicationHub.KeyboardKeyCode
+// uses, so a scan code cast to KeyboardKeyCode names the same key; Fn has no HID usage and
+// is the vendor code 0xF0.
+namespace LightingService.Payload
+{
+    public enum KeyboardScanCode : byte
+    {
+        A = 0x04, B = 0x05, C = 0x06, D = 0x07, E = 0x08, F = 0x09, G = 0x0A, H = 0x0B, I = 0x0C,
+        J = 0x0D, K = 0x0E, L = 0x0F, M = 0x10, N = 0x11, O = 0x12, P = 0x13, Q = 0x14, R = 0x15,
+        S = 0x16, T = 0x17, U = 0x18, V = 0x19, W = 0x1A, X = 0x1B, Y = 0x1C, Z = 0x1D,
+        One = 0x1E, Two = 0x1F, Three = 0x20, Four = 0x21, Five = 0x22, Six = 0x23, Seven = 0x24,
+        Eight = 0x25, Nine = 0x26, Zero = 0x27,
+        Return = 0x28, ESC = 0x29, Backspace = 0x2A, Tab = 0x2B, Space = 0x2C,
+        OEM_Minus = 0x2D, OEM_Plus = 0x2E, OEM_4 = 0x2F, OEM_6 = 0x30, OEM_5 = 0x31, OEM_3 = 0x32,
+        OEM_1 = 0x33, OEM_7 = 0x34, Grave = 0x35, OEM_Comma = 0x36, OEM_Period = 0x37, OEM_2 = 0x38,
+        C_CAPSLOCK = 0x39,
+        F1 = 0x3A, F2 = 0x3B, F3 = 0x3C, F4 = 0x3D, F5 = 0x3E, F6 = 0x3F, F7 = 0x40, F8 = 0x41,
+        F9 = 0x42, F10 = 0x43, F11 = 0x44, F12 = 0x45,
+        PrintScreen = 0x46, PageUp = 0x4B, Delete = 0x4C, PageDown = 0x4E,
+        Right = 0x4F, Left = 0x50, Down = 0x51, Up = 0x52,
+        NumLock = 0x53, NumPadDivide = 0x54, NumPadMultiply = 0x55, NumPadMinus = 0x56, NumPadPlus = 0x57,
+        Enter = 0x58, Num1 = 0x59, Num2 = 0x5A, Num3 = 0x5B, Num4 = 0x5C, Num5 = 0x5D, Num6 = 0x5E,
+        Num7 = 0x5F, Num8 = 0x60, Num9 = 0x61, Num0 = 0x62, NumPadDecimal = 0x63,
+        ISO_Section = 0x64,
+        C_Ro = 0x87, C_KatakanaHiragana = 0x88, C_Yen = 0x89, C_Convert = 0x8A, C_NoConvert = 0x8B,
+        LeftControl = 0xE0, LeftShift = 0xE1, LeftAlt = 0xE2, LeftWin = 0xE3,
+        RightShift = 0xE5, RightAlt = 0xE6,
+        Fn = 0xF0,
+    }
+}
