@@ -44,6 +44,9 @@ namespace BELDATIX.Controls.Collection
         public static readonly StyledProperty<bool> ShowNotificationProperty =
             AvaloniaProperty.Register<ListItem, bool>(nameof(ShowNotification));
 
+        public static readonly StyledProperty<bool> IsFavoriteProperty =
+            AvaloniaProperty.Register<ListItem, bool>(nameof(IsFavorite));
+
         public static readonly StyledProperty<bool> ShowImageProperty =
             AvaloniaProperty.Register<ListItem, bool>(nameof(ShowImage));
 
@@ -129,6 +132,12 @@ namespace BELDATIX.Controls.Collection
         {
             get => GetValue(ShowNotificationProperty);
             set => SetValue(ShowNotificationProperty, value);
+        }
+
+        public bool IsFavorite
+        {
+            get => GetValue(IsFavoriteProperty);
+            set => SetValue(IsFavoriteProperty, value);
         }
 
         public bool ShowImage

@@ -18,6 +18,7 @@ using BELDATIX.Controls.Containers;
 using BELDATIX.Controls.Localizable;
 using BELDATIX.Controls.Scroll;
 using SvgControl = Avalonia.Svg.Svg;
+using Path = Avalonia.Controls.Shapes.Path;
 
 namespace BELDATIX.Controls.Composed;
 
@@ -100,7 +101,7 @@ public partial class Navigation : UserControl
 
         var treeViewItemStyle = new Style(x => x.OfType<TreeViewItem>());
         treeViewItemStyle.Setters.Add(new Setter(TemplatedControl.ForegroundProperty, new DynamicResourceExtension("NavigationItemTextForegroundBrush")));
-        treeViewItemStyle.Setters.Add(new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate(BuildTreeViewItemTemplate)));
+        treeViewItemStyle.Setters.Add(new Setter(TemplatedControl.TemplateProperty, CreateNavigationGroupTemplate()));
         var itemHoverStyle = new Style(x => x.Nesting().Class(":pointerover").Template().OfType<Border>().Name("PART_NavigationItemBackground"));
         itemHoverStyle.Setters.Add(new Setter(Border.BackgroundProperty, new DynamicResourceExtension("NavigationItemHoverBackgroundBrush")));
         treeViewItemStyle.Children.Add(itemHoverStyle);

@@ -32,7 +32,7 @@ public partial class Navigation : UserControl
 	/// Builds one navigation entry: a list item overlaid in the same grid cell by a button that
 	/// opens a right-side flyout of sub-items.
 	/// </summary>
-	private Control CreateDeviceEntry()
+	private Control CreateDeviceEntry(string listName)
 	{
 		var grid = new Grid();
 
@@ -103,7 +103,7 @@ public partial class Navigation : UserControl
 
 		var subItemList = new ModalList
 		{
-			Name = "mlPairedDevices",
+			Name = listName,
 			ArrowPosition = ArrowPosition.None,
 			IsEnabled = true,
 			[!ItemsControl.ItemsSourceProperty] = new ReflectionBinding("SubItems")

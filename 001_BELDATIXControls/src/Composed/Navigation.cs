@@ -25,7 +25,7 @@ namespace BELDATIX.Controls.Composed
         /// Defines the <see cref="KeyboardNavigation"/> property.
         /// </summary>
         public static readonly StyledProperty<KeyboardNavigationMode> KeyboardNavigationProperty =
-            ItemsControl.KeyboardNavigationProperty.AddOwner<Navigation>();
+            Avalonia.Input.KeyboardNavigation.TabNavigationProperty.AddOwner<Navigation>();
 
         /// <summary>
         /// Gets or sets the keyboard navigation mode for items.

@@ -58,8 +58,7 @@ public partial class BalanceSlider : Slider
                     ParentBinding("Maximum"),
                     new ReflectionBinding("Bounds")
                     {
-                        ElementName = "ProgressBar",
-                        NameScope = new WeakReference<INameScope?>(nameScope)
+                        ElementName = "ProgressBar"
                     },
                     new ReflectionBinding { Source = lowerHalf },
                     new ReflectionBinding { Source = true }

@@ -37,10 +37,10 @@ public partial class ColorSlider : Slider
         // Each TickBar reserves space equal to the thumb's bounds, so the first and last ticks
         // line up with the thumb centre at Minimum and Maximum rather than with the track ends.
         var tickBarStyle = new Style(x => x.OfType<TickBar>());
-        // The binding resolves "#PART_Track" through nameScope, so the track must be registered
-        // under exactly that name. The scope is held through a WeakReference.
+        // The binding resolves "#PART_Track" through the template's name scope, so the track must
+        // be registered under exactly that name.
         tickBarStyle.Setters.Add(new Setter(TickBar.ReservedSpaceProperty,
-            new Binding("#PART_Track.Thumb.Bounds") { NameScope = new WeakReference<INameScope?>(nameScope) }));
+            new Binding("#PART_Track.Thumb.Bounds")));
         sliderContainer.Styles.Add(tickBarStyle);
         border.Child = sliderContainer;
 

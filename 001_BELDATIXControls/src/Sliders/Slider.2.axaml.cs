@@ -43,10 +43,7 @@ namespace BELDATIX.Controls.Sliders
             {
                 Setters =
                 {
-                    new Setter(TickBar.ReservedSpaceProperty, new ReflectionBinding("#PART_Track.Thumb.Bounds")
-                    {
-                        NameScope = new WeakReference<INameScope?>(nameScope)
-                    })
+                    new Setter(TickBar.ReservedSpaceProperty, new ReflectionBinding("#PART_Track.Thumb.Bounds"))
                 }
             });
 
@@ -90,8 +87,7 @@ namespace BELDATIX.Controls.Sliders
                     TemplatedParentBinding("Maximum"),
                     new ReflectionBinding("Bounds")
                     {
-                        ElementName = "ProgressBar",
-                        NameScope = new WeakReference<INameScope?>(nameScope)
+                        ElementName = "ProgressBar"
                     },
                     new ReflectionBinding { Source = false }
                 }

@@ -53,68 +53,68 @@ namespace BELDATIX.Commons
                     Log.Debug($"Received Notification: Target = {message.BaseId}, Type = {notification}");
                     switch (notification)
                     {
-                        case CommunicationHub.Notification.NotificationTypeConnected:
+                        case CommunicationHub.Notification.DeviceAdded:
                             CommonUtils.RunOnUIThread(() => InitDevice(message.BaseId));
                             break;
-                        case CommunicationHub.Notification.NotificationTypeDisconnected:
+                        case CommunicationHub.Notification.DeviceRemoved:
                             CommonUtils.RunOnUIThread(() => SafeRemoveDevice(message.BaseId));
                             break;
-                        case CommunicationHub.Notification.NotificationTypeWirelessRfDongleStatus:
+                        case CommunicationHub.Notification.WirelessRFDongleStatusNotification:
                             CommonUtils.RunOnUIThread(() => HandleRFDongleStatusChange(message));
                             break;
-                        case CommunicationHub.Notification.NotificationTypeDpiStageSwitch:
+                        case CommunicationHub.Notification.DpiSwitchNotification:
                             // These notifications are only parsed here; the result is thrown away
                             // and no device state changes.
                             message.ActionAsIncomingNotification().NotificationAsDpiSwitchNotification();
                             break;
-                        case CommunicationHub.Notification.NotificationTypeBrightnessStageSwitch:
+                        case CommunicationHub.Notification.BrightnessChangedNotification:
                             message.ActionAsIncomingNotification().NotificationAsBrightnessChangedNotification();
                             break;
-                        case CommunicationHub.Notification.NotificationTypeWirelessBatteryCharging:
+                        case CommunicationHub.Notification.WirelessBatteryChargingNotification:
                             // Battery and level handlers run on the hub callback thread, not
                             // through RunOnUIThread, unlike connect and dongle events.
                             HandleBatteryStatusChange(message);
                             break;
-                        case CommunicationHub.Notification.NotificationTypeLowBatteryWarning:
+                        case CommunicationHub.Notification.LowBatteryWarningNotification:
                             message.ActionAsIncomingNotification().NotificationAsLowBatteryWarningNotification();
                             break;
-                        case CommunicationHub.Notification.NotificationTypeMicrophoneMuteButton:
+                        case CommunicationHub.Notification.MicrophoneMuteNotification:
                             message.ActionAsIncomingNotification().NotificationAsMicrophoneMuteNotification();
                             break;
-                        case CommunicationHub.Notification.NotificationTypeSidetoneMuteStateChanged:
+                        case CommunicationHub.Notification.SidetoneMuteStateChangedNotification:
                             message.ActionAsIncomingNotification().NotificationAsSidetoneMuteStateChangedNotification();
                             break;
-                        case CommunicationHub.Notification.NotificationTypePlugEarphoneOrMicrophoneBoom:
+                        case CommunicationHub.Notification.MicrophoneBoomPlugNotification:
                             message.ActionAsIncomingNotification().NotificationAsMicrophoneBoomPlugNotification();
                             break;
-                        case CommunicationHub.Notification.NotificationTypeMicrophoneGainLevelChanged:
+                        case CommunicationHub.Notification.MicrophoneGainLevelChangedNotification:
                             message.ActionAsIncomingNotification().NotificationAsMicrophoneGainLevelChangedNotification();
                             break;
-                        case CommunicationHub.Notification.NotificationTypeBatteryLevelIndicatorChanged:
+                        case CommunicationHub.Notification.BatteryLevelIndicatorChangedNotification:
                             HandleBatteryLevelChange(message);
                             break;
-                        case CommunicationHub.Notification.NotificationTypeChatMixLevelChanged:
+                        case CommunicationHub.Notification.ChatMixLevelChangedNotification:
                             message.ActionAsIncomingNotification().NotificationAsChatMixLevelChangedNotification();
                             break;
-                        case CommunicationHub.Notification.NotificationTypePlaybackIndependentMuteStateChanged:
+                        case CommunicationHub.Notification.PlaybackMuteNotification:
                             message.ActionAsIncomingNotification().NotificationAsPlaybackMuteNotification();
                             break;
-                        case CommunicationHub.Notification.NotificationTypePlaybackPeqCurveChanged:
+                        case CommunicationHub.Notification.PlaybackLevelChangedNotification:
                             message.ActionAsIncomingNotification().NotificationAsPlaybackLevelChangedNotification();
                             break;
-                        case CommunicationHub.Notification.NotificationTypePlaybackPeqChanged:
+                        case CommunicationHub.Notification.PlaybackEqChangedNotification:
                             message.ActionAsIncomingNotification().NotificationAsPlaybackEqChangedNotification();
                             break;
-                        case CommunicationHub.Notification.NotificationTypeSidetoneVolumeChanged:
+                        case CommunicationHub.Notification.SidetoneLevelChangedNotification:
                             message.ActionAsIncomingNotification().NotificationAsSidetoneLevelChangedNotification();
                             break;
-                        case CommunicationHub.Notification.NotificationTypeStreamingVolumeChanged:
+                        case CommunicationHub.Notification.StreamingLevelChangedNotification:
                             message.ActionAsIncomingNotification().NotificationAsStreamingLevelChangedNotification();
                             break;
-                        case CommunicationHub.Notification.NotificationTypeBalanceVolumeChanged:
+                        case CommunicationHub.Notification.BalanceLevelChangedNotification:
                             message.ActionAsIncomingNotification().NotificationAsBalanceLevelChangedNotification();
                             break;
-                        case CommunicationHub.Notification.NotificationTypeLightToRaceTrackJoystickChanged:
+                        case CommunicationHub.Notification.LTRTJoystickNotification:
                             message.ActionAsIncomingNotification().NotificationAsLTRTJoystickNotification();
                             break;
                     }
@@ -210,7 +210,7 @@ namespace BELDATIX.Commons
                 {
                     // Controllers get no lighting changes; for other devices the light effect
                     // follows the dongle link.
-                    if (msg.Response.DeviceInfo.Category != CommunicationHub.ProductCategory.Controller)
+                    if (msg.Response.DeviceInfo.Category != CommunicationHub.ProductCategory.Gamepad)
                     {
                         if (isConnected)
                         {

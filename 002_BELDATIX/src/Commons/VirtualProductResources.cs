@@ -13,12 +13,12 @@ public static class VirtualProductResources
 {
     public static readonly ReadOnlyDictionary<SKUColor, SKUOption> SKUOptions = new(new Dictionary<SKUColor, SKUOption>
     {
-        [SKUColor.Undefined] = new SKUOption(SKUColor.Undefined, "Unknown", new ColorItem(ColorType.Solid, "DummyColor")),
+        [SKUColor.Unknown] = new SKUOption(SKUColor.Unknown, "Unknown", new ColorItem(ColorType.Solid, "DummyColor")),
         [SKUColor.Adaptive] = new SKUOption(SKUColor.Adaptive, "Brown", new ColorItem(ColorType.Solid, "AdaptiveColorV31")),
         [SKUColor.Aqua] = new SKUOption(SKUColor.Aqua, "Aqua", new ColorItem(ColorType.Solid, "AquaColor")),
         [SKUColor.Azure] = new SKUOption(SKUColor.Azure, "Azure", new ColorItem(ColorType.Solid, "AzureColor")),
         [SKUColor.Beige] = new SKUOption(SKUColor.Beige, "Beige", new ColorItem(ColorType.Solid, "BeigeColor")),
-        [SKUColor.Black] = new SKUOption(SKUColor.Black, "Black", new ColorItem(ColorType.Solid, "BlackColorV31")),
+        [SKUColor.BlackBlack] = new SKUOption(SKUColor.BlackBlack, "Black", new ColorItem(ColorType.Solid, "BlackColorV31")),
         [SKUColor.Blue] = new SKUOption(SKUColor.Blue, "Blue", new ColorItem(ColorType.Solid, "BlueColor")),
         [SKUColor.Bronze] = new SKUOption(SKUColor.Bronze, "Bronze", new ColorItem(ColorType.Solid, "BronzeColor")),
         [SKUColor.Gold] = new SKUOption(SKUColor.Gold, "Gold", new ColorItem(ColorType.Solid, "GoldColor")),
@@ -28,11 +28,11 @@ public static class VirtualProductResources
         [SKUColor.Olive] = new SKUOption(SKUColor.Olive, "Olive", new ColorItem(ColorType.Solid, "OliveColor")),
         [SKUColor.Orange] = new SKUOption(SKUColor.Orange, "Orange", new ColorItem(ColorType.Solid, "OrangeColor")),
         [SKUColor.Pink] = new SKUOption(SKUColor.Pink, "Pink", new ColorItem(ColorType.Solid, "PinkColor")),
-        [SKUColor.Purple] = new SKUOption(SKUColor.Purple, "Purple", new ColorItem(ColorType.Solid, "PurpleColor")),
+        [SKUColor.PurplePurple] = new SKUOption(SKUColor.PurplePurple, "Purple", new ColorItem(ColorType.Solid, "PurpleColor")),
         [SKUColor.Red] = new SKUOption(SKUColor.Red, "Red", new ColorItem(ColorType.Solid, "RedColor")),
         [SKUColor.Silver] = new SKUOption(SKUColor.Silver, "Silver", new ColorItem(ColorType.Solid, "SilverColor")),
         [SKUColor.Slate] = new SKUOption(SKUColor.Slate, "Slate", new ColorItem(ColorType.Solid, "SlateColor")),
-        [SKUColor.White] = new SKUOption(SKUColor.White, "White", new ColorItem(ColorType.Solid, "WhiteColorV31")),
+        [SKUColor.WhiteWhite] = new SKUOption(SKUColor.WhiteWhite, "White", new ColorItem(ColorType.Solid, "WhiteColorV31")),
         [SKUColor.Yellow] = new SKUOption(SKUColor.Yellow, "Yellow", new ColorItem(ColorType.Solid, "YellowColor")),
 
         [SKUColor.EclipseBlack] = new SKUOption(SKUColor.EclipseBlack, "Black", new ColorItem(ColorType.Solid, "EclipseBlackColor")),
@@ -123,12 +123,12 @@ public static class VirtualProductResources
 
     public static readonly ReadOnlyDictionary<Products, string> ProductLinks = new(new Dictionary<Products, string>
     {
-        [Products.SelviTecAlloyOriginsCore] = "https://store.example/products/selvitec-alloy-origins-core",
+        [Products.AlloyOriginsCore] = "https://store.example/products/selvitec-alloy-origins-core",
         [Products.SelviTecAlloyOriginsCoreTKL] = "https://store.example/products/selvitec-alloy-origins-core-tkl",
-        [Products.SelviTecPulsefireCore] = "https://store.example/products/selvitec-pulsefire-core",
-        [Products.SelviTecPulsefireHaste2Mini] = "https://store.example/products/selvitec-pulsefire-haste-2-mini",
-        [Products.SelviTecPulsefireHaste2] = "https://store.example/products/selvitec-pulsefire-haste-2",
-        [Products.SelviTecQuadcast2] = "https://store.example/products/selvitec-quadcast-2",
+        [Products.PulsefireCore] = "https://store.example/products/selvitec-pulsefire-core",
+        [Products.PulsefireHaste2Mini] = "https://store.example/products/selvitec-pulsefire-haste-2-mini",
+        [Products.PulsefireHaste2] = "https://store.example/products/selvitec-pulsefire-haste-2",
+        [Products.QuadCast2] = "https://store.example/products/selvitec-quadcast-2",
         [Products.SelviTecThumbGripCore] = "https://store.example/products/selvitec-thumbgrips-core",
         [Products.SelviTecCloudAlphaSWpS] = "https://store.example/products/selvitec-cloud-alpha-s",
         [Products.SelviTecCloudAlpha] = "https://store.example/products/selvitec-cloud-alpha",
@@ -138,7 +138,7 @@ public static class VirtualProductResources
         [Products.SelviTecCloudIIIS_PC] = "https://store.example/products/selvitec-cloud-iii-s",
         [Products.SelviTecPulsefireHaste2Mini_PC] = "https://store.example/products/selvitec-pulsefire-haste-2-mini",
         [Products.SelviTecAlloyOriginsCoreTKL_PC] = "https://store.example/products/selvitec-alloy-origins-core-tkl",
-        [Products.SelviTecPulsefireHaste2] = "https://store.example/products/selvitec-pulsefire-haste-2",
+        [Products.PulsefireHaste2] = "https://store.example/products/selvitec-pulsefire-haste-2",
         [Products.SelviTecCloudStinger2Core_PC] = "https://store.example/products/selvitec-cloud-stinger-2-core",
         [Products.SelviTecCloudIIIClassic_PC] = "https://store.example/products/selvitec-cloud-iii-classic",
         [Products.SelviTecPulsefireRaid2] = "https://store.example/products/selvitec-pulsefire-raid-2",
@@ -148,14 +148,14 @@ public static class VirtualProductResources
         [Products.SelviTecCloudIIIS] = "https://store.example/products/selvitec-cloud-iii-s",
         [Products.SelvitecMousebungeeCore] = "https://store.example/products/selvitec-mouse-bungee-core",
         [Products.SelviTecCloudIII_PS4] = "https://store.example/products/selvitec-cloud-iii-gaming-headset",
-        [Products.SelviTecQuadCast2S] = "https://store.example/products/selvitec-quadcast-2-s",
+        [Products.QuadCast2S] = "https://store.example/products/selvitec-quadcast-2-s",
         [Products.SelviTecPulsefireCore_PS4] = "https://store.example/products/selvitec-pulsefire-core",
         [Products.SelviTecMousepadCore] = "https://store.example/products/selvitec-mousepad-core",
         [Products.SelviTecCloudStinger2Core_PS4] = "https://store.example/products/selvitec-cloud-stinger-2-core",
         [Products.SelviTecProCast] = "https://store.example/products/selvitec-procast",
-        [Products.SelviTecCloudMixBuds] = "https://store.example/products/selvitec-cloud-mix-buds",
+        [Products.CloudMIXBuds] = "https://store.example/products/selvitec-cloud-mix-buds",
         [Products.SelviTecSpeedpadNanoWpS] = "https://store.example/products/selvitec-speedpad-nano",
-        [Products.SelviTecAlloyRise75] = "https://store.example/products/selvitec-alloy-rise-75",
+        [Products.AlloyRise75] = "https://store.example/products/selvitec-alloy-rise-75",
         [Products.SelviTecCloudStinger2Core_XBOX] = "https://store.example/products/selvitec-cloud-stinger-2-core-wireless",
         [Products.SelviTecQuadcastSWpS] = "https://store.example/products/selvitec-quadcast-s-white",
         [Products.SelviTecAlloyOriginsCore_XBOX] = "https://store.example/products/selvitec-alloy-origins-core",
@@ -252,7 +252,7 @@ public static class VirtualProductResources
         [Products.SelviTecAlloyOreKit] = "https://store.example/products/selvitec-alloy-origins-mouse",
         [Products.SelviTecAlloyOre] = "https://store.example/products/selvitec-alloy-origins-mouse",
         [Products.SelviTecFuryPro] = "https://store.example/products/selvitec-pudu-pro-fps-gaming-mouse",
-        [Products.SelviTecAlloyCore] = "https://store.example/products/selvitec-alloy-core-keyboard",
+        [Products.AlloyCore] = "https://store.example/products/selvitec-alloy-core-keyboard",
         [Products.SelviTecAlloyFPSKitMouse] = "https://store.example/products/selvitec-alloy-fps-pro",
         [Products.SelviTecAlloyFPSKit] = "https://store.example/products/selvitec-alloy-fps",
         [Products.SelviTecAlloyFPSKitMat] = "https://store.example/products/selvitec-pudu-fps-mouse-bungee",
@@ -276,7 +276,7 @@ public static class VirtualProductResources
         [Products.snowden] = "https://store.example/products/selvitec-cloud-alpha-s",
         [Products.SelvitecPitchBlack] = "https://store.example/products/selvitec-cloud-alpha",
         [Products.SelvitecCsGoCloudRevolver] = "https://store.example/products/selvitec-cloud-revolver-s",
-        [Products.SelviTecCloudIII] = "https://store.example/products/selvitec-cloud-iii-gaming-headset",
+        [Products.CloudIII] = "https://store.example/products/selvitec-cloud-iii-gaming-headset",
         [Products.SelviTecCloudX_PC] = "https://store.example/products/selvitec-cloud-stinger-2-core",
         [Products.SelviTecCloudAlpha_PC] = "https://store.example/products/selvitec-cloud-alpha",
         [Products.SelviTecNorthstar_PC] = "https://store.example/products/selvitec-cloud-alpha",
@@ -314,8 +314,8 @@ public static class VirtualProductResources
         [Products.SelviTecChamp5v2FPS] = new DateTime(2020, 12, 1),
         [Products.SelviTecChamp5v2FPSKit] = new DateTime(2020, 12, 1),
 
-        [Products.SelviTecAlloyCore] = new DateTime(2024, 1, 11),
-        [Products.SelviTecAlloyRise75] = new DateTime(2024, 1, 11),
+        [Products.AlloyCore] = new DateTime(2024, 1, 11),
+        [Products.AlloyRise75] = new DateTime(2024, 1, 11),
 
         [Products.SelviTecPulsefireCore_PS5] = new DateTime(2021, 3, 1),
         [Products.SelviTecCloudIII_PS5] = new DateTime(2021, 3, 1),
@@ -414,7 +414,7 @@ public static class VirtualProductResources
 
     public static SKUOption GetSKUOption(SKUColor color)
     {
-        return SKUOptions.GetValueOrDefault(color, SKUOptions[SKUColor.Undefined]);
+        return SKUOptions.GetValueOrDefault(color, SKUOptions[SKUColor.Unknown]);
     }
     #endregion
 

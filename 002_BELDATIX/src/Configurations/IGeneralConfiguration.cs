@@ -12,7 +12,7 @@ public interface IGeneralConfiguration
     /// The colours the product is sold in, the first being the default. A model that lists none
     /// of its own comes in black.
     /// </summary>
-    ReadOnlyCollection<SKUColor> SupportedSKUs() => new([SKUColor.Black]);
+    ReadOnlyCollection<SKUColor> SupportedSKUs() => new([SKUColor.BlackBlack]);
 
     /// <summary>
     /// The default of 0 sets no firmware minimum. isDongle lets an implementer require a different

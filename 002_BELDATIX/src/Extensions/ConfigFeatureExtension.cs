@@ -171,7 +171,7 @@ namespace BELDATIX.Extensions
                     ObservableObject controlViewModel, PreviewViewModel;
                     // This product uses its own light view models; they take no storage and ignore
                     // hardware mode.
-                    if (deviceInfo.DeviceModel == Products.PRODUCT_ID_61278)
+                    if (deviceInfo.DeviceModel == Products.ClutchTachi)
                     {
                         PreviewViewModel = ViewModels.Lights.ClutchTachi.LightPreviewViewModel.Create(deviceInfo);
                         controlViewModel = ViewModels.Lights.ClutchTachi.LightsControlViewModel.Create(deviceInfo);
@@ -250,7 +250,7 @@ namespace BELDATIX.Extensions
                     ObservableObject PreviewViewModel = null;
                     // This product shows a button preview, while every other model gets the
                     // gamepad preview.
-                    if (deviceInfo.DeviceModel == Products.PRODUCT_ID_61278)
+                    if (deviceInfo.DeviceModel == Products.ClutchTachi)
                     {
                         PreviewViewModel = ButtonPreviewViewModel.Create(deviceInfo);
                     }
@@ -285,7 +285,7 @@ namespace BELDATIX.Extensions
                     ObservableObject PreviewViewModel;
                     // This product's settings view models take no settings storage, so none is
                     // created for it on this path.
-                    if (deviceInfo.DeviceModel == Products.PRODUCT_ID_61278)
+                    if (deviceInfo.DeviceModel == Products.ClutchTachi)
                     {
                         PreviewViewModel = SettingsPreviewViewModel.Create(deviceInfo);
                         var controlViewModel = SettingsViewModel.Create(deviceInfo);

@@ -20,10 +20,10 @@ internal static class GamepadButtonExtension
             CommunicationHub.GamePadDestinationKeyCode.B => "B",
             CommunicationHub.GamePadDestinationKeyCode.X => "X",
             CommunicationHub.GamePadDestinationKeyCode.Y => "Y",
-            CommunicationHub.GamePadDestinationKeyCode.Rb => "RB",
-            CommunicationHub.GamePadDestinationKeyCode.Lb => "LB",
-            CommunicationHub.GamePadDestinationKeyCode.Rt => "RT",
-            CommunicationHub.GamePadDestinationKeyCode.Lt => "LT",
+            CommunicationHub.GamePadDestinationKeyCode.RightBumper => "RB",
+            CommunicationHub.GamePadDestinationKeyCode.LeftBumper => "LB",
+            CommunicationHub.GamePadDestinationKeyCode.RightTrigger => "RT",
+            CommunicationHub.GamePadDestinationKeyCode.LeftTrigger => "LT",
             _ => null
         };
     }
@@ -34,10 +34,10 @@ internal static class GamepadButtonExtension
     {
         return button switch
         {
-            CommunicationHub.GamePadDestinationKeyCode.Up => "avares://BELDATIX/Assets/Icons/icon-button-up.svg",
-            CommunicationHub.GamePadDestinationKeyCode.Down => "avares://BELDATIX/Assets/Icons/icon-button-down.svg",
-            CommunicationHub.GamePadDestinationKeyCode.Left => "avares://BELDATIX/Assets/Icons/icon-button-left.svg",
-            CommunicationHub.GamePadDestinationKeyCode.Right => "avares://BELDATIX/Assets/Icons/icon-button-right.svg",
+            CommunicationHub.GamePadDestinationKeyCode.DPadUp => "avares://BELDATIX/Assets/Icons/icon-button-up.svg",
+            CommunicationHub.GamePadDestinationKeyCode.DPadDown => "avares://BELDATIX/Assets/Icons/icon-button-down.svg",
+            CommunicationHub.GamePadDestinationKeyCode.DPadLeft => "avares://BELDATIX/Assets/Icons/icon-button-left.svg",
+            CommunicationHub.GamePadDestinationKeyCode.DPadRight => "avares://BELDATIX/Assets/Icons/icon-button-right.svg",
             _ => null
         };
     }

@@ -41,7 +41,7 @@ internal static class KeyActionTypeExtension
     {
         return deviceModel switch
         {
-            CommunicationHub.Products.Alpha2Wireless => "avares://BELDATIX/Assets/Icons/icon-key-dac.svg",
+            CommunicationHub.Products.CloudAlpha2Wireless => "avares://BELDATIX/Assets/Icons/icon-key-dac.svg",
             CommunicationHub.Products.ClutchTachi => "avares://BELDATIX/Assets/Icons/icon-button-gamepad.svg",
             CommunicationHub.Products.ClutchTalon => "avares://BELDATIX/Assets/Icons/icon-button-gamepad.svg",
             _ => throw new ArgumentOutOfRangeException(nameof(deviceModel), $"No SVG path defined for {deviceModel}")
@@ -70,7 +70,7 @@ internal static class KeyActionTypeExtension
     {
         return deviceModel switch
         {
-            CommunicationHub.Products.Alpha2Wireless => Resources.Alpha2Functions,
+            CommunicationHub.Products.CloudAlpha2Wireless => Resources.Alpha2Functions,
             CommunicationHub.Products.ClutchTachi => "Clutch Tachi",
             CommunicationHub.Products.ClutchTalon => "Clutch Talon",
             _ => throw new ArgumentOutOfRangeException(nameof(deviceModel), $"No name defined for {deviceModel}")
@@ -103,7 +103,7 @@ internal static class KeyActionTypeExtension
     {
         return deviceModel switch
         {
-            CommunicationHub.Products.Alpha2Wireless => AssignCloudAlpha2WirelessViewModel.Create(baseId),
+            CommunicationHub.Products.CloudAlpha2Wireless => AssignCloudAlpha2WirelessViewModel.Create(baseId),
             CommunicationHub.Products.ClutchTachi => AssignClutchTachiViewModel.Create(baseId),
             CommunicationHub.Products.ClutchTalon => AssignGamePadViewModel.Create(baseId),
             _ => null

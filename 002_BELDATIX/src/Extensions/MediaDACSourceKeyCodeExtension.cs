@@ -15,12 +15,12 @@ internal static class MediaDACSourceKeyCodeExtension
         // alike in the interface.
         return value switch
         {
-            MediaDACSourceKeyCode.MediaDACSource_MIC_GAIN => "avares://BELDATIX/Assets/Icons/icon-key-dac-mic-gain-page.svg",
-            MediaDACSourceKeyCode.MediaDACSource_BG_VOLUME => "avares://BELDATIX/Assets/Icons/icon-audio-game-chat.svg",
-            MediaDACSourceKeyCode.MediaDACSource_SIDETONE_GAIN => "avares://BELDATIX/Assets/Icons/icon-key-dac-sidetone-page.svg",
-            MediaDACSourceKeyCode.MediaDACSource_PLAYBACK_VOLUME => "avares://BELDATIX/Assets/Icons/icon-key-dac-playback-mute.svg",
-            MediaDACSourceKeyCode.MediaDACSource_EQUALIZER => "avares://BELDATIX/Assets/Icons/icon-key-dac-eq-page.svg",
-            MediaDACSourceKeyCode.MediaDACSource_PLAY_PAUSE => "avares://BELDATIX/Assets/Icons/icon-key-dac-play-pause.svg",
+            MediaDACSourceKeyCode.Custom1 => "avares://BELDATIX/Assets/Icons/icon-key-dac-mic-gain-page.svg",
+            MediaDACSourceKeyCode.Custom2 => "avares://BELDATIX/Assets/Icons/icon-audio-game-chat.svg",
+            MediaDACSourceKeyCode.Custom3 => "avares://BELDATIX/Assets/Icons/icon-key-dac-sidetone-page.svg",
+            MediaDACSourceKeyCode.Custom4 => "avares://BELDATIX/Assets/Icons/icon-key-dac-playback-mute.svg",
+            MediaDACSourceKeyCode.Custom5 => "avares://BELDATIX/Assets/Icons/icon-key-dac-eq-page.svg",
+            MediaDACSourceKeyCode.Custom6 => "avares://BELDATIX/Assets/Icons/icon-key-dac-play-pause.svg",
             _ => null
         };
     }
@@ -35,12 +35,12 @@ internal static class MediaDACSourceKeyCodeExtension
         // showing black.
         return value switch
         {
-            MediaDACSourceKeyCode.MediaDACSource_MIC_GAIN => new Color(0xFF, 0x3C, 0x0A, 0x5A),
-            MediaDACSourceKeyCode.MediaDACSource_BG_VOLUME => new Color(0xFF, 0x00, 0x1E, 0xC8),
-            MediaDACSourceKeyCode.MediaDACSource_SIDETONE_GAIN => new Color(0xFF, 0x18, 0xFF, 0xF0),
-            MediaDACSourceKeyCode.MediaDACSource_PLAYBACK_VOLUME => new Color(0xFF, 0xC8, 0x14, 0x00),
-            MediaDACSourceKeyCode.MediaDACSource_EQUALIZER => new Color(0xFF, 0xF7, 0xAD, 0x00),
-            MediaDACSourceKeyCode.MediaDACSource_PLAY_PAUSE => new Color(0xFF, 0x3C, 0xDC, 0x14),
+            MediaDACSourceKeyCode.Custom1 => new Color(0xFF, 0x3C, 0x0A, 0x5A),
+            MediaDACSourceKeyCode.Custom2 => new Color(0xFF, 0x00, 0x1E, 0xC8),
+            MediaDACSourceKeyCode.Custom3 => new Color(0xFF, 0x18, 0xFF, 0xF0),
+            MediaDACSourceKeyCode.Custom4 => new Color(0xFF, 0xC8, 0x14, 0x00),
+            MediaDACSourceKeyCode.Custom5 => new Color(0xFF, 0xF7, 0xAD, 0x00),
+            MediaDACSourceKeyCode.Custom6 => new Color(0xFF, 0x3C, 0xDC, 0x14),
             _ => new Color(0, 0, 0, 0)
         };
     }

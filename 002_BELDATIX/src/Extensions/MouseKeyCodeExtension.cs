@@ -32,12 +32,12 @@ internal static class MouseKeyCodeExtension
     {
         return value switch
         {
-            MouseKeyCode.MouseButton_LEFT => Resources.MouseLeftTitle,
-            MouseKeyCode.MouseButton_RIGHT => Resources.MouseRightTitle,
-            MouseKeyCode.MouseButton_MIDDLE => Resources.MouseMiddleTitle,
-            MouseKeyCode.MouseButton_4 => Resources.Mouse4Title,
-            MouseKeyCode.MouseButton_5 => Resources.Mouse5Title,
-            MouseKeyCode.MouseButton_DPI => "DPI",
+            MouseKeyCode.LeftButton => Resources.MouseLeftTitle,
+            MouseKeyCode.RightButton => Resources.MouseRightTitle,
+            MouseKeyCode.MiddleButton => Resources.MouseMiddleTitle,
+            MouseKeyCode.BackButton => Resources.Mouse4Title,
+            MouseKeyCode.ForwardButton => Resources.Mouse5Title,
+            MouseKeyCode.DpiButton => "DPI",
             _ => value.ToString().ToUpper()
         };
     }
@@ -49,12 +49,12 @@ internal static class MouseKeyCodeExtension
     {
         return value switch
         {
-            MouseKeyCode.MouseButton_LEFT => Resources.MouseLeftShort,
-            MouseKeyCode.MouseButton_RIGHT => Resources.MouseRightShort,
-            MouseKeyCode.MouseButton_MIDDLE => Resources.MouseMiddleShort,
-            MouseKeyCode.MouseButton_4 => Resources.Mouse4Short,
-            MouseKeyCode.MouseButton_5 => Resources.Mouse5Short,
-            MouseKeyCode.MouseButton_DPI => "DPI",
+            MouseKeyCode.LeftButton => Resources.MouseLeftShort,
+            MouseKeyCode.RightButton => Resources.MouseRightShort,
+            MouseKeyCode.MiddleButton => Resources.MouseMiddleShort,
+            MouseKeyCode.BackButton => Resources.Mouse4Short,
+            MouseKeyCode.ForwardButton => Resources.Mouse5Short,
+            MouseKeyCode.DpiButton => "DPI",
             _ => value.ToString().ToUpper()
         };
     }

@@ -17,13 +17,13 @@ internal static class ProductCategoryExtension
     {
         return category switch
         {
-            ProductCategory.Category_Keyboard => "avares://BELDATIX/Assets/Icons/icon-device-keyboard.svg",
-            ProductCategory.Category_Mouse => "avares://BELDATIX/Assets/Icons/icon-device-mouse.svg",
-            ProductCategory.Category_Microphone => "avares://BELDATIX/Assets/Icons/icon-device-microphone.svg",
+            ProductCategory.Keyboard => "avares://BELDATIX/Assets/Icons/icon-device-keyboard.svg",
+            ProductCategory.Mouse => "avares://BELDATIX/Assets/Icons/icon-device-mouse.svg",
+            ProductCategory.Microphone => "avares://BELDATIX/Assets/Icons/icon-device-microphone.svg",
             ProductCategory.Category_HeadsetDock => "avares://BELDATIX/Assets/Icons/icon-device-headset.svg",
-            ProductCategory.Category_Headset => "avares://BELDATIX/Assets/Icons/icon-device-headset.svg",
-            ProductCategory.Category_RemoteControl => "avares://BELDATIX/Assets/Icons/icon-device-gamepad.svg",
-            ProductCategory.Category_InstantPair => "avares://BELDATIX/Assets/Icons/icon-device-instant-pair.svg",
+            ProductCategory.Headset => "avares://BELDATIX/Assets/Icons/icon-device-headset.svg",
+            ProductCategory.Gamepad => "avares://BELDATIX/Assets/Icons/icon-device-gamepad.svg",
+            ProductCategory.Dongle3in1 => "avares://BELDATIX/Assets/Icons/icon-device-instant-pair.svg",
             _ => throw new ArgumentOutOfRangeException(nameof(category), $"No SVG path defined for {category}")
         };
     }
@@ -36,12 +36,12 @@ internal static class ProductCategoryExtension
     {
         return category switch
         {
-            ProductCategory.Category_Keyboard => Resources.Keyboard,
-            ProductCategory.Category_Mouse => Resources.Mouse,
-            ProductCategory.Category_Microphone => Resources.Microphone,
+            ProductCategory.Keyboard => Resources.Keyboard,
+            ProductCategory.Mouse => Resources.Mouse,
+            ProductCategory.Microphone => Resources.Microphone,
             ProductCategory.Category_HeadsetDock => Resources.Headset,
-            ProductCategory.Category_Headset => Resources.Headset,
-            ProductCategory.Category_RemoteControl => "Gamepad",
+            ProductCategory.Headset => Resources.Headset,
+            ProductCategory.Gamepad => "Gamepad",
             _ => throw new ArgumentOutOfRangeException(nameof(category), $"No Category Name defined for {category}")
         };
     }

@@ -40,52 +40,52 @@ public static class QuickSelectActionExtension
         {
             QuickSelectAction.KeyboardWASD =>
 			[
-				KeyboardKeyCode.KeyboardKey_W,
-				KeyboardKeyCode.KeyboardKey_A,
-				KeyboardKeyCode.KeyboardKey_S,
-				KeyboardKeyCode.KeyboardKey_D
+				KeyboardKeyCode.W,
+				KeyboardKeyCode.A,
+				KeyboardKeyCode.S,
+				KeyboardKeyCode.D
 			],
             QuickSelectAction.KeyboardQWER =>
             [
-                KeyboardKeyCode.KeyboardKey_Q,
-                KeyboardKeyCode.KeyboardKey_W,
-                KeyboardKeyCode.KeyboardKey_E,
-                KeyboardKeyCode.KeyboardKey_R
+                KeyboardKeyCode.Q,
+                KeyboardKeyCode.W,
+                KeyboardKeyCode.E,
+                KeyboardKeyCode.R
             ],
             QuickSelectAction.KeyboardNumbers =>
             [
-                KeyboardKeyCode.KeyboardKey_0,
-                KeyboardKeyCode.KeyboardKey_1,
-                KeyboardKeyCode.KeyboardKey_2,
-                KeyboardKeyCode.KeyboardKey_3,
-                KeyboardKeyCode.KeyboardKey_4,
-                KeyboardKeyCode.KeyboardKey_5,
-                KeyboardKeyCode.KeyboardKey_6,
-                KeyboardKeyCode.KeyboardKey_7,
-                KeyboardKeyCode.KeyboardKey_8,
-                KeyboardKeyCode.KeyboardKey_9
+                KeyboardKeyCode.E0,
+                KeyboardKeyCode.E1,
+                KeyboardKeyCode.E2,
+                KeyboardKeyCode.E3,
+                KeyboardKeyCode.E4,
+                KeyboardKeyCode.E5,
+                KeyboardKeyCode.E6,
+                KeyboardKeyCode.E7,
+                KeyboardKeyCode.E8,
+                KeyboardKeyCode.E9
             ],
             QuickSelectAction.KeyboardArrows =>
             [
-                KeyboardKeyCode.KeyboardKey_Up_Arrow,
-                KeyboardKeyCode.KeyboardKey_Down_Arrow,
-                KeyboardKeyCode.KeyboardKey_Left_Arrow,
-                KeyboardKeyCode.KeyboardKey_Right_Arrow
+                KeyboardKeyCode.Up,
+                KeyboardKeyCode.Down,
+                KeyboardKeyCode.Left,
+                KeyboardKeyCode.Right
             ],
             QuickSelectAction.KeyboardFunctions =>
             [
-                KeyboardKeyCode.KeyboardKey_F1,
-                KeyboardKeyCode.KeyboardKey_F2,
-                KeyboardKeyCode.KeyboardKey_F3,
-                KeyboardKeyCode.KeyboardKey_F4,
-                KeyboardKeyCode.KeyboardKey_F5,
-                KeyboardKeyCode.KeyboardKey_F6,
-                KeyboardKeyCode.KeyboardKey_F7,
-                KeyboardKeyCode.KeyboardKey_F8,
-                KeyboardKeyCode.KeyboardKey_F9,
-                KeyboardKeyCode.KeyboardKey_F10,
-                KeyboardKeyCode.KeyboardKey_F11,
-                KeyboardKeyCode.KeyboardKey_F12
+                KeyboardKeyCode.F1,
+                KeyboardKeyCode.F2,
+                KeyboardKeyCode.F3,
+                KeyboardKeyCode.F4,
+                KeyboardKeyCode.F5,
+                KeyboardKeyCode.F6,
+                KeyboardKeyCode.F7,
+                KeyboardKeyCode.F8,
+                KeyboardKeyCode.F9,
+                KeyboardKeyCode.F10,
+                KeyboardKeyCode.F11,
+                KeyboardKeyCode.F12
             ],
             _ => throw new NotImplementedException(
                 $"No key codes defined for {quickSelectAction}")

@@ -118,6 +118,7 @@ public enum KeyboardKeyCode : byte
   F22 = 113,
   F23 = 114,
   F24 = 115,
+  Mute = 127,
   Ro = 135,
   Katakanahiragana = 136,
   Yen = 137,

@@ -150,7 +150,7 @@ internal static class Program
         var builder = new FlatBufferBuilder(64);
         IncomingNotification.StartIncomingNotification(builder);
         var notification = IncomingNotification.EndIncomingNotification(builder);
-        return [13, (byte)Notification.NotificationTypeConnected, 0, .. Finish(builder, baseId, Action.IncomingNotification, notification.Value)];
+        return [13, (byte)Notification.DeviceAdded, 0, .. Finish(builder, baseId, Action.IncomingNotification, notification.Value)];
     }
 
     private static byte[] Finish(FlatBufferBuilder builder, ulong baseId, Action actionType, int action)

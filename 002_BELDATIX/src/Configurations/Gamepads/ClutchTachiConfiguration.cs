@@ -32,8 +32,8 @@ namespace BELDATIX.Configurations.Gamepads
         /// </summary>
         private static readonly GamePadDestinationKeyCode[] _keys =
         [
-            GamePadDestinationKeyCode.LeftBumper, GamePadDestinationKeyCode.LeftStickUp, GamePadDestinationKeyCode.RightBumper, GamePadDestinationKeyCode.Y,
-            GamePadDestinationKeyCode.LeftStickLeft, GamePadDestinationKeyCode.LeftStickDown, GamePadDestinationKeyCode.LeftStickRight, GamePadDestinationKeyCode.X,
+            GamePadDestinationKeyCode.LeftBumper, GamePadDestinationKeyCode.DPadUp, GamePadDestinationKeyCode.RightBumper, GamePadDestinationKeyCode.Y,
+            GamePadDestinationKeyCode.DPadLeft, GamePadDestinationKeyCode.DPadDown, GamePadDestinationKeyCode.DPadRight, GamePadDestinationKeyCode.X,
             GamePadDestinationKeyCode.LeftTrigger, GamePadDestinationKeyCode.A, GamePadDestinationKeyCode.B, GamePadDestinationKeyCode.RightTrigger,
         ];
 
@@ -80,7 +80,7 @@ namespace BELDATIX.Configurations.Gamepads
         /// The effects the Clutch Tachi lighting page offers.
         /// </summary>
         public ObservableCollection<EffectType> GetSupportSWEffects() =>
-            [EffectType.Solid, EffectType.Breathing, EffectType.Wave, EffectType.SpectramWave];
+            [EffectType.Solid, EffectType.Breathing, EffectType.Wave, EffectType.SpectrumWave];
 
         #endregion
 

@@ -48,14 +48,14 @@ namespace BELDATIX.Configurations.Headsets
         public Bitmap GetAudioLayoutImage(CommunicationHub.SKUColor colorCode) =>
             colorCode switch
             {
-                CommunicationHub.SKUColor.Color_Black => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackBlack.png")),
-                CommunicationHub.SKUColor.Color_White => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/WhiteWhite.png")),
-                CommunicationHub.SKUColor.Color_Red => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackRed.png")),
-                CommunicationHub.SKUColor.Color_Blue => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackBlue.png")),
-                CommunicationHub.SKUColor.Color_Pink => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/WhitePink.png")),
-                CommunicationHub.SKUColor.Color_GRAY_RED => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/GrayRed.png")),
-                CommunicationHub.SKUColor.Color_SQUAD_BLUE => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/WhiteBlue.png")),
-                CommunicationHub.SKUColor.Color_SQUAD_PURPLE => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackPurple.png")),
+                CommunicationHub.SKUColor.BlackBlack => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackBlack.png")),
+                CommunicationHub.SKUColor.WhiteWhite => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/WhiteWhite.png")),
+                CommunicationHub.SKUColor.BlackRed => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackRed.png")),
+                CommunicationHub.SKUColor.BlackBlue => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackBlue.png")),
+                CommunicationHub.SKUColor.WhitePink => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/WhitePink.png")),
+                CommunicationHub.SKUColor.GrayRed => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/GrayRed.png")),
+                CommunicationHub.SKUColor.WhiteBlue => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/WhiteBlue.png")),
+                CommunicationHub.SKUColor.BlackPurple => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackPurple.png")),
                 _ => Extension.GetBitmap(new Uri("avares://BELDATIX.Assets/Headsets/Cloud3/BlackBlack.png")),
             };
 

@@ -101,12 +101,12 @@ namespace BELDATIX.Configurations.Headsets
         public Bitmap GetAudioLayoutImage(CommunicationHub.SKUColor skuColor) =>
             skuColor switch
             {
-                CommunicationHub.SKUColor.Color_Black => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Black.png")),
-                CommunicationHub.SKUColor.Color_Red => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Red.png")),
-                CommunicationHub.SKUColor.Color_White => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/White.png")),
-                CommunicationHub.SKUColor.Color_Blue => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Blue.png")),
-                CommunicationHub.SKUColor.Color_Pink => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Pink.png")),
-                CommunicationHub.SKUColor.Color_Purple => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Purple.png")),
+                CommunicationHub.SKUColor.BlackBlack => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Black.png")),
+                CommunicationHub.SKUColor.BlackRed => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Red.png")),
+                CommunicationHub.SKUColor.WhiteWhite => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/White.png")),
+                CommunicationHub.SKUColor.BlackBlue => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Blue.png")),
+                CommunicationHub.SKUColor.WhitePink => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Pink.png")),
+                CommunicationHub.SKUColor.PurplePurple => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Purple.png")),
                 _ => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3SWireless/Black.png")),
             };
 

@@ -75,8 +75,8 @@ namespace BELDATIX.Configurations.Headsets
         public Bitmap GetAudioLayoutImage(CommunicationHub.SKUColor colorCode) =>
                 colorCode switch
                 {
-                    CommunicationHub.SKUColor.Color_Black => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3Wireless/Black.png")),
-                    CommunicationHub.SKUColor.Color_Red => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3Wireless/Red.png")),
+                    CommunicationHub.SKUColor.BlackBlack => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3Wireless/Black.png")),
+                    CommunicationHub.SKUColor.BlackRed => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3Wireless/Red.png")),
                     _ => Extension.GetBitmap(new("avares://BELDATIX.Assets/Headsets/Cloud3Wireless/Black.png")),
                 };
 

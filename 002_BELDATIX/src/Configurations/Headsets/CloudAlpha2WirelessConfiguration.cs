@@ -345,13 +345,13 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
     return new ObservableCollection<EffectType>()
     {
       EffectType.Off,
-      EffectType.Static,
+      EffectType.Solid,
       EffectType.Shining,
       EffectType.Notice,
       EffectType.Meteor,
       EffectType.Rainbow,
       EffectType.Graffiti,
-      EffectType.Twinkle,
+      EffectType.Twilight,
       EffectType.PowerOnReturn
     };
   }
@@ -365,12 +365,12 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
   {
     return new ObservableCollection<KeyElement>()
     {
-      CommonUtils.CreateKeyElementWithColor(new Point(149.0, 1250.0), new Size(380.0, 265.0), CommonUtils.CreateKeyAssignment(CommunicationHub.MediaDACSourceKeyCode.MediaDACSourceDedicateCall, false), true, null, CommunicationHub.MediaDACSourceKeyCode.MediaDACSourceDedicateCall.GetOriginColor()),
-      CommonUtils.CreateKeyElementWithColor(new Point(562.0, 1250.0), new Size(380.0, 265.0), CommonUtils.CreateKeyAssignment(CommunicationHub.MediaDACSourceKeyCode.MediaDACSourceDedicateDial, false), true, null, CommunicationHub.MediaDACSourceKeyCode.MediaDACSourceDedicateDial.GetOriginColor()),
-      CommonUtils.CreateKeyElementWithColor(new Point(975.0, 1250.0), new Size(380.0, 265.0), CommonUtils.CreateKeyAssignment(CommunicationHub.MediaDACSourceKeyCode.MediaDACSourceDedicateHangup, false), true, null, CommunicationHub.MediaDACSourceKeyCode.MediaDACSourceDedicateHangup.GetOriginColor()),
-      CommonUtils.CreateKeyElementWithColor(new Point(149.0, 1547.0), new Size(380.0, 265.0), CommonUtils.CreateKeyAssignment(CommunicationHub.MediaDACSourceKeyCode.MediaDACSourceDedicatePlayPause, false), true, null, CommunicationHub.MediaDACSourceKeyCode.MediaDACSourceDedicatePlayPause.GetOriginColor()),
-      CommonUtils.CreateKeyElementWithColor(new Point(562.0, 1547.0), new Size(380.0, 265.0), CommonUtils.CreateKeyAssignment(CommunicationHub.MediaDACSourceKeyCode.MediaDACSourceDedicatePrevious, false), true, null, CommunicationHub.MediaDACSourceKeyCode.MediaDACSourceDedicatePrevious.GetOriginColor()),
-      CommonUtils.CreateKeyElementWithColor(new Point(975.0, 1547.0), new Size(380.0, 265.0), CommonUtils.CreateKeyAssignment(CommunicationHub.MediaDACSourceKeyCode.MediaDACSourceDedicateNext, false), true, null, CommunicationHub.MediaDACSourceKeyCode.MediaDACSourceDedicateNext.GetOriginColor())
+      CommonUtils.CreateKeyElementWithColor(new Point(149.0, 1250.0), new Size(380.0, 265.0), CommonUtils.CreateKeyAssignment(CommunicationHub.MediaDACSourceKeyCode.Custom1, false), true, null, CommunicationHub.MediaDACSourceKeyCode.Custom1.GetOriginColor()),
+      CommonUtils.CreateKeyElementWithColor(new Point(562.0, 1250.0), new Size(380.0, 265.0), CommonUtils.CreateKeyAssignment(CommunicationHub.MediaDACSourceKeyCode.Custom2, false), true, null, CommunicationHub.MediaDACSourceKeyCode.Custom2.GetOriginColor()),
+      CommonUtils.CreateKeyElementWithColor(new Point(975.0, 1250.0), new Size(380.0, 265.0), CommonUtils.CreateKeyAssignment(CommunicationHub.MediaDACSourceKeyCode.Custom3, false), true, null, CommunicationHub.MediaDACSourceKeyCode.Custom3.GetOriginColor()),
+      CommonUtils.CreateKeyElementWithColor(new Point(149.0, 1547.0), new Size(380.0, 265.0), CommonUtils.CreateKeyAssignment(CommunicationHub.MediaDACSourceKeyCode.Custom4, false), true, null, CommunicationHub.MediaDACSourceKeyCode.Custom4.GetOriginColor()),
+      CommonUtils.CreateKeyElementWithColor(new Point(562.0, 1547.0), new Size(380.0, 265.0), CommonUtils.CreateKeyAssignment(CommunicationHub.MediaDACSourceKeyCode.Custom5, false), true, null, CommunicationHub.MediaDACSourceKeyCode.Custom5.GetOriginColor()),
+      CommonUtils.CreateKeyElementWithColor(new Point(975.0, 1547.0), new Size(380.0, 265.0), CommonUtils.CreateKeyAssignment(CommunicationHub.MediaDACSourceKeyCode.Custom6, false), true, null, CommunicationHub.MediaDACSourceKeyCode.Custom6.GetOriginColor())
     };
   }
 

@@ -142,9 +142,9 @@ namespace BELDATIX.Configurations.Headsets
         {
             return colorCode switch
             {
-                CommunicationHub.SKUColor.Black => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_Black.png").GetBitmap(),
-                CommunicationHub.SKUColor.White => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_White.png").GetBitmap(),
-                CommunicationHub.SKUColor.Purple => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_Purple.png").GetBitmap(),
+                CommunicationHub.SKUColor.BlackBlack => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_Black.png").GetBitmap(),
+                CommunicationHub.SKUColor.WhiteWhite => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_White.png").GetBitmap(),
+                CommunicationHub.SKUColor.PurplePurple => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_Purple.png").GetBitmap(),
                 _ => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_Black.png").GetBitmap()
             };
         }
@@ -247,9 +247,9 @@ namespace BELDATIX.Configurations.Headsets
         {
             return skuColor switch
             {
-                CommunicationHub.SKUColor.Black => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_Black.png").GetBitmap(),
-                CommunicationHub.SKUColor.White => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_White.png").GetBitmap(),
-                CommunicationHub.SKUColor.Purple => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_Purple.png").GetBitmap(),
+                CommunicationHub.SKUColor.BlackBlack => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_Black.png").GetBitmap(),
+                CommunicationHub.SKUColor.WhiteWhite => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_White.png").GetBitmap(),
+                CommunicationHub.SKUColor.PurplePurple => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_Purple.png").GetBitmap(),
                 _ => new Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_Black.png").GetBitmap()
             };
         }
@@ -281,8 +281,8 @@ namespace BELDATIX.Configurations.Headsets
         {
             return new ObservableCollection<EffectType>()
             {
-                EffectType.Static,
-                EffectType.Breathe,
+                EffectType.Solid,
+                EffectType.Breathing,
                 EffectType.InstantStatic,
                 EffectType.Flash,
                 EffectType.Spectrum,
@@ -300,8 +300,8 @@ namespace BELDATIX.Configurations.Headsets
         {
             return new ObservableCollection<EffectType>()
             {
-                EffectType.Static,
-                EffectType.Breathe,
+                EffectType.Solid,
+                EffectType.Breathing,
                 EffectType.Flash,
                 EffectType.Spectrum,
                 EffectType.Sonar
@@ -319,8 +319,8 @@ namespace BELDATIX.Configurations.Headsets
 
             return new Dictionary<EffectType, ILightConfiguration.HWEffectConfiguration>
             {
-                { EffectType.Static, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true, IsSupportSpeedChanged = true, DurationRange = durationRange } },
-                { EffectType.Breathe, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true, IsSupportSpeedChanged = true, DurationRange = durationRange } },
+                { EffectType.Solid, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true, IsSupportSpeedChanged = true, DurationRange = durationRange } },
+                { EffectType.Breathing, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true, IsSupportSpeedChanged = true, DurationRange = durationRange } },
                 { EffectType.Flash, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true, IsSupportSpeedChanged = false, DurationRange = durationRange } },
                 { EffectType.Spectrum, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = false, IsSupportSpeedChanged = true, DurationRange = durationRange } },
                 { EffectType.Sonar, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = false, IsSupportSpeedChanged = true, DurationRange = durationRange } }

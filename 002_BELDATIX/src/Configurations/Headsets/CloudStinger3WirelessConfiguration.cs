@@ -104,9 +104,9 @@ namespace BELDATIX.Configurations.Headsets
         {
             _pid = product switch
             {
-                CommunicationHub.Products.CLOUD_III_WIRELESS_CORHV => PID_STINGER_3_WIRELESS_PC,
-                CommunicationHub.Products.CLOUD_III_WIRELESS_CHS  => PID_STINGER_3_WIRELESS_XBOX,
-                CommunicationHub.Products.CLOUD_III_WIRELESS_CPHS  => PID_STINGER_3_WIRELESS_PS,
+                CommunicationHub.Products.CloudStinger3WirelessPC => PID_STINGER_3_WIRELESS_PC,
+                CommunicationHub.Products.CloudXStinger3WirelessXbox  => PID_STINGER_3_WIRELESS_XBOX,
+                CommunicationHub.Products.CloudStinger3WirelessPS  => PID_STINGER_3_WIRELESS_PS,
                 _ => throw new NotSupportedException()
             };
         }

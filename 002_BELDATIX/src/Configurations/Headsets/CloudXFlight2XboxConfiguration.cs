@@ -81,8 +81,8 @@ namespace BELDATIX.Configurations.Headsets
         {
             return colorCode switch
             {
-                SKUColor.Black => Extension.GetBitmap(new System.Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_Black.png")),
-                SKUColor.White => Extension.GetBitmap(new System.Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_White.png")),
+                SKUColor.BlackBlack => Extension.GetBitmap(new System.Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_Black.png")),
+                SKUColor.WhiteWhite => Extension.GetBitmap(new System.Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_White.png")),
                 _ => Extension.GetBitmap(new System.Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Audios_Black.png")),
             };
         }
@@ -193,11 +193,11 @@ namespace BELDATIX.Configurations.Headsets
         /// </summary>
         public Bitmap GetLightLayoutImage( CountryCode countryCode, SKUColor skuColor)
         {
-            if (skuColor == SKUColor.Black)
+            if (skuColor == SKUColor.BlackBlack)
             {
                 return Extension.GetBitmap(new System.Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_Black.png"));
             }
-            if (skuColor == SKUColor.White)
+            if (skuColor == SKUColor.WhiteWhite)
             {
                 return Extension.GetBitmap(new System.Uri("avares://BELDATIX.Assets/Headsets/CloudFlight2/Lights_White.png"));
             }
@@ -256,13 +256,13 @@ namespace BELDATIX.Configurations.Headsets
             return new ObservableCollection<EffectType>()
             {
                 EffectType.NONE,
-                EffectType.COLOR_BREATHING,
+                EffectType.Breathing,
                 EffectType.DOUBLE_COLOR_BREATHING,
                 EffectType.TRI_COLOR_BREATHING,
                 EffectType.RAINBOW_SPECTRUM,
                 EffectType.HYPERION_BACKGROUND,
                 EffectType.REACTIVE_MIX,
-                EffectType.MONO_COLOR,
+                EffectType.Solid,
                 EffectType.RAINBOW_RIPPLE,
             };
         }
@@ -276,7 +276,7 @@ namespace BELDATIX.Configurations.Headsets
             return new ObservableCollection<EffectType>()
             {
                 EffectType.NONE,
-                EffectType.COLOR_BREATHING,
+                EffectType.Breathing,
                 EffectType.TRI_COLOR_BREATHING,
                 EffectType.RAINBOW_SPECTRUM,
                 EffectType.RAINBOW_RIPPLE,
@@ -297,7 +297,7 @@ namespace BELDATIX.Configurations.Headsets
             return new Dictionary<EffectType, ILightConfiguration.HWEffectConfiguration>()
             {
                 { EffectType.NONE, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true,IsSupportSpeedChanged= true, DurationRange = durationRange } },
-                { EffectType.COLOR_BREATHING, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true, IsSupportSpeedChanged = true, DurationRange = durationRange } },
+                { EffectType.Breathing, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true, IsSupportSpeedChanged = true, DurationRange = durationRange } },
                 { EffectType.TRI_COLOR_BREATHING, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged= true,IsSupportSpeedChanged = false,DurationRange = durationRange } },
                 { EffectType.RAINBOW_SPECTRUM, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged= false,IsSupportSpeedChanged = true,DurationRange = durationRange} },
                 { EffectType.RAINBOW_RIPPLE, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = false,IsSupportSpeedChanged= true,DurationRange = durationRange } },

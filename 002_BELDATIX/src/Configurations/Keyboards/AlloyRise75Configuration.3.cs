@@ -23,7 +23,7 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         // reading order on the board. Each coordinate pair is the top-left corner and the size in
         // preview pixels. A standard key is 78 wide, and neighbours sit about 80 to 81 apart, so
         // gaps are 2 to 3 pixels.
-        result.Add( CreateKeyElement(new(286, 45), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.ESCAPE, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(286, 45), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Esc, false, false, "", null ), true));
         // F1 starts at 386, 100 pixels after Esc at 286. That is a 22 pixel gap beyond the normal
         // pitch, which separates Esc from the F1 to F4 block.
         result.Add( CreateKeyElement(new(386, 45), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.F1, false, false, "", null ), true));
@@ -45,36 +45,36 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         result.Add( CreateKeyElement(new(1314, 45), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.F12, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg" ), true));
         result.Add( CreateKeyElement(new(1415, 45), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.F13, false, false, "", null ), true));
         // Row 2: ~ 1 2 3 4 5 6 7 8 9 0 - = YEN BACKSPACE HOME
-        result.Add( CreateKeyElement(new(286, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.GRAVE_TILDE, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(286, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Grave, false, false, "", null ), true));
         // The digit keys, RIGHT_SHIFT, SPACEBAR and Function pass true as the second flag, while
         // the rest of the layout passes false. Digits also pass their own printed digit as the
         // label.
-        result.Add( CreateKeyElement(new(367, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.ONE_EXCLAMATION, false, true, "1", null ), true));
-        result.Add( CreateKeyElement(new(448, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.TWO_AT, false, true, "2", null ), true));
-        result.Add( CreateKeyElement(new(529, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.THREE_HASH, false, true, "3", null ), true));
-        result.Add( CreateKeyElement(new(610, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.FOUR_DOLLAR, false, true, "4", null ), true));
-        result.Add( CreateKeyElement(new(690, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.FIVE_PERCENT, false, true, "5", null ), true));
-        result.Add( CreateKeyElement(new(770, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.SIX_CARET, false, true, "6", null ), true));
-        result.Add( CreateKeyElement(new(851, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.SEVEN_AMPERSAND, false, true, "7", null ), true));
-        result.Add( CreateKeyElement(new(932, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.EIGHT_ASTERISK, false, true, "8", null ), true));
-        result.Add( CreateKeyElement(new(1012, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.NINE_OPEN_ROUND_BRACKET, false, true, "9", null ), true));
-        result.Add( CreateKeyElement(new(1092, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.ZERO_CLOSE_ROUND_BRACKET, false, true, "0", null ), true));
-        result.Add( CreateKeyElement(new(1173, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.MINUS_UNDERSCORE, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(367, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.E1, false, true, "1", null ), true));
+        result.Add( CreateKeyElement(new(448, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.E2, false, true, "2", null ), true));
+        result.Add( CreateKeyElement(new(529, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.E3, false, true, "3", null ), true));
+        result.Add( CreateKeyElement(new(610, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.E4, false, true, "4", null ), true));
+        result.Add( CreateKeyElement(new(690, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.E5, false, true, "5", null ), true));
+        result.Add( CreateKeyElement(new(770, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.E6, false, true, "6", null ), true));
+        result.Add( CreateKeyElement(new(851, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.E7, false, true, "7", null ), true));
+        result.Add( CreateKeyElement(new(932, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.E8, false, true, "8", null ), true));
+        result.Add( CreateKeyElement(new(1012, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.E9, false, true, "9", null ), true));
+        result.Add( CreateKeyElement(new(1092, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.E0, false, true, "0", null ), true));
+        result.Add( CreateKeyElement(new(1173, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Minus, false, false, "", null ), true));
         // This and the other keys whose printed symbol moves between national layouts take their
         // name from KeyboardSymbolHelper for the current countryCode, instead of a fixed string.
         // The same holds for YEN, both square brackets, NON_US_HASH_TILDE, RO and
         // KATAKANA_HIRAGANA.
-        result.Add( CreateKeyElement(new(1253, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.EQUAL_PLUS, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.EQUAL_PLUS, countryCode), false, false, "", null ), true));
-        result.Add( CreateKeyElement(new(1333, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.YEN, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.YEN, countryCode), false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(1253, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Equal, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.Equal, countryCode), false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(1333, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Yen, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.Yen, countryCode), false, false, "", null ), true));
         // BACKSPACE is the only entry in the layout whose final argument is false; every other key
         // passes true. Its label string "DEL" differs from its key code name.
-        result.Add( CreateKeyElement(new(1414, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.BACKSPACE, false, false, "DEL", null), false));
+        result.Add( CreateKeyElement(new(1414, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Backspace, false, false, "DEL", null), false));
         // The right-hand column sits at x 1514, which is 100 pixels after BACKSPACE at 1414. HOME,
         // PAGE_UP and PAGE_DOWN in the rows below carry the label strings "END", "INS" and "PRNT"
         // respectively.
-        result.Add( CreateKeyElement(new(1514, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.HOME, false, false, "END", null ), true));
+        result.Add( CreateKeyElement(new(1514, 154), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Home, false, false, "END", null ), true));
         // Row 3: TAB Q W E R T Y U I O P [ ] ENTER PAGE_UP
-        result.Add( CreateKeyElement(new(286, 235), new(117, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.TAB, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(286, 235), new(117, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Tab, false, false, "", null ), true));
         result.Add( CreateKeyElement(new(408, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Q, false, false, "", null ), true));
         result.Add( CreateKeyElement(new(488, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.W, false, false, "", null ), true));
         result.Add( CreateKeyElement(new(569, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.E, false, false, "", null ), true));
@@ -87,14 +87,14 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         // P and the two square-bracket keys carry the brightness icons (auto, down, up). Each icon
         // is tied to its key code here, so reordering these entries does not move the icons.
         result.Add( CreateKeyElement(new(1132, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.P, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-auto-fn-layer.svg" ), true));
-        result.Add( CreateKeyElement(new(1213, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.OPEN_SQUARE_BRACKET, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.OPEN_SQUARE_BRACKET, countryCode), false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg" ), true));
-        result.Add( CreateKeyElement(new(1294, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.CLOSE_SQUARE_BRACKET, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.CLOSE_SQUARE_BRACKET, countryCode), false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg" ), true));
+        result.Add( CreateKeyElement(new(1213, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Leftbrace, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.Leftbrace, countryCode), false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg" ), true));
+        result.Add( CreateKeyElement(new(1294, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Rightbrace, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.Rightbrace, countryCode), false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg" ), true));
         // ENTER is 116 wide and 157 high, so it spans rows 3 and 4: 235 + 157 = 392, matching the
         // bottom of row 4 at 315 + 78 = 393. For this reason row 4 adds no Enter entry of its own.
-        result.Add( CreateKeyElement(new(1374, 235), new(116, 157), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.ENTER, false, false, "", null ), true));
-        result.Add( CreateKeyElement(new(1514, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.PAGE_UP, false, false, "INS", null ), true));
+        result.Add( CreateKeyElement(new(1374, 235), new(116, 157), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Enter, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(1514, 235), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Pageup, false, false, "INS", null ), true));
         // Row 4: CAPS A S D F G H J K L ; ' # PAGE_DOWN
-        result.Add( CreateKeyElement(new(286, 315), new(136, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.CAPS_LOCK, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(286, 315), new(136, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Capslock, false, false, "", null ), true));
         result.Add( CreateKeyElement(new(428, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.A, false, false, "", null ), true));
         result.Add( CreateKeyElement(new(508, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.S, false, false, "", null ), true));
         result.Add( CreateKeyElement(new(588, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.D, false, false, "", null ), true));
@@ -106,12 +106,12 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         // L, the semicolon key and the quote key carry the media icons for previous, play/pause
         // and next, in that order from left to right.
         result.Add( CreateKeyElement(new(1072, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.L, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg" ), true));
-        result.Add( CreateKeyElement(new(1152, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.SEMICOLON_COLON, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg" ), true));
-        result.Add( CreateKeyElement(new(1233, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.SINGLE_QUOTE_DOUBLE_QUOTE, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg" ), true));
-        result.Add( CreateKeyElement(new(1313, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.NON_US_HASH_TILDE, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.NON_US_HASH_TILDE, countryCode), false, false, "", null ), true));
-        result.Add( CreateKeyElement(new(1515, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.PAGE_DOWN, false, false, "PRNT", null ), true));
+        result.Add( CreateKeyElement(new(1152, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Semicolon, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg" ), true));
+        result.Add( CreateKeyElement(new(1233, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Apostrophe, false, false, "", "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg" ), true));
+        result.Add( CreateKeyElement(new(1313, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.NonUsHash, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.NonUsHash, countryCode), false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(1515, 315), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Pagedown, false, false, "PRNT", null ), true));
         // Row 5: LSHIFT Z X C V B N M , . / RO RSHIFT UP
-        result.Add( CreateKeyElement(new(286, 395), new(158, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.LEFT_SHIFT, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(286, 395), new(158, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Leftshift, false, false, "", null ), true));
         result.Add( CreateKeyElement(new(447, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Z, false, false, "", null ), true));
         result.Add( CreateKeyElement(new(527, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.X, false, false, "", null ), true));
         result.Add( CreateKeyElement(new(608, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.C, false, false, "", null ), true));
@@ -119,29 +119,29 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         result.Add( CreateKeyElement(new(769, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.B, false, false, "", null ), true));
         result.Add( CreateKeyElement(new(850, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.N, false, false, "", null ), true));
         result.Add( CreateKeyElement(new(930, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.M, false, false, "", null ), true));
-        result.Add( CreateKeyElement(new(1011, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.COMMA_LEFT_ANGLE_BRACKET, false, false, "", null ), true));
-        result.Add( CreateKeyElement(new(1092, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.PERIOD_RIGHT_ANGLE_BRACKET, false, false, "", null ), true));
-        result.Add( CreateKeyElement(new(1173, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.SLASH_QUESTION, false, false, "", null ), true));
-        result.Add( CreateKeyElement(new(1253, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.RO, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.RO, countryCode), false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(1011, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Comma, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(1092, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Dot, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(1173, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Slash, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(1253, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Ro, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.Ro, countryCode), false, false, "", null ), true));
         // RIGHT_SHIFT here is a single 78-wide key, because UP follows directly at x 1414. It
         // carries the profile icon.
-        result.Add( CreateKeyElement(new(1333, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.RIGHT_SHIFT, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg" ), true));
-        result.Add( CreateKeyElement(new(1414, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.UP, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(1333, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Rightshift, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg" ), true));
+        result.Add( CreateKeyElement(new(1414, 395), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Up, false, false, "", null ), true));
         // Row 6: LCTRL LSYSTEM LALT MUHENKAN SPACE HENKAN KATAKANA_HIRAGANA FN LEFT DOWN RIGHT
-        result.Add( CreateKeyElement(new(286, 476), new(97, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.LEFT_CONTROL, false, false, "", null ), true));
-        result.Add( CreateKeyElement(new(387, 476), new(97, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.LEFT_SYSTEM, false, false, "", null ), true));
-        result.Add( CreateKeyElement(new(488, 476), new(97, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.LEFT_ALT, false, false, "", null ), true));
-        result.Add( CreateKeyElement(new(588, 476), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.MUHENKAN, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(286, 476), new(97, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Leftctrl, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(387, 476), new(97, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Leftmeta, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(488, 476), new(97, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Leftalt, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(588, 476), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Noconvert, false, false, "", null ), true));
         // SPACEBAR is 339 wide: it runs from x 668 to 1007, and HENKAN starts at 1012.
-        result.Add( CreateKeyElement(new(668, 476), new(339, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.SPACEBAR, false, true, "SPACE", null ), true));
-        result.Add( CreateKeyElement(new(1012, 476), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.HENKAN, false, false, "", null ), true));
-        result.Add( CreateKeyElement(new(1092, 476), new(97, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.KATAKANA_HIRAGANA, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.KATAKANA_HIRAGANA, countryCode), false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(668, 476), new(339, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Space, false, true, "SPACE", null ), true));
+        result.Add( CreateKeyElement(new(1012, 476), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Convert, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(1092, 476), new(97, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Katakanahiragana, KeyboardSymbolHelper.GetKeyCodeSymbolName( CommunicationHub.KeyboardKeyCode.Katakanahiragana, countryCode), false, false, "", null ), true));
         // Function is the only key created with true as the first flag. It gets the fixed label
         // "FN" rather than a country-dependent symbol.
-        result.Add( CreateKeyElement(new(1193, 476), new(97, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Function, true, true, "FN", null ), true));
+        result.Add( CreateKeyElement(new(1193, 476), new(97, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Fn, true, true, "FN", null ), true));
         // The arrow cluster steps 80 apart from x 1334, so DOWN at 1414 sits directly below UP.
-        result.Add( CreateKeyElement(new(1334, 476), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.LEFT, false, false, "", null ), true));
-        result.Add( CreateKeyElement(new(1414, 476), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.DOWN, false, false, "", null ), true));
-        result.Add( CreateKeyElement(new(1494, 476), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.RIGHT, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(1334, 476), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Left, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(1414, 476), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Down, false, false, "", null ), true));
+        result.Add( CreateKeyElement(new(1494, 476), new(78, 78), CreateKeyAssignment( CommunicationHub.KeyboardKeyCode.Right, false, false, "", null ), true));
     }
 }

@@ -15,7 +15,7 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
     public void Layout88Light(ref System.Collections.ObjectModel.ObservableCollection<LightElement> result)
     {
         // ---------- 第 0 行 ----------
-        result.Add(new LightElement { StartPosition = new Point(286, 45), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Escape, new Point(1, 0)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(286, 45), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.ESC, new Point(1, 0)), FillColorSizeRate = 1 });
         // F1 starts at X 386, 100 units after Escape at 286, where the usual key pitch is about
         // 80. The extra space is the gap between the Escape block and the F1–F4 group. F5 at 730
         // and F9 at 1071 leave the same kind of gap. Grid columns stay consecutive across these
@@ -35,22 +35,22 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         // PrintScreen sits at grid column 14. In rows 1 and 2 the column to the right of the main
         // block is 15, which holds Home and PageUp. Anything that lines up columns across rows
         // must read the grid cell, not count the elements in a row.
-        result.Add(new LightElement { StartPosition = new Point(1415, 45), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.PrintScreen, new Point(14, 0)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1415, 45), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Print, new Point(14, 0)), FillColorSizeRate = 1 });
 
         // ---------- 第 1 行 ----------
-        result.Add(new LightElement { StartPosition = new Point(286, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.GraveTilde, new Point(1, 1)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(367, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.K1, new Point(2, 1)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(448, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.K2, new Point(3, 1)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(529, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.K3, new Point(4, 1)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(610, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.K4, new Point(5, 1)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(690, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.K5, new Point(6, 1)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(770, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.K6, new Point(7, 1)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(851, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.K7, new Point(8, 1)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(932, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.K8, new Point(9, 1)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(1012, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.K9, new Point(10, 1)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(1092, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.K0, new Point(11, 1)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(286, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Tilde, new Point(1, 1)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(367, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Digit1, new Point(2, 1)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(448, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Digit2, new Point(3, 1)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(529, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Digit3, new Point(4, 1)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(610, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Digit4, new Point(5, 1)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(690, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Digit5, new Point(6, 1)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(770, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Digit6, new Point(7, 1)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(851, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Digit7, new Point(8, 1)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(932, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Digit8, new Point(9, 1)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1012, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Digit9, new Point(10, 1)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1092, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Digit0, new Point(11, 1)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(1173, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Minus, new Point(12, 1)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(1253, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Equal, new Point(13, 1)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1253, 154), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Plus, new Point(13, 1)), FillColorSizeRate = 1 });
         // Backspace is 156 wide, two standard 78 widths, yet it takes only grid column 14. The
         // grid cell holds one key per column whatever the key's width.
         result.Add(new LightElement { StartPosition = new Point(1334, 154), Size = new Size(156, 78), Context = new LightKeyCode(LedKeyCode.Backspace, new Point(14, 1)), FillColorSizeRate = 1 });
@@ -70,8 +70,8 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         result.Add(new LightElement { StartPosition = new Point(971, 235), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.I, new Point(9, 2)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(1052, 235), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.O, new Point(10, 2)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(1132, 235), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.P, new Point(11, 2)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(1213, 235), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.BracketLeft, new Point(12, 2)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(1294, 235), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.BracketRight, new Point(13, 2)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1213, 235), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.BracketOpen, new Point(12, 2)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1294, 235), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.BracketClose, new Point(13, 2)), FillColorSizeRate = 1 });
         // Enter is 157 tall, so it runs from row 2 (Y 235) down past row 3 (Y 315) to Y 392. It is
         // entered only once, in row 2. That is why row 3 has no element between NonUsHash and
         // PageDown.
@@ -79,7 +79,7 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         result.Add(new LightElement { StartPosition = new Point(1514, 235), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.PageUp, new Point(15, 2)), FillColorSizeRate = 1 });
 
         // ---------- 第 3 行 ----------
-        result.Add(new LightElement { StartPosition = new Point(286, 315), Size = new Size(136, 78), Context = new LightKeyCode(LedKeyCode.CapsLock, new Point(1, 3)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(286, 315), Size = new Size(136, 78), Context = new LightKeyCode(LedKeyCode.Caps, new Point(1, 3)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(428, 315), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.A, new Point(2, 3)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(508, 315), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.S, new Point(3, 3)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(588, 315), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.D, new Point(4, 3)), FillColorSizeRate = 1 });
@@ -90,21 +90,21 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         result.Add(new LightElement { StartPosition = new Point(991, 315), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.K, new Point(9, 3)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(1072, 315), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.L, new Point(10, 3)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(1152, 315), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Semicolon, new Point(11, 3)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(1233, 315), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Quote, new Point(12, 3)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1233, 315), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.SingleQuote, new Point(12, 3)), FillColorSizeRate = 1 });
         // NonUsHash ends at 1391, and PageDown begins at 1515. The tall Enter fills the space
         // between them at X 1374 to 1490. Any key added to row 3 in that range would be drawn over
         // Enter.
-        result.Add(new LightElement { StartPosition = new Point(1313, 315), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.NonUsHash, new Point(13, 3)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1313, 315), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.K42, new Point(13, 3)), FillColorSizeRate = 1 });
         // PageDown is at X 1515, one unit right of Home and PageUp at 1514. Its grid column is 14
         // here, while Home and PageUp use 15. Anything that groups by grid column will not put
         // PageDown in the same column as Home and PageUp.
-        result.Add(new LightElement { StartPosition = new Point(1515, 315), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.PageDown, new Point(14, 3)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1515, 315), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.PageDn, new Point(14, 3)), FillColorSizeRate = 1 });
 
         // ---------- 第 4 行 ----------
         result.Add(new LightElement { StartPosition = new Point(286, 395), Size = new Size(97, 78), Context = new LightKeyCode(LedKeyCode.LeftShift, new Point(1, 4)), FillColorSizeRate = 1 });
         // LeftShift is 97 wide and leaves room for NonUsBackslash at grid column 2. Every later
         // key in row 4 sits one column further right than it would if this key were absent.
-        result.Add(new LightElement { StartPosition = new Point(386, 395), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.NonUsBackslash, new Point(2, 4)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(386, 395), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.K45, new Point(2, 4)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(468, 395), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Z, new Point(3, 4)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(548, 395), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.X, new Point(4, 4)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(629, 395), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.C, new Point(5, 4)), FillColorSizeRate = 1 });
@@ -113,55 +113,55 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         result.Add(new LightElement { StartPosition = new Point(870, 395), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.N, new Point(8, 4)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(951, 395), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.M, new Point(9, 4)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(1031, 395), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Comma, new Point(10, 4)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(1112, 395), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Period, new Point(11, 4)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1112, 395), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Dot, new Point(11, 4)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(1193, 395), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Slash, new Point(12, 4)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(1273, 395), Size = new Size(136, 78), Context = new LightKeyCode(LedKeyCode.RightShift, new Point(13, 4)), FillColorSizeRate = 1 });
         // ArrowUp shares grid column 14 with PrintScreen. In pixels it lines up with PrintScreen
         // at 1415, and ArrowDown sits just below at 1414.
-        result.Add(new LightElement { StartPosition = new Point(1415, 395), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.ArrowUp, new Point(14, 4)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1415, 395), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Up, new Point(14, 4)), FillColorSizeRate = 1 });
 
         // ---------- 第 5 行 ----------
-        result.Add(new LightElement { StartPosition = new Point(286, 476), Size = new Size(97, 78), Context = new LightKeyCode(LedKeyCode.LeftControl, new Point(1, 5)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(286, 476), Size = new Size(97, 78), Context = new LightKeyCode(LedKeyCode.LeftCtrl, new Point(1, 5)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(387, 476), Size = new Size(97, 78), Context = new LightKeyCode(LedKeyCode.LeftWin, new Point(2, 5)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(488, 476), Size = new Size(97, 78), Context = new LightKeyCode(LedKeyCode.LeftAlt, new Point(3, 5)), FillColorSizeRate = 1 });
         // The space bar is split into three lit segments: SpaceLeft, Space and SpaceRight. They
         // use grid columns 5, 7 and 9, skipping 4, 6 and 8. The spare columns stand for the width
         // each 151-wide segment covers.
         result.Add(new LightElement { StartPosition = new Point(601, 476), Size = new Size(151, 78), Context = new LightKeyCode(LedKeyCode.SpaceLeft, new Point(5, 5)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(762, 476), Size = new Size(151, 78), Context = new LightKeyCode(LedKeyCode.Space, new Point(7, 5)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(762, 476), Size = new Size(151, 78), Context = new LightKeyCode(LedKeyCode.SpaceCenter, new Point(7, 5)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(923, 476), Size = new Size(151, 78), Context = new LightKeyCode(LedKeyCode.SpaceRight, new Point(9, 5)), FillColorSizeRate = 1 });
         // RightAlt follows straight after SpaceRight at grid column 10. Fn is at 11. Column 12 is
         // left empty in this row, and ArrowLeft begins at 13.
         result.Add(new LightElement { StartPosition = new Point(1093, 476), Size = new Size(97, 78), Context = new LightKeyCode(LedKeyCode.RightAlt, new Point(10, 5)), FillColorSizeRate = 1 });
         result.Add(new LightElement { StartPosition = new Point(1193, 476), Size = new Size(97, 78), Context = new LightKeyCode(LedKeyCode.Fn, new Point(11, 5)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(1334, 476), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.ArrowLeft, new Point(13, 5)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(1414, 476), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.ArrowDown, new Point(14, 5)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(1494, 476), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.ArrowRight, new Point(15, 5)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1334, 476), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Left, new Point(13, 5)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1414, 476), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Down, new Point(14, 5)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1494, 476), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Right, new Point(15, 5)), FillColorSizeRate = 1 });
 
         // ---------- 侧灯组 ----------
         // 左侧灯组
-        result.Add(new LightElement { StartPosition = new Point(60, 10), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.LeftLight1, new Point(0, 0)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(60, 60), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.LeftLight2, new Point(0, 1)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(60, 110), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.LeftLight3, new Point(0, 2)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(60, 160), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.LeftLight4, new Point(0, 3)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(60, 210), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.LeftLight5, new Point(0, 4)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(60, 10), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.LeftSide1, new Point(0, 0)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(60, 60), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.LeftSide2, new Point(0, 1)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(60, 110), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.LeftSide3, new Point(0, 2)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(60, 160), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.LeftSide4, new Point(0, 3)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(60, 210), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.LeftSide5, new Point(0, 4)), FillColorSizeRate = 1 });
         // Zone 6 is the only left zone with a fill rate of 1.5; every other element here uses 1.
         // Its matching right zone, 6, uses the same value, so any change should be made to both to
         // keep the strips symmetric.
-        result.Add(new LightElement { StartPosition = new Point(60, 260), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.LeftLight6, new Point(0, 5)), FillColorSizeRate = 1.5 });
+        result.Add(new LightElement { StartPosition = new Point(60, 260), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.LeftSide6, new Point(0, 5)), FillColorSizeRate = 1.5 });
         // The last zone moves in from X 60 to 32 and down to Y 305. This overlaps the 260–310 span
         // of zone 6 by five units. The right strip mirrors this shift outward, from 1785 to 1817.
-        result.Add(new LightElement { StartPosition = new Point(32, 305), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.LeftLight7, new Point(0, 6)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(32, 305), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.LeftSide7, new Point(0, 6)), FillColorSizeRate = 1 });
 
         // 右侧灯组
-        result.Add(new LightElement { StartPosition = new Point(1785, 10), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.RightLight1, new Point(17, 0)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(1785, 60), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.RightLight2, new Point(17, 1)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(1785, 110), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.RightLight3, new Point(17, 2)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(1785, 160), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.RightLight4, new Point(17, 3)), FillColorSizeRate = 1 });
-        result.Add(new LightElement { StartPosition = new Point(1785, 210), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.RightLight5, new Point(17, 4)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1785, 10), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.RightSide1, new Point(17, 0)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1785, 60), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.RightSide2, new Point(17, 1)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1785, 110), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.RightSide3, new Point(17, 2)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1785, 160), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.RightSide4, new Point(17, 3)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1785, 210), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.RightSide5, new Point(17, 4)), FillColorSizeRate = 1 });
         // This value of 1.5 matches left zone 6. The two sides are meant to stay alike in size and
         // fill.
-        result.Add(new LightElement { StartPosition = new Point(1785, 260), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.RightLight6, new Point(17, 5)), FillColorSizeRate = 1.5 });
-        result.Add(new LightElement { StartPosition = new Point(1817, 305), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.RightLight7, new Point(17, 6)), FillColorSizeRate = 1 });
+        result.Add(new LightElement { StartPosition = new Point(1785, 260), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.RightSide6, new Point(17, 5)), FillColorSizeRate = 1.5 });
+        result.Add(new LightElement { StartPosition = new Point(1817, 305), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.RightSide7, new Point(17, 6)), FillColorSizeRate = 1 });
     }
 }

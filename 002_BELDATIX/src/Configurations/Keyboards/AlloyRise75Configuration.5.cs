@@ -20,216 +20,216 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
     {
         // First row
         result.Add(CommonUtils.CreateKeyElement(new Point(286, 45), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_ESCAPE)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Esc)));
         // There is a 100 px step from Escape to F1, against about 81 px between neighbouring F
         // keys; the wider step draws the gap between key groups. F5 and F9 use the same kind of
         // wider step.
         result.Add(CommonUtils.CreateKeyElement(new Point(386, 45), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F1)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F1)));
         result.Add(CommonUtils.CreateKeyElement(new Point(467, 45), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F2)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F2)));
         result.Add(CommonUtils.CreateKeyElement(new Point(548, 45), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F3)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F3)));
         result.Add(CommonUtils.CreateKeyElement(new Point(628, 45), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F4)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F4)));
         result.Add(CommonUtils.CreateKeyElement(new Point(730, 45), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F5)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F5)));
         result.Add(CommonUtils.CreateKeyElement(new Point(810, 45), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F6)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F6)));
         result.Add(CommonUtils.CreateKeyElement(new Point(890, 45), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F7)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F7)));
         result.Add(CommonUtils.CreateKeyElement(new Point(971, 45), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F8)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F8)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1071, 45), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F9)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F9)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1152, 45), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F10)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F10)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1233, 45), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F11)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F11)));
         // The iconUrl argument sets the Fn-layer icon drawn on the key. It does not change the key
         // code.
         result.Add(CommonUtils.CreateKeyElement(new Point(1314, 45), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F12,
-                iconUrl: "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F12,
+                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1415, 45), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F13)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F13)));
 
         // Second row
         result.Add(CommonUtils.CreateKeyElement(new Point(286, 154), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_GRAVE)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Grave)));
         // Keys in a row sit about 81 px apart, for example 367 to 448 for 1 and 2. At 78 px wide,
         // that leaves a 2 to 3 px gap. Keep this pitch when moving a key so the rows stay aligned.
         result.Add(CommonUtils.CreateKeyElement(new Point(367, 154), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_1, false, true, "1")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E1, false, true, "1")));
         result.Add(CommonUtils.CreateKeyElement(new Point(448, 154), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_2, false, true, "2")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E2, false, true, "2")));
         result.Add(CommonUtils.CreateKeyElement(new Point(529, 154), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_3, false, true, "3")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E3, false, true, "3")));
         result.Add(CommonUtils.CreateKeyElement(new Point(610, 154), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_4, false, true, "4")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E4, false, true, "4")));
         result.Add(CommonUtils.CreateKeyElement(new Point(690, 154), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_5, false, true, "5")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E5, false, true, "5")));
         result.Add(CommonUtils.CreateKeyElement(new Point(770, 154), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_6, false, true, "6")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E6, false, true, "6")));
         result.Add(CommonUtils.CreateKeyElement(new Point(851, 154), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_7, false, true, "7")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E7, false, true, "7")));
         result.Add(CommonUtils.CreateKeyElement(new Point(932, 154), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_8, false, true, "8")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E8, false, true, "8")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1012, 154), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_9, false, true, "9")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E9, false, true, "9")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1092, 154), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_0, false, true, "0")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E0, false, true, "0")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1173, 154), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_MINUS)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Minus)));
         // The label comes from the country lookup, not a fixed string, so this key can show a
         // different symbol for each CountryCode. Call the lookup again if the layout changes.
         result.Add(CommonUtils.CreateKeyElement(new Point(1253, 154), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_EQUAL, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.KEY_EQUAL, countryCode))));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Equal, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Equal, countryCode))));
         // The key is 156 px wide, two standard widths. It ends at 1490, which leaves room before
         // the column at 1514.
         result.Add(CommonUtils.CreateKeyElement(new Point(1334, 154), new Size(156, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_BACKSPACE, false, false, "DEL")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Backspace, false, false, "DEL")));
         // The shown label differs from the key code. The text passed here is what the preview
         // prints, while the key code is what gets assigned.
         result.Add(CommonUtils.CreateKeyElement(new Point(1514, 154), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_HOME, false, false, "END")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Home, false, false, "END")));
 
         // Third row
         result.Add(CommonUtils.CreateKeyElement(new Point(286, 235), new Size(117, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_TAB)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Tab)));
         result.Add(CommonUtils.CreateKeyElement(new Point(408, 235), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_Q)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Q)));
         result.Add(CommonUtils.CreateKeyElement(new Point(488, 235), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_W)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.W)));
         result.Add(CommonUtils.CreateKeyElement(new Point(569, 235), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_E)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E)));
         result.Add(CommonUtils.CreateKeyElement(new Point(649, 235), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_R)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.R)));
         result.Add(CommonUtils.CreateKeyElement(new Point(729, 235), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_T)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.T)));
         result.Add(CommonUtils.CreateKeyElement(new Point(809, 235), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_Y)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Y)));
         result.Add(CommonUtils.CreateKeyElement(new Point(890, 235), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_U)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.U)));
         result.Add(CommonUtils.CreateKeyElement(new Point(971, 235), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_I)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.I)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1052, 235), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_O)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.O)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1132, 235), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_P,
-                iconUrl: "avares://BELDATIX/Assets/Icons/icon-key-brightness-auto-fn-layer.svg")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.P,
+                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-auto-fn-layer.svg")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1213, 235), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_LEFTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.KEY_LEFTBRACE, countryCode),
-                iconUrl: "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftbrace, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Leftbrace, countryCode),
+                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1294, 235), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_RIGHTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.KEY_RIGHTBRACE, countryCode),
-                iconUrl: "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightbrace, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Rightbrace, countryCode),
+                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
         // Enter is 157 px tall and starts at y 235, so it reaches 392. That covers this row and
         // the next one, whose keys run from 315 to 393. For this reason the fourth row has no key
         // in Enter's column, and the next item there is at x 1515.
         result.Add(CommonUtils.CreateKeyElement(new Point(1375, 235), new Size(116, 157),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_ENTER)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Enter)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1514, 235), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_PAGEUP, false, false, "INS")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Pageup, false, false, "INS")));
 
         // Fourth row
         result.Add(CommonUtils.CreateKeyElement(new Point(286, 315), new Size(136, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_CAPSLOCK)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Capslock)));
         result.Add(CommonUtils.CreateKeyElement(new Point(428, 315), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_A)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.A)));
         result.Add(CommonUtils.CreateKeyElement(new Point(508, 315), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_S)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.S)));
         result.Add(CommonUtils.CreateKeyElement(new Point(588, 315), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_D)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.D)));
         result.Add(CommonUtils.CreateKeyElement(new Point(669, 315), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_F)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.F)));
         result.Add(CommonUtils.CreateKeyElement(new Point(750, 315), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_G)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.G)));
         result.Add(CommonUtils.CreateKeyElement(new Point(830, 315), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_H)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.H)));
         result.Add(CommonUtils.CreateKeyElement(new Point(911, 315), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_J)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.J)));
         result.Add(CommonUtils.CreateKeyElement(new Point(991, 315), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_K)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.K)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1072, 315), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_L,
-                iconUrl: "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.L,
+                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-prev-fn-layer.svg")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1152, 315), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_SEMICOLON,
-                iconUrl: "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Semicolon,
+                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1233, 315), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_APOSTROPHE,
-                iconUrl: "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Apostrophe,
+                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg")));
         // This key takes its symbol from the country lookup, like the other layout-dependent keys.
         result.Add(CommonUtils.CreateKeyElement(new Point(1314, 315), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_NON_US_HASH, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.KEY_NON_US_HASH, countryCode))));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.NonUsHash, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.NonUsHash, countryCode))));
         result.Add(CommonUtils.CreateKeyElement(new Point(1515, 315), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_PAGEDOWN, false, false, "PRNT")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Pagedown, false, false, "PRNT")));
 
         // Fifth row
         result.Add(CommonUtils.CreateKeyElement(new Point(286, 395), new Size(97, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_LEFTSHIFT)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftshift)));
         // The extra key between left Shift and Z is labelled from the country lookup. Left Shift
         // is only 97 px wide so that this key fits within the row.
         result.Add(CommonUtils.CreateKeyElement(new Point(386, 395), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_NON_US_BACKSLASH, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.KEY_NON_US_BACKSLASH, countryCode))));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.NonUsBackslash, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.NonUsBackslash, countryCode))));
         result.Add(CommonUtils.CreateKeyElement(new Point(468, 395), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_Z)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Z)));
         result.Add(CommonUtils.CreateKeyElement(new Point(548, 395), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_X)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.X)));
         result.Add(CommonUtils.CreateKeyElement(new Point(629, 395), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_C)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.C)));
         result.Add(CommonUtils.CreateKeyElement(new Point(710, 395), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_V)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.V)));
         result.Add(CommonUtils.CreateKeyElement(new Point(790, 395), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_B)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.B)));
         result.Add(CommonUtils.CreateKeyElement(new Point(870, 395), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_N)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.N)));
         result.Add(CommonUtils.CreateKeyElement(new Point(951, 395), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_M)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.M)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1031, 395), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_COMMA)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Comma)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1112, 395), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_DOT)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Dot)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1193, 395), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_SLASH)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Slash)));
         // Right Shift gets an empty label here, and its Fn-layer icon is passed as a positional
         // argument instead of a named iconUrl. It is 136 px wide and ends at 1409, just before Up
         // at 1415.
         result.Add(CommonUtils.CreateKeyElement(new Point(1273, 395), new Size(136, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_RIGHTSHIFT, false, true, "",
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightshift, false, true, "",
                 "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"
             )));
         // Up sits at x 1415, in line with Down at 1414 in the last row, so the arrow cluster forms
         // an inverted T.
         result.Add(CommonUtils.CreateKeyElement(new Point(1415, 395), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_UP)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Up)));
 
         // Sixth row
         result.Add(CommonUtils.CreateKeyElement(new Point(286, 476), new Size(97, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_LEFTCTRL)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftctrl)));
         result.Add(CommonUtils.CreateKeyElement(new Point(387, 476), new Size(97, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_LEFTMETA)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftmeta)));
         result.Add(CommonUtils.CreateKeyElement(new Point(488, 476), new Size(97, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_LEFTALT)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftalt)));
         // Space is 500 px wide, spanning 589 to 1089. Right Alt starts at 1093, which keeps the
         // usual small gap after it.
         result.Add(CommonUtils.CreateKeyElement(new Point(589, 476), new Size(500, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_SPACE, false, true, "SPACE")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Space, false, true, "SPACE")));
         result.Add(CommonUtils.CreateKeyElement(new Point(1093, 476), new Size(97, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_RIGHTALT)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightalt)));
         // This call is the only one in the method that passes true as its first flag. The other
         // labelled keys pass false there.
         result.Add(CommonUtils.CreateKeyElement(new Point(1193, 476), new Size(97, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_FN, true, true, "FN")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Fn, true, true, "FN")));
         // Left starts at 1334, which leaves a wider gap after Fn (ends 1290). This sets the arrow
         // cluster apart from the modifier keys.
         result.Add(CommonUtils.CreateKeyElement(new Point(1334, 476), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_LEFT)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Left)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1414, 476), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_DOWN)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Down)));
         result.Add(CommonUtils.CreateKeyElement(new Point(1494, 476), new Size(78, 78),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_RIGHT)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Right)));
     }
     #endregion
 }

@@ -28,7 +28,7 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(286, 45),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_ESC, new Point(1, 0)),
+            Context = new LightKeyCode(LedKeyCode.ESC, new Point(1, 0)),
             FillColorSizeRate = 1,
         });
         // The function row is spread out unevenly. Esc sits at 286 and F1 at 386, a 100 px step,
@@ -38,28 +38,28 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(286 + 100, 45),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_F1, new Point(2, 0)),
+            Context = new LightKeyCode(LedKeyCode.F1, new Point(2, 0)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(368 + 99, 45),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_F2, new Point(3, 0)),
+            Context = new LightKeyCode(LedKeyCode.F2, new Point(3, 0)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(449 + 99, 45),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_F3, new Point(4, 0)),
+            Context = new LightKeyCode(LedKeyCode.F3, new Point(4, 0)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(529 + 99, 45),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_F4, new Point(5, 0)),
+            Context = new LightKeyCode(LedKeyCode.F4, new Point(5, 0)),
             FillColorSizeRate = 1,
         });
         // F5 jumps to 730 where the 80 px pitch would give about 708. That extra space splits
@@ -68,28 +68,28 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(730, 45),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_F5, new Point(6, 0)),
+            Context = new LightKeyCode(LedKeyCode.F5, new Point(6, 0)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(810, 45),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_F6, new Point(7, 0)),
+            Context = new LightKeyCode(LedKeyCode.F6, new Point(7, 0)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(890, 45),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_F7, new Point(8, 0)),
+            Context = new LightKeyCode(LedKeyCode.F7, new Point(8, 0)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(971, 45),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_F8, new Point(9, 0)),
+            Context = new LightKeyCode(LedKeyCode.F8, new Point(9, 0)),
             FillColorSizeRate = 1,
         });
         // F9 sits at 1071, 100 px after F8 at 971, which opens the gap before the F9–F12 group.
@@ -97,28 +97,28 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(1071, 45),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_F9, new Point(10, 0)),
+            Context = new LightKeyCode(LedKeyCode.F9, new Point(10, 0)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1152, 45),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_F10, new Point(11, 0)),
+            Context = new LightKeyCode(LedKeyCode.F10, new Point(11, 0)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1233, 45),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_F11, new Point(12, 0)),
+            Context = new LightKeyCode(LedKeyCode.F11, new Point(12, 0)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1314, 45),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_F12, new Point(13, 0)),
+            Context = new LightKeyCode(LedKeyCode.F12, new Point(13, 0)),
             FillColorSizeRate = 1,
         });
         // 1215 + 200 puts PrtSc at x = 1415. That lines it up with Arrow Up at 1415 and Arrow Down
@@ -128,7 +128,7 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(1215 + 100 + 100, 45),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_PRTSC, new Point(14, 0)),
+            Context = new LightKeyCode(LedKeyCode.Print, new Point(14, 0)),
             FillColorSizeRate = 1,
         });
 
@@ -138,7 +138,7 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(286, 154),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_GRAVE, new Point(1, 1)),
+            Context = new LightKeyCode(LedKeyCode.Tilde, new Point(1, 1)),
             FillColorSizeRate = 1,
         });
         // Unit keys are 78 px wide and step by about 80–81 px, which leaves a gap of about 2–3 px
@@ -147,84 +147,84 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(367, 154),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_1, new Point(2, 1)),
+            Context = new LightKeyCode(LedKeyCode.Digit1, new Point(2, 1)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(448, 154),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_2, new Point(3, 1)),
+            Context = new LightKeyCode(LedKeyCode.Digit2, new Point(3, 1)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(529, 154),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_3, new Point(4, 1)),
+            Context = new LightKeyCode(LedKeyCode.Digit3, new Point(4, 1)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(610, 154),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_4, new Point(5, 1)),
+            Context = new LightKeyCode(LedKeyCode.Digit4, new Point(5, 1)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(690, 154),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_5, new Point(6, 1)),
+            Context = new LightKeyCode(LedKeyCode.Digit5, new Point(6, 1)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(770, 154),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_6, new Point(7, 1)),
+            Context = new LightKeyCode(LedKeyCode.Digit6, new Point(7, 1)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(851, 154),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_7, new Point(8, 1)),
+            Context = new LightKeyCode(LedKeyCode.Digit7, new Point(8, 1)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(932, 154),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_8, new Point(9, 1)),
+            Context = new LightKeyCode(LedKeyCode.Digit8, new Point(9, 1)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1012, 154),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_9, new Point(10, 1)),
+            Context = new LightKeyCode(LedKeyCode.Digit9, new Point(10, 1)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1092, 154),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_0, new Point(11, 1)),
+            Context = new LightKeyCode(LedKeyCode.Digit0, new Point(11, 1)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1173, 154),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_MINUS, new Point(12, 1)),
+            Context = new LightKeyCode(LedKeyCode.Minus, new Point(12, 1)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1253, 154),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_EQUAL, new Point(13, 1)),
+            Context = new LightKeyCode(LedKeyCode.Plus, new Point(13, 1)),
             FillColorSizeRate = 1,
         });
         // Backspace is two units wide (156 px). It spans 1334 to 1490, which still leaves room
@@ -233,7 +233,7 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(1334, 154),
             Size = new Size(78 * 2, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_BACK, new Point(14, 1)),
+            Context = new LightKeyCode(LedKeyCode.Backspace, new Point(14, 1)),
             FillColorSizeRate = 1,
         });
         // Home, PgUp and PgDn sit in grid column 15 at x ≈ 1514, so the nav keys form one column
@@ -242,7 +242,7 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(1514, 154),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_HOME, new Point(15, 1)),
+            Context = new LightKeyCode(LedKeyCode.Home, new Point(15, 1)),
             FillColorSizeRate = 1,
         });
 
@@ -252,91 +252,91 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(286, 235),
             Size = new Size(78 * 1.5, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_TAB, new Point(1, 2)),
+            Context = new LightKeyCode(LedKeyCode.Tab, new Point(1, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(408, 235),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_Q, new Point(2, 2)),
+            Context = new LightKeyCode(LedKeyCode.Q, new Point(2, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(488, 235),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_W, new Point(3, 2)),
+            Context = new LightKeyCode(LedKeyCode.W, new Point(3, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(569, 235),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_E, new Point(4, 2)),
+            Context = new LightKeyCode(LedKeyCode.E, new Point(4, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(649, 235),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_R, new Point(5, 2)),
+            Context = new LightKeyCode(LedKeyCode.R, new Point(5, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(729, 235),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_T, new Point(6, 2)),
+            Context = new LightKeyCode(LedKeyCode.T, new Point(6, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(809, 235),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_Y, new Point(7, 2)),
+            Context = new LightKeyCode(LedKeyCode.Y, new Point(7, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(890, 235),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_U, new Point(8, 2)),
+            Context = new LightKeyCode(LedKeyCode.U, new Point(8, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(971, 235),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_I, new Point(9, 2)),
+            Context = new LightKeyCode(LedKeyCode.I, new Point(9, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1052, 235),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_O, new Point(10, 2)),
+            Context = new LightKeyCode(LedKeyCode.O, new Point(10, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1132, 235),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_P, new Point(11, 2)),
+            Context = new LightKeyCode(LedKeyCode.P, new Point(11, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1213, 235),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_L_BRACKET, new Point(12, 2)),
+            Context = new LightKeyCode(LedKeyCode.BracketOpen, new Point(12, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1294, 235),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_R_BRACKET, new Point(13, 2)),
+            Context = new LightKeyCode(LedKeyCode.BracketClose, new Point(13, 2)),
             FillColorSizeRate = 1,
         });
         // Backslash spans 1375 to 1492 and ends near where Enter ends on the row below.
@@ -344,14 +344,14 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(1375, 235),
             Size = new Size(78 * 1.5, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_BACKSLASH, new Point(14, 2)),
+            Context = new LightKeyCode(LedKeyCode.Backslash, new Point(14, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1514, 235),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_PGUP, new Point(15, 2)),
+            Context = new LightKeyCode(LedKeyCode.PageUp, new Point(15, 2)),
             FillColorSizeRate = 1,
         });
 
@@ -361,84 +361,84 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(286, 315),
             Size = new Size(136, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_CAPS, new Point(1, 3)),
+            Context = new LightKeyCode(LedKeyCode.Caps, new Point(1, 3)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(428, 315),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_A, new Point(2, 3)),
+            Context = new LightKeyCode(LedKeyCode.A, new Point(2, 3)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(508, 315),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_S, new Point(3, 3)),
+            Context = new LightKeyCode(LedKeyCode.S, new Point(3, 3)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(588, 315),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_D, new Point(4, 3)),
+            Context = new LightKeyCode(LedKeyCode.D, new Point(4, 3)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(669, 315),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_F, new Point(5, 3)),
+            Context = new LightKeyCode(LedKeyCode.F, new Point(5, 3)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(750, 315),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_G, new Point(6, 3)),
+            Context = new LightKeyCode(LedKeyCode.G, new Point(6, 3)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(830, 315),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_H, new Point(7, 3)),
+            Context = new LightKeyCode(LedKeyCode.H, new Point(7, 3)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(911, 315),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_J, new Point(8, 3)),
+            Context = new LightKeyCode(LedKeyCode.J, new Point(8, 3)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(991, 315),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_K, new Point(9, 3)),
+            Context = new LightKeyCode(LedKeyCode.K, new Point(9, 3)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1072, 315),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_L, new Point(10, 3)),
+            Context = new LightKeyCode(LedKeyCode.L, new Point(10, 3)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1152, 315),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_SEMICOLON, new Point(11, 3)),
+            Context = new LightKeyCode(LedKeyCode.Semicolon, new Point(11, 3)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1233, 315),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_QUOTE, new Point(12, 3)),
+            Context = new LightKeyCode(LedKeyCode.SingleQuote, new Point(12, 3)),
             FillColorSizeRate = 1,
         });
         // Enter takes 178 px and has grid column 13. Column 14 of this row is left empty, and PgDn
@@ -447,14 +447,14 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(1314, 315),
             Size = new Size(178, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_ENTER, new Point(13, 3)),
+            Context = new LightKeyCode(LedKeyCode.Enter, new Point(13, 3)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1515, 315),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_PGDN, new Point(15, 3)),
+            Context = new LightKeyCode(LedKeyCode.PageDn, new Point(15, 3)),
             FillColorSizeRate = 1,
         });
 
@@ -463,77 +463,77 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(286, 395),
             Size = new Size(178, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_L_SHIFT, new Point(1, 4)),
+            Context = new LightKeyCode(LedKeyCode.LeftShift, new Point(1, 4)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(468, 395),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_Z, new Point(2, 4)),
+            Context = new LightKeyCode(LedKeyCode.Z, new Point(2, 4)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(548, 395),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_X, new Point(3, 4)),
+            Context = new LightKeyCode(LedKeyCode.X, new Point(3, 4)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(629, 395),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_C, new Point(4, 4)),
+            Context = new LightKeyCode(LedKeyCode.C, new Point(4, 4)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(710, 395),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_V, new Point(5, 4)),
+            Context = new LightKeyCode(LedKeyCode.V, new Point(5, 4)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(790, 395),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_B, new Point(6, 4)),
+            Context = new LightKeyCode(LedKeyCode.B, new Point(6, 4)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(870, 395),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_N, new Point(7, 4)),
+            Context = new LightKeyCode(LedKeyCode.N, new Point(7, 4)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(951, 395),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_M, new Point(8, 4)),
+            Context = new LightKeyCode(LedKeyCode.M, new Point(8, 4)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1031, 395),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_COMMA, new Point(9, 4)),
+            Context = new LightKeyCode(LedKeyCode.Comma, new Point(9, 4)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1112, 395),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_DOT, new Point(10, 4)),
+            Context = new LightKeyCode(LedKeyCode.Dot, new Point(10, 4)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1193, 395),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_SLASH, new Point(11, 4)),
+            Context = new LightKeyCode(LedKeyCode.Slash, new Point(11, 4)),
             FillColorSizeRate = 1,
         });
         // Right Shift has grid column 13 and column 12 is skipped. That keeps Arrow Up, at column
@@ -542,14 +542,14 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(1273, 395),
             Size = new Size(136, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_R_SHIFT, new Point(13, 4)),
+            Context = new LightKeyCode(LedKeyCode.RightShift, new Point(13, 4)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1415, 395),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_ARROW_UP, new Point(14, 4)),
+            Context = new LightKeyCode(LedKeyCode.Up, new Point(14, 4)),
             FillColorSizeRate = 1,
         });
 
@@ -558,21 +558,21 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(286, 476),
             Size = new Size(97, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_L_CTRL, new Point(1, 5)),
+            Context = new LightKeyCode(LedKeyCode.LeftCtrl, new Point(1, 5)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(387, 476),
             Size = new Size(97, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_L_WIN, new Point(2, 5)),
+            Context = new LightKeyCode(LedKeyCode.LeftWin, new Point(2, 5)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(488, 476),
             Size = new Size(97, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_L_ALT, new Point(3, 5)),
+            Context = new LightKeyCode(LedKeyCode.LeftAlt, new Point(3, 5)),
             FillColorSizeRate = 1,
         });
         // The space bar is drawn as three separate 151 px zones, KEY_SPACE_L, KEY_SPACE_M and
@@ -582,21 +582,21 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(601, 476),
             Size = new Size(151, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_SPACE_L, new Point(5, 5)),
+            Context = new LightKeyCode(LedKeyCode.SpaceLeft, new Point(5, 5)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(762, 476),
             Size = new Size(151, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_SPACE_M, new Point(6, 5)),
+            Context = new LightKeyCode(LedKeyCode.SpaceCenter, new Point(6, 5)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(923, 476),
             Size = new Size(151, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_SPACE_R, new Point(7, 5)),
+            Context = new LightKeyCode(LedKeyCode.SpaceRight, new Point(7, 5)),
             FillColorSizeRate = 1,
         });
         // Right Alt jumps to column 10, which leaves columns 8 and 9 empty after the space
@@ -605,14 +605,14 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(1092, 476),
             Size = new Size(97, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_R_ALT, new Point(10, 5)),
+            Context = new LightKeyCode(LedKeyCode.RightAlt, new Point(10, 5)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1193, 476),
             Size = new Size(97, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_FN, new Point(11, 5)),
+            Context = new LightKeyCode(LedKeyCode.Fn, new Point(11, 5)),
             FillColorSizeRate = 1,
         });
         // The three lower arrows use columns 13–15 and step by 80 px from x = 1334.
@@ -620,21 +620,21 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(1334, 476),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_ARROW_LEFT, new Point(13, 5)),
+            Context = new LightKeyCode(LedKeyCode.Left, new Point(13, 5)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1414, 476),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_ARROW_DOWN, new Point(14, 5)),
+            Context = new LightKeyCode(LedKeyCode.Down, new Point(14, 5)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1494, 476),
             Size = new Size(78 * 1, 78 * 1),
-            Context = new LightKeyCode(LedKeyCode.KEY_ARROW_RIGHT, new Point(15, 5)),
+            Context = new LightKeyCode(LedKeyCode.Right, new Point(15, 5)),
             FillColorSizeRate = 1,
         });
 
@@ -645,7 +645,7 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(60, 10),
             Size = new Size(30, 50),
-            Context = new LightKeyCode(LedKeyCode.KEY_SIDE_L1, new Point(0, 0)),
+            Context = new LightKeyCode(LedKeyCode.LeftSide1, new Point(0, 0)),
             FillColorSizeRate = 1,
         });
         // Segments step by exactly 50 px in y, the same as their height, so L1–L6 touch each other
@@ -654,28 +654,28 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(60, 60),
             Size = new Size(30, 50),
-            Context = new LightKeyCode(LedKeyCode.KEY_SIDE_L2, new Point(0, 1)),
+            Context = new LightKeyCode(LedKeyCode.LeftSide2, new Point(0, 1)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(60, 110),
             Size = new Size(30, 50),
-            Context = new LightKeyCode(LedKeyCode.KEY_SIDE_L3, new Point(0, 2)),
+            Context = new LightKeyCode(LedKeyCode.LeftSide3, new Point(0, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(60, 160),
             Size = new Size(30, 50),
-            Context = new LightKeyCode(LedKeyCode.KEY_SIDE_L4, new Point(0, 3)),
+            Context = new LightKeyCode(LedKeyCode.LeftSide4, new Point(0, 3)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(60, 210),
             Size = new Size(30, 50),
-            Context = new LightKeyCode(LedKeyCode.KEY_SIDE_L5, new Point(0, 4)),
+            Context = new LightKeyCode(LedKeyCode.LeftSide5, new Point(0, 4)),
             FillColorSizeRate = 1,
         });
         // L6 is the only left segment with FillColorSizeRate set to 1.5 instead of 1. The matching
@@ -684,7 +684,7 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(60, 260),
             Size = new Size(30, 50),
-            Context = new LightKeyCode(LedKeyCode.KEY_SIDE_L6, new Point(0, 5)),
+            Context = new LightKeyCode(LedKeyCode.LeftSide6, new Point(0, 5)),
             FillColorSizeRate = 1.5,
         });
         // L7 moves left to x = 32 and starts at y = 305. That overlaps the bottom 5 px of L6,
@@ -693,7 +693,7 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(32, 305),
             Size = new Size(30, 50),
-            Context = new LightKeyCode(LedKeyCode.KEY_SIDE_L7, new Point(0, 6)),
+            Context = new LightKeyCode(LedKeyCode.LeftSide7, new Point(0, 6)),
             FillColorSizeRate = 1,
         });
         // The right strip mirrors the left one in column 17, with rows 0–6 and the same 50 px
@@ -703,42 +703,42 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(1785, 10),
             Size = new Size(30, 50),
-            Context = new LightKeyCode(LedKeyCode.KEY_SIDE_R1, new Point(17, 0)),
+            Context = new LightKeyCode(LedKeyCode.RightSide1, new Point(17, 0)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1785, 60),
             Size = new Size(30, 50),
-            Context = new LightKeyCode(LedKeyCode.KEY_SIDE_R2, new Point(17, 1)),
+            Context = new LightKeyCode(LedKeyCode.RightSide2, new Point(17, 1)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1785, 110),
             Size = new Size(30, 50),
-            Context = new LightKeyCode(LedKeyCode.KEY_SIDE_R3, new Point(17, 2)),
+            Context = new LightKeyCode(LedKeyCode.RightSide3, new Point(17, 2)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1785, 160),
             Size = new Size(30, 50),
-            Context = new LightKeyCode(LedKeyCode.KEY_SIDE_R4, new Point(17, 3)),
+            Context = new LightKeyCode(LedKeyCode.RightSide4, new Point(17, 3)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1785, 210),
             Size = new Size(30, 50),
-            Context = new LightKeyCode(LedKeyCode.KEY_SIDE_R5, new Point(17, 4)),
+            Context = new LightKeyCode(LedKeyCode.RightSide5, new Point(17, 4)),
             FillColorSizeRate = 1,
         });
         result.Add(new LightElement()
         {
             StartPosition = new Point(1785, 260),
             Size = new Size(30, 50),
-            Context = new LightKeyCode(LedKeyCode.KEY_SIDE_R6, new Point(17, 5)),
+            Context = new LightKeyCode(LedKeyCode.RightSide6, new Point(17, 5)),
             FillColorSizeRate = 1.5,
         });
         // R7 moves right by 32 px to x = 1817, mirroring how L7 moves 28 px to the left. Like L7,
@@ -747,7 +747,7 @@ public partial class AlloyRise75Configuration
         {
             StartPosition = new Point(1817, 305),
             Size = new Size(30, 50),
-            Context = new LightKeyCode(LedKeyCode.KEY_SIDE_R7, new Point(17, 6)),
+            Context = new LightKeyCode(LedKeyCode.RightSide7, new Point(17, 6)),
             FillColorSizeRate = 1,
         });
     }

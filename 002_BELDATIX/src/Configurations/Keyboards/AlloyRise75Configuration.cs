@@ -16,20 +16,20 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         // BR_89 is grouped with the 88-key codes. It uses the same key image and 88-key layouts,
         // and only its light image is separate.
         return countryCode
-            is CommunicationHub.CountryCode.UK_88
-            or CommunicationHub.CountryCode.LA_88
-            or CommunicationHub.CountryCode.DE_88
-            or CommunicationHub.CountryCode.NO_88
-            or CommunicationHub.CountryCode.FR_88
-            or CommunicationHub.CountryCode.BR_89
-            or CommunicationHub.CountryCode.SW_88
-            or CommunicationHub.CountryCode.TU_88
-            or CommunicationHub.CountryCode.ES_88;
+            is CommunicationHub.CountryCode.KEY_88_UK
+            or CommunicationHub.CountryCode.KEY_88_LA
+            or CommunicationHub.CountryCode.KEY_88_DE
+            or CommunicationHub.CountryCode.KEY_88_NO
+            or CommunicationHub.CountryCode.KEY_88_FR
+            or CommunicationHub.CountryCode.KEY_89_BR
+            or CommunicationHub.CountryCode.KEY_88_SWISS
+            or CommunicationHub.CountryCode.KEY_88_TU
+            or CommunicationHub.CountryCode.KEY_88_ES;
     }
 
     private static bool Is91Key(CommunicationHub.CountryCode countryCode)
     {
-        return countryCode is CommunicationHub.CountryCode.JP_91;
+        return countryCode is CommunicationHub.CountryCode.KEY_91_JP;
     }
 
     /// <summary>
@@ -41,22 +41,22 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         // with the 87-key default used for the light and key layouts.
         var uri = countryCode switch
         {
-            CommunicationHub.CountryCode.US_87 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/US_87_LIGHT.png"),
-            CommunicationHub.CountryCode.RU_87 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/RU_87_LIGHT.png"),
-            CommunicationHub.CountryCode.KR_87 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/KR_87_LIGHT.png"),
-            CommunicationHub.CountryCode.TW_87 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/TW_87_LIGHT.png"),
-            CommunicationHub.CountryCode.TH_87 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/TH_87_LIGHT.png"),
-            CommunicationHub.CountryCode.AR_87 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/AR_87_LIGHT.png"),
-            CommunicationHub.CountryCode.UK_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/UK_88_LIGHT.png"),
-            CommunicationHub.CountryCode.LA_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/LA_88_LIGHT.png"),
-            CommunicationHub.CountryCode.DE_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/DE_88_LIGHT.png"),
-            CommunicationHub.CountryCode.NO_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/NO_88_LIGHT.png"),
-            CommunicationHub.CountryCode.FR_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/FR_88_LIGHT.png"),
-            CommunicationHub.CountryCode.BR_89 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/BR_89_LIGHT.png"),
-            CommunicationHub.CountryCode.SW_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/SW_88_LIGHT.png"),
-            CommunicationHub.CountryCode.TU_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/TU_88_LIGHT.png"),
-            CommunicationHub.CountryCode.ES_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/ES_88_LIGHT.png"),
-            CommunicationHub.CountryCode.JP_91 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/JP_91_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_87_US => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/US_87_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_87_RU => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/RU_87_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_87_KR => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/KR_87_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_87_TW => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/TW_87_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_87_TH => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/TH_87_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_87_AE => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/AR_87_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_88_UK => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/UK_88_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_88_LA => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/LA_88_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_88_DE => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/DE_88_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_88_NO => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/NO_88_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_88_FR => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/FR_88_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_89_BR => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/BR_89_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_88_SWISS => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/SW_88_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_88_TU => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/TU_88_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_88_ES => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/ES_88_LIGHT.png"),
+            CommunicationHub.CountryCode.KEY_91_JP => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/JP_91_LIGHT.png"),
             _ => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/US_87_LIGHT.png")
         };
 
@@ -70,22 +70,22 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         // returned by GetKeyLayout will disagree.
         var uri = countryCode switch
         {
-            CommunicationHub.CountryCode.US_87 or
-                CommunicationHub.CountryCode.RU_87 or
-                CommunicationHub.CountryCode.KR_87 or
-                CommunicationHub.CountryCode.TW_87 or
-                CommunicationHub.CountryCode.TH_87 or
-                CommunicationHub.CountryCode.AR_87 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/KEY_87.png"),
-            CommunicationHub.CountryCode.UK_88 or
-                CommunicationHub.CountryCode.LA_88 or
-                CommunicationHub.CountryCode.DE_88 or
-                CommunicationHub.CountryCode.NO_88 or
-                CommunicationHub.CountryCode.FR_88 or
-                CommunicationHub.CountryCode.BR_89 or
-                CommunicationHub.CountryCode.SW_88 or
-                CommunicationHub.CountryCode.TU_88 or
-                CommunicationHub.CountryCode.ES_88 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/KEY_88.png"),
-            CommunicationHub.CountryCode.JP_91 => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/KEY_91.png"),
+            CommunicationHub.CountryCode.KEY_87_US or
+                CommunicationHub.CountryCode.KEY_87_RU or
+                CommunicationHub.CountryCode.KEY_87_KR or
+                CommunicationHub.CountryCode.KEY_87_TW or
+                CommunicationHub.CountryCode.KEY_87_TH or
+                CommunicationHub.CountryCode.KEY_87_AE => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/KEY_87.png"),
+            CommunicationHub.CountryCode.KEY_88_UK or
+                CommunicationHub.CountryCode.KEY_88_LA or
+                CommunicationHub.CountryCode.KEY_88_DE or
+                CommunicationHub.CountryCode.KEY_88_NO or
+                CommunicationHub.CountryCode.KEY_88_FR or
+                CommunicationHub.CountryCode.KEY_89_BR or
+                CommunicationHub.CountryCode.KEY_88_SWISS or
+                CommunicationHub.CountryCode.KEY_88_TU or
+                CommunicationHub.CountryCode.KEY_88_ES => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/KEY_88.png"),
+            CommunicationHub.CountryCode.KEY_91_JP => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/KEY_91.png"),
             _ => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise75/KEY_87.png")
         };
 

@@ -28,22 +28,22 @@ namespace BELDATIX.Configurations.Keyboards
             // affect the choice.
             Uri? imageUri = countryCode switch
             {
-                CommunicationHub.CountryCode.ArabicPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_AR.png"),
-                CommunicationHub.CountryCode.KoreaPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_KR.png"),
-                CommunicationHub.CountryCode.RUPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_RU.png"),
-                CommunicationHub.CountryCode.ThailandPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_TH.png"),
-                CommunicationHub.CountryCode.TraditionalChinese => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_TW.png"),
-                CommunicationHub.CountryCode.US => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_US.png"),
-                CommunicationHub.CountryCode.GermanPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_DE.png"),
-                CommunicationHub.CountryCode.LatamSpanish => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_ES.png"),
-                CommunicationHub.CountryCode.FrenchPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_FR.png"),
-                CommunicationHub.CountryCode.LatamPortuguese => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_LA.png"),
-                CommunicationHub.CountryCode.NorwayPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_NO.png"),
-                CommunicationHub.CountryCode.SWePC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_SW.png"),
-                CommunicationHub.CountryCode.TurkeyPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_TU.png"),
-                CommunicationHub.CountryCode.BritishPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_UK.png"),
-                CommunicationHub.CountryCode.LatamSpanishBrazil => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_106_BR.png"),
-                CommunicationHub.CountryCode.Japan => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_108_JP.png"),
+                CommunicationHub.CountryCode.KEY_104_AE => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_AR.png"),
+                CommunicationHub.CountryCode.KEY_104_KR => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_KR.png"),
+                CommunicationHub.CountryCode.KEY_104_RU => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_RU.png"),
+                CommunicationHub.CountryCode.KEY_104_TH => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_TH.png"),
+                CommunicationHub.CountryCode.KEY_104_TW => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_TW.png"),
+                CommunicationHub.CountryCode.KEY_104_US => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_US.png"),
+                CommunicationHub.CountryCode.KEY_105_DE => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_DE.png"),
+                CommunicationHub.CountryCode.KEY_105_ES => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_ES.png"),
+                CommunicationHub.CountryCode.KEY_105_FR => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_FR.png"),
+                CommunicationHub.CountryCode.KEY_105_LA => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_LA.png"),
+                CommunicationHub.CountryCode.KEY_105_NO => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_NO.png"),
+                CommunicationHub.CountryCode.KEY_105_SWISS => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_SW.png"),
+                CommunicationHub.CountryCode.KEY_105_TU => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_TU.png"),
+                CommunicationHub.CountryCode.KEY_105_UK => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_105_UK.png"),
+                CommunicationHub.CountryCode.KEY_106_BR => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_106_BR.png"),
+                CommunicationHub.CountryCode.KEY_108_JP => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_108_JP.png"),
                 _ => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/LIGHT_104_US.png"),
             };
 
@@ -74,7 +74,7 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(298, 52),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.ESCAPE, new Point(1, 0))
+                Context = new LightKeyCode(common.LedKeyCode.ESC, new Point(1, 0))
             });
             // There is a one-column gap after Escape (column 2 is skipped), which matches the
             // wider gap on the picture between 298 and 458.
@@ -154,19 +154,19 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(1535, 52),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KX_A, new Point(16, 0))
+                Context = new LightKeyCode(common.LedKeyCode.Print, new Point(16, 0))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1615, 52),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KX_B, new Point(17, 0))
+                Context = new LightKeyCode(common.LedKeyCode.Scroll, new Point(17, 0))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1696, 52),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KX_C, new Point(18, 0))
+                Context = new LightKeyCode(common.LedKeyCode.Pause, new Point(18, 0))
             });
             // KX_D to KX_F use a 64 by 64 box instead of 55 by 58. They appear only in the
             // lighting layout and have no entry in GetKeyLayout.
@@ -174,19 +174,19 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(1801, 52),
                 Size = new Size(64, 64),
-                Context = new LightKeyCode(common.LedKeyCode.KX_D, new Point(19, 0))
+                Context = new LightKeyCode(common.LedKeyCode.MediaPrevTrack, new Point(19, 0))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1881, 52),
                 Size = new Size(64, 64),
-                Context = new LightKeyCode(common.LedKeyCode.KX_E, new Point(20, 0))
+                Context = new LightKeyCode(common.LedKeyCode.MediaPlayOrPause, new Point(20, 0))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1963, 52),
                 Size = new Size(64, 64),
-                Context = new LightKeyCode(common.LedKeyCode.KX_F, new Point(21, 0))
+                Context = new LightKeyCode(common.LedKeyCode.MediaNextTrack, new Point(21, 0))
             });
 
             // Number section
@@ -194,97 +194,97 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(298, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.GRAVE, new Point(1, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Tilde, new Point(1, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(379, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.N1, new Point(2, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Digit1, new Point(2, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(459, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.N2, new Point(3, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Digit2, new Point(3, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(540, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.N3, new Point(4, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Digit3, new Point(4, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(620, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.N4, new Point(5, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Digit4, new Point(5, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(701, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.N5, new Point(6, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Digit5, new Point(6, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(781, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.N6, new Point(7, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Digit6, new Point(7, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(862, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.N7, new Point(8, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Digit7, new Point(8, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(942, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.N8, new Point(9, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Digit8, new Point(9, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1023, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.N9, new Point(10, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Digit9, new Point(10, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1103, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.N0, new Point(11, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Digit0, new Point(11, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1184, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.MINUS, new Point(12, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Minus, new Point(12, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1265, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.EQUAL, new Point(13, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Plus, new Point(13, 1))
             });
             // On Japan the backspace area is split into Yen and a short Backspace. Elsewhere a
             // single Backspace is 131 wide, from x 1346 to 1477, which covers both cells. In both
             // cases Backspace keeps column 15, so Japan uses column 14 and the other regions leave
             // it empty.
-            if (countryCode == CommunicationHub.CountryCode.Japan)
+            if (countryCode == CommunicationHub.CountryCode.KEY_108_JP)
             {
                 lightElements.Add(new LightElement()
                 {
                     StartPosition = new Point(1346, 160),
                     Size = new Size(55, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.JP_YEN, new Point(14, 1))
+                    Context = new LightKeyCode(common.LedKeyCode.K14, new Point(14, 1))
                 });
                 lightElements.Add(new LightElement()
                 {
                     StartPosition = new Point(1423, 160),
                     Size = new Size(55, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.BACKSPACE, new Point(15, 1))
+                    Context = new LightKeyCode(common.LedKeyCode.Backspace, new Point(15, 1))
                 });
             }
             else
@@ -295,50 +295,50 @@ namespace BELDATIX.Configurations.Keyboards
                 {
                     StartPosition = new Point(1346, 160),
                     Size = new Size(131, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.BACKSPACE, new Point(15, 1))
+                    Context = new LightKeyCode(common.LedKeyCode.Backspace, new Point(15, 1))
                 });
             }
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1536, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.INSERT, new Point(16, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Insert, new Point(16, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1616, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.HOME, new Point(17, 1))
+                Context = new LightKeyCode(common.LedKeyCode.Home, new Point(17, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1697, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.PAGE_UP, new Point(18, 1))
+                Context = new LightKeyCode(common.LedKeyCode.PageUp, new Point(18, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1806, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_NUMLOCK, new Point(19, 1))
+                Context = new LightKeyCode(common.LedKeyCode.NumLock, new Point(19, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1887, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_SLASH, new Point(20, 1))
+                Context = new LightKeyCode(common.LedKeyCode.NumDivide, new Point(20, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1968, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_ASTERISK, new Point(21, 1))
+                Context = new LightKeyCode(common.LedKeyCode.NumMultiply, new Point(21, 1))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(2048, 160),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_MINUS, new Point(22, 1))
+                Context = new LightKeyCode(common.LedKeyCode.NumMinus, new Point(22, 1))
             });
 
             // QWER section
@@ -346,7 +346,7 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(298, 239),
                 Size = new Size(92, 58),
-                Context = new LightKeyCode(common.LedKeyCode.TAB, new Point(1, 2))
+                Context = new LightKeyCode(common.LedKeyCode.Tab, new Point(1, 2))
             });
             lightElements.Add(new LightElement()
             {
@@ -412,13 +412,13 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(1224, 239),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.LBRACKET, new Point(13, 2))
+                Context = new LightKeyCode(common.LedKeyCode.BracketOpen, new Point(13, 2))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1304, 239),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.RBRACKET, new Point(14, 2))
+                Context = new LightKeyCode(common.LedKeyCode.BracketClose, new Point(14, 2))
             });
 
             // On 104-key regions, column 15 row 2 holds Backslash. On every other region it holds
@@ -430,7 +430,7 @@ namespace BELDATIX.Configurations.Keyboards
                 {
                     StartPosition = new Point(1385, 239),
                     Size = new Size(92, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.BACKSLASH, new Point(15, 2))
+                    Context = new LightKeyCode(common.LedKeyCode.Backslash, new Point(15, 2))
                 });
             }
             else
@@ -442,7 +442,7 @@ namespace BELDATIX.Configurations.Keyboards
                 {
                     StartPosition = new Point(1385, 239),
                     Size = new Size(92, 136),
-                    Context = new LightKeyCode(common.LedKeyCode.ENTER, new Point(15, 2)),
+                    Context = new LightKeyCode(common.LedKeyCode.Enter, new Point(15, 2)),
                     GeometryPath = "M40.5 2A1.5 1.5 0 0 0 39 .5H2A1.5 1.5 0 0 0 .5 2v23A1.5 1.5 0 0 0 2 26.5h2A4.5 4.5 0 0 1 8.5 31v29a1.5 1.5 0 0 0 1.5 1.5h29a1.5 1.5 0 0 0 1.5-1.5V2z"
                 });
             }
@@ -451,37 +451,37 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(1536, 239),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.DELETE, new Point(16, 2))
+                Context = new LightKeyCode(common.LedKeyCode.Delete, new Point(16, 2))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1616, 239),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.END, new Point(17, 2))
+                Context = new LightKeyCode(common.LedKeyCode.End, new Point(17, 2))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1697, 239),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.PAGE_DOWN, new Point(18, 2))
+                Context = new LightKeyCode(common.LedKeyCode.PageDn, new Point(18, 2))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1806, 239),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_7, new Point(19, 2))
+                Context = new LightKeyCode(common.LedKeyCode.Num7, new Point(19, 2))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1887, 239),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_8, new Point(20, 2))
+                Context = new LightKeyCode(common.LedKeyCode.Num8, new Point(20, 2))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1968, 239),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_9, new Point(21, 2))
+                Context = new LightKeyCode(common.LedKeyCode.Num9, new Point(21, 2))
             });
             // At 139 tall the box covers rows 2 and 3 (239 to 378). It is registered only at row
             // 2, so row 3 column 22 has no element.
@@ -489,7 +489,7 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(2048, 239),
                 Size = new Size(55, 139),
-                Context = new LightKeyCode(common.LedKeyCode.KP_PLUS, new Point(22, 2)),
+                Context = new LightKeyCode(common.LedKeyCode.NumPlus, new Point(22, 2)),
             });
 
             // ASDF section
@@ -497,7 +497,7 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(298, 318),
                 Size = new Size(112, 58),
-                Context = new LightKeyCode(common.LedKeyCode.CAPS_LOCK, new Point(1, 3))
+                Context = new LightKeyCode(common.LedKeyCode.Caps, new Point(1, 3))
             });
             lightElements.Add(new LightElement()
             {
@@ -557,13 +557,13 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(1164, 318),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.SEMICOLON, new Point(12, 3))
+                Context = new LightKeyCode(common.LedKeyCode.Semicolon, new Point(12, 3))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1244, 318),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.APOSTROPHE, new Point(13, 3))
+                Context = new LightKeyCode(common.LedKeyCode.SingleQuote, new Point(13, 3))
             });
             // This branch mirrors the test above. On 104-key regions Enter is a 155-wide bar at
             // column 15 row 3. Otherwise the ISO hash key takes column 14, to the left of the tall
@@ -574,7 +574,7 @@ namespace BELDATIX.Configurations.Keyboards
                 {
                     StartPosition = new Point(1324, 318),
                     Size = new Size(155, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.ENTER, new Point(15, 3))
+                    Context = new LightKeyCode(common.LedKeyCode.Enter, new Point(15, 3))
                 });
             }
             else
@@ -583,7 +583,7 @@ namespace BELDATIX.Configurations.Keyboards
                 {
                     StartPosition = new Point(1324, 318),
                     Size = new Size(55, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.ISO_HASH, new Point(14, 3))
+                    Context = new LightKeyCode(common.LedKeyCode.K42, new Point(14, 3))
                 });
             }
 
@@ -593,23 +593,23 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(1806, 318),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_4, new Point(19, 3))
+                Context = new LightKeyCode(common.LedKeyCode.Num4, new Point(19, 3))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1887, 318),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_5, new Point(20, 3))
+                Context = new LightKeyCode(common.LedKeyCode.Num5, new Point(20, 3))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1968, 318),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_6, new Point(21, 3))
+                Context = new LightKeyCode(common.LedKeyCode.Num6, new Point(21, 3))
             });
 
             // ZXCV section
-            if (Is104Key(countryCode) || (countryCode == CommunicationHub.CountryCode.Japan))
+            if (Is104Key(countryCode) || (countryCode == CommunicationHub.CountryCode.KEY_108_JP))
             {
                 // The test is Is104Key or Japan. Japan gets the long left Shift (155 wide). ISO
                 // regions and Brazil get a short Shift plus the extra ISO key at column 2.
@@ -618,7 +618,7 @@ namespace BELDATIX.Configurations.Keyboards
                 {
                     StartPosition = new Point(298, 399),
                     Size = new Size(155, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.LSHIFT, new Point(1, 4))
+                    Context = new LightKeyCode(common.LedKeyCode.LeftShift, new Point(1, 4))
                 });
             }
             else
@@ -627,13 +627,13 @@ namespace BELDATIX.Configurations.Keyboards
                 {
                     StartPosition = new Point(298, 399),
                     Size = new Size(72, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.LSHIFT, new Point(1, 4))
+                    Context = new LightKeyCode(common.LedKeyCode.LeftShift, new Point(1, 4))
                 });
                 lightElements.Add(new LightElement()
                 {
                     StartPosition = new Point(398, 399),
                     Size = new Size(55, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.ISO_BACK_SLASH_AND_VERTICAL_BAR, new Point(2, 4))
+                    Context = new LightKeyCode(common.LedKeyCode.K45, new Point(2, 4))
                 });
             }
             lightElements.Add(new LightElement()
@@ -682,19 +682,19 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(1043, 399),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.COMMA, new Point(10, 4))
+                Context = new LightKeyCode(common.LedKeyCode.Comma, new Point(10, 4))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1123, 399),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.PERIOD, new Point(11, 4))
+                Context = new LightKeyCode(common.LedKeyCode.Dot, new Point(11, 4))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1204, 399),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.SLASH, new Point(12, 4))
+                Context = new LightKeyCode(common.LedKeyCode.Slash, new Point(12, 4))
             });
             // The test is Is104Key or Is105Key. 104 and 105 regions get a 192-wide right Shift.
             // Japan, Brazil and any code outside both lists get the extra underscore key at column
@@ -705,7 +705,7 @@ namespace BELDATIX.Configurations.Keyboards
                 {
                     StartPosition = new Point(1286, 399),
                     Size = new Size(192, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.RSHIFT, new Point(15, 4))
+                    Context = new LightKeyCode(common.LedKeyCode.RightShift, new Point(15, 4))
                 });
             }
             else
@@ -714,38 +714,38 @@ namespace BELDATIX.Configurations.Keyboards
                 {
                     StartPosition = new Point(1286, 399),
                     Size = new Size(55, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.JP_UND_UNDERSCORE, new Point(13, 4))
+                    Context = new LightKeyCode(common.LedKeyCode.K56, new Point(13, 4))
                 });
                 lightElements.Add(new LightElement()
                 {
                     StartPosition = new Point(1362, 399),
                     Size = new Size(115, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.RSHIFT, new Point(15, 4))
+                    Context = new LightKeyCode(common.LedKeyCode.RightShift, new Point(15, 4))
                 });
             }
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1616, 399),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.UP, new Point(17, 4))
+                Context = new LightKeyCode(common.LedKeyCode.Up, new Point(17, 4))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1806, 399),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_1, new Point(19, 4))
+                Context = new LightKeyCode(common.LedKeyCode.Num1, new Point(19, 4))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1887, 399),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_2, new Point(20, 4))
+                Context = new LightKeyCode(common.LedKeyCode.Num2, new Point(20, 4))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1968, 399),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_3, new Point(21, 4))
+                Context = new LightKeyCode(common.LedKeyCode.Num3, new Point(21, 4))
             });
             // Like keypad plus, this box is 139 tall and spans rows 4 and 5. It is registered only
             // at row 4.
@@ -753,7 +753,7 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(2048, 399),
                 Size = new Size(55, 139),
-                Context = new LightKeyCode(common.LedKeyCode.KP_ENTER, new Point(22, 4))
+                Context = new LightKeyCode(common.LedKeyCode.NumEnter, new Point(22, 4))
             });
 
             // Bottom section
@@ -761,49 +761,49 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(298, 481),
                 Size = new Size(72, 58),
-                Context = new LightKeyCode(common.LedKeyCode.LEFT_CTRL, new Point(1, 5))
+                Context = new LightKeyCode(common.LedKeyCode.LeftCtrl, new Point(1, 5))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(400, 481),
                 Size = new Size(72, 58),
-                Context = new LightKeyCode(common.LedKeyCode.LEFT_WINDOWS, new Point(2, 5))
+                Context = new LightKeyCode(common.LedKeyCode.LeftWin, new Point(2, 5))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(500, 481),
                 Size = new Size(72, 58),
-                Context = new LightKeyCode(common.LedKeyCode.LEFT_ALT, new Point(3, 5))
+                Context = new LightKeyCode(common.LedKeyCode.LeftAlt, new Point(3, 5))
             });
             // Japan lights Space as one zone, column 7, between Muhenkan (column 5) and Henkan
             // (column 10). The Katakana/Hiragana key takes column 11, which is Right Alt's cell in
             // the other branch.
-            if (countryCode == CommunicationHub.CountryCode.Japan)
+            if (countryCode == CommunicationHub.CountryCode.KEY_108_JP)
             {
                 lightElements.Add(new LightElement()
                 {
                     StartPosition = new Point(601, 481),
                     Size = new Size(55, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.JP_MUHENKAN, new Point(5, 5))
+                    Context = new LightKeyCode(common.LedKeyCode.K131, new Point(5, 5))
                 });
                 lightElements.Add(new LightElement()
                 {
                     StartPosition = new Point(681, 481),
                     Size = new Size(314, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.SPACE, new Point(7, 5)),
+                    Context = new LightKeyCode(common.LedKeyCode.SpaceCenter, new Point(7, 5)),
                     FillColorSizeRate = 1,
                 });
                 lightElements.Add(new LightElement()
                 {
                     StartPosition = new Point(1021, 481),
                     Size = new Size(55, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.JP_HENKAN, new Point(10, 5))
+                    Context = new LightKeyCode(common.LedKeyCode.K132, new Point(10, 5))
                 });
                 lightElements.Add(new LightElement()
                 {
                     StartPosition = new Point(1104, 481),
                     Size = new Size(72, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.JP_KATAHIRAGANA, new Point(11, 5))
+                    Context = new LightKeyCode(common.LedKeyCode.K133, new Point(11, 5))
                 });
             }
             else
@@ -814,62 +814,62 @@ namespace BELDATIX.Configurations.Keyboards
                 {
                     StartPosition = new Point(601, 481),
                     Size = new Size(151, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.SPACE_LEFT, new Point(5, 5))
+                    Context = new LightKeyCode(common.LedKeyCode.SpaceLeft, new Point(5, 5))
                 });
                 lightElements.Add(new LightElement()
                 {
                     StartPosition = new Point(762, 481),
                     Size = new Size(151, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.SPACE, new Point(7, 5))
+                    Context = new LightKeyCode(common.LedKeyCode.SpaceCenter, new Point(7, 5))
                 });
                 lightElements.Add(new LightElement()
                 {
                     StartPosition = new Point(923, 481),
                     Size = new Size(151, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.SPACE_RIGHT, new Point(10, 5))
+                    Context = new LightKeyCode(common.LedKeyCode.SpaceRight, new Point(10, 5))
                 });
                 lightElements.Add(new LightElement()
                 {
                     StartPosition = new Point(1104, 481),
                     Size = new Size(72, 58),
-                    Context = new LightKeyCode(common.LedKeyCode.RIGHT_ALT, new Point(11, 5))
+                    Context = new LightKeyCode(common.LedKeyCode.RightAlt, new Point(11, 5))
                 });
             }
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1205, 481),
                 Size = new Size(72, 58),
-                Context = new LightKeyCode(common.LedKeyCode.FN, new Point(12, 5))
+                Context = new LightKeyCode(common.LedKeyCode.Fn, new Point(12, 5))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1305, 481),
                 Size = new Size(72, 58),
-                Context = new LightKeyCode(common.LedKeyCode.APPLICATION, new Point(14, 5))
+                Context = new LightKeyCode(common.LedKeyCode.App, new Point(14, 5))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1406, 481),
                 Size = new Size(72, 58),
-                Context = new LightKeyCode(common.LedKeyCode.RIGHT_CTRL, new Point(15, 5))
+                Context = new LightKeyCode(common.LedKeyCode.RightCtrl, new Point(15, 5))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1536, 481),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.LEFT, new Point(16, 5))
+                Context = new LightKeyCode(common.LedKeyCode.Left, new Point(16, 5))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1616, 481),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.DOWN, new Point(17, 5))
+                Context = new LightKeyCode(common.LedKeyCode.Down, new Point(17, 5))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1697, 481),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.RIGHT, new Point(18, 5))
+                Context = new LightKeyCode(common.LedKeyCode.Right, new Point(18, 5))
             });
             // The box is 132 wide and covers columns 19 and 20 on the picture, but it is
             // registered only at column 20.
@@ -877,13 +877,13 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(1807, 481),
                 Size = new Size(132, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_0, new Point(20, 5))
+                Context = new LightKeyCode(common.LedKeyCode.Num0, new Point(20, 5))
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(1967, 481),
                 Size = new Size(55, 58),
-                Context = new LightKeyCode(common.LedKeyCode.KP_DOT, new Point(21, 5))
+                Context = new LightKeyCode(common.LedKeyCode.NumDot, new Point(21, 5))
             });
 
             // Side light bars
@@ -891,35 +891,35 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(60, 10),
                 Size = new Size(30, 50),
-                Context = new LightKeyCode(common.LedKeyCode.NU_0, new Point(0, 0)),
+                Context = new LightKeyCode(common.LedKeyCode.LeftSide1, new Point(0, 0)),
                 FillColorSizeRate = 1,
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(60, 60),
                 Size = new Size(30, 50),
-                Context = new LightKeyCode(common.LedKeyCode.NU_1, new Point(0, 1)),
+                Context = new LightKeyCode(common.LedKeyCode.LeftSide2, new Point(0, 1)),
                 FillColorSizeRate = 1,
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(60, 110),
                 Size = new Size(30, 50),
-                Context = new LightKeyCode(common.LedKeyCode.NU_2, new Point(0, 2)),
+                Context = new LightKeyCode(common.LedKeyCode.LeftSide3, new Point(0, 2)),
                 FillColorSizeRate = 1,
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(60, 160),
                 Size = new Size(30, 50),
-                Context = new LightKeyCode(common.LedKeyCode.NU_3, new Point(0, 3)),
+                Context = new LightKeyCode(common.LedKeyCode.LeftSide4, new Point(0, 3)),
                 FillColorSizeRate = 1,
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(60, 210),
                 Size = new Size(30, 50),
-                Context = new LightKeyCode(common.LedKeyCode.NU_4, new Point(0, 4)),
+                Context = new LightKeyCode(common.LedKeyCode.LeftSide5, new Point(0, 4)),
                 FillColorSizeRate = 1,
             });
             // The fifth segment on each side uses a FillColorSizeRate of 1.5 instead of 1.
@@ -927,14 +927,14 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(60, 260),
                 Size = new Size(30, 50),
-                Context = new LightKeyCode(common.LedKeyCode.NU_5, new Point(0, 5)),
+                Context = new LightKeyCode(common.LedKeyCode.LeftSide6, new Point(0, 5)),
                 FillColorSizeRate = 1.5,
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(30, 310),
                 Size = new Size(60, 50),
-                Context = new LightKeyCode(common.LedKeyCode.NU_6, new Point(0, 6)),
+                Context = new LightKeyCode(common.LedKeyCode.LeftSide7, new Point(0, 6)),
                 FillColorSizeRate = 1,
             });
             // The right bar mirrors the left bar at x 2310, with the same y steps of 50 from 10 to
@@ -943,49 +943,49 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 StartPosition = new Point(2310, 10),
                 Size = new Size(30, 50),
-                Context = new LightKeyCode(common.LedKeyCode.NU_7, new Point(23, 0)),
+                Context = new LightKeyCode(common.LedKeyCode.RightSide1, new Point(23, 0)),
                 FillColorSizeRate = 1,
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(2310, 60),
                 Size = new Size(30, 50),
-                Context = new LightKeyCode(common.LedKeyCode.NU_8, new Point(23, 1)),
+                Context = new LightKeyCode(common.LedKeyCode.RightSide2, new Point(23, 1)),
                 FillColorSizeRate = 1,
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(2310, 110),
                 Size = new Size(30, 50),
-                Context = new LightKeyCode(common.LedKeyCode.NU_9, new Point(23, 2)),
+                Context = new LightKeyCode(common.LedKeyCode.RightSide3, new Point(23, 2)),
                 FillColorSizeRate = 1,
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(2310, 160),
                 Size = new Size(30, 50),
-                Context = new LightKeyCode(common.LedKeyCode.NU_10, new Point(23, 3)),
+                Context = new LightKeyCode(common.LedKeyCode.RightSide4, new Point(23, 3)),
                 FillColorSizeRate = 1,
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(2310, 210),
                 Size = new Size(30, 50),
-                Context = new LightKeyCode(common.LedKeyCode.NU_11, new Point(23, 4)),
+                Context = new LightKeyCode(common.LedKeyCode.RightSide5, new Point(23, 4)),
                 FillColorSizeRate = 1,
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(2310, 260),
                 Size = new Size(30, 50),
-                Context = new LightKeyCode(common.LedKeyCode.NU_12, new Point(23, 5)),
+                Context = new LightKeyCode(common.LedKeyCode.RightSide6, new Point(23, 5)),
                 FillColorSizeRate = 1.5,
             });
             lightElements.Add(new LightElement()
             {
                 StartPosition = new Point(2310, 310),
                 Size = new Size(60, 50),
-                Context = new LightKeyCode(common.LedKeyCode.NU_13, new Point(23, 6)),
+                Context = new LightKeyCode(common.LedKeyCode.RightSide7, new Point(23, 6)),
                 FillColorSizeRate = 1,
             });
 
@@ -1000,7 +1000,7 @@ namespace BELDATIX.Configurations.Keyboards
             return new ObservableCollection<EffectType>
                 {
                     EffectType.Off,
-                    EffectType.Static,
+                    EffectType.Solid,
                     EffectType.Breathing,
                     EffectType.SpecificBreathing,
                     EffectType.Wave,
@@ -1021,195 +1021,195 @@ namespace BELDATIX.Configurations.Keyboards
             ObservableCollection<KeyElement> keyElements = new ObservableCollection<KeyElement>();
 
             // Functions
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(27, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_ESCAPE)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(119, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_F1)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(167, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_F2)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(215, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_F3)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(263, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_F4)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(333, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_F5)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(381, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_F6)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(429, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_F7)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(477, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_F8)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(547, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_F9)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(595, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_F10)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(643, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_F11)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(27, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Esc)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(119, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F1)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(167, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F2)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(215, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F3)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(263, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F4)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(333, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F5)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(381, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F6)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(429, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F7)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(477, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F8)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(547, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F9)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(595, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F10)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(643, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F11)));
             // F12, P and the two bracket keys also pass an icon path. Their Fn-layer role is shown
             // only through the icon, and the key code stays the plain key.
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(691, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(keyboardKeyCode: CommunicationHub.KeyboardKeyCode.KK_F12, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(754, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KX_A)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(802, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KX_B)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(850, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KX_C)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(691, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(keyCode: CommunicationHub.KeyboardKeyCode.F12, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(754, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Sysrq)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(802, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Scrolllock)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(850, 28), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Pause)));
 
             // Number section
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(27, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_GRAVE)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(27, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Grave)));
             // The digits and a few other keys pass extra flags and a LogicalKeyCode string. They
             // are left as given here, and the same pattern is used for Space, Fn and right Shift.
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(74, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_1, false, true, LogicalKeyCode: "1")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(121, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_2, false, true, LogicalKeyCode: "2")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(168, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_3, false, true, LogicalKeyCode: "3")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(215, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_4, false, true, LogicalKeyCode: "4")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(263, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_5, false, true, LogicalKeyCode: "5")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(311, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_6, false, true, LogicalKeyCode: "6")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(358, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_7, false, true, LogicalKeyCode: "7")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(405, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_8, false, true, LogicalKeyCode: "8")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(452, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_9, false, true, LogicalKeyCode: "9")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(500, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_0, false, true, LogicalKeyCode: "0")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(547, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_MINUS)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(74, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.E1, false, true, fnLayerName: "1")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(121, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.E2, false, true, fnLayerName: "2")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(168, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.E3, false, true, fnLayerName: "3")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(215, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.E4, false, true, fnLayerName: "4")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(263, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.E5, false, true, fnLayerName: "5")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(311, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.E6, false, true, fnLayerName: "6")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(358, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.E7, false, true, fnLayerName: "7")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(405, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.E8, false, true, fnLayerName: "8")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(452, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.E9, false, true, fnLayerName: "9")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(500, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.E0, false, true, fnLayerName: "0")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(547, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Minus)));
             // Keys whose legend varies by region get their symbol name from KeyboardSymbolHelper
             // using countryCode. The same layout therefore serves each region with the right
             // legends.
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(594, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_EQUAL, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.KK_EQUAL, countryCode))));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(594, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Equal, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.Equal, countryCode))));
             // The branch uses the same Japan test as the lighting layout. The Japanese Backspace
             // passes an extra false to CreateKeyElement that the wide Backspace does not.
-            if (countryCode == CommunicationHub.CountryCode.Japan)
+            if (countryCode == CommunicationHub.CountryCode.KEY_108_JP)
             {
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(642, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_JP_YEN, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.KK_JP_YEN, countryCode))));
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(691, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_BACKSPACE), false));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(642, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Yen, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.Yen, countryCode))));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(691, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Backspace), false));
             }
             else
             {
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(642, 93), new Size(92, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_BACKSPACE)));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(642, 93), new Size(92, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Backspace)));
             }
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(754, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_INSERT)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(802, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_HOME)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(850, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_PAGEUP)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(916, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_NUM_LOCK)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(962, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_SLASH)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1010, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_ASTERISK)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1057, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_MINUS)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(754, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Insert)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(802, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Home)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(850, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Pageup)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(916, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Numlock)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(962, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kpslash)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1010, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kpasterisk)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1057, 93), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kpminus)));
 
             // QWER section
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(27, 140), new Size(67, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_TAB)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(98, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_Q)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(145, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_W)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(192, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_E)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(239, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_R)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(287, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_T)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(334, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_Y)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(381, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_U)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(428, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_I)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(476, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_O)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(523, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_P, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-auto-fn-layer.svg")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(569, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_LEFTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.KK_LEFTBRACE, countryCode), iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(618, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_RIGHTBRACE, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.KK_RIGHTBRACE, countryCode), iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(27, 140), new Size(67, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Tab)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(98, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Q)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(145, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.W)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(192, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.E)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(239, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.R)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(287, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.T)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(334, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Y)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(381, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.U)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(428, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.I)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(476, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.O)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(523, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.P, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-auto-fn-layer.svg")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(569, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Leftbrace, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.Leftbrace, countryCode), iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(618, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Rightbrace, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.Rightbrace, countryCode), iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
             // The branch follows the lighting layout: Backslash on 104-key regions, otherwise the
             // ISO Enter. The Enter is 90 tall, from y 140 to 230, which equals the bottom of row 3
             // (187 + 43). The path is assigned after creation because CreateKeyElement does not
             // take it.
             if (Is104Key(countryCode))
             {
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(666, 140), new Size(68, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_BACKSLASH)));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(666, 140), new Size(68, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Backslash)));
             }
             else
             {
-                KeyElement keyElement = CommonUtils.CreateKeyElement(new Point(666, 140), new Size(68, 90), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_ENTER));
+                KeyElement keyElement = CommonUtils.CreateKeyElement(new Point(666, 140), new Size(68, 90), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Enter));
                 keyElement.GeometryPath = "M40.5 2A1.5 1.5 0 0 0 39 .5H2A1.5 1.5 0 0 0 .5 2v23A1.5 1.5 0 0 0 2 26.5h2A4.5 4.5 0 0 1 8.5 31v29a1.5 1.5 0 0 0 1.5 1.5h29a1.5 1.5 0 0 0 1.5-1.5V2z";
                 keyElements.Add(keyElement);
             }
 
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(754, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_DELETE)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(802, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_END)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(850, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_PAGEDOWN)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(916, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_7)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(962, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_8)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1010, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_9)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(754, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Delete)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(802, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.End)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(850, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Pagedown)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(916, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kp7)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(962, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kp8)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1010, 140), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kp9)));
             // At 90 tall the box spans two rows, from 140 to 230. No separate row 3 entry follows
             // for keypad plus, and keypad Enter below works the same way.
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1057, 140), new Size(43, 90), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_PLUS)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1057, 140), new Size(43, 90), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kpplus)));
 
             // ASDF section
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(27, 187), new Size(79, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_CAPS_LOCK)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(110, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_A)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(157, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_S)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(204, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_D)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(251, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_F)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(299, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_G)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(346, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_H)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(393, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_J)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(440, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_K)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(488, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_L)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(535, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_SEMICOLON)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(582, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_APOSTROPHE)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(27, 187), new Size(79, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Capslock)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(110, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.A)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(157, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.S)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(204, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.D)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(251, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.F)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(299, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.G)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(346, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.H)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(393, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.J)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(440, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.K)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(488, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.L)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(535, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Semicolon)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(582, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Apostrophe)));
             // On non-104 regions the ISO hash key (KK_NUMBER) sits left of the tall Enter added on
             // the row above.
             if (Is104Key(countryCode))
             {
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(631, 187), new Size(103, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_ENTER)));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(631, 187), new Size(103, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Enter)));
             }
             else
             {
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(631, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_NUMBER, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.KK_NUMBER, countryCode))));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(631, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.NonUsHash, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.NonUsHash, countryCode))));
             }
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(916, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_4)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(962, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_5)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1010, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_6)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(916, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kp4)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(962, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kp5)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1010, 187), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kp6)));
 
             // ZXCV section
-            if (Is104Key(countryCode) || (countryCode == CommunicationHub.CountryCode.Japan))
+            if (Is104Key(countryCode) || (countryCode == CommunicationHub.CountryCode.KEY_108_JP))
             {
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(27, 234), new Size(101, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_LSHIFT)));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(27, 234), new Size(101, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Leftshift)));
             }
             else
             {
                 // Short Shift (55) plus the gap plus the ISO key (43) spans 27 to 129. That is
                 // about the same span as the long Shift (27 + 101 = 128).
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(27, 234), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_LSHIFT)));
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(86, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_ISO_BACK_SLASH_AND_VERTICAL_BAR, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.KK_ISO_BACK_SLASH_AND_VERTICAL_BAR, countryCode))));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(27, 234), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Leftshift)));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(86, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.NonUsBackslash, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.NonUsBackslash, countryCode))));
             }
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(132, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_Z)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(179, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_X)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(226, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_C)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(274, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_V)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(321, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_B)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(369, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_N)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(416, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_M)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(464, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_COMMA)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(511, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_DOT)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(559, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_SLASH)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(132, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Z)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(179, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.X)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(226, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.C)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(274, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.V)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(321, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.B)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(369, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.N)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(416, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.M)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(464, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Comma)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(511, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Dot)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(559, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Slash)));
             // Brazil, Japan and unlisted codes get the underscore key plus a 79-wide right Shift.
             // Both branches end at x 734, the same right edge as Backspace and Enter.
             if (Is104Key(countryCode) || Is105Key(countryCode))
             {
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(608, 234), new Size(126, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_RSHIFT, false, true, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg")));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(608, 234), new Size(126, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Rightshift, false, true, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg")));
             }
             else
             {
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(608, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_JP_UND, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.KK_JP_UND, countryCode))));
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(655, 234), new Size(79, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_RSHIFT, false, true, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg")));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(608, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Ro, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.Ro, countryCode))));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(655, 234), new Size(79, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Rightshift, false, true, iconPath: "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg")));
             }
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(802, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_UP)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(916, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_1)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(962, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_2)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1010, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_3)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1057, 234), new Size(43, 90), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_ENTER)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(802, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Up)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(916, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kp1)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(962, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kp2)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1010, 234), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kp3)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1057, 234), new Size(43, 90), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kpenter)));
 
             // Bottom section
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(27, 282), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_LCTRL)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(86, 282), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_LMETA)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(145, 282), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_LALT)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(27, 282), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Leftctrl)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(86, 282), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Leftmeta)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(145, 282), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Leftalt)));
             // Japan splits the space area into Muhenkan, a 199-wide Space, Henkan and
             // Katakana/Hiragana. Other regions get one 294-wide Space and Right Alt. Both branches
             // end at x 558, before Fn.
-            if (countryCode == CommunicationHub.CountryCode.Japan)
+            if (countryCode == CommunicationHub.CountryCode.KEY_108_JP)
             {
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(204, 282), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_JP_MUHENKAN)));
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(251, 282), new Size(199, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_SPACE, false, true, LogicalKeyCode: "SPACE")));
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(453, 282), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_JP_HENKAN)));
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(500, 282), new Size(58, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_JP_KATAHIRAGANA, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.KK_JP_KATAHIRAGANA, countryCode))));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(204, 282), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Noconvert)));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(251, 282), new Size(199, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Space, false, true, fnLayerName: "SPACE")));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(453, 282), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Convert)));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(500, 282), new Size(58, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Katakanahiragana, KeyboardSymbolHelper.GetKeyCodeSymbolName(CommunicationHub.KeyboardKeyCode.Katakanahiragana, countryCode))));
             }
             else
             {
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(204, 282), new Size(294, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_SPACE, false, true, LogicalKeyCode: "SPACE")));
-                keyElements.Add(CommonUtils.CreateKeyElement(new Point(503, 282), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_RALT)));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(204, 282), new Size(294, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Space, false, true, fnLayerName: "SPACE")));
+                keyElements.Add(CommonUtils.CreateKeyElement(new Point(503, 282), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Rightalt)));
             }
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(561, 282), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_FN, true, true, LogicalKeyCode: "FN")));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(620, 282), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_APP)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(679, 282), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_RCTRL)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(754, 282), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_LEFT)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(802, 282), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_DOWN)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(850, 282), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_RIGHT)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(916, 282), new Size(89, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_0)));
-            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1010, 282), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.KK_KEYPAD_DOT)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(561, 282), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Fn, true, true, fnLayerName: "FN")));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(620, 282), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Compose)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(679, 282), new Size(55, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Rightctrl)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(754, 282), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Left)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(802, 282), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Down)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(850, 282), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Right)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(916, 282), new Size(89, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kp0)));
+            keyElements.Add(CommonUtils.CreateKeyElement(new Point(1010, 282), new Size(43, 43), CommonUtils.CreateKeyAssignment(CommunicationHub.KeyboardKeyCode.Kpdot)));
 
             return keyElements;
         }
@@ -1247,12 +1247,12 @@ namespace BELDATIX.Configurations.Keyboards
             // any code missing from this list, is treated as not 104 by the layout branches.
             return countryCode switch
             {
-                CommunicationHub.CountryCode.ArabicPC => true,
-                CommunicationHub.CountryCode.KoreaPC => true,
-                CommunicationHub.CountryCode.RUPC => true,
-                CommunicationHub.CountryCode.ThailandPC => true,
-                CommunicationHub.CountryCode.TraditionalChinese => true,
-                CommunicationHub.CountryCode.US => true,
+                CommunicationHub.CountryCode.KEY_104_AE => true,
+                CommunicationHub.CountryCode.KEY_104_KR => true,
+                CommunicationHub.CountryCode.KEY_104_RU => true,
+                CommunicationHub.CountryCode.KEY_104_TH => true,
+                CommunicationHub.CountryCode.KEY_104_TW => true,
+                CommunicationHub.CountryCode.KEY_104_US => true,
                 _ => false,
             };
         }
@@ -1276,14 +1276,14 @@ namespace BELDATIX.Configurations.Keyboards
             // branch they share the Japanese-style underscore key.
             return countryCode switch
             {
-                CommunicationHub.CountryCode.GermanPC => true,
-                CommunicationHub.CountryCode.LatamSpanish => true,
-                CommunicationHub.CountryCode.FrenchPC => true,
-                CommunicationHub.CountryCode.LatamPortuguese => true,
-                CommunicationHub.CountryCode.NorwayPC => true,
-                CommunicationHub.CountryCode.SWePC => true,
-                CommunicationHub.CountryCode.TurkeyPC => true,
-                CommunicationHub.CountryCode.BritishPC => true,
+                CommunicationHub.CountryCode.KEY_105_DE => true,
+                CommunicationHub.CountryCode.KEY_105_ES => true,
+                CommunicationHub.CountryCode.KEY_105_FR => true,
+                CommunicationHub.CountryCode.KEY_105_LA => true,
+                CommunicationHub.CountryCode.KEY_105_NO => true,
+                CommunicationHub.CountryCode.KEY_105_SWISS => true,
+                CommunicationHub.CountryCode.KEY_105_TU => true,
+                CommunicationHub.CountryCode.KEY_105_UK => true,
                 _ => false,
             };
         }
@@ -1296,22 +1296,22 @@ namespace BELDATIX.Configurations.Keyboards
             // them as non-104.
             Uri? imageUri = countryCode switch
             {
-                CommunicationHub.CountryCode.ArabicPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_AR.png"),
-                CommunicationHub.CountryCode.KoreaPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_KR.png"),
-                CommunicationHub.CountryCode.RUPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_RU.png"),
-                CommunicationHub.CountryCode.ThailandPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_TH.png"),
-                CommunicationHub.CountryCode.TraditionalChinese => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_TW.png"),
-                CommunicationHub.CountryCode.US => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_US.png"),
-                CommunicationHub.CountryCode.GermanPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_DE.png"),
-                CommunicationHub.CountryCode.LatamSpanish => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_ES.png"),
-                CommunicationHub.CountryCode.FrenchPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_FR.png"),
-                CommunicationHub.CountryCode.LatamPortuguese => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_LA.png"),
-                CommunicationHub.CountryCode.NorwayPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_NO.png"),
-                CommunicationHub.CountryCode.SWePC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_SW.png"),
-                CommunicationHub.CountryCode.TurkeyPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_TU.png"),
-                CommunicationHub.CountryCode.BritishPC => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_UK.png"),
-                CommunicationHub.CountryCode.LatamSpanishBrazil => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_106_BR.png"),
-                CommunicationHub.CountryCode.Japan => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_108_JP.png"),
+                CommunicationHub.CountryCode.KEY_104_AE => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_AR.png"),
+                CommunicationHub.CountryCode.KEY_104_KR => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_KR.png"),
+                CommunicationHub.CountryCode.KEY_104_RU => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_RU.png"),
+                CommunicationHub.CountryCode.KEY_104_TH => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_TH.png"),
+                CommunicationHub.CountryCode.KEY_104_TW => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_TW.png"),
+                CommunicationHub.CountryCode.KEY_104_US => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_US.png"),
+                CommunicationHub.CountryCode.KEY_105_DE => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_DE.png"),
+                CommunicationHub.CountryCode.KEY_105_ES => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_ES.png"),
+                CommunicationHub.CountryCode.KEY_105_FR => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_FR.png"),
+                CommunicationHub.CountryCode.KEY_105_LA => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_LA.png"),
+                CommunicationHub.CountryCode.KEY_105_NO => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_NO.png"),
+                CommunicationHub.CountryCode.KEY_105_SWISS => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_SW.png"),
+                CommunicationHub.CountryCode.KEY_105_TU => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_TU.png"),
+                CommunicationHub.CountryCode.KEY_105_UK => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_105_UK.png"),
+                CommunicationHub.CountryCode.KEY_106_BR => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_106_BR.png"),
+                CommunicationHub.CountryCode.KEY_108_JP => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_108_JP.png"),
                 _ => new Uri("avares://BELDATIX.Assets/Keyboards/AlloyRise/KEY_104_US.png"),
             };
 

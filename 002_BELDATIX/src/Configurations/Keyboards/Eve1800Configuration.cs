@@ -26,22 +26,22 @@ namespace BELDATIX.Configurations.Keyboards
             // Any code not listed, including RU and CN, falls back to the US image.
             Uri? uri = countryCode switch
             {
-                CountryCode.US => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_US.png"),
-                CountryCode.KO => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_KO.png"),
-                CountryCode.TW => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_TW.png"),
-                CountryCode.TH => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_TH.png"),
-                CountryCode.AR => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_AR.png"),
-                CountryCode.UK => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_UK.png"),
-                CountryCode.LA => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_LA.png"),
-                CountryCode.DE => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_DE.png"),
-                CountryCode.NO => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_NO.png"),
-                CountryCode.FR => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_FR.png"),
-                CountryCode.BR => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_BR.png"),
-                CountryCode.SW => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_SW.png"),
-                CountryCode.TU => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_TU.png"),
-                CountryCode.ES => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_ES.png"),
-                CountryCode.PT => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_PT.png"),
-                CountryCode.JP => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_101_JP.png"),
+                CountryCode.KEY_97_US => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_US.png"),
+                CountryCode.KEY_97_KO => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_KO.png"),
+                CountryCode.KEY_97_TW => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_TW.png"),
+                CountryCode.KEY_97_TH => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_TH.png"),
+                CountryCode.KEY_97_AE => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_AR.png"),
+                CountryCode.KEY_98_UK => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_UK.png"),
+                CountryCode.KEY_98_LA => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_LA.png"),
+                CountryCode.KEY_98_DE => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_DE.png"),
+                CountryCode.KEY_98_NO => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_NO.png"),
+                CountryCode.KEY_98_FR => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_FR.png"),
+                CountryCode.KEY_98_BR => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_BR.png"),
+                CountryCode.KEY_98_SWISS => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_SW.png"),
+                CountryCode.KEY_98_TU => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_TU.png"),
+                CountryCode.KEY_98_ES => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_ES.png"),
+                CountryCode.KEY_98_PT => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_98_PT.png"),
+                CountryCode.KEY_101_JP => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_101_JP.png"),
                 _ => new("avares://BELDATIX.Assets/Keyboards/Eve1800/LIGHT_97_US.png"),
             };
             // The uri is never null here, since every arm, including the default, builds one, so
@@ -126,7 +126,7 @@ namespace BELDATIX.Configurations.Keyboards
                 {
                     StartPosition = new (872.82, 15.62),
                     Size = new (87, 292),
-                    Context = new BELDATIX.Common.Lights.LightKeyCode(global::Common.LedKeyCode.F_10, new(10, 0)),
+                    Context = new BELDATIX.Common.Lights.LightKeyCode(global::Common.LedKeyCode.F10, new(10, 0)),
                     FillColorSizeRate = 1,
                 },
             };
@@ -140,10 +140,10 @@ namespace BELDATIX.Configurations.Keyboards
         {
             return new()
             {
-                EffectType.LED_EFFECT_TYPE_STATIC,
-                EffectType.LED_EFFECT_TYPE_BREATHE,
+                EffectType.Solid,
+                EffectType.Breathing,
                 EffectType.LED_EFFECT_TYPE_RIPPLE,
-                EffectType.LED_EFFECT_TYPE_WAVE,
+                EffectType.Wave,
                 EffectType.LED_EFFECT_TYPE_SPECTRUM,
                 EffectType.LED_EFFECT_TYPE_WAVE_RAINBOW,
                 EffectType.LED_EFFECT_TYPE_AUDIO_VISUALIZER_ENERGY_BETR_STATIC,
@@ -851,10 +851,10 @@ namespace BELDATIX.Configurations.Keyboards
         {
             return countryCode switch
             {
-                CountryCode.US or CountryCode.RU
-                or CountryCode.NO or CountryCode.KO
-                or CountryCode.TW or CountryCode.CN
-                or CountryCode.TH or CountryCode.AR => true,
+                CountryCode.KEY_97_US or CountryCode.KEY_97_RU
+                or CountryCode.KEY_98_NO or CountryCode.KEY_97_KO
+                or CountryCode.KEY_97_TW or CountryCode.CN
+                or CountryCode.KEY_97_TH or CountryCode.KEY_97_AE => true,
                 _ => false
             };
         }
@@ -867,7 +867,7 @@ namespace BELDATIX.Configurations.Keyboards
         {
             return countryCode switch
             {
-                CountryCode.JP => true,
+                CountryCode.KEY_101_JP => true,
                 _ => false
             };
         }

@@ -35,21 +35,21 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
         // image. The skuColor parameter does not change the result.
         Uri? uri = countryCode switch
         {
-            CountryCode.US => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_US.png"),
-            CountryCode.RU => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_RU.png"),
-            CountryCode.KR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_KR.png"),
-            CountryCode.TW => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_TW.png"),
-            CountryCode.TH => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_TH.png"),
-            CountryCode.AR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_AR.png"),
-            CountryCode.UK => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_UK.png"),
-            CountryCode.DE => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_DE.png"),
-            CountryCode.NO => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_NO.png"),
-            CountryCode.FR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_FR.png"),
-            CountryCode.SW => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_SW.png"),
-            CountryCode.TU => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_TU.png"),
-            CountryCode.ES => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_ES.png"),
-            CountryCode.PT => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_PT.png"),
-            CountryCode.JP => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_71_JP.png"),
+            CountryCode.KEY_67_US => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_US.png"),
+            CountryCode.KEY_67_RU => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_RU.png"),
+            CountryCode.KEY_67_KR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_KR.png"),
+            CountryCode.KEY_67_TW => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_TW.png"),
+            CountryCode.KEY_67_TH => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_TH.png"),
+            CountryCode.KEY_67_AE => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_AR.png"),
+            CountryCode.KEY_68_UK => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_UK.png"),
+            CountryCode.KEY_68_DE => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_DE.png"),
+            CountryCode.KEY_68_NO => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_NO.png"),
+            CountryCode.KEY_68_FR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_FR.png"),
+            CountryCode.KEY_68_SWISS => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_SW.png"),
+            CountryCode.KEY_68_TU => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_TU.png"),
+            CountryCode.KEY_68_ES => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_ES.png"),
+            CountryCode.KEY_68_PT => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_68_PT.png"),
+            CountryCode.KEY_71_JP => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_71_JP.png"),
             _ => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2_65/LIGHT_67_US.png"),
         };
         return uri?.GetBitmap();
@@ -71,38 +71,38 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
         // pixels wide, covering the width of two keys, and column 15 stays empty.
         if (Is71Keys(countryCode))
         {
-            lightElements.Add(new LightElement() { StartPosition = new Point(37, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Esc, new Point(1, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(94, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_1, new Point(2, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(152, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_2, new Point(3, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(210, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_3, new Point(4, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(267, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_4, new Point(5, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(325, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_5, new Point(6, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(382, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_6, new Point(7, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(440, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_7, new Point(8, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(497, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_8, new Point(9, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(555, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_9, new Point(10, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(612, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_0, new Point(11, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(37, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.ESC, new Point(1, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(94, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit1, new Point(2, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(152, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit2, new Point(3, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(210, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit3, new Point(4, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(267, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit4, new Point(5, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(325, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit5, new Point(6, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(382, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit6, new Point(7, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(440, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit7, new Point(8, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(497, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit8, new Point(9, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(555, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit9, new Point(10, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(612, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit0, new Point(11, 0)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(670, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Minus, new Point(12, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(728, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Equal, new Point(13, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(786, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.International_3, new Point(14, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(728, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Plus, new Point(13, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(786, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.K14, new Point(14, 0)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(844, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Backspace, new Point(15, 0)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(901, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Delete, new Point(16, 0)), FillColorSizeRate = 1.65});
         }
         else
         {
-            lightElements.Add(new LightElement() { StartPosition = new Point(37, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Esc, new Point(1, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(94, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_1, new Point(2, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(152, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_2, new Point(3, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(210, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_3, new Point(4, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(267, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_4, new Point(5, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(325, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_5, new Point(6, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(382, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_6, new Point(7, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(440, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_7, new Point(8, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(497, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_8, new Point(9, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(555, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_9, new Point(10, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(612, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit_0, new Point(11, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(37, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.ESC, new Point(1, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(94, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit1, new Point(2, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(152, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit2, new Point(3, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(210, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit3, new Point(4, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(267, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit4, new Point(5, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(325, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit5, new Point(6, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(382, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit6, new Point(7, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(440, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit7, new Point(8, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(497, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit8, new Point(9, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(555, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit9, new Point(10, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(612, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Digit0, new Point(11, 0)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(670, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Minus, new Point(12, 0)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(728, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Equal, new Point(13, 0)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(728, 31.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Plus, new Point(13, 0)), FillColorSizeRate = 1.65});
             // Backspace is 97 pixels wide, which covers two 40-pixel keys plus the gap between
             // them (786 to 883). The next key, Delete, stays at x 901.
             lightElements.Add(new LightElement() { StartPosition = new Point(786, 31.5), Size = new Size(97, 42), Context = new LightKeyCode(LedKeyCode.Backspace, new Point(14, 0)), FillColorSizeRate = 1.65});
@@ -124,8 +124,8 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             lightElements.Add(new LightElement() { StartPosition = new Point(526, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.I, new Point(10, 1)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(584, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.O, new Point(11, 1)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(641, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.P, new Point(12, 1)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(699, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.LeftBrackets, new Point(13, 1)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(757, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.RightBrackets, new Point(14, 1)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(699, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.BracketOpen, new Point(13, 1)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(757, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.BracketClose, new Point(14, 1)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(814, 90.5), Size = new Size(69, 42), Context = new LightKeyCode(LedKeyCode.Backslash, new Point(15, 1)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(901, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Home, new Point(16, 1)), FillColorSizeRate = 1.65});
         }
@@ -142,8 +142,8 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             lightElements.Add(new LightElement() { StartPosition = new Point(526, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.I, new Point(10, 1)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(584, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.O, new Point(11, 1)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(641, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.P, new Point(12, 1)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(699, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.LeftBrackets, new Point(13, 1)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(757, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.RightBrackets, new Point(14, 1)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(699, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.BracketOpen, new Point(13, 1)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(757, 90.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.BracketClose, new Point(14, 1)), FillColorSizeRate = 1.65});
             // This is the tall Enter key used on the ISO and JP layouts. Its height of 100 reaches
             // from y 90.5 down into row 2, so row 2 has no Enter entry in this branch. The path
             // traces the inverted-L outline, and FillColorSizeRate is 1.8 rather than the usual
@@ -155,7 +155,7 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
         // NonUS_Hash in that cell, because their Enter already comes from row 1.
         if (Is67Keys(countryCode))
         {
-            lightElements.Add(new LightElement() { StartPosition = new Point(37, 147.5), Size = new Size(83, 42), Context = new LightKeyCode(LedKeyCode.Caps_Lock, new Point(1, 2)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(37, 147.5), Size = new Size(83, 42), Context = new LightKeyCode(LedKeyCode.Caps, new Point(1, 2)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(138, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.A, new Point(3, 2)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(195, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.S, new Point(4, 2)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(253, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.D, new Point(5, 2)), FillColorSizeRate = 1.65});
@@ -166,15 +166,15 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             lightElements.Add(new LightElement() { StartPosition = new Point(540, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.K, new Point(10, 2)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(598, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.L, new Point(11, 2)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(655, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Semicolon, new Point(12, 2)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(713, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Quote, new Point(13, 2)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(713, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.SingleQuote, new Point(13, 2)), FillColorSizeRate = 1.65});
             // This Enter is 112 pixels wide, which fills x 771 to 883 and leaves column 15 empty
             // in this row.
             lightElements.Add(new LightElement() { StartPosition = new Point(771, 147.5), Size = new Size(112, 42), Context = new LightKeyCode(LedKeyCode.Enter, new Point(14, 2)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(901, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Page_Up, new Point(16, 2)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(901, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.PageUp, new Point(16, 2)), FillColorSizeRate = 1.65});
         }
         else
         {
-            lightElements.Add(new LightElement() { StartPosition = new Point(37, 147.5), Size = new Size(83, 42), Context = new LightKeyCode(LedKeyCode.Caps_Lock, new Point(1, 2)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(37, 147.5), Size = new Size(83, 42), Context = new LightKeyCode(LedKeyCode.Caps, new Point(1, 2)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(138, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.A, new Point(3, 2)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(195, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.S, new Point(4, 2)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(253, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.D, new Point(5, 2)), FillColorSizeRate = 1.65});
@@ -185,9 +185,9 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             lightElements.Add(new LightElement() { StartPosition = new Point(540, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.K, new Point(10, 2)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(598, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.L, new Point(11, 2)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(655, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Semicolon, new Point(12, 2)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(713, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Quote, new Point(13, 2)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(771, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.NonUS_Hash, new Point(14, 2)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(901, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Page_Up, new Point(16, 2)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(713, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.SingleQuote, new Point(13, 2)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(771, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.K42, new Point(14, 2)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(901, 147.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.PageUp, new Point(16, 2)), FillColorSizeRate = 1.65});
         }
         // Check the JP family first. JP is not in the Is67Keys list, so removing this branch would
         // send JP to the ISO row that contains NonUS_Backslash.
@@ -195,7 +195,7 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
         {
             // The JP shift row has a shorter Left_Shift and adds International_1 at column 13.
             // That squeezes Right_Shift to a single cell at column 14.
-            lightElements.Add(new LightElement() { StartPosition = new Point(37, 205), Size = new Size(98, 42), Context = new LightKeyCode(LedKeyCode.Left_Shift, new Point(1, 3)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(37, 205), Size = new Size(98, 42), Context = new LightKeyCode(LedKeyCode.LeftShift, new Point(1, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(152, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Z, new Point(3, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(209, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.X, new Point(4, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(267, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.C, new Point(5, 3)), FillColorSizeRate = 1.65});
@@ -204,17 +204,17 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             lightElements.Add(new LightElement() { StartPosition = new Point(440, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.N, new Point(8, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(498, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.M, new Point(9, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(554, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Comma, new Point(10, 3)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(612, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Period, new Point(11, 3)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(612, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Dot, new Point(11, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(669, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Slash, new Point(12, 3)), FillColorSizeRate = 1.65});
             // International_1 takes column 13, which the other layouts give to Right_Shift.
-            lightElements.Add(new LightElement() { StartPosition = new Point(728, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.International_1, new Point(13, 3)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(785, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Right_Shift, new Point(14, 3)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(728, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.K56, new Point(13, 3)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(785, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.RightShift, new Point(14, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(843, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Up, new Point(15, 3)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(901, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Page_Down, new Point(16, 3)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(901, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.PageDn, new Point(16, 3)), FillColorSizeRate = 1.65});
         }
         else if (Is67Keys(countryCode))
         {
-            lightElements.Add(new LightElement() { StartPosition = new Point(37, 205), Size = new Size(112, 42), Context = new LightKeyCode(LedKeyCode.Left_Shift, new Point(1, 3)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(37, 205), Size = new Size(112, 42), Context = new LightKeyCode(LedKeyCode.LeftShift, new Point(1, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(167, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Z, new Point(3, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(224, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.X, new Point(4, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(282, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.C, new Point(5, 3)), FillColorSizeRate = 1.65});
@@ -223,16 +223,16 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             lightElements.Add(new LightElement() { StartPosition = new Point(454, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.N, new Point(8, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(512, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.M, new Point(9, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(569, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Comma, new Point(10, 3)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(627, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Period, new Point(11, 3)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(627, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Dot, new Point(11, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(684, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Slash, new Point(12, 3)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(742, 205), Size = new Size(83, 42), Context = new LightKeyCode(LedKeyCode.Right_Shift, new Point(13, 3)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(742, 205), Size = new Size(83, 42), Context = new LightKeyCode(LedKeyCode.RightShift, new Point(13, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(843, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Up, new Point(15, 3)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(901, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Page_Down, new Point(16, 3)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(901, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.PageDn, new Point(16, 3)), FillColorSizeRate = 1.65});
         }
         else
         {
-            lightElements.Add(new LightElement() { StartPosition = new Point(37, 205), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.Left_Shift, new Point(1, 3)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(109, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.NonUS_Backslash, new Point(2, 3)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(37, 205), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.LeftShift, new Point(1, 3)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(109, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.K45, new Point(2, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(167, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Z, new Point(3, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(224, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.X, new Point(4, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(282, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.C, new Point(5, 3)), FillColorSizeRate = 1.65});
@@ -241,41 +241,41 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             lightElements.Add(new LightElement() { StartPosition = new Point(455, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.N, new Point(8, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(513, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.M, new Point(9, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(569, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Comma, new Point(10, 3)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(627, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Period, new Point(11, 3)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(627, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Dot, new Point(11, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(684, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Slash, new Point(12, 3)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(742, 205), Size = new Size(83, 42), Context = new LightKeyCode(LedKeyCode.Right_Shift, new Point(13, 3)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(742, 205), Size = new Size(83, 42), Context = new LightKeyCode(LedKeyCode.RightShift, new Point(13, 3)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(843, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Up, new Point(15, 3)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(901, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Page_Down, new Point(16, 3)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(901, 205), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.PageDn, new Point(16, 3)), FillColorSizeRate = 1.65});
         }
         // Space stays at column 7 on every layout. JP puts International_5 at column 5 and
         // International_4 at column 10 around one long space bar. The other layouts split the bar
         // into Space_Left, Space and Space_Right at columns 5, 7 and 10.
         if (Is71Keys(countryCode))
         {
-            lightElements.Add(new LightElement() { StartPosition = new Point(37, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.Left_Ctrl, new Point(1, 4)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(109, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.Left_Win, new Point(2, 4)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(180, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.Left_Alt, new Point(4, 4)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(253, 262.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.International_5, new Point(5, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(37, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.LeftCtrl, new Point(1, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(109, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.LeftWin, new Point(2, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(180, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.LeftAlt, new Point(4, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(253, 262.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.K131, new Point(5, 4)), FillColorSizeRate = 1.65});
             // A single 227-pixel space bar sits between the two International keys.
-            lightElements.Add(new LightElement() { StartPosition = new Point(311, 262.5), Size = new Size(227, 42), Context = new LightKeyCode(LedKeyCode.Space, new Point(7, 4)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(555, 262.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.International_4, new Point(10, 4)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(612, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.International_2, new Point(11, 4)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(683, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.Fn_Key, new Point(12, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(311, 262.5), Size = new Size(227, 42), Context = new LightKeyCode(LedKeyCode.SpaceCenter, new Point(7, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(555, 262.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.K132, new Point(10, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(612, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.K133, new Point(11, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(683, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.Fn, new Point(12, 4)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(785, 262.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Left, new Point(14, 4)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(843, 262.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Down, new Point(15, 4)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(901, 262.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Right, new Point(16, 4)), FillColorSizeRate = 1.65});
         }
         else
         {
-            lightElements.Add(new LightElement() { StartPosition = new Point(37, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.Left_Ctrl, new Point(1, 4)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(109, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.Left_Win, new Point(2, 4)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(181, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.Left_Alt, new Point(4, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(37, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.LeftCtrl, new Point(1, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(109, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.LeftWin, new Point(2, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(181, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.LeftAlt, new Point(4, 4)), FillColorSizeRate = 1.65});
             // The three 103-pixel segments are spaced 119 pixels apart: 253, 372 and 491.
-            lightElements.Add(new LightElement() { StartPosition = new Point(253, 262.5), Size = new Size(103, 42), Context = new LightKeyCode(LedKeyCode.Space_Left, new Point(5, 4)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(372, 262.5), Size = new Size(103, 42), Context = new LightKeyCode(LedKeyCode.Space, new Point(7, 4)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(491, 262.5), Size = new Size(103, 42), Context = new LightKeyCode(LedKeyCode.Space_Right, new Point(10, 4)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(613, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.Right_Alt, new Point(11, 4)), FillColorSizeRate = 1.65});
-            lightElements.Add(new LightElement() { StartPosition = new Point(684, 262.5), Size = new Size(55, 42), Context = new LightKeyCode(LedKeyCode.Fn_Key, new Point(12, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(253, 262.5), Size = new Size(103, 42), Context = new LightKeyCode(LedKeyCode.SpaceLeft, new Point(5, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(372, 262.5), Size = new Size(103, 42), Context = new LightKeyCode(LedKeyCode.SpaceCenter, new Point(7, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(491, 262.5), Size = new Size(103, 42), Context = new LightKeyCode(LedKeyCode.SpaceRight, new Point(10, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(613, 262.5), Size = new Size(54, 42), Context = new LightKeyCode(LedKeyCode.RightAlt, new Point(11, 4)), FillColorSizeRate = 1.65});
+            lightElements.Add(new LightElement() { StartPosition = new Point(684, 262.5), Size = new Size(55, 42), Context = new LightKeyCode(LedKeyCode.Fn, new Point(12, 4)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(785, 262.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Left, new Point(14, 4)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(843, 262.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Down, new Point(15, 4)), FillColorSizeRate = 1.65});
             lightElements.Add(new LightElement() { StartPosition = new Point(901, 262.5), Size = new Size(40, 42), Context = new LightKeyCode(LedKeyCode.Right, new Point(16, 4)), FillColorSizeRate = 1.65});
@@ -292,7 +292,7 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
         return
         [
             EffectType.Off,
-            EffectType.Stable,
+            EffectType.Solid,
             EffectType.Breathing,
             EffectType.Breathing7,
             EffectType.Neon,
@@ -333,25 +333,25 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             // The last string argument is the Fn-layer caption shown on the key, so Digit_1 to
             // Minus, and Equal, carry F1 to F12.
             keyElements.Add(CommonUtils.CreateKeyElement(new(85f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_1, false, true, "F1")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E1, false, true, "F1")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(143f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_2, false, true, "F2")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E2, false, true, "F2")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(201f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_3, false, true, "F3")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E3, false, true, "F3")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(259f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_4, false, false, "F4")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E4, false, false, "F4")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(317f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_5, false, false, "F5")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E5, false, false, "F5")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(375f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_6, false, false, "F6")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E6, false, false, "F6")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(433f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_7, false, false, "F7")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E7, false, false, "F7")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(491f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_8, false, false, "F8")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E8, false, false, "F8")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(549f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_9, false, false, "F9")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E9, false, false, "F9")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(607f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_0, false, false, "F10")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E0, false, false, "F10")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(665f, 28.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Minus, false, false, "F11")));
             // On JP, Equal narrows to 53 pixels so that International_3 fits before Backspace at
@@ -359,7 +359,7 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             keyElements.Add(CommonUtils.CreateKeyElement(new(723f, 28.5f), new(53f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Equal, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Equal, countryCode), false, false, "F12")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(780, 28.5f), new(53, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.International_3, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.International_3, countryCode))));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Yen, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Yen, countryCode))));
             keyElements.Add(CommonUtils.CreateKeyElement(new(837, 28.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Backspace)));
             // Delete shows an icon for its Fn layer instead of a text label, so the caption string
@@ -372,25 +372,25 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             keyElements.Add(CommonUtils.CreateKeyElement(new(27f, 28.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Esc)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(85f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_1, false, true, "F1")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E1, false, true, "F1")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(143f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_2, false, true, "F2")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E2, false, true, "F2")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(201f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_3, false, true, "F3")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E3, false, true, "F3")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(259f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_4, false, false, "F4")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E4, false, false, "F4")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(317f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_5, false, false, "F5")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E5, false, false, "F5")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(375f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_6, false, false, "F6")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E6, false, false, "F6")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(433f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_7, false, false, "F7")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E7, false, false, "F7")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(491f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_8, false, false, "F8")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E8, false, false, "F8")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(549f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_9, false, false, "F9")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E9, false, false, "F9")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(607f, 28.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Digit_0, false, false, "F10")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E0, false, false, "F10")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(665f, 28.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Minus, false, false, "F11")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(723f, 28.5f), new(55f, 55f),
@@ -430,10 +430,10 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             // The two bracket keys carry the brightness-down and brightness-up icons for the Fn
             // layer.
             keyElements.Add(CommonUtils.CreateKeyElement(new(689f, 86.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LeftBrackets, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.LeftBrackets, countryCode), false, false,
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftbrace, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Leftbrace, countryCode), false, false,
                     "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(747f, 86.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RightBrackets, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.RightBrackets, countryCode), false, false,
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightbrace, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Rightbrace, countryCode), false, false,
                     "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(805, 86.5f), new(87, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Backslash)));
@@ -465,10 +465,10 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             keyElements.Add(CommonUtils.CreateKeyElement(new(631, 86.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.P)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(689, 86.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LeftBrackets, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.LeftBrackets, countryCode), false, false,
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftbrace, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Leftbrace, countryCode), false, false,
                     "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(747, 86.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RightBrackets, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.RightBrackets, countryCode), false, false,
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightbrace, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Rightbrace, countryCode), false, false,
                     "", "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
             // On the ISO and JP layouts, the 113-pixel-tall Enter reaches into the home row, so
             // the home row puts NonUS_Hash at x 766 instead of Enter. The GeometryPath is set on
@@ -484,7 +484,7 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
         if (Is67Keys(countryCode))
         {
             keyElements.Add(CommonUtils.CreateKeyElement(new(27f, 144.5f), new(98, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Caps_Lock)));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Capslock)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(128f, 144.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.A)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(186f, 144.5f), new(55f, 55f),
@@ -510,18 +510,18 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Semicolon, false, false, "",
                     "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(708f, 144.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Quote, false, false, "",
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Apostrophe, false, false, "",
                     "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg")));
             // On the 67-key layout, Enter is 126 pixels wide and fills x 766 to 892.
             keyElements.Add(CommonUtils.CreateKeyElement(new(766, 144.5f), new(126, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Enter)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(895, 144.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Page_Up, false, false, "INS")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Pageup, false, false, "INS")));
         }
         else
         {
             keyElements.Add(CommonUtils.CreateKeyElement(new(27f, 144.5f), new(98, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Caps_Lock)));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Capslock)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(128f, 144.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.A)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(186f, 144.5f), new(55f, 55f),
@@ -545,19 +545,19 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Semicolon, false, false, "",
                     "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(708f, 144.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Quote, false, false, "",
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Apostrophe, false, false, "",
                     "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(766, 144.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.NonUS_Hash, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.NonUS_Hash, countryCode), false,
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.NonUsHash, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.NonUsHash, countryCode), false,
                     false, "")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(895, 144.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Page_Up, false, false, "INS")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Pageup, false, false, "INS")));
         }
 
         if (Is71Keys(countryCode))
         {
             keyElements.Add(CommonUtils.CreateKeyElement(new(27, 202.5f), new(110, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Left_Shift)));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftshift)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(140, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Z)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(198, 202.5f), new(55f, 55f),
@@ -578,25 +578,25 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Comma, false, false, "",
                     "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(604, 202.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Period, false, false, "",
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Dot, false, false, "",
                     "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(662, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Slash, false, false,
                     "", "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
             // On JP, International_1 takes x 720, so Right_Shift shrinks to 56 pixels.
             keyElements.Add(CommonUtils.CreateKeyElement(new(720, 202.5f), new(55, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.International_1, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.International_1, countryCode))));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Ro, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Ro, countryCode))));
             keyElements.Add(CommonUtils.CreateKeyElement(new(778, 202.5f), new(56, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Right_Shift, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), false));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightshift, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), false));
             keyElements.Add(CommonUtils.CreateKeyElement(new(837, 202.5f), new(55, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Up)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(895, 202.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Page_Down, false, false, "PRNT")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Pagedown, false, false, "PRNT")));
         }
         else if (Is67Keys(countryCode))
         {
             keyElements.Add(CommonUtils.CreateKeyElement(new(27, 202.5f), new(122, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Left_Shift)));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftshift)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(152, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Z)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(210, 202.5f), new(55f, 55f),
@@ -615,17 +615,17 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Comma, false, false, "",
                     "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(616, 202.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Period, false, false, "",
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Dot, false, false, "",
                     "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(674, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Slash, false, false,
                     "", "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(732, 202.5f), new(102, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Right_Shift, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), false));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightshift, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), false));
             keyElements.Add(CommonUtils.CreateKeyElement(new(837, 202.5f), new(55, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Up)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(895, 202.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Page_Down, false, false, "PRNT")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Pagedown, false, false, "PRNT")));
         }
         else
         {
@@ -633,9 +633,9 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             // at x 100. The keys from Z onward sit 6 pixels further left than on the 67-key
             // layout.
             keyElements.Add(CommonUtils.CreateKeyElement(new(27, 202.5f), new(70, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Left_Shift)));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftshift)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(100, 202.5f), new(55, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.NonUS_Backslash, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.NonUS_Backslash, countryCode))));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.NonUsBackslash, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.NonUsBackslash, countryCode))));
             keyElements.Add(CommonUtils.CreateKeyElement(new(158, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Z)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(216, 202.5f), new(55f, 55f),
@@ -654,38 +654,38 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Comma, false, false, "",
                     "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(622.5f, 202.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Period, false, false, "",
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Dot, false, false, "",
                     "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(680.5f, 202.5f), new(55f, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Slash, false, false,
                     "", "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(738.5f, 202.5f), new(95.5, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Right_Shift, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), true));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightshift, false, true, "", "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"), true));
             keyElements.Add(CommonUtils.CreateKeyElement(new(837, 202.5f), new(55, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Up)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(895, 202.5f), new(55f, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Page_Down, false, false, "PRNT")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Pagedown, false, false, "PRNT")));
         }
 
         if (Is71Keys(countryCode))
         {
             keyElements.Add(CommonUtils.CreateKeyElement(new(27, 260.5f), new(70, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Left_Ctrl)));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftctrl)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(100, 260.5f), new(70, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Left_Win)));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftmeta)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(173, 260.5f), new(70, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Left_Alt)));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftalt)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(246, 260.5f), new(55, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.International_5)));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Noconvert)));
             // The JP space bar is 241 pixels wide, between International_5 and International_4.
             keyElements.Add(CommonUtils.CreateKeyElement(new(304, 260.5f), new(241, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Space, false, true, "SPACE")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(548, 260.5f), new(55, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.International_4)));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Convert)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(606, 260.5f), new(70, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.International_2, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.International_2, countryCode))));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Katakanahiragana, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Katakanahiragana, countryCode))));
             keyElements.Add(CommonUtils.CreateKeyElement(new(679, 260.5f), new(70, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Fn_Key, true, true, "FN")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Fn, true, true, "FN")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(778, 260.5f), new(55, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Left)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(837, 260.5f), new(55, 55f),
@@ -696,19 +696,19 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
         else
         {
             keyElements.Add(CommonUtils.CreateKeyElement(new(27, 260.5f), new(71, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Left_Ctrl)));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftctrl)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(101, 260.5f), new(71, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Left_Win)));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftmeta)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(175, 260.5f), new(71, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Left_Alt)));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftalt)));
             // On the other layouts, the key layer uses one 353-pixel Space covering the area that
             // the light layout splits into three segments.
             keyElements.Add(CommonUtils.CreateKeyElement(new(249, 260.5f), new(353, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Space, false, true, "SPACE")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(605, 260.5f), new(71, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Right_Alt)));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightalt)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(679, 260.5f), new(71, 55f),
-                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Fn_Key, true, true, "FN")));
+                CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Fn, true, true, "FN")));
             keyElements.Add(CommonUtils.CreateKeyElement(new(778, 260.5f), new(55, 55f),
                 CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Left)));
             keyElements.Add(CommonUtils.CreateKeyElement(new(837, 260.5f), new(55, 55f),
@@ -744,12 +744,12 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
     /// </summary>
     private static bool Is67Keys(CountryCode countryCode)
     {
-        return countryCode is CountryCode.US
-            or CountryCode.RU
-            or CountryCode.KR
-            or CountryCode.TW
-            or CountryCode.TH
-            or CountryCode.AR;
+        return countryCode is CountryCode.KEY_67_US
+            or CountryCode.KEY_67_RU
+            or CountryCode.KEY_67_KR
+            or CountryCode.KEY_67_TW
+            or CountryCode.KEY_67_TH
+            or CountryCode.KEY_67_AE;
     }
 
     /// <summary>
@@ -757,7 +757,7 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
     /// </summary>
     private static bool Is71Keys(CountryCode countryCode)
     {
-        return countryCode == CountryCode.JP;
+        return countryCode == CountryCode.KEY_71_JP;
     }
 
     #endregion

@@ -106,21 +106,21 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
    {
       var uri = countryCode switch
       {
-         CountryCode.US => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_US.png"),
-         CountryCode.RU => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_RU.png"),
-         CountryCode.KR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_KR.png"),
-         CountryCode.TW => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_TW.png"),
-         CountryCode.TH => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_TH.png"),
-         CountryCode.AR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_AR.png"),
-         CountryCode.UK => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_UK.png"),
-         CountryCode.DE => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_DE.png"),
-         CountryCode.NO => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_NO.png"),
-         CountryCode.FR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_FR.png"),
-         CountryCode.SW => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_SW.png"),
-         CountryCode.TU => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_TU.png"),
-         CountryCode.ES => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro5/LIGHT_68_ES.png"),
-         CountryCode.PT => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_PT.png"),
-         CountryCode.JP => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_71_JP.png"),
+         CountryCode.KEY_67_US => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_US.png"),
+         CountryCode.KEY_67_RU => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_RU.png"),
+         CountryCode.KEY_67_KR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_KR.png"),
+         CountryCode.KEY_67_TW => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_TW.png"),
+         CountryCode.KEY_67_TH => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_TH.png"),
+         CountryCode.KEY_67_AE => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_AR.png"),
+         CountryCode.KEY_68_UK => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_UK.png"),
+         CountryCode.KEY_68_DE => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_DE.png"),
+         CountryCode.KEY_68_NO => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_NO.png"),
+         CountryCode.KEY_68_FR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_FR.png"),
+         CountryCode.KEY_68_SWISS => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_SW.png"),
+         CountryCode.KEY_68_TU => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_TU.png"),
+         CountryCode.KEY_68_ES => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro5/LIGHT_68_ES.png"),
+         CountryCode.KEY_68_PT => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_PT.png"),
+         CountryCode.KEY_71_JP => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_71_JP.png"),
          _ => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_US.png")
       };
 
@@ -156,7 +156,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(94, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_1, new Point(2, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit1, new Point(2, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -165,7 +165,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(152, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_2, new Point(3, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit2, new Point(3, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -173,7 +173,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(210, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_3, new Point(4, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit3, new Point(4, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -181,7 +181,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(267, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_4, new Point(5, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit4, new Point(5, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -189,7 +189,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(325, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_5, new Point(6, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit5, new Point(6, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -197,7 +197,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(382, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_6, new Point(7, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit6, new Point(7, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -205,7 +205,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(440, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_7, new Point(8, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit7, new Point(8, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -213,7 +213,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(497, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_8, new Point(9, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit8, new Point(9, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -221,7 +221,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(555, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_9, new Point(10, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit9, new Point(10, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -229,7 +229,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(612, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_0, new Point(11, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit0, new Point(11, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -237,7 +237,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(670, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.MINUS, new Point(12, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Minus, new Point(12, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -245,7 +245,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(728, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.EQUAL, new Point(13, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Plus, new Point(13, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -253,7 +253,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(786, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.JP_YEN, new Point(14, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.K14, new Point(14, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -261,7 +261,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(844, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.BACKSPACE, new Point(15, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Backspace, new Point(15, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -269,7 +269,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(901, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.DEL, new Point(16, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Delete, new Point(16, 0)),
             FillColorSizeRate = 1.65
          });
       }
@@ -289,7 +289,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(94, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_1, new Point(2, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit1, new Point(2, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -298,7 +298,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(152, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_2, new Point(3, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit2, new Point(3, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -306,7 +306,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(210, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_3, new Point(4, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit3, new Point(4, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -314,7 +314,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(267, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_4, new Point(5, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit4, new Point(5, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -322,7 +322,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(325, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_5, new Point(6, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit5, new Point(6, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -330,7 +330,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(382, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_6, new Point(7, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit6, new Point(7, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -338,7 +338,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(440, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_7, new Point(8, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit7, new Point(8, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -346,7 +346,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(497, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_8, new Point(9, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit8, new Point(9, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -354,7 +354,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(555, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_9, new Point(10, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit9, new Point(10, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -362,7 +362,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(612, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.KEY_0, new Point(11, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Digit0, new Point(11, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -370,7 +370,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(670, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.MINUS, new Point(12, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Minus, new Point(12, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -378,7 +378,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(728, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.EQUAL, new Point(13, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Plus, new Point(13, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -386,7 +386,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(786, 31.5),
             Size = new Size(97, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.BACKSPACE, new Point(14, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Backspace, new Point(14, 0)),
             FillColorSizeRate = 1.65
          });
 
@@ -394,7 +394,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(901, 31.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.DEL, new Point(16, 0)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Delete, new Point(16, 0)),
             FillColorSizeRate = 1.65
          });
       }
@@ -407,7 +407,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(37, 90.5),
             Size = new Size(68, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.TAB, new Point(1, 1)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Tab, new Point(1, 1)),
             FillColorSizeRate = 1.65
          });
 
@@ -495,7 +495,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(699, 90.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.LEFT_BRACKET, new Point(13, 1)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.BracketOpen, new Point(13, 1)),
             FillColorSizeRate = 1.65
          });
 
@@ -503,7 +503,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(757, 90.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.RIGHT_BRACKET, new Point(14, 1)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.BracketClose, new Point(14, 1)),
             FillColorSizeRate = 1.65
          });
 
@@ -511,7 +511,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(814, 90.5),
             Size = new Size(69, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.BACKSLASH, new Point(15, 1)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Backslash, new Point(15, 1)),
             FillColorSizeRate = 1.65
          });
 
@@ -519,7 +519,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(901, 90.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.HOME, new Point(16, 1)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Home, new Point(16, 1)),
             FillColorSizeRate = 1.65
          });
       }
@@ -529,7 +529,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(37, 90.5),
             Size = new Size(68, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.TAB, new Point(1, 1)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Tab, new Point(1, 1)),
             FillColorSizeRate = 1.65
          });
 
@@ -617,7 +617,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(699, 90.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.LEFT_BRACKET, new Point(13, 1)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.BracketOpen, new Point(13, 1)),
             FillColorSizeRate = 1.65
          });
 
@@ -625,7 +625,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(757, 90.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.RIGHT_BRACKET, new Point(14, 1)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.BracketClose, new Point(14, 1)),
             FillColorSizeRate = 1.65
          });
 
@@ -636,7 +636,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(814, 90.5),
             Size = new Size(69, 100),
-            Context = new LightKeyCode(global::Common.LedKeyCode.ENTER, new Point(15, 1)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Enter, new Point(15, 1)),
             GeometryPath = "M40.5 2A1.5 1.5 0 0 0 39 .5H2A1.5 1.5 0 0 0 .5 2v23A1.5 1.5 0 0 0 2 26.5h2A4.5 4.5 0 0 1 8.5 31v29a1.5 1.5 0 0 0 1.5 1.5h29a1.5 1.5 0 0 0 1.5-1.5V2z",
             FillColorSizeRate = 1.8
          });
@@ -645,7 +645,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(901, 90.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.HOME, new Point(16, 1)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Home, new Point(16, 1)),
             FillColorSizeRate = 1.65
          });
       }
@@ -658,7 +658,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(37, 147.5),
             Size = new Size(83, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.CAPS_LOCK, new Point(1, 2)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Caps, new Point(1, 2)),
             FillColorSizeRate = 1.65
          });
 
@@ -739,7 +739,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(655, 147.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.SEMICOLON, new Point(12, 2)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Semicolon, new Point(12, 2)),
             FillColorSizeRate = 1.65
          });
 
@@ -747,7 +747,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(713, 147.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.APOSTROPHE, new Point(13, 2)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.SingleQuote, new Point(13, 2)),
             FillColorSizeRate = 1.65
          });
 
@@ -755,7 +755,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(771, 147.5),
             Size = new Size(112, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.ENTER, new Point(14, 2)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Enter, new Point(14, 2)),
             FillColorSizeRate = 1.65
          });
 
@@ -763,7 +763,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(901, 147.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.PAGE_UP, new Point(16, 2)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.PageUp, new Point(16, 2)),
             FillColorSizeRate = 1.65
          });
       }
@@ -773,7 +773,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(37, 147.5),
             Size = new Size(83, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.CAPS_LOCK, new Point(1, 2)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Caps, new Point(1, 2)),
             FillColorSizeRate = 1.65
          });
 
@@ -854,7 +854,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(655, 147.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.SEMICOLON, new Point(12, 2)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Semicolon, new Point(12, 2)),
             FillColorSizeRate = 1.65
          });
 
@@ -862,7 +862,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(713, 147.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.APOSTROPHE, new Point(13, 2)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.SingleQuote, new Point(13, 2)),
             FillColorSizeRate = 1.65
          });
 
@@ -870,7 +870,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(771, 147.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.NON_US_HASH, new Point(14, 2)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.K42, new Point(14, 2)),
             FillColorSizeRate = 1.65
          });
 
@@ -878,7 +878,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(901, 147.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.PAGE_UP, new Point(16, 2)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.PageUp, new Point(16, 2)),
             FillColorSizeRate = 1.65
          });
       }
@@ -892,7 +892,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(37, 205),
             Size = new Size(98, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.LEFT_SHIFT, new Point(1, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.LeftShift, new Point(1, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -956,7 +956,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(554, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.COMMA, new Point(10, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Comma, new Point(10, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -964,7 +964,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(612, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.PERIOD, new Point(11, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Dot, new Point(11, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -972,7 +972,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(669, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.SLASH, new Point(12, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Slash, new Point(12, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -980,7 +980,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(728, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.JP_RO, new Point(13, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.K56, new Point(13, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -988,7 +988,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(785, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.RIGHT_SHIFT, new Point(14, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.RightShift, new Point(14, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -996,7 +996,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(843, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.UP_ARROW, new Point(15, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Up, new Point(15, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -1004,7 +1004,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(901, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.PAGE_DOWN, new Point(16, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.PageDn, new Point(16, 3)),
             FillColorSizeRate = 1.65
          });
       }
@@ -1014,7 +1014,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(37, 205),
             Size = new Size(112, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.LEFT_SHIFT, new Point(1, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.LeftShift, new Point(1, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -1078,7 +1078,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(569, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.COMMA, new Point(10, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Comma, new Point(10, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -1086,7 +1086,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(627, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.PERIOD, new Point(11, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Dot, new Point(11, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -1094,7 +1094,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(684, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.SLASH, new Point(12, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Slash, new Point(12, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -1102,7 +1102,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(742, 205),
             Size = new Size(83, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.RIGHT_SHIFT, new Point(13, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.RightShift, new Point(13, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -1110,7 +1110,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(843, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.UP_ARROW, new Point(15, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Up, new Point(15, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -1118,7 +1118,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(901, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.PAGE_DOWN, new Point(16, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.PageDn, new Point(16, 3)),
             FillColorSizeRate = 1.65
          });
       }
@@ -1128,7 +1128,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(37, 205),
             Size = new Size(54, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.LEFT_SHIFT, new Point(1, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.LeftShift, new Point(1, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -1136,7 +1136,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(109, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.NON_US_BACKSLASH, new Point(2, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.K45, new Point(2, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -1200,7 +1200,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(569, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.COMMA, new Point(10, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Comma, new Point(10, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -1208,7 +1208,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(627, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.PERIOD, new Point(11, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Dot, new Point(11, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -1216,7 +1216,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(684, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.SLASH, new Point(12, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Slash, new Point(12, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -1224,7 +1224,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(742, 205),
             Size = new Size(83, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.RIGHT_SHIFT, new Point(13, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.RightShift, new Point(13, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -1232,7 +1232,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(843, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.UP_ARROW, new Point(15, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Up, new Point(15, 3)),
             FillColorSizeRate = 1.65
          });
 
@@ -1240,7 +1240,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(901, 205),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.PAGE_DOWN, new Point(16, 3)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.PageDn, new Point(16, 3)),
             FillColorSizeRate = 1.65
          });
       }
@@ -1253,7 +1253,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(37, 262.5),
             Size = new Size(54, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.LEFT_CTRL, new Point(1, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.LeftCtrl, new Point(1, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1261,7 +1261,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(109, 262.5),
             Size = new Size(54, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.LEFT_WIN, new Point(2, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.LeftWin, new Point(2, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1269,7 +1269,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(180, 262.5),
             Size = new Size(54, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.LEFT_ALT, new Point(4, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.LeftAlt, new Point(4, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1277,7 +1277,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(253, 262.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.JP_MUHENKAN, new Point(5, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.K131, new Point(5, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1285,7 +1285,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(311, 262.5),
             Size = new Size(227, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.SPACE, new Point(7, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.SpaceCenter, new Point(7, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1293,7 +1293,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(555, 262.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.JP_HENKAN, new Point(10, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.K132, new Point(10, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1301,7 +1301,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(612, 262.5),
             Size = new Size(54, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.JP_KANA, new Point(11, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.K133, new Point(11, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1309,7 +1309,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(683, 262.5),
             Size = new Size(54, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.FN, new Point(12, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Fn, new Point(12, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1317,7 +1317,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(785, 262.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.LEFT_ARROW, new Point(14, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Left, new Point(14, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1325,7 +1325,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(843, 262.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.DOWN_ARROW, new Point(15, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Down, new Point(15, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1333,7 +1333,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(901, 262.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.RIGHT_ARROW, new Point(16, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Right, new Point(16, 4)),
             FillColorSizeRate = 1.65
          });
       }
@@ -1343,7 +1343,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(37, 262.5),
             Size = new Size(54, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.LEFT_CTRL, new Point(1, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.LeftCtrl, new Point(1, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1351,7 +1351,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(109, 262.5),
             Size = new Size(54, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.LEFT_WIN, new Point(2, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.LeftWin, new Point(2, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1359,7 +1359,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(181, 262.5),
             Size = new Size(54, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.LEFT_ALT, new Point(4, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.LeftAlt, new Point(4, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1367,7 +1367,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(253, 262.5),
             Size = new Size(103, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.SPACE_LEFT, new Point(5, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.SpaceLeft, new Point(5, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1375,7 +1375,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(372, 262.5),
             Size = new Size(103, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.SPACE, new Point(7, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.SpaceCenter, new Point(7, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1383,7 +1383,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(491, 262.5),
             Size = new Size(103, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.SPACE_RIGHT, new Point(10, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.SpaceRight, new Point(10, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1391,7 +1391,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(613, 262.5),
             Size = new Size(54, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.RIGHT_ALT, new Point(11, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.RightAlt, new Point(11, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1399,7 +1399,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(684, 262.5),
             Size = new Size(55, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.FN, new Point(12, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Fn, new Point(12, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1407,7 +1407,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(785, 262.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.LEFT_ARROW, new Point(14, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Left, new Point(14, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1415,7 +1415,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(843, 262.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.DOWN_ARROW, new Point(15, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Down, new Point(15, 4)),
             FillColorSizeRate = 1.65
          });
 
@@ -1423,7 +1423,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          {
             StartPosition = new Point(901, 262.5),
             Size = new Size(40, 42),
-            Context = new LightKeyCode(global::Common.LedKeyCode.RIGHT_ARROW, new Point(16, 4)),
+            Context = new LightKeyCode(global::Common.LedKeyCode.Right, new Point(16, 4)),
             FillColorSizeRate = 1.65
          });
       }
@@ -1437,7 +1437,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
    /// </summary>
    public ObservableCollection<EffectType> GetSupportSWEffects() =>
    [
-      EffectType.Static,
+      EffectType.Solid,
       EffectType.Breathing,
       EffectType.Neon,
       EffectType.Gilead,
@@ -1478,84 +1478,84 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(27, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.ESCAPE, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Esc, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(85, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_1, false, true, "F1")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E1, false, true, "F1")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(143, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_2, false, true, "F2")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E2, false, true, "F2")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(201, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_3, false, true, "F3")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E3, false, true, "F3")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(259, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_4, false, false, "F4")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E4, false, false, "F4")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(317, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_5, false, false, "F5")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E5, false, false, "F5")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(375, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_6, false, false, "F6")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E6, false, false, "F6")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(433, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_7, false, false, "F7")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E7, false, false, "F7")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(491, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_8, false, false, "F8")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E8, false, false, "F8")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(549, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_9, false, false, "F9")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E9, false, false, "F9")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(607, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_0, false, false, "F10")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E0, false, false, "F10")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(665, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.HYPHEN, false, false, "F11")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Minus, false, false, "F11")));
 
          // On JP, EQUALS and INTERNATIONAL_3 are narrowed to 53 so both fit before BACKSPACE at
          // 837: 723+53=776, then 780+53=833.
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(723, 28.5), 
             new Size(53, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.EQUALS, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.EQUALS, countryCode), false, false, "F12")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Equal, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Equal, countryCode), false, false, "F12")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(780, 28.5), 
             new Size(53, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.INTERNATIONAL_3, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.INTERNATIONAL_3, countryCode), false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Yen, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Yen, countryCode), false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(837, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.BACKSPACE, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Backspace, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(895, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.DELETE, false, false, 
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Delete, false, false, 
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
       }
       else
@@ -1563,78 +1563,78 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(27, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.ESCAPE, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Esc, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(85, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_1, false, true, "F1")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E1, false, true, "F1")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(143, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_2, false, true, "F2")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E2, false, true, "F2")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(201, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_3, false, true, "F3")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E3, false, true, "F3")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(259, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_4, false, false, "F4")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E4, false, false, "F4")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(317, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_5, false, false, "F5")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E5, false, false, "F5")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(375, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_6, false, false, "F6")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E6, false, false, "F6")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(433, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_7, false, false, "F7")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E7, false, false, "F7")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(491, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_8, false, false, "F8")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E8, false, false, "F8")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(549, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_9, false, false, "F9")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E9, false, false, "F9")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(607, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.KEY_0, false, false, "F10")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.E0, false, false, "F10")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(665, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.HYPHEN, false, false, "F11")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Minus, false, false, "F11")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(723, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.EQUALS, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.EQUALS, countryCode), false, false,"F12")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Equal, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Equal, countryCode), false, false,"F12")));
 
          // BACKSPACE is 111 wide (781 to 892) and ends where the JP BACKSPACE ends (837+55).
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(781, 28.5), 
             new Size(111, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.BACKSPACE, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Backspace, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(895, 28.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.DELETE, false, false, 
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Delete, false, false, 
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-game-mode-fn-layer.svg")));
       }
 
@@ -1643,7 +1643,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(27, 86.5), 
             new Size(79, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.TAB, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Tab, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(109, 86.5), 
@@ -1698,33 +1698,33 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(689, 86.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.OPENING_BRACE, 
-               KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.OPENING_BRACE, countryCode), false, false,
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftbrace, 
+               KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Leftbrace, countryCode), false, false,
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(747, 86.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.CLOSING_BRACE, 
-               KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.CLOSING_BRACE, countryCode), false, false,
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightbrace, 
+               KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Rightbrace, countryCode), false, false,
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(805, 86.5), 
             new Size(87, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.VERTICAL_BAR, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Backslash, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(895, 86.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.HOME, false, false, "END")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Home, false, false, "END")));
       }
       else
       {
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(27, 86.5), 
             new Size(79, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.TAB, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Tab, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(109, 86.5), 
@@ -1779,15 +1779,15 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(689, 86.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.OPENING_BRACE, 
-               KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.OPENING_BRACE, countryCode), false, false,
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftbrace, 
+               KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Leftbrace, countryCode), false, false,
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-down-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(747, 86.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.CLOSING_BRACE, 
-               KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.CLOSING_BRACE, countryCode), false, false,
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightbrace, 
+               KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Rightbrace, countryCode), false, false,
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-brightness-up-fn-layer.svg")));
 
          // This ENTER is 113 high, which is 55 plus the 58 px row step, so it spans this row and
@@ -1796,7 +1796,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          var enterKey = CommonUtils.CreateKeyElement(
             new Point(805, 86.5), 
             new Size(87, 113),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.ENTER, false, false));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Enter, false, false));
          enterKey.GeometryPath =
             "M10.2715 1.02002H79.0723C80.7603 1.02002 81.9964 1.02043 82.9717 1.1001C83.9413 1.17932 84.6094 1.33455 85.1689 1.61963C86.2037 2.14691 87.045 2.98818 87.5723 4.02295C87.8573 4.58245 88.0126 5.25062 88.0918 6.22021C88.1715 7.19553 88.1719 8.43157 88.1719 10.1196V104.907C88.1719 106.597 88.1716 107.835 88.0918 108.812C88.0124 109.783 87.8568 110.451 87.5713 111.011C87.0431 112.047 86.2002 112.888 85.1641 113.415C84.6039 113.699 83.9354 113.854 82.9648 113.932C81.9882 114.011 80.75 114.01 79.0596 114.007L29.2598 113.939C27.5734 113.937 26.3384 113.934 25.3643 113.853C24.3959 113.773 23.7287 113.617 23.1699 113.332C22.1368 112.804 21.2969 111.963 20.7705 110.929C20.4859 110.37 20.331 109.702 20.252 108.734C20.1724 107.76 20.1719 106.525 20.1719 104.838V65.9058C20.1719 64.2958 20.1724 63.0594 20.0947 62.0708C20.0166 61.0766 19.8567 60.2904 19.5146 59.5884C18.8738 58.2733 17.8084 57.2129 16.4902 56.5786C15.7865 56.24 14.9994 56.0844 14.0049 56.0112C13.0158 55.9385 11.7789 55.9446 10.1689 55.9526C8.54324 55.9607 7.35281 55.9662 6.41211 55.897C5.47677 55.8282 4.83062 55.6878 4.28711 55.4263C3.17166 54.8895 2.26979 53.9922 1.72754 52.8794C1.46337 52.3373 1.31956 51.6921 1.24609 50.7573C1.1722 49.8169 1.17188 48.6256 1.17188 46.9995V10.1196C1.17188 8.43157 1.17229 7.19553 1.25195 6.22021C1.33117 5.25062 1.4864 4.58245 1.77148 4.02295C2.29877 2.98818 3.14004 2.14691 4.1748 1.61963C4.73431 1.33455 5.40248 1.17932 6.37207 1.1001C7.34738 1.02043 8.58343 1.02002 10.2715 1.02002Z";
          layouts.Add(enterKey);
@@ -1804,7 +1804,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(895, 86.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.HOME, false, false, "END")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Home, false, false, "END")));
       }
 
       if (Is67Keys(countryCode))
@@ -1812,7 +1812,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(27, 144.5), 
             new Size(98, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.CAPSLOCK, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Capslock, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(128, 144.5), 
@@ -1863,31 +1863,31 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(650, 144.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SEMICOLON, false, false,
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Semicolon, false, false,
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(708, 144.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.QUOTE, false, false,
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Apostrophe, false, false,
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(766, 144.5), 
             new Size(126, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.ENTER, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Enter, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(895, 144.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.PAGE_UP, false, false, "INS")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Pageup, false, false, "INS")));
       }
       else
       {
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(27, 144.5), 
             new Size(98, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.CAPSLOCK, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Capslock, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(128, 144.5), 
@@ -1938,13 +1938,13 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(650, 144.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SEMICOLON, false, false,
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Semicolon, false, false,
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-play-pause-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(708, 144.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.QUOTE, false, false,
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Apostrophe, false, false,
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-media-next-fn-layer.svg")));
 
          // NON_US_HASH occupies 766 to 821, which overlaps the left edge of the tall ENTER's
@@ -1953,12 +1953,12 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(766, 144.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.NON_US_HASH, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.NON_US_HASH, countryCode), false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.NonUsHash, KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.NonUsHash, countryCode), false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(895, 144.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.PAGE_UP, false, false, "INS")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Pageup, false, false, "INS")));
       }
 
       // Whatever the layout, RSHIFT always ends at x 834 and UP starts at 837. JP: 778+56. ANSI:
@@ -1968,7 +1968,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(27, 202.5), 
             new Size(110, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LSHIFT, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftshift, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(140, 202.5), 
@@ -2008,50 +2008,50 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(546, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LCOMMA, false, false, 
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Comma, false, false, 
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(604, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FULLSTOP, false, false, 
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Dot, false, false, 
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(662, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FORWARD_SLASH, false, false, 
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Slash, false, false, 
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(720, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.INTERNATIONAL_1,
-               KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.INTERNATIONAL_1, countryCode), false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Ro,
+               KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Ro, countryCode), false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(778, 202.5), 
             new Size(56, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RSHIFT, false, true,
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightshift, false, true,
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"),
             false));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(837, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.UP, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Up, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(895, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.PAGE_DOWN, false, false, "PRNT")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Pagedown, false, false, "PRNT")));
       }
       else if (Is67Keys(countryCode))
       {
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(27, 202.5), 
             new Size(122, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LSHIFT, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftshift, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(152, 202.5), 
@@ -2091,50 +2091,50 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(558, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LCOMMA, false, false, 
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Comma, false, false, 
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(616, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FULLSTOP, false, false, 
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Dot, false, false, 
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(674, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FORWARD_SLASH, false, false, 
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Slash, false, false, 
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(732, 202.5), 
             new Size(102, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RSHIFT, false, true,
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightshift, false, true,
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg"),
             false));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(837, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.UP, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Up, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(895, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.PAGE_DOWN, false, false, "PRNT")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Pagedown, false, false, "PRNT")));
       }
       else
       {
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(27, 202.5), 
             new Size(70, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LSHIFT, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftshift, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(100, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.NON_US_BACKSLASH, 
-               KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.NON_US_BACKSLASH, countryCode), false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.NonUsBackslash, 
+               KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.NonUsBackslash, countryCode), false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(158, 202.5), 
@@ -2174,7 +2174,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(564, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LCOMMA, false, false, 
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Comma, false, false, 
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-down-fn-layer.svg")));
 
          // From here on the ISO keys move by half pixels: 564 + 58.5 = 622.5. This lets the
@@ -2182,30 +2182,30 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(622.5, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FULLSTOP, false, false, 
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Dot, false, false, 
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-up-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(680.5, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FORWARD_SLASH, false, false, 
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Slash, false, false, 
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-volume-mute-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(738.5, 202.5), 
             new Size(95.5, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RSHIFT, false, true,
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightshift, false, true,
                iconPath: "avares://BELDATIX/Assets/Icons/icon-key-profile-fn-layer.svg")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(837, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.UP, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Up, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(895, 202.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.PAGE_DOWN, false, false, "PRNT")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Pagedown, false, false, "PRNT")));
       }
 
       if (Is71Keys(countryCode))
@@ -2213,107 +2213,107 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(27, 260.5), 
             new Size(70, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LCTRL, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftctrl, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(100, 260.5), 
             new Size(70, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LSUPER, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftmeta, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(173, 260.5), 
             new Size(70, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LALT, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftalt, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(246, 260.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.INTERNATIONAL_5, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Noconvert, false, false)));
 
          // The JP space bar is 241 wide so that INTERNATIONAL_5 and INTERNATIONAL_4 fit on either
          // side. The other regions use a single 353-wide bar instead.
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(304, 260.5), 
             new Size(241, 55), 
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SPACE, false, true,"SPACE")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Space, false, true,"SPACE")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(548, 260.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.INTERNATIONAL_4, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Convert, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(606, 260.5), 
             new Size(70, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.INTERNATIONAL_2, 
-               KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.INTERNATIONAL_2, countryCode), false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Katakanahiragana, 
+               KeyboardSymbolHelper.GetKeyCodeSymbolName(KeyboardKeyCode.Katakanahiragana, countryCode), false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(679, 260.5), 
             new Size(70, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FUNCTION, true, true, "FN")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Fn, true, true, "FN")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(778, 260.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LEFT, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Left, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(837, 260.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.DOWN, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Down, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(895, 260.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RIGHT, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Right, false, false)));
       }
       else
       {
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(27, 260.5), 
             new Size(71, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LCTRL, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftctrl, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(101, 260.5), 
             new Size(71, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LSUPER, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftmeta, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(175, 260.5), 
             new Size(71, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LALT, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Leftalt, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(249, 260.5), 
             new Size(353, 55), 
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.SPACE, false, true,"SPACE")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Space, false, true,"SPACE")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(605, 260.5), 
             new Size(71, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RALT, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Rightalt, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(679, 260.5), 
             new Size(71, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.FUNCTION, true, true, "FN")));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Fn, true, true, "FN")));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(778, 260.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.LEFT, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Left, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(837, 260.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.DOWN, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Down, false, false)));
 
          layouts.Add(CommonUtils.CreateKeyElement(
             new Point(895, 260.5), 
             new Size(55, 55),
-            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.RIGHT, false, false)));
+            CommonUtils.CreateKeyAssignment(KeyboardKeyCode.Right, false, false)));
       }
 
       return layouts;
@@ -2334,12 +2334,12 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
    /// </summary>
    private static bool Is67Keys(CountryCode countryCode)
    {
-      return countryCode is CountryCode.US or CountryCode.RU or CountryCode.KR or CountryCode.TW or CountryCode.TH or CountryCode.AR;
+      return countryCode is CountryCode.KEY_67_US or CountryCode.KEY_67_RU or CountryCode.KEY_67_KR or CountryCode.KEY_67_TW or CountryCode.KEY_67_TH or CountryCode.KEY_67_AE;
    }
 
    private static bool Is71Keys(CountryCode countryCode)
    {
-      return countryCode is CountryCode.JP;
+      return countryCode is CountryCode.KEY_71_JP;
    }
 
    #endregion
@@ -2374,97 +2374,97 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(27, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.ESCAPE)));
+               new UnifiedKey(KeyboardKeyCode.Esc)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(85, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_1)));
+               new UnifiedKey(KeyboardKeyCode.E1)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(143, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_2)));
+               new UnifiedKey(KeyboardKeyCode.E2)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(201, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_3)));
+               new UnifiedKey(KeyboardKeyCode.E3)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(259, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_4)));
+               new UnifiedKey(KeyboardKeyCode.E4)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(317, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_5)));
+               new UnifiedKey(KeyboardKeyCode.E5)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(375, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_6)));
+               new UnifiedKey(KeyboardKeyCode.E6)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(433, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_7)));
+               new UnifiedKey(KeyboardKeyCode.E7)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(491, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_8)));
+               new UnifiedKey(KeyboardKeyCode.E8)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(549, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_9)));
+               new UnifiedKey(KeyboardKeyCode.E9)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(607, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_0)));
+               new UnifiedKey(KeyboardKeyCode.E0)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(665, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.HYPHEN)));
+               new UnifiedKey(KeyboardKeyCode.Minus)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(723, 28.5), 
                new Size(53, 55),
-               new UnifiedKey(KeyboardKeyCode.EQUALS)));
+               new UnifiedKey(KeyboardKeyCode.Equal)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(780, 28.5), 
                new Size(53, 55),
-               new UnifiedKey(KeyboardKeyCode.INTERNATIONAL_3)));
+               new UnifiedKey(KeyboardKeyCode.Yen)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(837, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.BACKSPACE)));
+               new UnifiedKey(KeyboardKeyCode.Backspace)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(895, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.DELETE)));
+               new UnifiedKey(KeyboardKeyCode.Delete)));
       }
       else
       {
@@ -2472,91 +2472,91 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(27, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.ESCAPE)));
+               new UnifiedKey(KeyboardKeyCode.Esc)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(85, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_1)));
+               new UnifiedKey(KeyboardKeyCode.E1)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(143, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_2)));
+               new UnifiedKey(KeyboardKeyCode.E2)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(201, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_3)));
+               new UnifiedKey(KeyboardKeyCode.E3)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(259, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_4)));
+               new UnifiedKey(KeyboardKeyCode.E4)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(317, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_5)));
+               new UnifiedKey(KeyboardKeyCode.E5)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(375, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_6)));
+               new UnifiedKey(KeyboardKeyCode.E6)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(433, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_7)));
+               new UnifiedKey(KeyboardKeyCode.E7)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(491, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_8)));
+               new UnifiedKey(KeyboardKeyCode.E8)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(549, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_9)));
+               new UnifiedKey(KeyboardKeyCode.E9)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(607, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.KEY_0)));
+               new UnifiedKey(KeyboardKeyCode.E0)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(665, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.HYPHEN)));
+               new UnifiedKey(KeyboardKeyCode.Minus)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(723, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.EQUALS)));
+               new UnifiedKey(KeyboardKeyCode.Equal)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(781, 28.5), 
                new Size(111, 55),
-               new UnifiedKey(KeyboardKeyCode.BACKSPACE)));
+               new UnifiedKey(KeyboardKeyCode.Backspace)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(895, 28.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.DELETE)));
+               new UnifiedKey(KeyboardKeyCode.Delete)));
       }
 
       if (Is67Keys(countryCode))
@@ -2565,7 +2565,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(27, 86.5), 
                new Size(79, 55),
-               new UnifiedKey(KeyboardKeyCode.TAB)));
+               new UnifiedKey(KeyboardKeyCode.Tab)));
 
          layouts.Add(
             CreateCalibrationElement(
@@ -2631,25 +2631,25 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(689, 86.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.OPENING_BRACE)));
+               new UnifiedKey(KeyboardKeyCode.Leftbrace)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(747, 86.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.CLOSING_BRACE)));
+               new UnifiedKey(KeyboardKeyCode.Rightbrace)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(805, 86.5), 
                new Size(87, 55),
-               new UnifiedKey(KeyboardKeyCode.VERTICAL_BAR)));
+               new UnifiedKey(KeyboardKeyCode.Backslash)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(895, 86.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.HOME)));
+               new UnifiedKey(KeyboardKeyCode.Home)));
       }
       else
       {
@@ -2657,7 +2657,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(27, 86.5), 
                new Size(79, 55),
-               new UnifiedKey(KeyboardKeyCode.TAB)));
+               new UnifiedKey(KeyboardKeyCode.Tab)));
 
          layouts.Add(
             CreateCalibrationElement(
@@ -2723,20 +2723,20 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(689, 86.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.OPENING_BRACE)));
+               new UnifiedKey(KeyboardKeyCode.Leftbrace)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(747, 86.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.CLOSING_BRACE)));
+               new UnifiedKey(KeyboardKeyCode.Rightbrace)));
 
          // The tall ISO ENTER is 87x113 and uses the same outline as the key layout, so hit areas
          // match what is drawn.
          var enterKey = CreateCalibrationElement(
             new Point(805, 86.5), 
             new Size(87, 113),
-            new UnifiedKey(KeyboardKeyCode.ENTER));
+            new UnifiedKey(KeyboardKeyCode.Enter));
          enterKey.GeometryPath =
             "M10.2715 1.02002H79.0723C80.7603 1.02002 81.9964 1.02043 82.9717 1.1001C83.9413 1.17932 84.6094 1.33455 85.1689 1.61963C86.2037 2.14691 87.045 2.98818 87.5723 4.02295C87.8573 4.58245 88.0126 5.25062 88.0918 6.22021C88.1715 7.19553 88.1719 8.43157 88.1719 10.1196V104.907C88.1719 106.597 88.1716 107.835 88.0918 108.812C88.0124 109.783 87.8568 110.451 87.5713 111.011C87.0431 112.047 86.2002 112.888 85.1641 113.415C84.6039 113.699 83.9354 113.854 82.9648 113.932C81.9882 114.011 80.75 114.01 79.0596 114.007L29.2598 113.939C27.5734 113.937 26.3384 113.934 25.3643 113.853C24.3959 113.773 23.7287 113.617 23.1699 113.332C22.1368 112.804 21.2969 111.963 20.7705 110.929C20.4859 110.37 20.331 109.702 20.252 108.734C20.1724 107.76 20.1719 106.525 20.1719 104.838V65.9058C20.1719 64.2958 20.1724 63.0594 20.0947 62.0708C20.0166 61.0766 19.8567 60.2904 19.5146 59.5884C18.8738 58.2733 17.8084 57.2129 16.4902 56.5786C15.7865 56.24 14.9994 56.0844 14.0049 56.0112C13.0158 55.9385 11.7789 55.9446 10.1689 55.9526C8.54324 55.9607 7.35281 55.9662 6.41211 55.897C5.47677 55.8282 4.83062 55.6878 4.28711 55.4263C3.17166 54.8895 2.26979 53.9922 1.72754 52.8794C1.46337 52.3373 1.31956 51.6921 1.24609 50.7573C1.1722 49.8169 1.17188 48.6256 1.17188 46.9995V10.1196C1.17188 8.43157 1.17229 7.19553 1.25195 6.22021C1.33117 5.25062 1.4864 4.58245 1.77148 4.02295C2.29877 2.98818 3.14004 2.14691 4.1748 1.61963C4.73431 1.33455 5.40248 1.17932 6.37207 1.1001C7.34738 1.02043 8.58343 1.02002 10.2715 1.02002Z";
          layouts.Add(enterKey);
@@ -2745,7 +2745,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(895, 86.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.HOME)));
+               new UnifiedKey(KeyboardKeyCode.Home)));
       }
 
       if (Is67Keys(countryCode))
@@ -2754,7 +2754,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(27, 144.5), 
                new Size(98, 55),
-               new UnifiedKey(KeyboardKeyCode.CAPSLOCK)));
+               new UnifiedKey(KeyboardKeyCode.Capslock)));
 
          layouts.Add(
             CreateCalibrationElement(
@@ -2814,25 +2814,25 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(650, 144.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.SEMICOLON)));
+               new UnifiedKey(KeyboardKeyCode.Semicolon)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(708, 144.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.QUOTE)));
+               new UnifiedKey(KeyboardKeyCode.Apostrophe)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(766, 144.5), 
                new Size(126, 55),
-               new UnifiedKey(KeyboardKeyCode.ENTER)));
+               new UnifiedKey(KeyboardKeyCode.Enter)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(895, 144.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.PAGE_UP)));
+               new UnifiedKey(KeyboardKeyCode.Pageup)));
       }
       else
       {
@@ -2840,7 +2840,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(27, 144.5), 
                new Size(98, 55),
-               new UnifiedKey(KeyboardKeyCode.CAPSLOCK)));
+               new UnifiedKey(KeyboardKeyCode.Capslock)));
 
          layouts.Add(
             CreateCalibrationElement(
@@ -2900,25 +2900,25 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(650, 144.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.SEMICOLON)));
+               new UnifiedKey(KeyboardKeyCode.Semicolon)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(708, 144.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.QUOTE)));
+               new UnifiedKey(KeyboardKeyCode.Apostrophe)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(766, 144.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.NON_US_HASH)));
+               new UnifiedKey(KeyboardKeyCode.NonUsHash)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(895, 144.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.PAGE_UP)));
+               new UnifiedKey(KeyboardKeyCode.Pageup)));
       }
 
       if (Is71Keys(countryCode))
@@ -2927,7 +2927,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(27, 202.5), 
                new Size(110, 55),
-               new UnifiedKey(KeyboardKeyCode.LSHIFT)));
+               new UnifiedKey(KeyboardKeyCode.Leftshift)));
 
          layouts.Add(
             CreateCalibrationElement(
@@ -2975,43 +2975,43 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(546, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.LCOMMA)));
+               new UnifiedKey(KeyboardKeyCode.Comma)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(604, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.FULLSTOP)));
+               new UnifiedKey(KeyboardKeyCode.Dot)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(662, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.FORWARD_SLASH)));
+               new UnifiedKey(KeyboardKeyCode.Slash)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(720, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.INTERNATIONAL_1)));
+               new UnifiedKey(KeyboardKeyCode.Ro)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(778, 202.5), 
                new Size(56, 55),
-               new UnifiedKey(KeyboardKeyCode.RSHIFT)));
+               new UnifiedKey(KeyboardKeyCode.Rightshift)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(837, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.UP)));
+               new UnifiedKey(KeyboardKeyCode.Up)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(895, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.PAGE_DOWN)));
+               new UnifiedKey(KeyboardKeyCode.Pagedown)));
       }
       else if (Is67Keys(countryCode))
       {
@@ -3019,7 +3019,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(27, 202.5), 
                new Size(122, 55),
-               new UnifiedKey(KeyboardKeyCode.LSHIFT)));
+               new UnifiedKey(KeyboardKeyCode.Leftshift)));
 
          layouts.Add(
             CreateCalibrationElement(
@@ -3067,37 +3067,37 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(558, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.LCOMMA)));
+               new UnifiedKey(KeyboardKeyCode.Comma)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(616, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.FULLSTOP)));
+               new UnifiedKey(KeyboardKeyCode.Dot)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(674, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.FORWARD_SLASH)));
+               new UnifiedKey(KeyboardKeyCode.Slash)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(732, 202.5), 
                new Size(102, 55),
-               new UnifiedKey(KeyboardKeyCode.RSHIFT)));
+               new UnifiedKey(KeyboardKeyCode.Rightshift)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(837, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.UP)));
+               new UnifiedKey(KeyboardKeyCode.Up)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(895, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.PAGE_DOWN)));
+               new UnifiedKey(KeyboardKeyCode.Pagedown)));
       }
       else
       {
@@ -3105,13 +3105,13 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(27, 202.5), 
                new Size(70, 55),
-               new UnifiedKey(KeyboardKeyCode.LSHIFT)));
+               new UnifiedKey(KeyboardKeyCode.Leftshift)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(100, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.NON_US_BACKSLASH)));
+               new UnifiedKey(KeyboardKeyCode.NonUsBackslash)));
 
          layouts.Add(
             CreateCalibrationElement(
@@ -3159,37 +3159,37 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(564, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.LCOMMA)));
+               new UnifiedKey(KeyboardKeyCode.Comma)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(622.5, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.FULLSTOP)));
+               new UnifiedKey(KeyboardKeyCode.Dot)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(680.5, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.FORWARD_SLASH)));
+               new UnifiedKey(KeyboardKeyCode.Slash)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(738.5, 202.5), 
                new Size(95.5, 55),
-               new UnifiedKey(KeyboardKeyCode.RSHIFT)));
+               new UnifiedKey(KeyboardKeyCode.Rightshift)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(837, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.UP)));
+               new UnifiedKey(KeyboardKeyCode.Up)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(895, 202.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.PAGE_DOWN)));
+               new UnifiedKey(KeyboardKeyCode.Pagedown)));
       }
 
       if (Is71Keys(countryCode))
@@ -3198,67 +3198,67 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(27, 260.5), 
                new Size(70, 55),
-               new UnifiedKey(KeyboardKeyCode.LCTRL)));
+               new UnifiedKey(KeyboardKeyCode.Leftctrl)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(100, 260.5), 
                new Size(70, 55),
-               new UnifiedKey(KeyboardKeyCode.LSUPER)));
+               new UnifiedKey(KeyboardKeyCode.Leftmeta)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(173, 260.5), 
                new Size(70, 55),
-               new UnifiedKey(KeyboardKeyCode.LALT)));
+               new UnifiedKey(KeyboardKeyCode.Leftalt)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(246, 260.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.INTERNATIONAL_5)));
+               new UnifiedKey(KeyboardKeyCode.Noconvert)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(304, 260.5), 
                new Size(241, 55),
-               new UnifiedKey(KeyboardKeyCode.SPACE)));
+               new UnifiedKey(KeyboardKeyCode.Space)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(548, 260.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.INTERNATIONAL_4)));
+               new UnifiedKey(KeyboardKeyCode.Convert)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(606, 260.5), 
                new Size(70, 55),
-               new UnifiedKey(KeyboardKeyCode.INTERNATIONAL_2)));
+               new UnifiedKey(KeyboardKeyCode.Katakanahiragana)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(679, 260.5), 
                new Size(70, 55),
-               new UnifiedKey(KeyboardKeyCode.FUNCTION)));
+               new UnifiedKey(KeyboardKeyCode.Fn)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(778, 260.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.LEFT)));
+               new UnifiedKey(KeyboardKeyCode.Left)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(837, 260.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.DOWN)));
+               new UnifiedKey(KeyboardKeyCode.Down)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(895, 260.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.RIGHT)));
+               new UnifiedKey(KeyboardKeyCode.Right)));
       }
       else
       {
@@ -3266,55 +3266,55 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
             CreateCalibrationElement(
                new Point(27, 260.5), 
                new Size(71, 55),
-               new UnifiedKey(KeyboardKeyCode.LCTRL)));
+               new UnifiedKey(KeyboardKeyCode.Leftctrl)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(101, 260.5), 
                new Size(71, 55),
-               new UnifiedKey(KeyboardKeyCode.LSUPER)));
+               new UnifiedKey(KeyboardKeyCode.Leftmeta)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(175, 260.5), 
                new Size(71, 55),
-               new UnifiedKey(KeyboardKeyCode.LALT)));
+               new UnifiedKey(KeyboardKeyCode.Leftalt)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(249, 260.5), 
                new Size(353, 55),
-               new UnifiedKey(KeyboardKeyCode.SPACE)));
+               new UnifiedKey(KeyboardKeyCode.Space)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(605, 260.5), 
                new Size(71, 55),
-               new UnifiedKey(KeyboardKeyCode.RALT)));
+               new UnifiedKey(KeyboardKeyCode.Rightalt)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(679, 260.5), 
                new Size(71, 55),
-               new UnifiedKey(KeyboardKeyCode.FUNCTION)));
+               new UnifiedKey(KeyboardKeyCode.Fn)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(778, 260.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.LEFT)));
+               new UnifiedKey(KeyboardKeyCode.Left)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(837, 260.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.DOWN)));
+               new UnifiedKey(KeyboardKeyCode.Down)));
 
          layouts.Add(
             CreateCalibrationElement(
                new Point(895, 260.5), 
                new Size(55, 55),
-               new UnifiedKey(KeyboardKeyCode.RIGHT)));
+               new UnifiedKey(KeyboardKeyCode.Right)));
       }
 
       return layouts;
@@ -3393,24 +3393,24 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          StorageKeys = 
          [
             // Normal key.
-            new CalibrationStorageKey(KeyboardKeyCode.ESCAPE, typeof(KeyboardKeyCode).AssemblyQualifiedName!)
+            new CalibrationStorageKey(KeyboardKeyCode.Esc, typeof(KeyboardKeyCode).AssemblyQualifiedName!)
             {
                // The null-forgiving operator is used because an enum type declared in an assembly
                // always has an assembly-qualified name.
                ActuationPoint = 1.0,
                IsRapidTriggerEnabled = false
             },
-            new CalibrationStorageKey(KeyboardKeyCode.TAB, typeof(KeyboardKeyCode).AssemblyQualifiedName!)
+            new CalibrationStorageKey(KeyboardKeyCode.Tab, typeof(KeyboardKeyCode).AssemblyQualifiedName!)
             {
                ActuationPoint = 3.0,
                IsRapidTriggerEnabled = false
             },
-            new CalibrationStorageKey(KeyboardKeyCode.CAPSLOCK, typeof(KeyboardKeyCode).AssemblyQualifiedName!)
+            new CalibrationStorageKey(KeyboardKeyCode.Capslock, typeof(KeyboardKeyCode).AssemblyQualifiedName!)
             {
                ActuationPoint = 3.0,
                IsRapidTriggerEnabled = false
             },
-            new CalibrationStorageKey(KeyboardKeyCode.LCTRL, typeof(KeyboardKeyCode).AssemblyQualifiedName!)
+            new CalibrationStorageKey(KeyboardKeyCode.Leftctrl, typeof(KeyboardKeyCode).AssemblyQualifiedName!)
             {
                ActuationPoint = 0.5,
                IsRapidTriggerEnabled = false
@@ -3448,7 +3448,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
                RapidTriggerPress = 0.5,
                RapidTriggerRelease = 0.5
             },
-            new CalibrationStorageKey(KeyboardKeyCode.SPACE, typeof(KeyboardKeyCode).AssemblyQualifiedName!)
+            new CalibrationStorageKey(KeyboardKeyCode.Space, typeof(KeyboardKeyCode).AssemblyQualifiedName!)
             {
                ActuationPoint = 2.0,
                IsRapidTriggerEnabled = false

@@ -145,12 +145,12 @@ namespace BELDATIX.Configurations.Microphones
         {
             return skuColor switch
             {
-                SKUColor.BlackSand => new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/Lights_Black.png"
+                SKUColor.BlackBlack => new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/Lights_Black.png"
 #if DEBUG
                     , UriKind.RelativeOrAbsolute
 #endif
                 ).GetBitmap(),
-                SKUColor.WhiteMist => new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/Lights_White.png"
+                SKUColor.WhiteWhite => new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/Lights_White.png"
 #if DEBUG
                     , UriKind.RelativeOrAbsolute
 #endif
@@ -171,8 +171,8 @@ namespace BELDATIX.Configurations.Microphones
             return new ObservableCollection<EffectType>
             {
                 EffectType.Off,
-                EffectType.StaticColor,
-                EffectType.Breathe,
+                EffectType.Solid,
+                EffectType.Breathing,
                 EffectType.Candle,
                 EffectType.Disco,
                 EffectType.Spectrum,
@@ -187,12 +187,12 @@ namespace BELDATIX.Configurations.Microphones
         {
             return colorCode switch
             {
-                SKUColor.BlackSand => new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/Audios_Black.png"
+                SKUColor.BlackBlack => new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/Audios_Black.png"
 #if DEBUG
                     , UriKind.RelativeOrAbsolute
 #endif
                 ).GetBitmap(),
-                SKUColor.WhiteMist => new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/Audios_White.png"
+                SKUColor.WhiteWhite => new Uri("avares://BELDATIX.Assets/Microphones/FlipCast/Audios_White.png"
 #if DEBUG
                     , UriKind.RelativeOrAbsolute
 #endif

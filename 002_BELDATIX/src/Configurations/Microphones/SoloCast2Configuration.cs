@@ -43,8 +43,8 @@ public class SoloCast2Configuration : IAudioConfiguration , IGeneralConfiguratio
         // Any colour other than White falls back to the Black artwork.
         return colorCode switch
         {
-            SKUColor.Black => Extension.GetBitmap(new Uri($"avares://BELDATIX.Assets/Microphones/SoloCast2/Audios_Black.png")),
-            SKUColor.White => Extension.GetBitmap(new Uri($"avares://BELDATIX.Assets/Microphones/SoloCast2/Audios_WhiteBlue.png")),
+            SKUColor.BlackBlack => Extension.GetBitmap(new Uri($"avares://BELDATIX.Assets/Microphones/SoloCast2/Audios_Black.png")),
+            SKUColor.WhiteBlue => Extension.GetBitmap(new Uri($"avares://BELDATIX.Assets/Microphones/SoloCast2/Audios_WhiteBlue.png")),
             _ => Extension.GetBitmap(new Uri($"avares://BELDATIX.Assets/Microphones/SoloCast2/Audios_Black.png"))
         };
     }
@@ -75,8 +75,8 @@ public class SoloCast2Configuration : IAudioConfiguration , IGeneralConfiguratio
         // Unknown SKU colours fall back to the black unit's red indicator.
         return colorCode switch
         {
-            SKUColor.Black => Color.FromRgb(255, 0, 0),
-            SKUColor.White => Color.FromRgb(124, 229, 255),
+            SKUColor.BlackBlack => Color.FromRgb(255, 0, 0),
+            SKUColor.WhiteBlue => Color.FromRgb(124, 229, 255),
             _ => Color.FromRgb(255, 0, 0)
         };
     }

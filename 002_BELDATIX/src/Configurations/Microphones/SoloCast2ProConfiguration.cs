@@ -166,15 +166,15 @@ public class SoloCast2ProConfiguration : ILightConfiguration, IAudioConfiguratio
 
     public ObservableCollection<EffectType> GetSupportSWEffects()
     {
-        return [ EffectType.EFFECT_ID_OFF, EffectType.EFFECT_ID_STATIC, EffectType.EFFECT_ID_BREATH, EffectType.EFFECT_ID_SPECTRUM_CYCLE, 
-                 EffectType.EFFECT_ID_WAVE, EffectType.EFFECT_ID_REACTIVE, EffectType.EFFECT_ID_RIPPLE, EffectType.EFFECT_ID_METEOR, EffectType.EFFECT_ID_RAIN ];
+        return [ EffectType.EFFECT_ID_OFF, EffectType.Solid, EffectType.Breathing, EffectType.EFFECT_ID_SPECTRUM_CYCLE, 
+                 EffectType.Wave, EffectType.EFFECT_ID_REACTIVE, EffectType.EFFECT_ID_RIPPLE, EffectType.EFFECT_ID_METEOR, EffectType.EFFECT_ID_RAIN ];
     }
 
     public ObservableCollection<EffectType> GetSupportHWEffects()
     {
         // Hardware effects are a separate set from the software list, so an effect can appear in
         // one and not the other.
-        return [ EffectType.EFFECT_ID_SPECTRUM_CYCLE, EffectType.EFFECT_ID_RAIN, EffectType.EFFECT_ID_WAVE, EffectType.EFFECT_ID_KM_LIGHT_SPEED_BLUE, EffectType.EFFECT_ID_KM_LIGHT_RUNNING_WATER ];
+        return [ EffectType.EFFECT_ID_SPECTRUM_CYCLE, EffectType.EFFECT_ID_RAIN, EffectType.Wave, EffectType.EFFECT_ID_KM_LIGHT_SPEED_BLUE, EffectType.EFFECT_ID_KM_LIGHT_RUNNING_WATER ];
     }
 
     /// <summary>

@@ -156,7 +156,7 @@ namespace BELDATIX.Configurations.Mouses
         public ObservableCollection<EffectType> GetSupportSWEffects()
         {
             // Only four software effects are offered for Saga, and Off is not among them.
-            return [EffectType.Breathing, EffectType.Wave, EffectType.Static, EffectType.Spray];
+            return [EffectType.Breathing, EffectType.Wave, EffectType.Solid, EffectType.Spray];
         }
         public ObservableCollection<KeyElement> GetKeyLayout(CountryCode countryCode)
         {
@@ -228,7 +228,7 @@ namespace BELDATIX.Configurations.Mouses
         public ObservableCollection<EffectType> GetSupportSWEffects()
         {
             // Unlike Saga, this list offers Off, Frequency and Ripple.
-            return [EffectType.Off, EffectType.Breathing, EffectType.Frequency, EffectType.Wave, EffectType.Static, EffectType.Ripple, EffectType.Spray];
+            return [EffectType.Off, EffectType.Breathing, EffectType.Frequency, EffectType.Wave, EffectType.Solid, EffectType.Ripple, EffectType.Spray];
         }
         /// <summary>
         /// The labels copy Saga's coordinates, with guide end points moved slightly to match the

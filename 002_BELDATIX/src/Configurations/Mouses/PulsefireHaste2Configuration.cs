@@ -41,8 +41,8 @@ class PulsefireHaste2Configuration:ILightConfiguration,IKeyConfiguration,ISensor
         // SKU colors not listed fall back to the black image.
         return skuColor switch
         {
-            SKUColor.Black => GetBitmap(new Uri($"avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/Black.png")),
-            SKUColor.White => GetBitmap(new Uri($"avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/White.png")),
+            SKUColor.BlackBlack => GetBitmap(new Uri($"avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/Black.png")),
+            SKUColor.WhiteWhite => GetBitmap(new Uri($"avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/White.png")),
             _ => GetBitmap(new Uri($"avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/Black.png"))
         };
     }
@@ -51,7 +51,7 @@ class PulsefireHaste2Configuration:ILightConfiguration,IKeyConfiguration,ISensor
     {
         return
         [
-            EffectType.StaticColor, EffectType.Breathing, EffectType.Rainbow,EffectType.ColorCycle, EffectType.LineWave,
+            EffectType.Solid, EffectType.Breathing, EffectType.Rainbow,EffectType.ColorCycle, EffectType.LineWave,
             EffectType.Draw
         ];
     }
@@ -66,7 +66,7 @@ class PulsefireHaste2Configuration:ILightConfiguration,IKeyConfiguration,ISensor
             CreateKeyElement(new Point(0, 527),new Size(278,94),CreateKeyAssignment(MouseKeyCode.BackButton), true, new GuidePathSegment{StartPosition = new Point(278, 565),CornerPosition = new Point(359, 565), EndPosition = new Point(432, 493)}),
             CreateKeyElement(new Point(1034, 102),new Size(278,94),CreateKeyAssignment(MouseKeyCode.RightButton), true, new GuidePathSegment{StartPosition = new Point(1034, 138),CornerPosition = new Point(889, 138), EndPosition = new Point(804, 233)}),
             CreateKeyElement(new Point(1034, 307),new Size(278,94),CreateKeyAssignment(MouseKeyCode.ForwardButton), true, new GuidePathSegment{StartPosition = new Point(1034, 343),CornerPosition = new Point(839, 343), EndPosition = new Point(645, 150)}),
-            CreateKeyElement(new Point(1034, 527),new Size(278,94),CreateKeyAssignment(MouseKeyCode.CenterButton), true, new GuidePathSegment{StartPosition = new Point(1034, 565),CornerPosition = new Point(889, 565), EndPosition = new Point(640, 315)}),
+            CreateKeyElement(new Point(1034, 527),new Size(278,94),CreateKeyAssignment(MouseKeyCode.MiddleButton), true, new GuidePathSegment{StartPosition = new Point(1034, 565),CornerPosition = new Point(889, 565), EndPosition = new Point(640, 315)}),
             new()
             {
                 StartPosition = new Point(612, 90),

@@ -55,10 +55,10 @@ internal class PulsefireHaste2SConfiguration
     ) =>
         skuColor switch
         {
-            CommunicationHub.SKUColor.Silver_Black => Extension.GetBitmap(
+            CommunicationHub.SKUColor.SilverBlack => Extension.GetBitmap(
                 new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2SSeries/SilverBlack.png")
             ),
-            CommunicationHub.SKUColor.Blue_Black => Extension.GetBitmap(
+            CommunicationHub.SKUColor.BlueBlack => Extension.GetBitmap(
                 new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2SSeries/BlueBlack.png")
             ),
             _ => Extension.GetBitmap(
@@ -73,7 +73,7 @@ internal class PulsefireHaste2SConfiguration
     public ObservableCollection<EffectType> GetSupportSWEffects() =>
         [
             EffectType.Off,
-            EffectType.Static,
+            EffectType.Solid,
             EffectType.Breathing,
             EffectType.Rainbow,
             EffectType.Starlight,
@@ -97,7 +97,7 @@ internal class PulsefireHaste2SConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(0f, 307f),
                 new Size(278f, 94f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Left),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.LeftButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(278f, 343f),
@@ -108,7 +108,7 @@ internal class PulsefireHaste2SConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(0f, 527f),
                 new Size(278f, 94f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Back),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.BackButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(278f, 565f),
@@ -119,7 +119,7 @@ internal class PulsefireHaste2SConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(1034, 102),
                 new Size(278f, 94f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Right),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.RightButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(1034f, 138f),
@@ -130,7 +130,7 @@ internal class PulsefireHaste2SConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(1034f, 307f),
                 new Size(278f, 94f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Forward),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.ForwardButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(1034f, 343f),
@@ -141,7 +141,7 @@ internal class PulsefireHaste2SConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(1034f, 527),
                 new Size(278f, 94f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.DPI),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.DpiButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(1034f, 565f),

@@ -56,10 +56,10 @@ internal class PulsefireHaste2WirelessConfiguration
     ) =>
         skuColor switch
         {
-            CommunicationHub.SKUColor.Black => Extension.GetBitmap(
+            CommunicationHub.SKUColor.BlackBlack => Extension.GetBitmap(
                 new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/Black.png")
             ),
-            CommunicationHub.SKUColor.White => Extension.GetBitmap(
+            CommunicationHub.SKUColor.WhiteWhite => Extension.GetBitmap(
                 new Uri("avares://BELDATIX.Assets/Mouses/PulsefireHaste2Series/White.png")
             ),
             _ => Extension.GetBitmap(
@@ -73,7 +73,7 @@ internal class PulsefireHaste2WirelessConfiguration
     public ObservableCollection<EffectType> GetSupportSWEffects() =>
         [
             EffectType.Off,
-            EffectType.Static,
+            EffectType.Solid,
             EffectType.Breathing,
             EffectType.Rainbow,
             EffectType.Starlight,
@@ -96,7 +96,7 @@ internal class PulsefireHaste2WirelessConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(0f, 307f),
                 new Size(278f, 94f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Left),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.LeftButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(278f, 343f),
@@ -107,7 +107,7 @@ internal class PulsefireHaste2WirelessConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(0f, 527f),
                 new Size(278f, 94f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Back),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.BackButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(278f, 565f),
@@ -118,7 +118,7 @@ internal class PulsefireHaste2WirelessConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(1034, 102),
                 new Size(278f, 94f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Right),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.RightButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(1034f, 138f),
@@ -129,7 +129,7 @@ internal class PulsefireHaste2WirelessConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(1034f, 307f),
                 new Size(278f, 94f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Forward),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.ForwardButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(1034f, 343f),
@@ -140,7 +140,7 @@ internal class PulsefireHaste2WirelessConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(1034f, 527),
                 new Size(278f, 94f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.DPI),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.DpiButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(1034f, 565f),

@@ -89,7 +89,7 @@ internal class PulsefireHaste3Configuration
             CommonUtils.CreateKeyElement(
                 new Point(0f, 679f),
                 new Size(614f, 207f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Left),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.LeftButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(0f + 614f, 679f + 79),
@@ -100,7 +100,7 @@ internal class PulsefireHaste3Configuration
             CommonUtils.CreateKeyElement(
                 new Point(0f, 1166f),
                 new Size(614f, 207f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Back),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.BackButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(0f + 614f, 1166f + 83),
@@ -111,7 +111,7 @@ internal class PulsefireHaste3Configuration
             CommonUtils.CreateKeyElement(
                 new Point(2285f, 225f),
                 new Size(614f, 207f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Right),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.RightButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(2285f, 225f + 80),
@@ -122,7 +122,7 @@ internal class PulsefireHaste3Configuration
             CommonUtils.CreateKeyElement(
                 new Point(2285f, 679f),
                 new Size(614f, 207f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Forward),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.ForwardButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(2285f, 679f + 79),
@@ -133,7 +133,7 @@ internal class PulsefireHaste3Configuration
             CommonUtils.CreateKeyElement(
                 new Point(2285f, 1030f),
                 new Size(614f, 207f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.DPI),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.DpiButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(2285f, 1030f + 70),

@@ -82,7 +82,7 @@ internal class PulsefireHaste3ProConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(0f, 375f),
                 new Size(339f, 115f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Left),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.LeftButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(0f + 339f, 375f + 44),
@@ -93,7 +93,7 @@ internal class PulsefireHaste3ProConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(0f, 645f),
                 new Size(339f, 115f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Back),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.BackButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(0f + 339f, 645f + 46),
@@ -104,7 +104,7 @@ internal class PulsefireHaste3ProConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(1262f, 124f),
                 new Size(339f, 115f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Right),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.RightButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(1262f, 124f + 45),
@@ -115,7 +115,7 @@ internal class PulsefireHaste3ProConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(1262f, 375f),
                 new Size(339f, 115f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.Forward),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.ForwardButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(1262f, 375f + 44),
@@ -126,7 +126,7 @@ internal class PulsefireHaste3ProConfiguration
             CommonUtils.CreateKeyElement(
                 new Point(1262f, 568f),
                 new Size(339f, 115f),
-                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.DPI),
+                CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.DpiButton),
                 guidePathSegment: new GuidePathSegment
                 {
                     StartPosition = new Point(1262f, 568f + 39),

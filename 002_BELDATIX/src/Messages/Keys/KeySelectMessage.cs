@@ -7,7 +7,7 @@ namespace BELDATIX.Messages.Keys;
 /// </summary>
 /// <param name="destinationKey">Selected Key control.</param>
 /// <param name="layer">Target layer of the selection.</param>
-internal class KeySelectMessage(KeyElement destinationKey, CommunicationHub.SwitchLayer layer = CommunicationHub.SwitchLayer.BASE)
+internal class KeySelectMessage(KeyElement destinationKey, CommunicationHub.SwitchLayer layer = CommunicationHub.SwitchLayer.Base)
 {
     /// <summary>
     /// Target key control that user selected.

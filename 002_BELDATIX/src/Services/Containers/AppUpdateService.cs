@@ -10,6 +10,7 @@ using BELDATIX.Controls;
 using BELDATIX.Controls.Dialogs;
 using BELDATIX.Messages;
 using BELDATIX.ViewModels.General;
+using Microsoft.Extensions.Configuration;
 using NuGet.Versioning;
 using Serilog;
 using Splat;
@@ -32,7 +33,10 @@ public class AppUpdateService : IContainerService
 	private bool _isConnected = false;
 
 
-	private const string _updateURI = @"https://files.vendor.example/software-updates/app/";
+	/// <summary>
+	/// The update feed; the UPDATE_URL setting of AppConfigs.json replaces it when present.
+	/// </summary>
+	private readonly string _updateURI = @"https://files.vendor.example/software-updates/app/";
 	/// <summary>
 	/// Cached after the first call to IsInstalled, so that later calls don't build another
 	/// UpdateManager.
@@ -51,6 +55,11 @@ public class AppUpdateService : IContainerService
 	private CancellationTokenSource _cts = null;
 
 	public AppUpdateService() { }
+
+	public AppUpdateService(IConfigurationRoot conf)
+	{
+		_updateURI = conf["UPDATE_URL"] ?? _updateURI;
+	}
 
 	/// <summary>
 	/// Check if Velopack has been installed at the first place (because of new installation),

@@ -27,8 +27,8 @@ public partial class AssignGamePadViewModel : ObservableRecipient
         new UnifiedKey(Destination.B),
         new UnifiedKey(Destination.X),
         new UnifiedKey(Destination.Y),
-        new UnifiedKey(Destination.A),
-        new UnifiedKey(Destination.B),
+        new UnifiedKey(Destination.LeftThumbstick),
+        new UnifiedKey(Destination.RightThumbstick),
     };
 
 

@@ -16,7 +16,7 @@ namespace BELDATIX.Views.General {
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
             if (value is HomeCardItem profile) {
-                if (profile.Product == Products.NGECSIS) {
+                if (profile.Product == Products.ClutchTachi) {
                     var preview = new BELDATIX.Controls.Previews.ClutchTachi.LightsPreviewControl();
                     preview.AttachedToVisualTree += Control_AttachedToVisualTree;
                     preview.DetachedFromVisualTree += Control_DetachedFromVisualTree;

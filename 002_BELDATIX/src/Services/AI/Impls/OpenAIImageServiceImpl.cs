@@ -13,9 +13,15 @@ namespace BELDATIX.Services.AI.Impls;
 public class OpenAIImageServiceImpl : IAIImageServices
 {
 	private HttpClient	_httpClient;
+	/// <summary>
+	/// The image generation endpoint; the AI_IMAGE_URL setting of AppConfigs.json replaces it when
+	/// present.
+	/// </summary>
+	private readonly string _imageGenerationUrl = @"https://api.openai.com/v1/images/generations";
 
 	public OpenAIImageServiceImpl(IConfigurationRoot conf)
 	{
+		_imageGenerationUrl = conf["AI_IMAGE_URL"] ?? _imageGenerationUrl;
 		_httpClient = new HttpClient();
 		_httpClient.DefaultRequestHeaders.Clear();
 		_httpClient.DefaultRequestHeaders.Add("Accept", "application/json");
@@ -49,7 +55,7 @@ public class OpenAIImageServiceImpl : IAIImageServices
 		};
 
 		var request = JsonConvert.SerializeObject(imagePrompt);
-		HttpRequestMessage httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, @"https://api.openai.com/v1/images/generations");
+		HttpRequestMessage httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, _imageGenerationUrl);
 		httpRequestMessage.Content = new StringContent(request);
 		httpRequestMessage.Content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
 

@@ -51,7 +51,7 @@ public partial class AssignClutchTachiViewModel : ObservableRecipient
             ];
 
     /// <summary>
-    /// Starts on Btn2Up, the same code as the last bottom button.
+    /// Starts on RightBumper, the same code as the last bottom button.
     /// </summary>
     [ObservableProperty]
     private UnifiedKey _upKey = new UnifiedKey((object)GamePadDestinationKeyCode.RightBumper);

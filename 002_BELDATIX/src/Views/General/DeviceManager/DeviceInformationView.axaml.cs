@@ -1,5 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Input;
+using Avalonia.Reactive;
 using CommunityToolkit.Mvvm.ComponentModel;
 using BELDATIX.Controls.Text;
 
@@ -12,13 +13,13 @@ public partial class DeviceInformationView : UserControl
         InitializeComponent();
         // Focuses the editor whenever it becomes visible, so it can be typed into at once and
         // later loss of focus closes it.
-        Text_Title.GetObservable(IsVisibleProperty).Subscribe(isVisible =>
+        Text_Title.GetObservable(IsVisibleProperty).Subscribe(new AnonymousObserver<bool>(isVisible =>
         {
             if (isVisible)
             {
                 Text_Title.Focus(NavigationMethod.Directional, KeyModifiers.None);
             }
-        });
+        }));
 
         // Registered with the tunnel strategy so the view sees Enter and Escape before the text
         // box itself handles the key.
