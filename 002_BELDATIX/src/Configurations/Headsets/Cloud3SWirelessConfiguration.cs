@@ -35,9 +35,9 @@ namespace BELDATIX.Configurations.Headsets
         {
             // Picks the endpoint product ID for each wireless S variant; an unlisted product
             // throws NotSupportedException, so the object is never built with an unset ID.
-            _pid = (product == Cloud3SWireless) ? (ushort)0x06BE :
-                    (product == Cloud3SWirelessCombo) ? (ushort)0x02CC :
-                    (product == Cloud3SCLWireless) ? (ushort)0x01BF :
+            _pid = (product == CloudIIISWireless) ? (ushort)0x06BE :
+                    (product == CloudIIISWirelessDTS) ? (ushort)0x02CC :
+                    (product == CloudIIISWirelessInstantPair) ? (ushort)0x01BF :
                     throw new NotSupportedException();
         }
 

@@ -22,16 +22,16 @@ namespace BELDATIX.Configurations.Keyboards
             return keyCode switch {
                 Equal                                       => "=",
                 Backslash   when IsJpLayout(c)              => "¥",
-                LeftBrace   when IsJpLayout(c)              => "\"",
-                LeftBrace                                   => "[",
-                RightBrace  when IsJpLayout(c)              => "[",
-                RightBrace                                  => "]",
+                Leftbrace   when IsJpLayout(c)              => "\"",
+                Leftbrace                                   => "[",
+                Rightbrace  when IsJpLayout(c)              => "[",
+                Rightbrace                                  => "]",
                 Apostrophe  when IsUkLikeLayout(c)          => "#",
                 Apostrophe  when IsJpLayout(c)              => "]",
-                K45         when UsesBackslashSymbolForK45(c) => "\\",
-                K45                                         => "<",
-                NonUs2      when IsJpLayout(c)              => "\\",
-                KeyKana     when IsJpLayout(c)              => "KANA",
+                NonUsBackslash         when UsesBackslashSymbolForK45(c) => "\\",
+                NonUsBackslash                                         => "<",
+                Ro      when IsJpLayout(c)              => "\\",
+                Katakanahiragana     when IsJpLayout(c)              => "KANA",
                 _                                           => ""
             };
         }

@@ -19,6 +19,7 @@ namespace BELDATIX.Common.Lights
     Wave,
     AIImage,
     VUMeter,
-    MirrorWave
+    MirrorWave,
+    Cycle
   }
 }
