@@ -349,7 +349,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       EffectType.Shining,
       EffectType.Notice,
       EffectType.Meteor,
-      EffectType.Rainbow,
+      EffectType.Cycle,
       EffectType.Graffiti,
       EffectType.Twilight,
       EffectType.PowerOnReturn

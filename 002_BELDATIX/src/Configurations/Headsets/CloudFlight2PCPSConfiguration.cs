@@ -285,7 +285,7 @@ namespace BELDATIX.Configurations.Headsets
                 EffectType.Breathing,
                 EffectType.InstantStatic,
                 EffectType.Flash,
-                EffectType.Spectrum,
+                EffectType.Cycle,
                 EffectType.Progressives,
                 EffectType.Flight,
                 EffectType.TickingBomb,
@@ -303,7 +303,7 @@ namespace BELDATIX.Configurations.Headsets
                 EffectType.Solid,
                 EffectType.Breathing,
                 EffectType.Flash,
-                EffectType.Spectrum,
+                EffectType.Cycle,
                 EffectType.Sonar
 
             };
@@ -322,7 +322,7 @@ namespace BELDATIX.Configurations.Headsets
                 { EffectType.Solid, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true, IsSupportSpeedChanged = true, DurationRange = durationRange } },
                 { EffectType.Breathing, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true, IsSupportSpeedChanged = true, DurationRange = durationRange } },
                 { EffectType.Flash, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true, IsSupportSpeedChanged = false, DurationRange = durationRange } },
-                { EffectType.Spectrum, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = false, IsSupportSpeedChanged = true, DurationRange = durationRange } },
+                { EffectType.Cycle, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = false, IsSupportSpeedChanged = true, DurationRange = durationRange } },
                 { EffectType.Sonar, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = false, IsSupportSpeedChanged = true, DurationRange = durationRange } }
 
             };

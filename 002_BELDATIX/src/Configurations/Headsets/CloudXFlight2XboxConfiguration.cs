@@ -259,7 +259,7 @@ namespace BELDATIX.Configurations.Headsets
                 EffectType.Breathing,
                 EffectType.DOUBLE_COLOR_BREATHING,
                 EffectType.TRI_COLOR_BREATHING,
-                EffectType.RAINBOW_SPECTRUM,
+                EffectType.Cycle,
                 EffectType.HYPERION_BACKGROUND,
                 EffectType.REACTIVE_MIX,
                 EffectType.Solid,
@@ -278,7 +278,7 @@ namespace BELDATIX.Configurations.Headsets
                 EffectType.NONE,
                 EffectType.Breathing,
                 EffectType.TRI_COLOR_BREATHING,
-                EffectType.RAINBOW_SPECTRUM,
+                EffectType.Cycle,
                 EffectType.RAINBOW_RIPPLE,
             };
         }
@@ -299,7 +299,7 @@ namespace BELDATIX.Configurations.Headsets
                 { EffectType.NONE, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true,IsSupportSpeedChanged= true, DurationRange = durationRange } },
                 { EffectType.Breathing, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true, IsSupportSpeedChanged = true, DurationRange = durationRange } },
                 { EffectType.TRI_COLOR_BREATHING, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged= true,IsSupportSpeedChanged = false,DurationRange = durationRange } },
-                { EffectType.RAINBOW_SPECTRUM, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged= false,IsSupportSpeedChanged = true,DurationRange = durationRange} },
+                { EffectType.Cycle, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged= false,IsSupportSpeedChanged = true,DurationRange = durationRange} },
                 { EffectType.RAINBOW_RIPPLE, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = false,IsSupportSpeedChanged= true,DurationRange = durationRange } },
             };
         }

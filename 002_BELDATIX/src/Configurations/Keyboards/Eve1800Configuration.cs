@@ -144,7 +144,7 @@ namespace BELDATIX.Configurations.Keyboards
                 EffectType.Breathing,
                 EffectType.LED_EFFECT_TYPE_RIPPLE,
                 EffectType.Wave,
-                EffectType.LED_EFFECT_TYPE_SPECTRUM,
+                EffectType.Cycle,
                 EffectType.LED_EFFECT_TYPE_WAVE_RAINBOW,
                 EffectType.LED_EFFECT_TYPE_AUDIO_VISUALIZER_ENERGY_BETR_STATIC,
                 EffectType.LED_EFFECT_TYPE_AUDIO_VISUALIZER_ENERGY_BETR_ZOOM_OUT,

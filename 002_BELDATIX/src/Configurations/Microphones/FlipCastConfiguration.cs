@@ -175,7 +175,7 @@ namespace BELDATIX.Configurations.Microphones
                 EffectType.Breathing,
                 EffectType.Candle,
                 EffectType.Disco,
-                EffectType.Spectrum,
+                EffectType.Cycle,
                 EffectType.Wave,
                 EffectType.MusicBar,
                 EffectType.MusicPulse,

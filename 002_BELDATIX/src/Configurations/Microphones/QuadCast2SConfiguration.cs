@@ -116,7 +116,7 @@ namespace BELDATIX.Configurations.Microphones
                 EffectType.Solid,
                 EffectType.Breathing,
                 EffectType.Blinking,
-                EffectType.Rainbow,
+                EffectType.Cycle,
                 EffectType.RippleVertical,
                 EffectType.MusicFlux,
                 EffectType.MusicShine,

@@ -166,7 +166,7 @@ public class SoloCast2ProConfiguration : ILightConfiguration, IAudioConfiguratio
 
     public ObservableCollection<EffectType> GetSupportSWEffects()
     {
-        return [ EffectType.EFFECT_ID_OFF, EffectType.Solid, EffectType.Breathing, EffectType.EFFECT_ID_SPECTRUM_CYCLE, 
+        return [ EffectType.EFFECT_ID_OFF, EffectType.Solid, EffectType.Breathing, EffectType.Cycle, 
                  EffectType.Wave, EffectType.EFFECT_ID_REACTIVE, EffectType.EFFECT_ID_RIPPLE, EffectType.EFFECT_ID_METEOR, EffectType.EFFECT_ID_RAIN ];
     }
 
@@ -174,7 +174,7 @@ public class SoloCast2ProConfiguration : ILightConfiguration, IAudioConfiguratio
     {
         // Hardware effects are a separate set from the software list, so an effect can appear in
         // one and not the other.
-        return [ EffectType.EFFECT_ID_SPECTRUM_CYCLE, EffectType.EFFECT_ID_RAIN, EffectType.Wave, EffectType.EFFECT_ID_KM_LIGHT_SPEED_BLUE, EffectType.EFFECT_ID_KM_LIGHT_RUNNING_WATER ];
+        return [ EffectType.Cycle, EffectType.EFFECT_ID_RAIN, EffectType.Wave, EffectType.EFFECT_ID_KM_LIGHT_SPEED_BLUE, EffectType.EFFECT_ID_KM_LIGHT_RUNNING_WATER ];
     }
 
     /// <summary>

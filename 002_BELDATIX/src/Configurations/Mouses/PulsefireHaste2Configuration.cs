@@ -51,7 +51,7 @@ class PulsefireHaste2Configuration:ILightConfiguration,IKeyConfiguration,ISensor
     {
         return
         [
-            EffectType.Solid, EffectType.Breathing, EffectType.Rainbow,EffectType.ColorCycle, EffectType.LineWave,
+            EffectType.Solid, EffectType.Breathing, EffectType.Rainbow,EffectType.Cycle, EffectType.LineWave,
             EffectType.Draw
         ];
     }

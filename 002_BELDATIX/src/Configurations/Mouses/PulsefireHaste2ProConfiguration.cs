@@ -58,7 +58,7 @@ class PulsefireHaste2ProConfiguration:ILightConfiguration,IKeyConfiguration,ISen
         // This is the wired model's list plus Starlight.
         return
         [
-            EffectType.Solid, EffectType.Breathing, EffectType.Rainbow, EffectType.ColorCycle, EffectType.Starlight,
+            EffectType.Solid, EffectType.Breathing, EffectType.Rainbow, EffectType.Cycle, EffectType.Starlight,
             EffectType.LineWave,
             EffectType.Draw
         ];

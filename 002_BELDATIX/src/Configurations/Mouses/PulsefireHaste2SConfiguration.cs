@@ -75,7 +75,7 @@ internal class PulsefireHaste2SConfiguration
             EffectType.Off,
             EffectType.Solid,
             EffectType.Breathing,
-            EffectType.Rainbow,
+            EffectType.Cycle,
             EffectType.Starlight,
             EffectType.Ripple,
             EffectType.MotionSync,
