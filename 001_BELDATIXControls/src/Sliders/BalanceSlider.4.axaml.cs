@@ -17,7 +17,7 @@ public partial class BalanceSlider : Slider
     /// Builds three nested round borders for the thumb: outer shell, 20x20 inner ring, 12x12 core;
     /// each is registered in the given name scope so template lookups by PART_ name can find it.
     /// </summary>
-    private static Border BuildThumbContent(INameScope nameScope)
+    internal static Border BuildThumbContent(INameScope nameScope)
     {
         var outerBorder = new Border { Name = "PART_OuterBorder" };
         nameScope.Register("PART_OuterBorder", outerBorder);

@@ -25,21 +25,12 @@ namespace BELDATIX.Controls.Sliders
         
         private void InitializeComponent()
         {
-            Initialize();
+            AvaloniaXamlLoader.Load(this);
         }
 
         private void InitializeComponent(IServiceProvider serviceProvider)
         {
-            Initialize(serviceProvider);
-        }
-
-        private static
-        void PopulateTrampoline ( global::BELDATIX.Controls.Sliders.ColorSlider target )
-        {
-                    // A populate delegate, when set, takes precedence; the fallback builds a fresh
-                    // root service provider before calling the other populate path.
-                    if ( ii != null ) { ii.Invoke(target); return; }
-                    ij( global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(), target );
+            AvaloniaXamlLoader.Load(serviceProvider, this);
         }
 
         private IBrush[] CreateResourceBrushes()
@@ -58,9 +49,9 @@ namespace BELDATIX.Controls.Sliders
                 CreateResourceBrush("ColorShadesBlack30"),
                 CreateResourceBrush("ColorShadesBlack20", 0.4),
                 CreateResourceBrush("ColorShadesBlack08", 0.4),
-                new SolidColorBrush { Color = Color.FromUInt32(0xFFD8D8D7) },
+                new SolidColorBrush { Color = Avalonia.Media.Color.FromUInt32(0xFFD8D8D7) },
                 CreateResourceBrush("SystemAccentColor", 0.4),
-                new SolidColorBrush { Color = Color.FromUInt32(0xFFF0F0F0) },
+                new SolidColorBrush { Color = Avalonia.Media.Color.FromUInt32(0xFFF0F0F0) },
                 CreateResourceBrush("ColorShadesBlack40", 0.4),
                 CreateResourceBrush("ColorShadesWhite20"),
                 CreateResourceBrush("ColorShadesBlack40"),
@@ -105,7 +96,7 @@ namespace BELDATIX.Controls.Sliders
             // theme while the light end at offset 1 stays fixed.
             firstStop.Bind(GradientStop.ColorProperty, this.GetResourceObservable("ColorShadesBlack30"));
             brush.GradientStops.Add(firstStop);
-            brush.GradientStops.Add(new GradientStop { Color = Color.FromUInt32(0x17FFFFFF), Offset = 1d });
+            brush.GradientStops.Add(new GradientStop { Color = Avalonia.Media.Color.FromUInt32(0x17FFFFFF), Offset = 1d });
             return brush;
         }
     }

@@ -20,7 +20,7 @@ namespace BELDATIX.Controls.Sliders
         /// "PART_" names so the base slider can find the track and its buttons once the template is
         /// applied.
         /// </summary>
-        private static Control BuildHorizontalTemplate(Slider slider, INameScope nameScope)
+        protected static Control BuildHorizontalTemplate(Slider slider, INameScope nameScope)
         {
             var root = new DataValidationErrors();
 

@@ -79,11 +79,11 @@ namespace BELDATIX.Controls.Sliders
             return BuildTrackButtonTheme(new Thickness(0, 0, 0, 0));
         }
 
-        private static ControlTheme BuildThumbTheme(IServiceProvider services)
+        protected static ControlTheme BuildThumbTheme(IServiceProvider services)
         {
             var theme = new ControlTheme(typeof(Thumb));
             theme.Setters.Add(new Setter(TemplatedControl.TemplateProperty,
-                new FuncControlTemplate<Thumb>((thumb, scope) => BuildThumbTemplateContent(services, scope))));
+                new FuncControlTemplate<Thumb>((thumb, scope) => BalanceSlider.BuildThumbContent(scope))));
 
             // Applies only while the thumb is disabled; each nested style reaches a named border
             // inside the thumb's template and swaps its brushes for the disabled resources.

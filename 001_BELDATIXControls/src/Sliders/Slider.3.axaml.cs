@@ -6,6 +6,7 @@ using BELDATIX.Controls.Sliders.Converters;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
+using Avalonia.Input;
 using Avalonia.Layout;
 using Avalonia.Styling;
 using Avalonia.Data;
@@ -20,7 +21,7 @@ namespace BELDATIX.Controls.Sliders
         /// the registered names ("PART_Track", "PART_DecreaseButton", "PART_IncreaseButton",
         /// "ProgressBar") must stay as written.
         /// </summary>
-        private static Control BuildVerticalTemplate(Slider slider, INameScope nameScope)
+        protected static Control BuildVerticalTemplate(Slider slider, INameScope nameScope)
         {
             var root = new DataValidationErrors();
 

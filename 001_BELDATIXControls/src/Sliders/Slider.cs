@@ -5,6 +5,7 @@ using Avalonia.Controls.Primitives;
 using Avalonia.Data;
 using Avalonia.Layout;
 using Avalonia.Markup.Xaml.MarkupExtensions;
+using Avalonia.Controls.Templates;
 using Avalonia.Markup.Xaml.Templates;
 using Avalonia.Styling;
 
@@ -29,38 +30,38 @@ namespace BELDATIX.Controls.Sliders
             ((IThemeVariantProvider)lightTheme).Key = ThemeVariant.Light;
             // AddDeferred stores the builder method, not a brush. The brush is only created when
             // the key is first looked up.
-            lightTheme.AddDeferred("SliderThumbOuterBorderBorderBrush", BuildLightThumbOuterBorderBorderBrush);
-            lightTheme.AddDeferred("SliderThumbInnerBorderBorderBrush", BuildLightThumbInnerBorderBorderBrush);
-            lightTheme.AddDeferred("SliderThumbCoreBorderBrush", BuildLightThumbCoreBorderBrush);
-            lightTheme.AddDeferred("SliderTrackBorderBrush", BuildLightTrackBorderBrush);
-            lightTheme.AddDeferred("SliderTrackBackgroundBrush", BuildLightTrackBackgroundBrush);
-            lightTheme.AddDeferred("SliderProgressBorderBrush", BuildLightProgressBorderBrush);
-            lightTheme.AddDeferred("SliderStyleBackgroundBrush", BuildLightStyleBackgroundBrush);
-            lightTheme.AddDeferred("VerticalSliderStyleBackgroundBrush", BuildLightVerticalStyleBackgroundBrush);
-            lightTheme.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", BuildLightThumbOuterBorderBorderDisabledBrush);
-            lightTheme.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", BuildLightThumbOuterBorderBackgroundDisabledBrush);
-            lightTheme.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", BuildLightThumbInnerBorderBackgroundDisabledBrush);
+            lightTheme.AddDeferred("SliderThumbOuterBorderBorderBrush", ResourceFactories.CreateMediumGrayBrush);
+            lightTheme.AddDeferred("SliderThumbInnerBorderBorderBrush", ResourceFactories.CreateBrandWhiteBrush);
+            lightTheme.AddDeferred("SliderThumbCoreBorderBrush", ResourceFactories.CreateShadesBlack40Brush);
+            lightTheme.AddDeferred("SliderTrackBorderBrush", ResourceFactories.CreateShadesBlack20Brush);
+            lightTheme.AddDeferred("SliderTrackBackgroundBrush", ResourceFactories.CreateBrandBlackTintBrush);
+            lightTheme.AddDeferred("SliderProgressBorderBrush", ResourceFactories.CreateShadesWhite20Brush);
+            lightTheme.AddDeferred("SliderStyleBackgroundBrush", ResourceFactories.CreateHorizontalShadeBrush);
+            lightTheme.AddDeferred("VerticalSliderStyleBackgroundBrush", ResourceFactories.CreateVerticalShadeBrush);
+            lightTheme.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", ResourceFactories.CreateLightGrayBrush);
+            lightTheme.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", ResourceFactories.CreateBrandWhiteBrush2);
+            lightTheme.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", ResourceFactories.CreateAccentTintBrush);
             // Keys must match the lookups used elsewhere character for character, so renaming one
             // here breaks the lookup silently.
-            lightTheme.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", BuildLightThumbInnerBorderBorderDisabledBrush);
-            lightTheme.AddDeferred("SliderThumbCoreBorderDisabledBrush", BuildLightThumbCoreBorderDisabledBrush);
+            lightTheme.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", ResourceFactories.CreateOffWhiteBrush);
+            lightTheme.AddDeferred("SliderThumbCoreBorderDisabledBrush", ResourceFactories.CreateShadesBlack40TintBrush);
             resources.ThemeDictionaries.Add(ThemeVariant.Light, lightTheme);
 
             var darkTheme = new ResourceDictionary();
             ((IThemeVariantProvider)darkTheme).Key = ThemeVariant.Dark;
-            darkTheme.AddDeferred("SliderThumbOuterBorderBorderBrush", BuildDarkThumbOuterBorderBorderBrush);
-            darkTheme.AddDeferred("SliderThumbInnerBorderBorderBrush", BuildDarkThumbInnerBorderBorderBrush);
-            darkTheme.AddDeferred("SliderThumbCoreBorderBrush", BuildDarkThumbCoreBorderBrush);
-            darkTheme.AddDeferred("SliderTrackBorderBrush", BuildDarkTrackBorderBrush);
-            darkTheme.AddDeferred("SliderTrackBackgroundBrush", BuildDarkTrackBackgroundBrush);
-            darkTheme.AddDeferred("SliderProgressBorderBrush", BuildDarkProgressBorderBrush);
-            darkTheme.AddDeferred("SliderStyleBackgroundBrush", BuildDarkStyleBackgroundBrush);
-            darkTheme.AddDeferred("VerticalSliderStyleBackgroundBrush", BuildDarkVerticalStyleBackgroundBrush);
-            darkTheme.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", BuildDarkThumbOuterBorderBorderDisabledBrush);
-            darkTheme.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", BuildDarkThumbOuterBorderBackgroundDisabledBrush);
-            darkTheme.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", BuildDarkThumbInnerBorderBackgroundDisabledBrush);
-            darkTheme.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", BuildDarkThumbInnerBorderBorderDisabledBrush);
-            darkTheme.AddDeferred("SliderThumbCoreBorderDisabledBrush", BuildDarkThumbCoreBorderDisabledBrush);
+            darkTheme.AddDeferred("SliderThumbOuterBorderBorderBrush", ResourceFactories.CreateShadesBlack40Brush2);
+            darkTheme.AddDeferred("SliderThumbInnerBorderBorderBrush", ResourceFactories.CreateBrandWhiteBrush3);
+            darkTheme.AddDeferred("SliderThumbCoreBorderBrush", ResourceFactories.CreateShadesBlack30Brush);
+            darkTheme.AddDeferred("SliderTrackBorderBrush", ResourceFactories.CreateShadesWhite20Brush2);
+            darkTheme.AddDeferred("SliderTrackBackgroundBrush", ResourceFactories.CreateShadesWhite10Brush);
+            darkTheme.AddDeferred("SliderProgressBorderBrush", ResourceFactories.CreateShadesWhite20Brush3);
+            darkTheme.AddDeferred("SliderStyleBackgroundBrush", ResourceFactories.CreateHorizontalShadeBrush2);
+            darkTheme.AddDeferred("VerticalSliderStyleBackgroundBrush", ResourceFactories.CreateVerticalShadeBrush2);
+            darkTheme.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", ResourceFactories.CreateNearBlackBrush);
+            darkTheme.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", ResourceFactories.CreateBrandBlackBrush);
+            darkTheme.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", ResourceFactories.CreateAccentTintBrush2);
+            darkTheme.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", ResourceFactories.CreateDarkGrayBrush);
+            darkTheme.AddDeferred("SliderThumbCoreBorderDisabledBrush", ResourceFactories.CreateDarkGrayBrush);
             resources.ThemeDictionaries.Add(ThemeVariant.Dark, darkTheme);
 
             resources.Add("SliderTopHeaderMargin", new Thickness(0, 0, 0, 4));
@@ -80,10 +81,10 @@ namespace BELDATIX.Controls.Sliders
             resources.Add("SliderVerticalThumbHeight", 22d);
             // These repeat-button and thumb themes are also deferred. Templates look them up by
             // these exact keys.
-            resources.AddDeferred("HadoukenSliderLeftRepeatButton", BuildLeftRepeatButtonTheme);
-            resources.AddDeferred("HadoukenSliderRightRepeatButton", BuildRightRepeatButtonTheme);
-            resources.AddDeferred("HadoukenSliderTopRepeatButton", BuildTopRepeatButtonTheme);
-            resources.AddDeferred("HadoukenSliderBottomRepeatButton", BuildBottomRepeatButtonTheme);
+            resources.AddDeferred("HadoukenSliderLeftRepeatButton", _ => BuildExtendedTrackButtonTheme());
+            resources.AddDeferred("HadoukenSliderRightRepeatButton", _ => BuildExtendedTrackButtonTheme());
+            resources.AddDeferred("HadoukenSliderTopRepeatButton", _ => BuildPlainTrackButtonTheme());
+            resources.AddDeferred("HadoukenSliderBottomRepeatButton", _ => BuildPlainTrackButtonTheme());
             resources.AddDeferred("HadoukenSliderThumbTheme", BuildThumbTheme);
             // Resources are assigned before the styles that reference them are added.
             slider.Resources = resources;
@@ -116,10 +117,7 @@ namespace BELDATIX.Controls.Sliders
                 {
                     new Setter(Layoutable.MinWidthProperty, 100d),
                     new Setter(Layoutable.MinHeightProperty, 22d),
-                    new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
-                    {
-                        Content = (Func<IServiceProvider?, object?>)BuildHorizontalTemplate
-                    })
+                    new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<Slider>(BuildHorizontalTemplate))
                 }
             });
 
@@ -129,10 +127,7 @@ namespace BELDATIX.Controls.Sliders
                 {
                     new Setter(Layoutable.MinWidthProperty, 22d),
                     new Setter(Layoutable.MinHeightProperty, 100d),
-                    new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
-                    {
-                        Content = (Func<IServiceProvider?, object?>)BuildVerticalTemplate
-                    })
+                    new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<Slider>(BuildVerticalTemplate))
                 }
             });
 

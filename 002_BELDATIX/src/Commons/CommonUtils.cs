@@ -39,12 +39,12 @@ internal static class CommonUtils
         pid: 4000, 
         category: ProductCategory.Keyboard, 
         deviceModel: Products.KontrolTYM, 
-        countryCode: CountryCode.SE, 
+        countryCode: CountryCode.KEY_105_NO, 
         skuColor: SKUColor.BlackBlack, 
         supportedFeatures: 
         [
-            ConfigFeature.HotKeys, 
-            ConfigFeature.KeyAssignOnboard
+            ConfigFeature.Keys, 
+            ConfigFeature.Buttons
         ]);
     
     internal static readonly DeviceInformation MOCK_MOUSE_INFO = new(
@@ -53,12 +53,12 @@ internal static class CommonUtils
         pid: 2967, 
         category: ProductCategory.Mouse, 
         deviceModel: Products.BELDATIX_Command, 
-        countryCode: CountryCode.SE, 
+        countryCode: CountryCode.KEY_105_NO, 
         skuColor: SKUColor.BlackBlack, 
         supportedFeatures: [
-            ConfigFeature.HotKeys, 
-            ConfigFeature.KeyAssignOnboard, 
-            ConfigFeature.DPITune
+            ConfigFeature.Keys, 
+            ConfigFeature.Buttons, 
+            ConfigFeature.Sensor
         ]);    
     
     /// <summary>
@@ -71,14 +71,14 @@ internal static class CommonUtils
         pid: 2238, 
         category: ProductCategory.MousePad, 
         deviceModel: Products.Kontrol_S500, 
-        countryCode: CountryCode.TW, 
+        countryCode: CountryCode.KEY_104_TW, 
         skuColor: SKUColor.BlackBlack, 
         supportedFeatures: [
-            ConfigFeature.HotKeys, 
-            ConfigFeature.KeyAssignOnboard, 
-            ConfigFeature.Light, 
-            ConfigFeature.Equalizer, 
-            ConfigFeature.AudioEngine
+            ConfigFeature.Keys, 
+            ConfigFeature.Buttons, 
+            ConfigFeature.Lights, 
+            ConfigFeature.Audios, 
+            ConfigFeature.AudioEngineSpatialSound
         ]);    
     
     internal static readonly DeviceInformation MOCK_GAMEPAD_INFO = new(
@@ -90,10 +90,10 @@ internal static class CommonUtils
         countryCode: CountryCode.Unknown, 
         skuColor: SKUColor.BlackBlack, 
         supportedFeatures: [
-            ConfigFeature.HotKeys, 
-            ConfigFeature.Vibration, 
-            ConfigFeature.Socd, 
-            ConfigFeature.AudioEngine
+            ConfigFeature.Keys, 
+            ConfigFeature.Calibration, 
+            ConfigFeature.Calibration, 
+            ConfigFeature.AudioEngineSpatialSound
         ]);
     
     internal static readonly DeviceInformation MOCK_MIC_INFO = new(
@@ -105,8 +105,8 @@ internal static class CommonUtils
         countryCode: CountryCode.Unknown, 
         skuColor: SKUColor.BlackBlack, 
         supportedFeatures: [
-            ConfigFeature.HotKeys, 
-            ConfigFeature.Light
+            ConfigFeature.Keys, 
+            ConfigFeature.Lights
         ]);    
     
     internal static readonly DeviceInformation MOCK_HEADSET_INFO = new(
@@ -118,10 +118,10 @@ internal static class CommonUtils
         countryCode: CountryCode.Unknown, 
         skuColor: SKUColor.BlackBlack, 
         supportedFeatures: [
-            ConfigFeature.HotKeys, 
-            ConfigFeature.Light, 
-            ConfigFeature.Equalizer, 
-            ConfigFeature.AudioEngine
+            ConfigFeature.Keys, 
+            ConfigFeature.Lights, 
+            ConfigFeature.Audios, 
+            ConfigFeature.AudioEngineSpatialSound
         ]);
     
     /// <summary>
@@ -491,7 +491,7 @@ internal static class CommonUtils
     {
         // The version shown depends on the working state. It is the primary firmware only when the
         // main HID source is Normal, and the secondary firmware in every other state.
-        var firmwareVersion = deviceInfo.WorkingState == MainHIDSourceWorkingState.Normal ? deviceInfo.PrimaryFirmwareVersion.ToString("X4") : deviceInfo.SecondaryFirmwareVersion.ToString("X4");
+        var firmwareVersion = deviceInfo.WorkingState == MainHIDSourceWorkingState.PrimaryDevice ? deviceInfo.PrimaryFirmwareVersion.ToString("X4") : deviceInfo.SecondaryFirmwareVersion.ToString("X4");
         
         return string.Join(".", firmwareVersion.ToCharArray());
     }

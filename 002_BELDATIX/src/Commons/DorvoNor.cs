@@ -173,8 +173,8 @@ namespace BELDATIX.Commons
                         {
                             IsConnected = isConnected,
                             BatteryLevel = RFBatteryInfo.Value.BatteryLevel,
-                            IsCharging = RFBatteryInfo.Value.ChargeStatus != CommunicationHub.ChargeStatus.ChargingStatusUnknown ?
-                                         RFBatteryInfo.Value.ChargeStatus == CommunicationHub.ChargeStatus.ChargingStatusOngoing : null
+                            IsCharging = RFBatteryInfo.Value.ChargeStatus != CommunicationHub.ChargeStatus.Unknown ?
+                                         RFBatteryInfo.Value.ChargeStatus == CommunicationHub.ChargeStatus.Charging : null
                         };
                     }
                 }
@@ -234,8 +234,8 @@ namespace BELDATIX.Commons
             {
                 if (msg.Response is not null && msg.Response.DeviceInfo.WirelessInfo is not null)
                 {
-                    msg.Response.DeviceInfo.WirelessInfo.IsCharging = notification.ChargeStatus != CommunicationHub.ChargeStatus.ChargingStatusUnknown ?
-                                                                      notification.ChargeStatus == CommunicationHub.ChargeStatus.ChargingStatusOngoing : null;
+                    msg.Response.DeviceInfo.WirelessInfo.IsCharging = notification.ChargeStatus != CommunicationHub.ChargeStatus.Unknown ?
+                                                                      notification.ChargeStatus == CommunicationHub.ChargeStatus.Charging : null;
                 }
             }
         }
@@ -371,8 +371,8 @@ namespace BELDATIX.Commons
                     var RFBatteryInfo = _communicationHubManager.GetWirelessRFBatteryInformation(device.DeviceInfo.BaseId, 0);
                     if (RFBatteryInfo is not null)
                     {
-                        bool? chargeStatus = RFBatteryInfo.Value.ChargeStatus != CommunicationHub.ChargeStatus.ChargingStatusUnknown ?
-                                             RFBatteryInfo.Value.ChargeStatus == CommunicationHub.ChargeStatus.ChargingStatusOngoing : null;
+                        bool? chargeStatus = RFBatteryInfo.Value.ChargeStatus != CommunicationHub.ChargeStatus.Unknown ?
+                                             RFBatteryInfo.Value.ChargeStatus == CommunicationHub.ChargeStatus.Charging : null;
                         device.DeviceInfo.WirelessInfo.IsConnected = true;
                         device.DeviceInfo.WirelessInfo.BatteryLevel = RFBatteryInfo.Value.BatteryLevel;
                         device.DeviceInfo.WirelessInfo.IsCharging = chargeStatus;
@@ -467,7 +467,7 @@ namespace BELDATIX.Commons
             {
                 case CommunicationHub.Products.NuPhyCampfireBladeV3:
                     {
-                        bool isMainHIDSource = deviceInfo.WorkingState == CommunicationHub.MainHIDSourceWorkingState.InMainHIDSourceProcedure;
+                        bool isMainHIDSource = deviceInfo.WorkingState == CommunicationHub.MainHIDSourceWorkingState.PrimaryDevice;
                         // Which firmware is checked depends on the working state: the primary
                         // version in the main-HID-source procedure, otherwise the secondary one.
                         uint firmwareVersion = isMainHIDSource ? deviceInfo.PrimaryFirmwareVersion : deviceInfo.SecondaryFirmwareVersion;

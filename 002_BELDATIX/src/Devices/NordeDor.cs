@@ -104,7 +104,7 @@ namespace BELDATIX.Devices {
 					// the new tab items and preset.
 					ContentViewModel = DeviceContentViewModel.Create(DeviceInfo, deviceStorage);
 					ContentViewModel.CurrentTab =
-						ContentViewModel.TabItems.FirstOrDefault(x => x.FeatureType == ConfigFeature.HardwareMode);
+						ContentViewModel.TabItems.FirstOrDefault(x => x.FeatureType == ConfigFeature.Settings);
 					
 					var features = new List<ConfigFeature>();
 					if (settingStorage != null && settingStorage.IsHardwareMode) {

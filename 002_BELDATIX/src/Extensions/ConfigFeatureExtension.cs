@@ -39,14 +39,14 @@ namespace BELDATIX.Extensions
         {
             return feature switch
             {
-                ConfigFeature.Audio => "avares://BELDATIX/Assets/Icons/icon-device-config-audios.svg",
-                ConfigFeature.SpatialAudio => "avares://BELDATIX/Assets/Icons/icon-device-config-spatial-audio.svg",
-                ConfigFeature.Light => "avares://BELDATIX/Assets/Icons/icon-device-config-lights.svg",
-                ConfigFeature.Key => "avares://BELDATIX/Assets/Icons/icon-device-config-keys.svg",
+                ConfigFeature.Audios => "avares://BELDATIX/Assets/Icons/icon-device-config-audios.svg",
+                ConfigFeature.AudioEngineSpatialSound => "avares://BELDATIX/Assets/Icons/icon-device-config-spatial-audio.svg",
+                ConfigFeature.Lights => "avares://BELDATIX/Assets/Icons/icon-device-config-lights.svg",
+                ConfigFeature.Keys => "avares://BELDATIX/Assets/Icons/icon-device-config-keys.svg",
                 ConfigFeature.Sensor => "avares://BELDATIX/Assets/Icons/icon-device-config-sensor.svg",
-                ConfigFeature.Button => "avares://BELDATIX/Assets/Icons/icon-device-config-buttons.svg",
+                ConfigFeature.Buttons => "avares://BELDATIX/Assets/Icons/icon-device-config-buttons.svg",
                 ConfigFeature.Calibration => "avares://BELDATIX/Assets/Icons/icon-device-config-calibration.svg",
-                ConfigFeature.Setting => "avares://BELDATIX/Assets/Icons/icon-device-config-settings.svg",
+                ConfigFeature.Settings => "avares://BELDATIX/Assets/Icons/icon-device-config-settings.svg",
                 _ => throw new ArgumentOutOfRangeException(nameof(feature), $"No SVG path defined for {feature}")
             };
         }
@@ -59,14 +59,14 @@ namespace BELDATIX.Extensions
         {
             return feature switch
             {
-                ConfigFeature.Audio => Resources.Audio,
-                ConfigFeature.SpatialAudio => Resources.SpatialAudio,
-                ConfigFeature.Light => Resources.LightsSubtitle,
-                ConfigFeature.Key => Resources.Keys,
+                ConfigFeature.Audios => Resources.Audio,
+                ConfigFeature.AudioEngineSpatialSound => Resources.SpatialAudio,
+                ConfigFeature.Lights => Resources.LightsSubtitle,
+                ConfigFeature.Keys => Resources.Keys,
                 ConfigFeature.Sensor => Resources.Sensor,
-                ConfigFeature.Setting => Resources.Settings,
+                ConfigFeature.Settings => Resources.Settings,
                 ConfigFeature.Calibration => Resources.CalibrationSubtitle,
-                ConfigFeature.Button => Resources.ButtonsSubtitle,
+                ConfigFeature.Buttons => Resources.ButtonsSubtitle,
                 _ => throw new ArgumentOutOfRangeException(nameof(feature), $"No Name defined for {feature}")
             };
         }
@@ -79,14 +79,14 @@ namespace BELDATIX.Extensions
         {
             return feature switch
             {
-                ConfigFeature.Audio => new AudioStorageData(),
-                ConfigFeature.SpatialAudio => new AudioEngineSpatialStorageData(),
-                ConfigFeature.Light => new LightStorageData(),
-                ConfigFeature.Key => new KeyStorageData(),
+                ConfigFeature.Audios => new AudioStorageData(),
+                ConfigFeature.AudioEngineSpatialSound => new AudioEngineSpatialStorageData(),
+                ConfigFeature.Lights => new LightStorageData(),
+                ConfigFeature.Keys => new KeyStorageData(),
                 ConfigFeature.Sensor => new SensorStorageData(),
-                ConfigFeature.Button => new ButtonStorageData(),
+                ConfigFeature.Buttons => new ButtonStorageData(),
                 ConfigFeature.Calibration => new CalibrationStorageData(),
-                ConfigFeature.Setting => new DeviceSettingsStorageData(),
+                ConfigFeature.Settings => new DeviceSettingsStorageData(),
                 _ => throw new ArgumentException($"Unsupported feature: {feature}", nameof(feature))
             };
         }
@@ -101,7 +101,7 @@ namespace BELDATIX.Extensions
             bool isNullData;
             switch (feature)
             {
-                case ConfigFeature.Audio:
+                case ConfigFeature.Audios:
                 {
                     // Only the first storage of each type is used, so a duplicate of the same type
                     // is never read here.
@@ -139,7 +139,7 @@ namespace BELDATIX.Extensions
                     return (controlViewModel, PreviewViewModel);
                 }
 
-                case ConfigFeature.SpatialAudio:
+                case ConfigFeature.AudioEngineSpatialSound:
                 {
                     var storages = deviceStorage.AllStorages.OfType<AudioEngineSpatialStorageData>().FirstOrDefault();
                     if (storages == null)
@@ -155,7 +155,7 @@ namespace BELDATIX.Extensions
                     return (controlViewModel, PreviewViewModel);
                 }
                 
-                case ConfigFeature.Light:
+                case ConfigFeature.Lights:
                 {
                     var storages = deviceStorage.AllStorages.OfType<LightStorageData>().FirstOrDefault();
                     if (storages == null)
@@ -190,7 +190,7 @@ namespace BELDATIX.Extensions
                     return (controlViewModel, PreviewViewModel);
                 }
 
-                case ConfigFeature.Key:
+                case ConfigFeature.Keys:
                 {
                     var storages = deviceStorage.AllStorages.OfType<KeyStorageData>().FirstOrDefault();
                     if (storages == null)
@@ -232,7 +232,7 @@ namespace BELDATIX.Extensions
                     return (controlViewModel, PreviewViewModel);
                 }
 
-                case ConfigFeature.Button:
+                case ConfigFeature.Buttons:
                 {
                     var storages = deviceStorage.AllStorages.OfType<ButtonStorageData>().FirstOrDefault();
                     // Unlike the other cases, this flag is only assigned and read inside this
@@ -280,7 +280,7 @@ namespace BELDATIX.Extensions
                     return (viewmodels.ControlViewModel, viewmodels.PreviewViewModel);
                 }
 
-                case ConfigFeature.Setting:
+                case ConfigFeature.Settings:
                 {
                     ObservableObject PreviewViewModel;
                     // This product's settings view models take no settings storage, so none is

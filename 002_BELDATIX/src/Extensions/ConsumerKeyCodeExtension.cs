@@ -12,19 +12,19 @@ internal static class ConsumerKeyCodeExtension
     {
         switch (value)
         {
-            case ConsumerKeyCode.SEL_MEDPLAY:
+            case ConsumerKeyCode.MediaPlay:
                 return "avares://BELDATIX/Assets/Icons/icon-key-media-play.svg";
-            case ConsumerKeyCode.SEL_MEDBACK:
+            case ConsumerKeyCode.MediaPrev:
                 return "avares://BELDATIX/Assets/Icons/icon-key-media-prev.svg";
-            case ConsumerKeyCode.SEL_MEDNEXT:
+            case ConsumerKeyCode.MediaNext:
                 return "avares://BELDATIX/Assets/Icons/icon-key-media-next.svg";
-            case ConsumerKeyCode.SEL_MEDSTOP:
+            case ConsumerKeyCode.MediaStop:
                 return "avares://BELDATIX/Assets/Icons/icon-key-media-stop.svg";
-            case ConsumerKeyCode.SEL_VOLUP:
+            case ConsumerKeyCode.VolumeAdd:
                 return "avares://BELDATIX/Assets/Icons/icon-key-volume-add.svg";
-            case ConsumerKeyCode.SEL_VOLDWN:
+            case ConsumerKeyCode.VolumeSub:
                 return "avares://BELDATIX/Assets/Icons/icon-key-volume-sub.svg";
-            case ConsumerKeyCode.SEL_MUTE:
+            case ConsumerKeyCode.VolumeMute:
                 return "avares://BELDATIX/Assets/Icons/icon-key-volume-mute.svg";
             default:
                 return null;

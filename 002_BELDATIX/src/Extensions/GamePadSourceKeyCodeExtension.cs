@@ -8,14 +8,14 @@ namespace BELDATIX.Extensions;
 internal static class GamePadSourceKeyCodeExtension
 {
     /// <summary>
-    /// Only Rp and Lp have a label. Every other key returns null.
+    /// Only P2 (RP) and P3 (LP) have a label. Every other key returns null.
     /// </summary>
     internal static string ToNormalString(this CommunicationHub.GamePadSourceKeyCode button)
     {
         return button switch
         {
-            CommunicationHub.GamePadSourceKeyCode.Rp => "RP",
-            CommunicationHub.GamePadSourceKeyCode.Lp => "LP",
+            CommunicationHub.GamePadSourceKeyCode.P2 => "RP",
+            CommunicationHub.GamePadSourceKeyCode.P3 => "LP",
             _ => null
         };
     }

@@ -25,7 +25,7 @@ internal static class KeyActionTypeExtension
         return actionType switch
         {
             KeyActionType.DeviceSpecific => GetDeviceSpecificSvgPath(deviceModel),
-            KeyActionType.KeyBoard => "avares://BELDATIX/Assets/Icons/icon-key-keyboard.svg",
+            KeyActionType.KeysAndButtons => "avares://BELDATIX/Assets/Icons/icon-key-keyboard.svg",
             KeyActionType.Macro => "avares://BELDATIX/Assets/Icons/icon-key-macro.svg",
             KeyActionType.Text => "avares://BELDATIX/Assets/Icons/icon-key-message.svg",
             KeyActionType.Launcher => "avares://BELDATIX/Assets/Icons/icon-key-launcher.svg",
@@ -57,7 +57,7 @@ internal static class KeyActionTypeExtension
         return actionType switch
         {
             KeyActionType.DeviceSpecific => GetDeviceSpecificName(deviceModel),
-            KeyActionType.KeyBoard => Resources.KeysButtons,
+            KeyActionType.KeysAndButtons => Resources.KeysButtons,
             KeyActionType.Macro => Resources.Macro,
             KeyActionType.Text => Resources.Text,
             KeyActionType.Launcher => Resources.Launcher,
@@ -87,7 +87,7 @@ internal static class KeyActionTypeExtension
         return actionType switch
         {
             KeyActionType.DeviceSpecific => GetDeviceSpecificViewModel(baseId, deviceModel),
-            KeyActionType.KeyBoard => AssignKeyboardViewModel.Create(baseId),
+            KeyActionType.KeysAndButtons => AssignKeyboardViewModel.Create(baseId),
             KeyActionType.Macro => AssignMacroViewModel.Create(baseId, presets),
             KeyActionType.Text => AssignTextViewModel.Create(baseId),
             KeyActionType.Launcher => AssignLauncherViewModel.Create(baseId),

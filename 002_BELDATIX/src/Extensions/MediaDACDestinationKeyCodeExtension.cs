@@ -14,12 +14,12 @@ internal static class MediaDACDestinationKeyCodeExtension
         // MediaDACSourceKeyCodeExtension; renaming an asset affects both maps.
         return value switch
         {
-            MediaDACDestinationKeyCode.MediaDACDestination_MIC_GAIN_PAGE => "avares://BELDATIX/Assets/Icons/icon-key-dac-mic-gain-page.svg",
-            MediaDACDestinationKeyCode.MediaDACDestination_GAME_CHAT => "avares://BELDATIX/Assets/Icons/icon-audio-game-chat.svg",
-            MediaDACDestinationKeyCode.MediaDACDestination_SIDETONE_PAGE => "avares://BELDATIX/Assets/Icons/icon-key-dac-sidetone-page.svg",
-            MediaDACDestinationKeyCode.MediaDACDestination_PLAYBACK_MUTE => "avares://BELDATIX/Assets/Icons/icon-key-dac-playback-mute.svg",
-            MediaDACDestinationKeyCode.MediaDACDestination_EQ_PAGE => "avares://BELDATIX/Assets/Icons/icon-key-dac-eq-page.svg",
-            MediaDACDestinationKeyCode.MediaDACDestination_BLUETOOTH_PAGE => "avares://BELDATIX/Assets/Icons/icon-key-dac-bluetooth-page.svg",
+            MediaDACDestinationKeyCode.Microphone_Gain_Setting_Page => "avares://BELDATIX/Assets/Icons/icon-key-dac-mic-gain-page.svg",
+            MediaDACDestinationKeyCode.ChatMix_Balance_Setting_Page => "avares://BELDATIX/Assets/Icons/icon-audio-game-chat.svg",
+            MediaDACDestinationKeyCode.Sidetone_Level_Setting_Page => "avares://BELDATIX/Assets/Icons/icon-key-dac-sidetone-page.svg",
+            MediaDACDestinationKeyCode.Playback_Streaming_Mute => "avares://BELDATIX/Assets/Icons/icon-key-dac-playback-mute.svg",
+            MediaDACDestinationKeyCode.EQ_Setting_Page => "avares://BELDATIX/Assets/Icons/icon-key-dac-eq-page.svg",
+            MediaDACDestinationKeyCode.Bluetooth_Volume_Setting_Page => "avares://BELDATIX/Assets/Icons/icon-key-dac-bluetooth-page.svg",
             
             _ => null
         };

@@ -19,8 +19,8 @@ internal static class MouseKeyCodeExtension
     {
         return value switch
         {
-            MouseWheelCode.MouseWheel_Up => Resources.ScrollUpShort,
-            MouseWheelCode.MouseWheel_Down => Resources.ScrollDownShort,
+            MouseWheelCode.ScrollUp => Resources.ScrollUpShort,
+            MouseWheelCode.ScrollDown => Resources.ScrollDownShort,
             _ => value.ToString().ToUpper()
         };
     }

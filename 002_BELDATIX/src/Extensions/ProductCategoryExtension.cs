@@ -20,7 +20,7 @@ internal static class ProductCategoryExtension
             ProductCategory.Keyboard => "avares://BELDATIX/Assets/Icons/icon-device-keyboard.svg",
             ProductCategory.Mouse => "avares://BELDATIX/Assets/Icons/icon-device-mouse.svg",
             ProductCategory.Microphone => "avares://BELDATIX/Assets/Icons/icon-device-microphone.svg",
-            ProductCategory.Category_HeadsetDock => "avares://BELDATIX/Assets/Icons/icon-device-headset.svg",
+            ProductCategory.Dock => "avares://BELDATIX/Assets/Icons/icon-device-headset.svg",
             ProductCategory.Headset => "avares://BELDATIX/Assets/Icons/icon-device-headset.svg",
             ProductCategory.Gamepad => "avares://BELDATIX/Assets/Icons/icon-device-gamepad.svg",
             ProductCategory.Dongle3in1 => "avares://BELDATIX/Assets/Icons/icon-device-instant-pair.svg",
@@ -39,7 +39,7 @@ internal static class ProductCategoryExtension
             ProductCategory.Keyboard => Resources.Keyboard,
             ProductCategory.Mouse => Resources.Mouse,
             ProductCategory.Microphone => Resources.Microphone,
-            ProductCategory.Category_HeadsetDock => Resources.Headset,
+            ProductCategory.Dock => Resources.Headset,
             ProductCategory.Headset => Resources.Headset,
             ProductCategory.Gamepad => "Gamepad",
             _ => throw new ArgumentOutOfRangeException(nameof(category), $"No Category Name defined for {category}")

@@ -14,11 +14,11 @@ internal static class SOCDBehaviourExtension
 		// NotImplementedException.
 		return behaviour switch
 		{
-			CommunicationHub.SOCDBehaviour.SOCD_DISABLED => "Disable",
-			CommunicationHub.SOCDBehaviour.SOCD_FIRST_INPUT_WINS => "FIRST INPUT",
-			CommunicationHub.SOCDBehaviour.SOCD_LAST_INPUT_WINS => "LAST INPUT",
-			CommunicationHub.SOCDBehaviour.SOCD_ABSOLUTE => "ABSOLUTE",
-			CommunicationHub.SOCDBehaviour.SOCD_NEUTRAL => "NEUTRAL",
+			CommunicationHub.SOCDBehaviour.Disable => "Disable",
+			CommunicationHub.SOCDBehaviour.FirstInputPriority => "FIRST INPUT",
+			CommunicationHub.SOCDBehaviour.LastInputPriority => "LAST INPUT",
+			CommunicationHub.SOCDBehaviour.AbsolutePriority => "ABSOLUTE",
+			CommunicationHub.SOCDBehaviour.Neutral => "NEUTRAL",
 			_ => throw new NotImplementedException($"GetDisplayName failed, {behaviour} not handle...")
 		};
 	}

@@ -13,8 +13,8 @@ internal static class SensorLiftDistanceConfigExtension
         // The millimetre values are part of the label text only; nothing here converts them.
         return config switch
         {
-            SensorLiftDistanceConfig.SensorLiftDistance_Low => "Low (1mm)",
-            SensorLiftDistanceConfig.SensorLiftDistance_High => "High (2mm)",
+            SensorLiftDistanceConfig.Lift1mm => "Low (1mm)",
+            SensorLiftDistanceConfig.Lift2mm => "High (2mm)",
             _ => throw new ArgumentOutOfRangeException(nameof(config), $"No SensorLiftDistanceConfig string defined for {config}")
         };
     }

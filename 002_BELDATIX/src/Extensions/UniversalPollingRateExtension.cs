@@ -14,13 +14,13 @@ internal static class UniversalPollingRateExtension
         // and lower labels. Unlisted rates throw.
         return pollingRate switch
         {
-            UniversalPollingRate.kHz8 => "8000 Hz",
-            UniversalPollingRate.kHz4 => "4000 Hz",
-            UniversalPollingRate.kHz2 => "2000 Hz",
-            UniversalPollingRate.Hz1000 => "1000 Hz",
-            UniversalPollingRate.Hz500 => "500 Hz",
-            UniversalPollingRate.Hz250 => "250 Hz",
-            UniversalPollingRate.Hz125 => "125 Hz",
+            UniversalPollingRate.Rate8KHz => "8000 Hz",
+            UniversalPollingRate.Rate4KHz => "4000 Hz",
+            UniversalPollingRate.Rate2KHz => "2000 Hz",
+            UniversalPollingRate.Rate1KHz => "1000 Hz",
+            UniversalPollingRate.Rate500Hz => "500 Hz",
+            UniversalPollingRate.Rate250Hz => "250 Hz",
+            UniversalPollingRate.Rate125Hz => "125 Hz",
             _ => throw new ArgumentOutOfRangeException(nameof(pollingRate), $"No PollingRate string defined for {pollingRate}")
         };
     }

@@ -880,56 +880,56 @@ public partial class AudioEngineInputFeatureController : ObservableRecipient
                     Frequency = 100,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 200,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 400,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 800,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 1600,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 4000,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 8000,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 20000,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 }
             }
         };
@@ -942,70 +942,70 @@ public partial class AudioEngineInputFeatureController : ObservableRecipient
                     Frequency = 140,
                     Gain = 4,
                     QFactor = 0.5,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 500,
                     Gain = 4,
                     QFactor = 0.5,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 1800,
                     Gain = 4,
                     QFactor = 0.5,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 200,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 400,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 800,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 1600,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 4000,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 8000,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 20000,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 }
             }
         };
@@ -1034,56 +1034,56 @@ public partial class AudioEngineInputFeatureController : ObservableRecipient
                     Frequency = 100,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 200,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 400,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 800,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 1600,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 4000,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 8000,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 },
                 new()
                 {
                     Frequency = 20000,
                     Gain = 0,
                     QFactor = 1,
-                    BandType = EqualizerBandType.Peaking
+                    BandType = EqualizerBandType.Bell
                 }
             }
         };

@@ -1,8 +1,9 @@
 namespace Common
 {
   /// <summary>
-  /// Stored as ushort because values run to 342, past what a byte holds. Named keys occupy 0..142;
+  /// Stored as ushort because values run to 344, past what a byte holds. Named keys occupy 0..142;
   /// CustomLedN is N + 142, e.g. CustomLed1 = 143 and CustomLed200 = 342.
+  /// RightWin and NumEqual follow at 343 and 344.
   /// </summary>
   public enum LedKeyCode: ushort {
     LeftCtrl = 0,
@@ -369,5 +370,7 @@ namespace Common
     CustomLed198 = 340,
     CustomLed199 = 341,
     CustomLed200 = 342,
+    RightWin = 343,
+    NumEqual = 344,
   }
 }

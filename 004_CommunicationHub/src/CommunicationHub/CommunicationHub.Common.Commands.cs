@@ -405,6 +405,7 @@ namespace CommunicationHub
     KEY_98_ES = 95,
     KEY_98_PT = 96,
     Unknown = 255,
+    CN = 97,
   }
 
   /// <summary>

@@ -19,4 +19,6 @@ public enum ProductCategory : byte
     AudioMixer,
     Dongle3in1,
     Unknown = 255,
+    Dock = 13,
+    AudioSpeaker = 14,
 }

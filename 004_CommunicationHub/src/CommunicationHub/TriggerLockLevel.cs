@@ -8,5 +8,6 @@ public enum TriggerLockLevel : byte
     Unknown = 0,
     Greatest = 1,
     Medium = 2,
-    Shortest = 3
+    Shortest = 3,
+    BadzoneLock = 4
 }

@@ -198,8 +198,8 @@ namespace BELDATIX.Configurations.Gamepads
             // mirrored.
             return new ObservableCollection<KeyElement>
             {
-                CommonUtils.CreateKeyElement(new Point((353.65 - _centerOffsetX) * _scaleRatio, 193.87 * _scaleRatio), new Size(130.70 * _scaleRatio, 113.45 * _scaleRatio), CommonUtils.CreateKeyAssignment(GamePadSourceKeyCode.LpkR1, false), "avares://BELDATIX/Assets/Icons/icon-button-rightpaddle.svg"),
-                CommonUtils.CreateKeyElement(new Point((526d - _centerOffsetX) * _scaleRatio, 193.87 * _scaleRatio), new Size(130.70 * _scaleRatio, 113.45 * _scaleRatio), CommonUtils.CreateKeyAssignment(GamePadSourceKeyCode.LpkL1, false), "avares://BELDATIX/Assets/Icons/icon-button-leftpaddle.svg"),
+                CommonUtils.CreateKeyElement(new Point((353.65 - _centerOffsetX) * _scaleRatio, 193.87 * _scaleRatio), new Size(130.70 * _scaleRatio, 113.45 * _scaleRatio), CommonUtils.CreateKeyAssignment(GamePadSourceKeyCode.P2, false), "avares://BELDATIX/Assets/Icons/icon-button-rightpaddle.svg"),
+                CommonUtils.CreateKeyElement(new Point((526d - _centerOffsetX) * _scaleRatio, 193.87 * _scaleRatio), new Size(130.70 * _scaleRatio, 113.45 * _scaleRatio), CommonUtils.CreateKeyAssignment(GamePadSourceKeyCode.P3, false), "avares://BELDATIX/Assets/Icons/icon-button-leftpaddle.svg"),
             };
         }
 
@@ -225,7 +225,7 @@ namespace BELDATIX.Configurations.Gamepads
             // Mapping is the only key action type offered for the paddles.
             return new ObservableCollection<KeyActionType>
             {
-                KeyActionType.Mapping
+                KeyActionType.DeviceSpecific
             };
         }
 

@@ -27,7 +27,7 @@ namespace BELDATIX.Configurations.Headsets
             // Each supported model maps to the USB product ID of its own audio endpoint; any other
             // product throws NotSupportedException at construction, so a new model must be added
             // here before this configuration can be built for it.
-            _pid = (product == Cloud3) ? (ushort)0x03CC :
+            _pid = (product == CloudIII) ? (ushort)0x03CC :
                     (product == Cloud3S) ? (ushort)0x089D :
                     (product == Cloud3SCL) ? (ushort)0x0ACE :
                     throw new NotSupportedException();

@@ -391,8 +391,8 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
   {
     return new ObservableCollection<KeyActionType>()
     {
-      KeyActionType.KeyBoard,
-      KeyActionType.Multimedia,
+      KeyActionType.KeysAndButtons,
+      KeyActionType.Media,
       KeyActionType.MouseWheel,
       KeyActionType.MouseButton,
       KeyActionType.Macro

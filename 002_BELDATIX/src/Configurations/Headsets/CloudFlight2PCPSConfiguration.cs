@@ -168,7 +168,7 @@ namespace BELDATIX.Configurations.Headsets
                             StartPosition =new(1100, 1070),
                             Size = new Size(W, H),
                             FillColorSizeRate = Scale,
-                            Context = new LightKeyCode(LedKeyCode.LED_LEFT, new Point(0, 0)),
+                            Context = new LightKeyCode(LedKeyCode.CustomLed1, new Point(0, 0)),
                             GeometryPath = "M9.06125 104.42C-7.36046 87.9561 -1.32284 44.0973 26.0462 5.20007C27.8696 2.60858 28.7813 1.31283 30.1138 0.637958C31.2431 0.0660025 32.6644 -0.137861 33.9088 0.0936105C35.3771 0.36673 36.6849 1.40894 39.3006 3.49336L111.165 60.763C113.79 62.8555 115.103 63.9017 115.7 65.2475C116.215 66.4068 116.349 67.7777 116.07 69.0149C115.746 70.451 114.694 71.6947 112.589 74.182C95.7576 94.0752 81.8281 104.606 66.6088 110.44C49.5948 116.962 26.5757 121.979 9.06125 104.42Z"
                         },
                         new LightElement
@@ -209,7 +209,7 @@ namespace BELDATIX.Configurations.Headsets
                             StartPosition = new Point(215, YposLED),
                             Size = new Size(LeftHeight, LeftWidth),
                             FillColorSizeRate = Scale,
-                            Context = new LightKeyCode(LedKeyCode.LED_LEFT, new Point(0, 0)),
+                            Context = new LightKeyCode(LedKeyCode.CustomLed1, new Point(0, 0)),
                             GeometryPath = "M119.777 37.7708C95.0445 100.139 38.548 94.8075 26.1594 87.6549C-3.33926 70.624 -2.21037 32.7998 2.62941 7.96253C3.22937 4.88361 3.52934 3.34415 4.46757 2.18382C5.26155 1.20189 6.4758 0.430711 7.70213 0.129525C9.15126 -0.226371 10.766 0.18023 13.9955 0.993439C48.6295 9.71452 83.7164 18.3323 113.309 25.6992C116.715 26.547 118.417 26.9708 119.559 28.0458C120.515 28.9459 121.218 30.3128 121.393 31.6141C121.602 33.1683 120.993 34.7025 119.777 37.7708Z"
                         },
                         new LightElement
@@ -225,7 +225,7 @@ namespace BELDATIX.Configurations.Headsets
                             StartPosition =new (1295, YposLED),
                             Size = new (RightHeight, LeftWidth),
                             FillColorSizeRate = Scale,
-                            Context = new LightKeyCode(LedKeyCode.LED_RIGHT, new Point(2, 0)),
+                            Context = new LightKeyCode(LedKeyCode.CustomLed3, new Point(2, 0)),
                             GeometryPath = "M1.6569 37.7708C26.3891 100.139 82.8856 94.8075 95.2742 87.6549C124.773 70.624 123.644 32.7998 118.804 7.96253C118.204 4.88361 117.904 3.34415 116.966 2.18382C116.172 1.20189 114.958 0.430711 113.731 0.129525C112.282 -0.226371 110.668 0.18023 107.438 0.993439C72.8041 9.71452 37.7172 18.3323 8.12434 25.6992C4.71885 26.547 3.0161 26.9708 1.87431 28.0458C0.918365 28.9459 0.216019 30.3128 0.0409012 31.6141C-0.168259 33.1683 0.440125 34.7025 1.6569 37.7708Z"
                         },
                         new LightElement
@@ -431,7 +431,7 @@ namespace BELDATIX.Configurations.Headsets
                             StartPosition = new Point(205, YPosR),
                             Size = new Size(LeftHeight, LeftWidth),
                             FillColorSizeRate = Scale,
-                            Context = new LightKeyCode(LedKeyCode.LED_LEFT, new Point(0, 0)),
+                            Context = new LightKeyCode(LedKeyCode.CustomLed1, new Point(0, 0)),
                             GeometryPath = "M119.777 37.7708C95.0445 100.139 38.548 94.8075 26.1594 87.6549C-3.33926 70.624 -2.21037 32.7998 2.62941 7.96253C3.22937 4.88361 3.52934 3.34415 4.46757 2.18382C5.26155 1.20189 6.4758 0.430711 7.70213 0.129525C9.15126 -0.226371 10.766 0.18023 13.9955 0.993439C48.6295 9.71452 83.7164 18.3323 113.309 25.6992C116.715 26.547 118.417 26.9708 119.559 28.0458C120.515 28.9459 121.218 30.3128 121.393 31.6141C121.602 33.1683 120.993 34.7025 119.777 37.7708Z M253.0469 37.7708C277.7791 100.139 334.2756 94.8075 346.6642 87.6549C376.163 70.624 375.034 32.7998 370.194 7.96253C369.594 4.88361 369.294 3.34415 368.356 2.18382C367.562 1.20189 366.348 0.430711 365.121 0.129525C363.672 -0.226371 362.058 0.18023 358.828 0.993439C324.1941 9.71452 289.1072 18.3323 259.51434 25.6992C256.10885 26.547 254.4061 26.9708 253.26431 28.0458C252.308365 28.9459 251.606019 30.3128 251.4309012 31.6141C251.221741 33.1683 251.830125 34.7025 253.0469 37.7708Z"
                         },
                         new LightElement

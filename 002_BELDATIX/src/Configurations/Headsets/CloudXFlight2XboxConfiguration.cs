@@ -107,7 +107,7 @@ namespace BELDATIX.Configurations.Headsets
                     StartPosition = new Point( 1100, 1070 ),
                     Size = new Size( longWidth, longHeight ),
                     FillColorSizeRate = FillColorSizeRate,
-                    Context = new LightKeyCode( global::Common.LedKeyCode.LedKeyCode_MuteLeft, new Point(0, 0) ),
+                    Context = new LightKeyCode( global::Common.LedKeyCode.CustomLed1, new Point(0, 0) ),
                     GeometryPath = "M9.06125 104.42C-7.36046 87.9561 -1.32284 44.0973 26.0462 5.20007C27.8696 2.60858 28.7813 1.31283 30.1138 0.637958C31.2431 0.0660025 32.6644 -0.137861 33.9088 0.0936105C35.3771 0.36673 36.6849 1.40894 39.3006 3.49336L111.165 60.763C113.79 62.8555 115.103 63.9017 115.7 65.2475C116.215 66.4068 116.349 67.7777 116.07 69.0149C115.746 70.451 114.694 71.6947 112.589 74.182C95.7576 94.0752 81.8281 104.606 66.6088 110.44C49.5948 116.962 26.5757 121.979 9.06125 104.42Z",
                 },
                  new ()
@@ -115,7 +115,7 @@ namespace BELDATIX.Configurations.Headsets
                     StartPosition = new Point( 1245, 880 ),
                     Size = new Size( longWidth, longHeight ),
                     FillColorSizeRate = FillColorSizeRate,
-                    Context = new LightKeyCode( global::Common.LedKeyCode.LedKeyCode_BalanceLeft, new Point(1, 0) ),
+                    Context = new LightKeyCode( global::Common.LedKeyCode.CustomLed2, new Point(1, 0) ),
                     GeometryPath = "M40.5223 8.07691C61.9745 -2.60678 78.0227 -1.12693 91.5225 3.57746C105.022 8.28185 115.714 19.5772 116.17 38.2977C116.586 55.393 109.265 81.8312 90.1865 108.748C88.3459 111.345 87.4256 112.643 86.0944 113.314C84.9637 113.883 83.5504 114.083 82.3062 113.85C80.8414 113.576 79.5327 112.533 76.9153 110.447L5.0513 53.1778C2.42438 51.0844 1.11092 50.0377 0.513669 48.6932C-0.00125456 47.5341 -0.136435 46.1663 0.141634 44.9289C0.464156 43.4936 1.51486 42.2486 3.61627 39.7588C15.242 25.9841 27.1196 14.7518 40.5223 8.07691Z",
                 },
             ];
@@ -155,7 +155,7 @@ namespace BELDATIX.Configurations.Headsets
                     StartPosition = new Point( 215, Bottom ),
                     Size = new Size( longWidth, longHeight ),
                     FillColorSizeRate = FillColorSizeRate,
-                    Context = new LightKeyCode( global::Common.LedKeyCode.LedKeyCode_MuteLeft, new Point(0, 0) ),
+                    Context = new LightKeyCode( global::Common.LedKeyCode.CustomLed1, new Point(0, 0) ),
                     GeometryPath = "M119.777 37.7708C95.0445 100.139 38.548 94.8075 26.1594 87.6549C-3.33926 70.624 -2.21037 32.7998 2.62941 7.96253C3.22937 4.88361 3.52934 3.34415 4.46757 2.18382C5.26155 1.20189 6.4758 0.430711 7.70213 0.129525C9.15126 -0.226371 10.766 0.18023 13.9955 0.993439C48.6295 9.71452 83.7164 18.3323 113.309 25.6992C116.715 26.547 118.417 26.9708 119.559 28.0458C120.515 28.9459 121.218 30.3128 121.393 31.6141C121.602 33.1683 120.993 34.7025 119.777 37.7708Z",
                 },
                  new ()
@@ -163,7 +163,7 @@ namespace BELDATIX.Configurations.Headsets
                     StartPosition = new Point( 245, Top ),
                     Size = new Size( longWidth, longHeight ),
                     FillColorSizeRate = FillColorSizeRate,
-                    Context = new LightKeyCode( global::Common.LedKeyCode.LedKeyCode_BalanceLeft, new Point(1, 0) ),
+                    Context = new LightKeyCode( global::Common.LedKeyCode.CustomLed2, new Point(1, 0) ),
                     GeometryPath = "M1.28517 55.948C22.733 -9.67701 84.0551 -2.51838 95.6593 4.18083C126.399 21.9286 124.148 63.6769 119.42 85.9157C118.824 88.7211 118.526 90.1238 117.584 91.2604C116.805 92.2003 115.552 92.9815 114.365 93.2666C112.93 93.6113 111.408 93.2281 108.365 92.4618C73.3433 83.6428 37.7846 74.9217 7.9272 67.4895C4.70178 66.6866 3.08907 66.2851 1.97137 65.2711C1.03578 64.4224 0.31882 63.1269 0.0964777 61.8834C-0.169142 60.3979 0.315627 58.9146 1.28517 55.948Z",
                 },
                  new ()
@@ -171,7 +171,7 @@ namespace BELDATIX.Configurations.Headsets
                     StartPosition = new Point( 1295, Bottom ),
                     Size = new Size( shortWidth, longHeight ),
                     FillColorSizeRate = FillColorSizeRate,
-                    Context = new LightKeyCode( global::Common.LedKeyCode.LedKeyCode_MuteRight, new Point(2, 0) ),
+                    Context = new LightKeyCode( global::Common.LedKeyCode.CustomLed3, new Point(2, 0) ),
                     GeometryPath = "M1.6569 37.7708C26.3891 100.139 82.8856 94.8075 95.2742 87.6549C124.773 70.624 123.644 32.7998 118.804 7.96253C118.204 4.88361 117.904 3.34415 116.966 2.18382C116.172 1.20189 114.958 0.430711 113.731 0.129525C112.282 -0.226371 110.668 0.18023 107.438 0.993439C72.8041 9.71452 37.7172 18.3323 8.12434 25.6992C4.71885 26.547 3.0161 26.9708 1.87431 28.0458C0.918365 28.9459 0.216019 30.3128 0.0409012 31.6141C-0.168259 33.1683 0.440125 34.7025 1.6569 37.7708Z",
                 },
                  new ()
@@ -179,7 +179,7 @@ namespace BELDATIX.Configurations.Headsets
                     StartPosition = new Point( 1260, Top ),
                     Size = new Size( shortWidth, longHeight ),
                     FillColorSizeRate = FillColorSizeRate,
-                    Context = new LightKeyCode( global::Common.LedKeyCode.LedKeyCode_BalanceRight, new Point(3, 0) ),
+                    Context = new LightKeyCode( global::Common.LedKeyCode.CustomLed4, new Point(3, 0) ),
                     GeometryPath = "M120.913 55.948C99.4653 -9.67701 38.1431 -2.51838 26.5389 4.18083C-4.20114 21.9286 -1.94947 63.6769 2.77802 85.9157C3.37439 88.7211 3.67258 90.1238 4.6142 91.2604C5.39293 92.2003 6.64642 92.9815 7.83328 93.2666C9.26842 93.6113 10.79 93.2281 13.8333 92.4618C48.8549 83.6428 84.4136 74.9217 114.271 67.4895C117.496 66.6866 119.109 66.2851 120.227 65.2711C121.162 64.4224 121.879 63.1269 122.102 61.8834C122.367 60.3979 121.883 58.9146 120.913 55.948Z",
                 }
             ];
@@ -255,7 +255,7 @@ namespace BELDATIX.Configurations.Headsets
         {
             return new ObservableCollection<EffectType>()
             {
-                EffectType.NONE,
+                EffectType.Off,
                 EffectType.Breathing,
                 EffectType.DOUBLE_COLOR_BREATHING,
                 EffectType.TRI_COLOR_BREATHING,
@@ -275,7 +275,7 @@ namespace BELDATIX.Configurations.Headsets
         {
             return new ObservableCollection<EffectType>()
             {
-                EffectType.NONE,
+                EffectType.Off,
                 EffectType.Breathing,
                 EffectType.TRI_COLOR_BREATHING,
                 EffectType.Cycle,
@@ -296,7 +296,7 @@ namespace BELDATIX.Configurations.Headsets
 
             return new Dictionary<EffectType, ILightConfiguration.HWEffectConfiguration>()
             {
-                { EffectType.NONE, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true,IsSupportSpeedChanged= true, DurationRange = durationRange } },
+                { EffectType.Off, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true,IsSupportSpeedChanged= true, DurationRange = durationRange } },
                 { EffectType.Breathing, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged = true, IsSupportSpeedChanged = true, DurationRange = durationRange } },
                 { EffectType.TRI_COLOR_BREATHING, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged= true,IsSupportSpeedChanged = false,DurationRange = durationRange } },
                 { EffectType.Cycle, new ILightConfiguration.HWEffectConfiguration { IsSupportColorChanged= false,IsSupportSpeedChanged = true,DurationRange = durationRange} },

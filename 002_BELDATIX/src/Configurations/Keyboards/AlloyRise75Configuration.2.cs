@@ -127,7 +127,7 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         result.Add(new LightElement { StartPosition = new Point(670, 476), Size = new Size(336, 78), Context = new LightKeyCode(LedKeyCode.SpaceCenter, new Point(6, 5)), FillColorSizeRate = 1});
         result.Add(new LightElement { StartPosition = new Point(1012, 476), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Scroll, new Point(9, 5)), FillColorSizeRate = 1});
         result.Add(new LightElement { StartPosition = new Point(1092, 476), Size = new Size(97, 78), Context = new LightKeyCode(LedKeyCode.RightAlt, new Point(10, 5)), FillColorSizeRate = 1});
-        result.Add(new LightElement { StartPosition = new Point(1193, 476), Size = new Size(97, 78), Context = new LightKeyCode(LedKeyCode.KC_RWIN, new Point(11, 5)), FillColorSizeRate = 1});
+        result.Add(new LightElement { StartPosition = new Point(1193, 476), Size = new Size(97, 78), Context = new LightKeyCode(LedKeyCode.RightWin, new Point(11, 5)), FillColorSizeRate = 1});
         // Column 12 is skipped here. The arrow cluster uses columns 13 to 15 with the usual 80 px
         // pitch (1334, 1414, 1494).
         result.Add(new LightElement { StartPosition = new Point(1334, 476), Size = new Size(78, 78), Context = new LightKeyCode(LedKeyCode.Left, new Point(13, 5)), FillColorSizeRate = 1});
@@ -139,7 +139,7 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         // neighbouring segments touch without overlapping. They reuse keypad key codes as
         // identifiers for each segment, so these codes must not also be used by a key light above.
         result.Add(new LightElement { StartPosition = new Point(60, 10), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.NumLock, new Point(0, 0)), FillColorSizeRate = 1});
-        result.Add(new LightElement { StartPosition = new Point(60, 60), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.KC_KP_EQUAL, new Point(0, 1)), FillColorSizeRate = 1});
+        result.Add(new LightElement { StartPosition = new Point(60, 60), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.NumEqual, new Point(0, 1)), FillColorSizeRate = 1});
         result.Add(new LightElement { StartPosition = new Point(60, 110), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.NumDivide, new Point(0, 2)), FillColorSizeRate = 1});
         result.Add(new LightElement { StartPosition = new Point(60, 160), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.NumMultiply, new Point(0, 3)), FillColorSizeRate = 1});
         result.Add(new LightElement { StartPosition = new Point(60, 210), Size = new Size(30, 50), Context = new LightKeyCode(LedKeyCode.NumMinus, new Point(0, 4)), FillColorSizeRate = 1});

@@ -169,11 +169,11 @@ public partial class AlloyRise75Configuration :
     /// result does not affect later calls.
     /// </summary>
     public ObservableCollection<BELDATIX.Common.Keys.KeyActionType> GetSupportedKeyActionTypes() => [
-        BELDATIX.Common.Keys.KeyActionType.SingleKey,
+        BELDATIX.Common.Keys.KeyActionType.KeysAndButtons,
         BELDATIX.Common.Keys.KeyActionType.CommandKey,
         BELDATIX.Common.Keys.KeyActionType.SequenceKey,
-        BELDATIX.Common.Keys.KeyActionType.MacroKey,
-        BELDATIX.Common.Keys.KeyActionType.TextListKey
+        BELDATIX.Common.Keys.KeyActionType.Macro,
+        BELDATIX.Common.Keys.KeyActionType.Text
     ];
 
     #endregion IKeyConfiguration Implementation

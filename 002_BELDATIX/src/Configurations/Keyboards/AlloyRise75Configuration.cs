@@ -97,7 +97,7 @@ public partial class AlloyRise75Configuration : ILightConfiguration, IKeyConfigu
         // Each call builds a new collection, so a caller can change its copy without affecting
         // later calls.
         return [EffectType.Perlin, EffectType.Glow, EffectType.Ripple, EffectType.Wheel, EffectType.Snow, EffectType.Rolling,
-            EffectType.Morph, EffectType.Thunder, EffectType.Star];
+            EffectType.Morph, EffectType.Thunder, EffectType.Starlight];
     }
 
     public ObservableCollection<LightElement> GetLightKeyLayout(CommunicationHub.CountryCode countryCode)

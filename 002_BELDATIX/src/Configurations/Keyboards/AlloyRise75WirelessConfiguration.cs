@@ -333,12 +333,12 @@ internal partial class AlloyRise75WirelessConfiguration : ILightConfiguration, I
         return new ObservableCollection<EffectType> 
         { 
             EffectType.Solid,
-            EffectType.OFF,
+            EffectType.Off,
             EffectType.Breathing,
             EffectType.Neon,
             EffectType.Wave,
             EffectType.Ripple,
-            EffectType.Raining,
+            EffectType.Rain,
             EffectType.Reactive,
             EffectType.Brightness
         };
@@ -611,9 +611,9 @@ internal partial class AlloyRise75WirelessConfiguration : ILightConfiguration, I
     {
         return new ObservableCollection<KeyActionType>
         {
-            KeyActionType.Assignment,
+            KeyActionType.KeysAndButtons,
             KeyActionType.Macro,
-            KeyActionType.MediaKey,
+            KeyActionType.Media,
             KeyActionType.WindowsHotkey,
             KeyActionType.PageSwitch
         };

@@ -1220,10 +1220,10 @@ namespace BELDATIX.Configurations.Keyboards
             // Built fresh on every call, like the lighting effect list.
             return new ObservableCollection<KeyActionType>
                 {
-                    KeyActionType.NormalKey,
+                    KeyActionType.KeysAndButtons,
                     KeyActionType.Macro,
                     KeyActionType.SingleMacro,
-                    KeyActionType.Disable,
+                    KeyActionType.Disabled,
                     KeyActionType.Consumer
                 };
         }

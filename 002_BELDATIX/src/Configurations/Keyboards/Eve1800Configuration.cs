@@ -142,10 +142,10 @@ namespace BELDATIX.Configurations.Keyboards
             {
                 EffectType.Solid,
                 EffectType.Breathing,
-                EffectType.LED_EFFECT_TYPE_RIPPLE,
+                EffectType.Ripple,
                 EffectType.Wave,
                 EffectType.Cycle,
-                EffectType.LED_EFFECT_TYPE_WAVE_RAINBOW,
+                EffectType.SpectrumWave,
                 EffectType.LED_EFFECT_TYPE_AUDIO_VISUALIZER_ENERGY_BETR_STATIC,
                 EffectType.LED_EFFECT_TYPE_AUDIO_VISUALIZER_ENERGY_BETR_ZOOM_OUT,
                 EffectType.LED_EFFECT_TYPE_AUDIO_VISUALIZER_ENERGY_BETR_BREATHE
@@ -833,11 +833,11 @@ namespace BELDATIX.Configurations.Keyboards
         {
             return new()
             {
-                KeyActionType.KeyMacro,
-                KeyActionType.KeyDisable,
-                KeyActionType.KeyRemap,
-                KeyActionType.KeyConsumer,
-                KeyActionType.KeyMedia,
+                KeyActionType.Macro,
+                KeyActionType.Disabled,
+                KeyActionType.KeysAndButtons,
+                KeyActionType.Consumer,
+                KeyActionType.Media,
             };
         }
 

@@ -36,28 +36,22 @@ namespace BELDATIX.Configurations.Keyboards
             };
         }
 
-        private static bool IsJpLayout(CommunicationHub.CountryCode c) =>
-            c is Japan or Juki or JapanJis or JapanOadg109;
+        private static string Region(CommunicationHub.CountryCode c) => c.ToString().Split('_')[^1];
+
+        private static bool IsJpLayout(CommunicationHub.CountryCode c) => Region(c) is "JP";
 
         /// <summary>
         /// A country listed both here and in IsJpLayout would take "#" for Apostrophe, since that
         /// arm comes first.
         /// </summary>
         private static bool IsUkLikeLayout(CommunicationHub.CountryCode c) =>
-            c is BelgiumExplicit or Canada or CanadaMulti or CzechRepublic or Denmark
-                 or Denmark1159 or France or France3141 or France3149 or FranceM
-                 or FranceMurkens or Germany or GermanyT1 or GermanyT3 or GreekDeptSCode
-                 or Hungary or IsraelHebrew or Italy or Latin_1 or LatinAmericaEasternCentral
-                 or LatinAmericaCentralNorth or LatinAmericaCentralSouth or Netherlands
-                 or Norway or Poland or Portugal or Romania or Russia or RussianSlavic or Slovakia
-                 or Spain or Sweden or Switzerland or SwitzerlandFr or Uk or Uk2039;
+            Region(c) is "UK" or "LA" or "DE" or "NO" or "FR" or "IT" or "ES" or "PT" or "RU" or "SWISS";
 
         /// <summary>
         /// K45 prints "\" for these countries and "&lt;" for every other code, Japanese layouts
         /// included, because the unguarded K45 arm catches the rest.
         /// </summary>
         private static bool UsesBackslashSymbolForK45(CommunicationHub.CountryCode c) =>
-            c is Denmark or Germany or Italy
-                 or Norway or Portugal or Sweden or Switzerland;
+            Region(c) is "NO" or "DE" or "IT" or "PT" or "SWISS";
     }
 }

@@ -318,11 +318,11 @@ namespace BELDATIX.Configurations.Keyboards
                 layout.Add(new LightElement { StartPosition = new Point(30, 275.5), Size = new Size(45, 35), Context = new LightKeyCode(LedKeyCode.LeftCtrl, new Point(1, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(89, 275.5), Size = new Size(45, 35), Context = new LightKeyCode(LedKeyCode.LeftWin, new Point(2, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(147, 275.5), Size = new Size(45, 35), Context = new LightKeyCode(LedKeyCode.LeftAlt, new Point(4, 5)), FillColorSizeRate = 1.55 });
-                layout.Add(new LightElement { StartPosition = new Point(206, 275.5), Size = new Size(33, 35), Context = new LightKeyCode(LedKeyCode.LANG1, new Point(5, 5)), FillColorSizeRate = 1.55 });
+                layout.Add(new LightElement { StartPosition = new Point(206, 275.5), Size = new Size(33, 35), Context = new LightKeyCode(LedKeyCode.K131, new Point(5, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(252, 275.5), Size = new Size(185, 35), Context = new LightKeyCode(LedKeyCode.SpaceCenter, new Point(7, 5)), FillColorSizeRate = 1.55 });
-                layout.Add(new LightElement { StartPosition = new Point(451, 275.5), Size = new Size(33, 35), Context = new LightKeyCode(LedKeyCode.LANG2, new Point(9, 9)), FillColorSizeRate = 1.55 });
-                layout.Add(new LightElement { StartPosition = new Point(498, 275.5), Size = new Size(45, 35), Context = new LightKeyCode(LedKeyCode.LANG3, new Point(10, 5)), FillColorSizeRate = 1.55 });
-                layout.Add(new LightElement { StartPosition = new Point(557, 275.5), Size = new Size(45, 35), Context = new LightKeyCode(LedKeyCode.RIGHT_WIN, new Point(12, 5)), FillColorSizeRate = 1.55 });
+                layout.Add(new LightElement { StartPosition = new Point(451, 275.5), Size = new Size(33, 35), Context = new LightKeyCode(LedKeyCode.K132, new Point(9, 9)), FillColorSizeRate = 1.55 });
+                layout.Add(new LightElement { StartPosition = new Point(498, 275.5), Size = new Size(45, 35), Context = new LightKeyCode(LedKeyCode.K133, new Point(10, 5)), FillColorSizeRate = 1.55 });
+                layout.Add(new LightElement { StartPosition = new Point(557, 275.5), Size = new Size(45, 35), Context = new LightKeyCode(LedKeyCode.RightWin, new Point(12, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(639, 275.5), Size = new Size(33, 35), Context = new LightKeyCode(LedKeyCode.Left, new Point(14, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(686, 275.5), Size = new Size(33, 35), Context = new LightKeyCode(LedKeyCode.Down, new Point(15, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(733, 275.5), Size = new Size(33, 35), Context = new LightKeyCode(LedKeyCode.Right, new Point(16, 5)), FillColorSizeRate = 1.55 });
@@ -341,7 +341,7 @@ namespace BELDATIX.Configurations.Keyboards
                 layout.Add(new LightElement { StartPosition = new Point(303, 275.5), Size = new Size(83, 35), Context = new LightKeyCode(LedKeyCode.SpaceCenter, new Point(7, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(401, 275.5), Size = new Size(83, 35), Context = new LightKeyCode(LedKeyCode.K133, new Point(10, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(498, 275.5), Size = new Size(45, 35), Context = new LightKeyCode(LedKeyCode.RightAlt, new Point(11, 5)), FillColorSizeRate = 1.55 });
-                layout.Add(new LightElement { StartPosition = new Point(557, 275.5), Size = new Size(45, 35), Context = new LightKeyCode(LedKeyCode.RIGHT_WIN, new Point(12, 5)), FillColorSizeRate = 1.55 });
+                layout.Add(new LightElement { StartPosition = new Point(557, 275.5), Size = new Size(45, 35), Context = new LightKeyCode(LedKeyCode.RightWin, new Point(12, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(639, 275.5), Size = new Size(33, 35), Context = new LightKeyCode(LedKeyCode.Left, new Point(14, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(686, 275.5), Size = new Size(33, 35), Context = new LightKeyCode(LedKeyCode.Down, new Point(15, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(733, 275.5), Size = new Size(33, 35), Context = new LightKeyCode(LedKeyCode.Right, new Point(16, 5)), FillColorSizeRate = 1.55 });
@@ -362,7 +362,7 @@ namespace BELDATIX.Configurations.Keyboards
         {
             EffectType.Solid,
             EffectType.Breathing,
-            EffectType.Blink,
+            EffectType.Blinking,
             EffectType.Colorful,
             EffectType.Ripple,
             EffectType.Heartbeat,
@@ -682,7 +682,7 @@ namespace BELDATIX.Configurations.Keyboards
         /// </summary>
         public ObservableCollection<KeyActionType> GetSupportedKeyActionTypes() => new ObservableCollection<KeyActionType>
         {
-            KeyActionType.Keyboard,
+            KeyActionType.KeysAndButtons,
             KeyActionType.Abilities,
             KeyActionType.Macro,
             KeyActionType.Disabled,

@@ -298,7 +298,7 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
             EffectType.Neon,
             EffectType.Wave,
             EffectType.Ripple,
-            EffectType.Reactive_Key,
+            EffectType.Reactive,
             EffectType.Ripple_With_Key,
         ];
     }
@@ -727,7 +727,7 @@ class Origins265Configuration : ILightConfiguration, IKeyConfiguration
     {
         return
         [
-            KeyActionType.KeyMap,
+            KeyActionType.KeysAndButtons,
             KeyActionType.TimerKeyStroke,
             KeyActionType.Media,
             KeyActionType.SnapTap,

@@ -66,7 +66,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          UniversalPollingRate.Rate125Hz,
          UniversalPollingRate.Rate250Hz,
          UniversalPollingRate.Rate500Hz,
-         UniversalPollingRate.Rate1000Hz];
+         UniversalPollingRate.Rate1KHz];
    
    #endregion
    
@@ -2321,7 +2321,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
 
    public ObservableCollection<KeyActionType> GetSupportedKeyActionTypes() =>
       [
-         KeyActionType.Keyboard,
+         KeyActionType.KeysAndButtons,
          KeyActionType.Layer,
          KeyActionType.Media,
          KeyActionType.DpiLock,

@@ -52,91 +52,91 @@ namespace BELDATIX.Configurations.Microphones
                     StartPosition = new Point(240, position1),
                     Size = new Size(size2, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.BlurKey2, new Point(11, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed12, new Point(11, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(332, position1),
                     Size = new Size(size2, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.BlurKey3, new Point(12, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed13, new Point(12, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(935, position1),
                     Size = new Size(size2, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.FunctionKey2, new Point(0, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed1, new Point(0, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(1027, position1),
                     Size = new Size(size2, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.FunctionKey3, new Point(1, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed2, new Point(1, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(1400, position2),
                     Size = new Size(size3, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.Key2, new Point(2, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed3, new Point(2, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(1498, position2),
                     Size = new Size(size3, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.Key3, new Point(3, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed4, new Point(3, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(1596, position2),
                     Size = new Size(size3, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.Key4, new Point(4, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed5, new Point(4, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(1694, position2),
                     Size = new Size(size3, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.Key5, new Point(5, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed6, new Point(5, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(1792, position2),
                     Size = new Size(size3, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.Key6, new Point(6, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed7, new Point(6, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(1890, position2),
                     Size = new Size(size3, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.Key7, new Point(7, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed8, new Point(7, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(1988, position2),
                     Size = new Size(size3, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.Key8, new Point(8, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed9, new Point(8, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(2086, position2),
                     Size = new Size(size3, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.Key9, new Point(9, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed10, new Point(9, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(2184, position2),
                     Size = new Size(size3, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.Key10, new Point(10, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed11, new Point(10, 0)),
                 },
             };
         }
@@ -219,28 +219,28 @@ namespace BELDATIX.Configurations.Microphones
                     StartPosition = new Point(240, position1),
                     Size = new Size(size2, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.BlurKey2, new Point(11, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed12, new Point(11, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(332, position1),
                     Size = new Size(size2, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.BlurKey3, new Point(12, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed13, new Point(12, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(935, position1),
                     Size = new Size(size2, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.FunctionKey2, new Point(0, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed1, new Point(0, 0)),
                 },
                 new()
                 {
                     StartPosition = new Point(1027, position1),
                     Size = new Size(size2, size1),
                     FillColorSizeRate = fillColorSizeRate,
-                    Context = new LightKeyCode(LedKeyCode.FunctionKey3, new Point(1, 0)),
+                    Context = new LightKeyCode(LedKeyCode.CustomLed2, new Point(1, 0)),
                 },
             };
         }

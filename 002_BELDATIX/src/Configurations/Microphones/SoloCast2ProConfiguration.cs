@@ -138,21 +138,21 @@ public class SoloCast2ProConfiguration : ILightConfiguration, IAudioConfiguratio
         // 3 to 11, the three middle buttons 12 to 14, and the right-hand direction buttons 0 to 2.
         // Elements are listed left to right by position, not by index.
         return [
-            new LightElement { StartPosition = new Point(223, 1896), Size = new Size(88, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_MIC_MUTE, new Point(3, 0)) },
-            new LightElement { StartPosition = new Point(313, 1911), Size = new Size(93, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_ENCODERMUTE, new Point(4, 0)) },
-            new LightElement { StartPosition = new Point(410, 1916), Size = new Size(99, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_ENCODERWHEEL, new Point(5, 0)) },
-            new LightElement { StartPosition = new Point(512, 1921), Size = new Size(103, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_HEADPHONE_MUTE, new Point(6, 0)) },
-            new LightElement { StartPosition = new Point(617, 1928), Size = new Size(111, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_PC_SPEAKER_MUTE, new Point(7, 0)) },
-            new LightElement { StartPosition = new Point(730, 1921), Size = new Size(103, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_HEAR360_TOGGLE, new Point(8, 0)) },
-            new LightElement { StartPosition = new Point(836, 1916), Size = new Size(99, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_PLAYECODEBUTTON, new Point(9, 0)) },
-            new LightElement { StartPosition = new Point(938, 1911), Size = new Size(93, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_ONBOARD_BUTTON_control_mode, new Point(10, 0)) },
-            new LightElement { StartPosition = new Point(1034, 1896), Size = new Size(88, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_ONBOARD_BUTTON_personalized_mode, new Point(11, 0)) },
-            new LightElement { StartPosition = new Point(1382, 1874), Size = new Size(98, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_RECORD_button, new Point(12, 0)) },
-            new LightElement { StartPosition = new Point(1484, 1854), Size = new Size(103, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_LIVE_button, new Point(13, 0)) },
-            new LightElement { StartPosition = new Point(1591, 1838), Size = new Size(108, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_Editor_button, new Point(14, 0)) },
-            new LightElement { StartPosition = new Point(1963, 1838), Size = new Size(108, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_UP_BUTTON, new Point(0, 0)) },
-            new LightElement { StartPosition = new Point(2076, 1854), Size = new Size(103, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_RIGHT_BUTTON, new Point(1, 0)) },
-            new LightElement { StartPosition = new Point(2184, 1874), Size = new Size(98, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_DOWN_BUTTON, new Point(2, 0)) },
+            new LightElement { StartPosition = new Point(223, 1896), Size = new Size(88, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed4, new Point(3, 0)) },
+            new LightElement { StartPosition = new Point(313, 1911), Size = new Size(93, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed5, new Point(4, 0)) },
+            new LightElement { StartPosition = new Point(410, 1916), Size = new Size(99, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed6, new Point(5, 0)) },
+            new LightElement { StartPosition = new Point(512, 1921), Size = new Size(103, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed7, new Point(6, 0)) },
+            new LightElement { StartPosition = new Point(617, 1928), Size = new Size(111, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed8, new Point(7, 0)) },
+            new LightElement { StartPosition = new Point(730, 1921), Size = new Size(103, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed9, new Point(8, 0)) },
+            new LightElement { StartPosition = new Point(836, 1916), Size = new Size(99, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed10, new Point(9, 0)) },
+            new LightElement { StartPosition = new Point(938, 1911), Size = new Size(93, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed11, new Point(10, 0)) },
+            new LightElement { StartPosition = new Point(1034, 1896), Size = new Size(88, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed12, new Point(11, 0)) },
+            new LightElement { StartPosition = new Point(1382, 1874), Size = new Size(98, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed13, new Point(12, 0)) },
+            new LightElement { StartPosition = new Point(1484, 1854), Size = new Size(103, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed14, new Point(13, 0)) },
+            new LightElement { StartPosition = new Point(1591, 1838), Size = new Size(108, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed15, new Point(14, 0)) },
+            new LightElement { StartPosition = new Point(1963, 1838), Size = new Size(108, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed1, new Point(0, 0)) },
+            new LightElement { StartPosition = new Point(2076, 1854), Size = new Size(103, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed2, new Point(1, 0)) },
+            new LightElement { StartPosition = new Point(2184, 1874), Size = new Size(98, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed3, new Point(2, 0)) },
         ];
     }
 
@@ -166,15 +166,15 @@ public class SoloCast2ProConfiguration : ILightConfiguration, IAudioConfiguratio
 
     public ObservableCollection<EffectType> GetSupportSWEffects()
     {
-        return [ EffectType.EFFECT_ID_OFF, EffectType.Solid, EffectType.Breathing, EffectType.Cycle, 
-                 EffectType.Wave, EffectType.EFFECT_ID_REACTIVE, EffectType.EFFECT_ID_RIPPLE, EffectType.EFFECT_ID_METEOR, EffectType.EFFECT_ID_RAIN ];
+        return [ EffectType.Off, EffectType.Solid, EffectType.Breathing, EffectType.Cycle, 
+                 EffectType.Wave, EffectType.Reactive, EffectType.Ripple, EffectType.Meteor, EffectType.Rain ];
     }
 
     public ObservableCollection<EffectType> GetSupportHWEffects()
     {
         // Hardware effects are a separate set from the software list, so an effect can appear in
         // one and not the other.
-        return [ EffectType.Cycle, EffectType.EFFECT_ID_RAIN, EffectType.Wave, EffectType.EFFECT_ID_KM_LIGHT_SPEED_BLUE, EffectType.EFFECT_ID_KM_LIGHT_RUNNING_WATER ];
+        return [ EffectType.Cycle, EffectType.Rain, EffectType.Wave, EffectType.EFFECT_ID_KM_LIGHT_SPEED_BLUE, EffectType.EFFECT_ID_KM_LIGHT_RUNNING_WATER ];
     }
 
     /// <summary>
@@ -194,15 +194,15 @@ public class SoloCast2ProConfiguration : ILightConfiguration, IAudioConfiguratio
         var height = 95.0;
         return
             [
-                new LightElement { StartPosition = new Point(3, 1896), Size = new Size(88, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_MIC_MUTE, new Point(3, 0)) },
-                new LightElement { StartPosition = new Point(92, 1911), Size = new Size(93, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_ENCODERMUTE, new Point(4, 0)) },
-                new LightElement { StartPosition = new Point(188, 1916), Size = new Size(99, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_ENCODERWHEEL, new Point(5, 0)) },
-                new LightElement { StartPosition = new Point(291, 1912), Size = new Size(103, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_HEADPHONE_MUTE, new Point(6, 0)) },
-                new LightElement { StartPosition = new Point(397, 1928), Size = new Size(111, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_PC_SPEAKER_MUTE, new Point(7, 0)) },
-                new LightElement { StartPosition = new Point(509, 1921), Size = new Size(103, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_HEAR360_TOGGLE, new Point(8, 0)) },
-                new LightElement { StartPosition = new Point(615, 1916), Size = new Size(99, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_PLAYECODEBUTTON, new Point(9, 0)) },
-                new LightElement { StartPosition = new Point(717, 1911), Size = new Size(93, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_ONBOARD_BUTTON_control_mode, new Point(10, 0)) },
-                new LightElement { StartPosition = new Point(813, 1896), Size = new Size(88, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.K_ONBOARD_BUTTON_personalized_mode, new Point(11, 0)) },
+                new LightElement { StartPosition = new Point(3, 1896), Size = new Size(88, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed4, new Point(3, 0)) },
+                new LightElement { StartPosition = new Point(92, 1911), Size = new Size(93, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed5, new Point(4, 0)) },
+                new LightElement { StartPosition = new Point(188, 1916), Size = new Size(99, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed6, new Point(5, 0)) },
+                new LightElement { StartPosition = new Point(291, 1912), Size = new Size(103, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed7, new Point(6, 0)) },
+                new LightElement { StartPosition = new Point(397, 1928), Size = new Size(111, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed8, new Point(7, 0)) },
+                new LightElement { StartPosition = new Point(509, 1921), Size = new Size(103, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed9, new Point(8, 0)) },
+                new LightElement { StartPosition = new Point(615, 1916), Size = new Size(99, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed10, new Point(9, 0)) },
+                new LightElement { StartPosition = new Point(717, 1911), Size = new Size(93, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed11, new Point(10, 0)) },
+                new LightElement { StartPosition = new Point(813, 1896), Size = new Size(88, height), FillColorSizeRate = fillColorSizeRate, Context = new LightKeyCode(LedKeyCode.CustomLed12, new Point(11, 0)) },
             ];
     }
 

@@ -41,7 +41,7 @@ namespace BELDATIX.Configurations.Mouses
             // This is the only lighting zone, the scroll wheel. No ILightConfiguration is
             // implemented, so this layout serves only the key view's positioning.
             return [
-                new LightElement(){StartPosition = new Point(612, 90), Size=new Size(61,144),Context = new LightKeyCode(LedKeyCode.LeftRightScrollWheel,new Point(0,0))}
+                new LightElement(){StartPosition = new Point(612, 90), Size=new Size(61,144),Context = new LightKeyCode(LedKeyCode.Scroll,new Point(0,0))}
                 ];
         }
 
@@ -82,10 +82,10 @@ namespace BELDATIX.Configurations.Mouses
         {
             return new ObservableCollection<KeyActionType>() {
                 KeyActionType.Disabled,
-                KeyActionType.MouseMapping,
-                KeyActionType.MediaMapping,
+                KeyActionType.MouseButton,
+                KeyActionType.Media,
                 KeyActionType.SystemMapping,
-                KeyActionType.FavoriteAppMapping ,
+                KeyActionType.Launcher ,
             };
         }
 
@@ -94,7 +94,7 @@ namespace BELDATIX.Configurations.Mouses
         /// </summary>
         public ObservableCollection<UniversalPollingRate> GetSupportedPollingRates(bool isDongle)
         {
-            return [UniversalPollingRate.Sampling1000Hz, UniversalPollingRate.Sampling2000Hz, UniversalPollingRate.Sampling4000Hz, UniversalPollingRate.Sampling8000Hz];
+            return [UniversalPollingRate.Rate1KHz, UniversalPollingRate.Rate2KHz, UniversalPollingRate.Rate4KHz, UniversalPollingRate.Rate8KHz];
         }
 
         /// <summary>
@@ -127,12 +127,12 @@ namespace BELDATIX.Configurations.Mouses
             // and (2,3) for the back button. The key layout reuses the same points, so the two
             // lists must stay in step.
             return [
-                new LightElement(){StartPosition = new Point(602,96),Size=new Size(66,144), Context = new LightKeyCode(LedKeyCode.LeftRightScrollWheel,new Point(0,2)),FillColorSizeRate = 1},
-                new LightElement(){StartPosition=new Point(452,360),Size=new Size(90,90),GeometryPath= "M22.489 1.435a1.496 1.496 0 0 1 1.107-.248c.374.063.724.267.964.597l5.652 7.778c.243.335.328.737.268 1.116-.06.38-.265.736-.596.976L5.196 29.168A2.5 2.5 0 0 1 1.25 27.13v-9.585a2.5 2.5 0 0 1 1.07-2.051z", Context=new LightKeyCode(LedKeyCode.MiddleButton,new Point(2,0)),FillColorSizeRate = 1},
-                new LightElement(){StartPosition=new Point(527,307),Size=new Size(102,78), GeometryPath= "M31.24.5a1.496 1.496 0 0 1 1.495 1.37L32.74 13c0 .414-.168.789-.44 1.06-.27.272-.646.44-1.06.44h-6.103a1.5 1.5 0 0 0-.868.277L9.207 25.46a1.495 1.495 0 0 1-1.11.257 1.495 1.495 0 0 1-.97-.599l-5.608-7.717a1.495 1.495 0 0 1-.269-1.116c.06-.38.265-.736.592-.974L21.418 1.667A6.5 6.5 0 0 1 25.135.5z", Context=new LightKeyCode(LedKeyCode.LeftButton,new Point(1,1)),FillColorSizeRate = 1},
-                new LightElement(){StartPosition=new Point(636,307),Size=new Size(102,78), GeometryPath= "M8.881.5a6.5 6.5 0 0 1 3.697 1.16l19.37 13.44c.34.237.553.588.62.966.07.378-.007.782-.239 1.116l-5.804 8.123c-.24.337-.595.545-.974.608a1.49 1.49 0 0 1-1.112-.255L9.731 14.781a1.5 1.5 0 0 0-.883-.28l-6.645.237a1.495 1.495 0 0 1-1.076-.4c-.28-.26-.46-.626-.477-1.037L.65 2.241A1.496 1.496 0 0 1 2.095.744z",Context = new LightKeyCode(LedKeyCode.RightButton,new Point(1,2)),FillColorSizeRate=1},
+                new LightElement(){StartPosition = new Point(602,96),Size=new Size(66,144), Context = new LightKeyCode(LedKeyCode.Scroll,new Point(0,2)),FillColorSizeRate = 1},
+                new LightElement(){StartPosition=new Point(452,360),Size=new Size(90,90),GeometryPath= "M22.489 1.435a1.496 1.496 0 0 1 1.107-.248c.374.063.724.267.964.597l5.652 7.778c.243.335.328.737.268 1.116-.06.38-.265.736-.596.976L5.196 29.168A2.5 2.5 0 0 1 1.25 27.13v-9.585a2.5 2.5 0 0 1 1.07-2.051z", Context=new LightKeyCode(LedKeyCode.CustomLed1,new Point(2,0)),FillColorSizeRate = 1},
+                new LightElement(){StartPosition=new Point(527,307),Size=new Size(102,78), GeometryPath= "M31.24.5a1.496 1.496 0 0 1 1.495 1.37L32.74 13c0 .414-.168.789-.44 1.06-.27.272-.646.44-1.06.44h-6.103a1.5 1.5 0 0 0-.868.277L9.207 25.46a1.495 1.495 0 0 1-1.11.257 1.495 1.495 0 0 1-.97-.599l-5.608-7.717a1.495 1.495 0 0 1-.269-1.116c.06-.38.265-.736.592-.974L21.418 1.667A6.5 6.5 0 0 1 25.135.5z", Context=new LightKeyCode(LedKeyCode.CustomLed2,new Point(1,1)),FillColorSizeRate = 1},
+                new LightElement(){StartPosition=new Point(636,307),Size=new Size(102,78), GeometryPath= "M8.881.5a6.5 6.5 0 0 1 3.697 1.16l19.37 13.44c.34.237.553.588.62.966.07.378-.007.782-.239 1.116l-5.804 8.123c-.24.337-.595.545-.974.608a1.49 1.49 0 0 1-1.112-.255L9.731 14.781a1.5 1.5 0 0 0-.883-.28l-6.645.237a1.495 1.495 0 0 1-1.076-.4c-.28-.26-.46-.626-.477-1.037L.65 2.241A1.496 1.496 0 0 1 2.095.744z",Context = new LightKeyCode(LedKeyCode.CustomLed3,new Point(1,2)),FillColorSizeRate=1},
 
-                new LightElement(){StartPosition=new Point(722,360),Size=new Size(90,90), GeometryPath= "M8.225.977c.373-.064.77.014 1.106.246l19.844 13.77a2.5 2.5 0 0 1 1.075 2.054v10.06a2.5 2.5 0 0 1-3.956 2.032L1.833 11.616a1.495 1.495 0 0 1-.606-.975c-.063-.379.019-.782.258-1.116l5.777-7.951c.24-.33.59-.534.963-.597z", Context=new LightKeyCode(LedKeyCode.BackButton,new Point(2,3)),FillColorSizeRate = 1},
+                new LightElement(){StartPosition=new Point(722,360),Size=new Size(90,90), GeometryPath= "M8.225.977c.373-.064.77.014 1.106.246l19.844 13.77a2.5 2.5 0 0 1 1.075 2.054v10.06a2.5 2.5 0 0 1-3.956 2.032L1.833 11.616a1.495 1.495 0 0 1-.606-.975c-.063-.379.019-.782.258-1.116l5.777-7.951c.24-.33.59-.534.963-.597z", Context=new LightKeyCode(LedKeyCode.CustomLed4,new Point(2,3)),FillColorSizeRate = 1},
 
 
                 ];
@@ -147,10 +147,10 @@ namespace BELDATIX.Configurations.Mouses
         {
             return new ObservableCollection<KeyActionType>() {
                 KeyActionType.Disabled,
-                KeyActionType.MouseMapping,
-                KeyActionType.MediaMapping,
+                KeyActionType.MouseButton,
+                KeyActionType.Media,
                 KeyActionType.SystemMapping,
-                KeyActionType.FavoriteAppMapping ,
+                KeyActionType.Launcher ,
             };
         }
         public ObservableCollection<EffectType> GetSupportSWEffects()
@@ -190,7 +190,7 @@ namespace BELDATIX.Configurations.Mouses
         /// </summary>
         public ObservableCollection<UniversalPollingRate> GetSupportedPollingRates(bool isDongle)
         {
-            return [UniversalPollingRate.Sampling125Hz, UniversalPollingRate.Sampling250Hz, UniversalPollingRate.Sampling500Hz, UniversalPollingRate.Sampling1000Hz, UniversalPollingRate.Sampling2000Hz, UniversalPollingRate.Sampling4000Hz,UniversalPollingRate.Sampling8000Hz];
+            return [UniversalPollingRate.Rate125Hz, UniversalPollingRate.Rate250Hz, UniversalPollingRate.Rate500Hz, UniversalPollingRate.Rate1KHz, UniversalPollingRate.Rate2KHz, UniversalPollingRate.Rate4KHz,UniversalPollingRate.Rate8KHz];
         }
 
         public Avalonia.Media.Imaging.Bitmap GetVirtualDemoImage(int height)
@@ -217,7 +217,7 @@ namespace BELDATIX.Configurations.Mouses
         public ObservableCollection<LightElement> GetLightKeyLayout(CountryCode countryCode)
         {
             return [
-                new LightElement(){StartPosition=new Point(607,96),Size=new Size(61,144),Context = new LightKeyCode(LedKeyCode.LeftRightScrollWheel,new Point(0,0))}
+                new LightElement(){StartPosition=new Point(607,96),Size=new Size(61,144),Context = new LightKeyCode(LedKeyCode.Scroll,new Point(0,0))}
                 ];
         }
 
@@ -255,10 +255,10 @@ namespace BELDATIX.Configurations.Mouses
         {
             return new ObservableCollection<KeyActionType>() {
                 KeyActionType.Disabled,
-                KeyActionType.MouseMapping,
-                KeyActionType.MediaMapping,
+                KeyActionType.MouseButton,
+                KeyActionType.Media,
                 KeyActionType.SystemMapping,
-                KeyActionType.FavoriteAppMapping,
+                KeyActionType.Launcher,
             };
         }
 
@@ -267,7 +267,7 @@ namespace BELDATIX.Configurations.Mouses
         /// </summary>
         public virtual ObservableCollection<UniversalPollingRate> GetSupportedPollingRates(bool isDongle)
         {
-            return [UniversalPollingRate.Sampling1000Hz, UniversalPollingRate.Sampling2000Hz, UniversalPollingRate.Sampling4000Hz, UniversalPollingRate.Sampling8000Hz];
+            return [UniversalPollingRate.Rate1KHz, UniversalPollingRate.Rate2KHz, UniversalPollingRate.Rate4KHz, UniversalPollingRate.Rate8KHz];
         }
 
         public Avalonia.Media.Imaging.Bitmap GetVirtualDemoImage(int height)
@@ -293,7 +293,7 @@ namespace BELDATIX.Configurations.Mouses
         /// </summary>
         public override ObservableCollection<UniversalPollingRate> GetSupportedPollingRates(bool isDongle)
         {
-            return [UniversalPollingRate.Sampling1000Hz];
+            return [UniversalPollingRate.Rate1KHz];
         }
     }
 

@@ -86,7 +86,7 @@ class PulsefireHaste2Configuration:ILightConfiguration,IKeyConfiguration,ISensor
 
     public ObservableCollection<KeyActionType> GetSupportedKeyActionTypes()
     {
-        return [KeyActionType.DPILoop, KeyActionType.Profile, KeyActionType.Left, KeyActionType.Wheel, KeyActionType.Disable];
+        return [KeyActionType.DpiCycling, KeyActionType.Profile, KeyActionType.MouseButton, KeyActionType.MouseWheel, KeyActionType.Disabled];
     }
     
     /// <summary>
@@ -96,13 +96,13 @@ class PulsefireHaste2Configuration:ILightConfiguration,IKeyConfiguration,ISensor
     {
         return
         [
-            UniversalPollingRate.Hz125,
-            UniversalPollingRate.Hz250,
-            UniversalPollingRate.Hz500,
-            UniversalPollingRate.Hz1000,
-            UniversalPollingRate.Hz2000,
-            UniversalPollingRate.Hz4000,
-            UniversalPollingRate.Hz8000
+            UniversalPollingRate.Rate125Hz,
+            UniversalPollingRate.Rate250Hz,
+            UniversalPollingRate.Rate500Hz,
+            UniversalPollingRate.Rate1KHz,
+            UniversalPollingRate.Rate2KHz,
+            UniversalPollingRate.Rate4KHz,
+            UniversalPollingRate.Rate8KHz
         ];
     }
     public Bitmap GetVirtualDemoImage(int height)

@@ -93,7 +93,7 @@ class PulsefireHaste2ProConfiguration:ILightConfiguration,IKeyConfiguration,ISen
 
     public ObservableCollection<KeyActionType> GetSupportedKeyActionTypes()
     {
-        return [KeyActionType.DPILoop, KeyActionType.Profile, KeyActionType.Left, KeyActionType.Wheel, KeyActionType.Disable];
+        return [KeyActionType.DpiCycling, KeyActionType.Profile, KeyActionType.MouseButton, KeyActionType.MouseWheel, KeyActionType.Disabled];
     }
     
     /// <summary>
@@ -101,10 +101,10 @@ class PulsefireHaste2ProConfiguration:ILightConfiguration,IKeyConfiguration,ISen
     /// </summary>
     public virtual ObservableCollection<CommunicationHub.UniversalPollingRate> GetSupportedPollingRates(bool isDongle) =>
         [
-            CommunicationHub.UniversalPollingRate.__1000,
-            CommunicationHub.UniversalPollingRate.__2000,
-            CommunicationHub.UniversalPollingRate.__4000,
-            CommunicationHub.UniversalPollingRate.__8000,
+            CommunicationHub.UniversalPollingRate.Rate1KHz,
+            CommunicationHub.UniversalPollingRate.Rate2KHz,
+            CommunicationHub.UniversalPollingRate.Rate4KHz,
+            CommunicationHub.UniversalPollingRate.Rate8KHz,
         ];
 
     public Bitmap GetVirtualDemoImage(int height)

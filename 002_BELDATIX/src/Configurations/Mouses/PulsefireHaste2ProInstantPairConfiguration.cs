@@ -9,6 +9,6 @@ class PulsefireHaste2ProInstantPairConfiguration:PulsefireHaste2ProConfiguration
     /// </summary>
     public override ObservableCollection<UniversalPollingRate> GetSupportedPollingRates(bool isDongle)
     {
-        return [UniversalPollingRate.Hz1000];
+        return [UniversalPollingRate.Rate1KHz];
     }
 }

@@ -35,10 +35,10 @@ internal class PulsefireHaste2SConfiguration
         [
             new LightElement
             {
-                // The zone maps LedKeyCode.Battery_Indicator to a 61x144 box whose top-left corner
+                // The zone maps LedKeyCode.CustomLed1 to a 61x144 box whose top-left corner
                 // is at (612, 90) on the product image. The same rectangle appears again at the
                 // end of GetKeyLayout.
-                Context = new LightKeyCode(LedKeyCode.Battery_Indicator, new Point(0, 0)),
+                Context = new LightKeyCode(LedKeyCode.CustomLed1, new Point(0, 0)),
                 StartPosition = new Point(612, 90),
                 Size = new Size(61, 144),
             },
@@ -98,7 +98,7 @@ internal class PulsefireHaste2SConfiguration
                 new Point(0f, 307f),
                 new Size(278f, 94f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.LeftButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(278f, 343f),
                     CornerPosition = new Point(278f + 81, 280f + 63),
@@ -109,7 +109,7 @@ internal class PulsefireHaste2SConfiguration
                 new Point(0f, 527f),
                 new Size(278f, 94f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.BackButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(278f, 565f),
                     CornerPosition = new Point(278f + 81, 493f + 72),
@@ -120,7 +120,7 @@ internal class PulsefireHaste2SConfiguration
                 new Point(1034, 102),
                 new Size(278f, 94f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.RightButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(1034f, 138f),
                     CornerPosition = new Point(1034 - 145, 138f),
@@ -131,7 +131,7 @@ internal class PulsefireHaste2SConfiguration
                 new Point(1034f, 307f),
                 new Size(278f, 94f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.ForwardButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(1034f, 343f),
                     CornerPosition = new Point(1034 - 195, 343f),
@@ -142,7 +142,7 @@ internal class PulsefireHaste2SConfiguration
                 new Point(1034f, 527),
                 new Size(278f, 94f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.DpiButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(1034f, 565f),
                     CornerPosition = new Point(1034 - 145, 565f),
@@ -173,10 +173,10 @@ internal class PulsefireHaste2SConfiguration
 
     public ObservableCollection<KeyActionType> GetSupportedKeyActionTypes() =>
         [
-            KeyActionType.Basic,
+            KeyActionType.KeysAndButtons,
             KeyActionType.DpiSwitcher,
             KeyActionType.DpiCycling,
-            KeyActionType.MacroActivation,
+            KeyActionType.Macro,
             KeyActionType.KeyBehaviors,
         ];
 
@@ -190,10 +190,10 @@ internal class PulsefireHaste2SConfiguration
     /// </summary>
     public ObservableCollection<CommunicationHub.UniversalPollingRate> GetSupportedPollingRates(bool isDongle) =>
         [
-            CommunicationHub.UniversalPollingRate.__1000,
-            CommunicationHub.UniversalPollingRate.__2000,
-            CommunicationHub.UniversalPollingRate.__4000,
-            CommunicationHub.UniversalPollingRate.__8000,
+            CommunicationHub.UniversalPollingRate.Rate1KHz,
+            CommunicationHub.UniversalPollingRate.Rate2KHz,
+            CommunicationHub.UniversalPollingRate.Rate4KHz,
+            CommunicationHub.UniversalPollingRate.Rate8KHz,
         ];
 
     #endregion

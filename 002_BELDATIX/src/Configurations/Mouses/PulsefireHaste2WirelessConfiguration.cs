@@ -41,7 +41,7 @@ internal class PulsefireHaste2WirelessConfiguration
         [
             new LightElement
             {
-                Context = new LightKeyCode(LedKeyCode.Battery_Indicator, new Point(0, 0)),
+                Context = new LightKeyCode(LedKeyCode.CustomLed1, new Point(0, 0)),
                 StartPosition = new Point(612, 90),
                 Size = new Size(61, 144),
             },
@@ -97,7 +97,7 @@ internal class PulsefireHaste2WirelessConfiguration
                 new Point(0f, 307f),
                 new Size(278f, 94f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.LeftButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(278f, 343f),
                     CornerPosition = new Point(278f + 81, 280f + 63),
@@ -108,7 +108,7 @@ internal class PulsefireHaste2WirelessConfiguration
                 new Point(0f, 527f),
                 new Size(278f, 94f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.BackButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(278f, 565f),
                     CornerPosition = new Point(278f + 81, 493f + 72),
@@ -119,7 +119,7 @@ internal class PulsefireHaste2WirelessConfiguration
                 new Point(1034, 102),
                 new Size(278f, 94f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.RightButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(1034f, 138f),
                     CornerPosition = new Point(1034 - 145, 138f),
@@ -130,7 +130,7 @@ internal class PulsefireHaste2WirelessConfiguration
                 new Point(1034f, 307f),
                 new Size(278f, 94f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.ForwardButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(1034f, 343f),
                     CornerPosition = new Point(1034 - 195, 343f),
@@ -141,7 +141,7 @@ internal class PulsefireHaste2WirelessConfiguration
                 new Point(1034f, 527),
                 new Size(278f, 94f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.DpiButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(1034f, 565f),
                     CornerPosition = new Point(1034 - 145, 565f),
@@ -171,10 +171,10 @@ internal class PulsefireHaste2WirelessConfiguration
 
     public ObservableCollection<KeyActionType> GetSupportedKeyActionTypes() =>
         [
-            KeyActionType.Basic,
+            KeyActionType.KeysAndButtons,
             KeyActionType.DpiSwitcher,
             KeyActionType.DpiCycling,
-            KeyActionType.MacroActivation,
+            KeyActionType.Macro,
             KeyActionType.KeyBehaviors,
         ];
 
@@ -187,10 +187,10 @@ internal class PulsefireHaste2WirelessConfiguration
     /// </summary>
     public ObservableCollection<CommunicationHub.UniversalPollingRate> GetSupportedPollingRates(bool isDongle) =>
         [
-            CommunicationHub.UniversalPollingRate.__1000,
-            CommunicationHub.UniversalPollingRate.__2000,
-            CommunicationHub.UniversalPollingRate.__4000,
-            CommunicationHub.UniversalPollingRate.__8000,
+            CommunicationHub.UniversalPollingRate.Rate1KHz,
+            CommunicationHub.UniversalPollingRate.Rate2KHz,
+            CommunicationHub.UniversalPollingRate.Rate4KHz,
+            CommunicationHub.UniversalPollingRate.Rate8KHz,
         ];
 
     #endregion

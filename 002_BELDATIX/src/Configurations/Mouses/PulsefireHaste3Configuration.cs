@@ -57,7 +57,7 @@ internal class PulsefireHaste3Configuration
         [
             new LightElement
             {
-                Context = new LightKeyCode(LedKeyCode.Battery_Indicator, new Point(0, 0)),
+                Context = new LightKeyCode(LedKeyCode.CustomLed1, new Point(0, 0)),
                 StartPosition = new Point(612, 90),
                 Size = new Size(61, 144),
             },
@@ -90,7 +90,7 @@ internal class PulsefireHaste3Configuration
                 new Point(0f, 679f),
                 new Size(614f, 207f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.LeftButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(0f + 614f, 679f + 79),
                     CornerPosition = new Point(0f + 614f + 53, 679f + 79),
@@ -101,7 +101,7 @@ internal class PulsefireHaste3Configuration
                 new Point(0f, 1166f),
                 new Size(614f, 207f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.BackButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(0f + 614f, 1166f + 83),
                     CornerPosition = new Point(0f + 614f + 53, 1166f + 83),
@@ -112,7 +112,7 @@ internal class PulsefireHaste3Configuration
                 new Point(2285f, 225f),
                 new Size(614f, 207f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.RightButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(2285f, 225f + 80),
                     CornerPosition = new Point(2285f - 320, 225f + 80),
@@ -123,7 +123,7 @@ internal class PulsefireHaste3Configuration
                 new Point(2285f, 679f),
                 new Size(614f, 207f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.ForwardButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(2285f, 679f + 79),
                     CornerPosition = new Point(2285f - 431, 679f + 79),
@@ -134,7 +134,7 @@ internal class PulsefireHaste3Configuration
                 new Point(2285f, 1030f),
                 new Size(614f, 207f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.DpiButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(2285f, 1030f + 70),
                     CornerPosition = new Point(2285f - 285, 1030f + 70),
@@ -157,10 +157,10 @@ internal class PulsefireHaste3Configuration
 
     public ObservableCollection<KeyActionType> GetSupportedKeyActionTypes() =>
         [
-            KeyActionType.Basic,
+            KeyActionType.KeysAndButtons,
             KeyActionType.DpiSwitcher,
             KeyActionType.DpiCycling,
-            KeyActionType.MacroActivation,
+            KeyActionType.Macro,
             KeyActionType.KeyBehaviors,
         ];
 
@@ -171,13 +171,13 @@ internal class PulsefireHaste3Configuration
     /// </summary>
     public ObservableCollection<CommunicationHub.UniversalPollingRate> GetSupportedPollingRates(bool isDongle) =>
         [
-            CommunicationHub.UniversalPollingRate.Hz125,
-            CommunicationHub.UniversalPollingRate.Hz250,
-            CommunicationHub.UniversalPollingRate.Hz500,
-            CommunicationHub.UniversalPollingRate.Hz1000,
-            CommunicationHub.UniversalPollingRate.Hz2000,
-            CommunicationHub.UniversalPollingRate.Hz4000,
-            CommunicationHub.UniversalPollingRate.Hz8000,
+            CommunicationHub.UniversalPollingRate.Rate125Hz,
+            CommunicationHub.UniversalPollingRate.Rate250Hz,
+            CommunicationHub.UniversalPollingRate.Rate500Hz,
+            CommunicationHub.UniversalPollingRate.Rate1KHz,
+            CommunicationHub.UniversalPollingRate.Rate2KHz,
+            CommunicationHub.UniversalPollingRate.Rate4KHz,
+            CommunicationHub.UniversalPollingRate.Rate8KHz,
         ];
 
     /// <summary>

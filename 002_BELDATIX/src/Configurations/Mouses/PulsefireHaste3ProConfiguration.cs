@@ -49,7 +49,7 @@ internal class PulsefireHaste3ProConfiguration
         [
             new LightElement
             {
-                Context = new LightKeyCode(LedKeyCode.Battery_Indicator, new Point(0, 0)),
+                Context = new LightKeyCode(LedKeyCode.CustomLed1, new Point(0, 0)),
                 StartPosition = new Point(612, 90),
                 Size = new Size(61, 144),
             },
@@ -83,7 +83,7 @@ internal class PulsefireHaste3ProConfiguration
                 new Point(0f, 375f),
                 new Size(339f, 115f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.LeftButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(0f + 339f, 375f + 44),
                     CornerPosition = new Point(0f + 339f + 99, 375f + 44),
@@ -94,7 +94,7 @@ internal class PulsefireHaste3ProConfiguration
                 new Point(0f, 645f),
                 new Size(339f, 115f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.BackButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(0f + 339f, 645f + 46),
                     CornerPosition = new Point(0f + 339f + 99, 645 + 46),
@@ -105,7 +105,7 @@ internal class PulsefireHaste3ProConfiguration
                 new Point(1262f, 124f),
                 new Size(339f, 115f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.RightButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(1262f, 124f + 45),
                     CornerPosition = new Point(1262f - 177, 124f + 45),
@@ -116,7 +116,7 @@ internal class PulsefireHaste3ProConfiguration
                 new Point(1262f, 375f),
                 new Size(339f, 115f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.ForwardButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(1262f, 375f + 44),
                     CornerPosition = new Point(1262f - 177, 375f + 44),
@@ -127,7 +127,7 @@ internal class PulsefireHaste3ProConfiguration
                 new Point(1262f, 568f),
                 new Size(339f, 115f),
                 CommonUtils.CreateKeyAssignment(CommunicationHub.MouseKeyCode.DpiButton),
-                guidePathSegment: new GuidePathSegment
+                guidePath: new GuidePathSegment
                 {
                     StartPosition = new Point(1262f, 568f + 39),
                     CornerPosition = new Point(1262f - 158, 568f + 39),
@@ -151,10 +151,10 @@ internal class PulsefireHaste3ProConfiguration
 
     public ObservableCollection<KeyActionType> GetSupportedKeyActionTypes() =>
         [
-            KeyActionType.Basic,
+            KeyActionType.KeysAndButtons,
             KeyActionType.DpiSwitcher,
             KeyActionType.DpiCycling,
-            KeyActionType.MacroActivation,
+            KeyActionType.Macro,
             KeyActionType.KeyBehaviors,
         ];
 
@@ -165,10 +165,10 @@ internal class PulsefireHaste3ProConfiguration
     /// </summary>
     public ObservableCollection<CommunicationHub.UniversalPollingRate> GetSupportedPollingRates(bool isDongle) =>
         [
-            CommunicationHub.UniversalPollingRate.__1000,
-            CommunicationHub.UniversalPollingRate.__2000,
-            CommunicationHub.UniversalPollingRate.__4000,
-            CommunicationHub.UniversalPollingRate.__8000,
+            CommunicationHub.UniversalPollingRate.Rate1KHz,
+            CommunicationHub.UniversalPollingRate.Rate2KHz,
+            CommunicationHub.UniversalPollingRate.Rate4KHz,
+            CommunicationHub.UniversalPollingRate.Rate8KHz,
         ];
 
     public Bitmap GetVirtualDemoImage(int height) =>

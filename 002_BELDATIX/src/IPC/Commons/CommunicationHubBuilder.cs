@@ -554,7 +554,7 @@ namespace BELDATIX.IPC.Commons
                         MouseDefinition.StartMouseDefinition(builder);
                         MouseDefinition.AddSourceKey(builder, sourceKeyCodeOffset);
                         MouseDefinition.AddMouseKeyCode(builder, mouseKeyCode);
-                        MouseDefinition.AddDestinationActionKeyCode(builder, MouseKeyAction.MouseKeyCode);
+                        MouseDefinition.AddDestinationActionKeyCode(builder, MouseKeyAction.SingleClick);
                         var mouseDefinitionOffset = MouseDefinition.EndMouseDefinition(builder);
 
                         DeviceFunctionDefinitionWrapper.StartDeviceFunctionDefinitionWrapper(builder);
@@ -569,7 +569,7 @@ namespace BELDATIX.IPC.Commons
                         MouseWheelDefinition.StartMouseWheelDefinition(builder);
                         MouseWheelDefinition.AddSourceKey(builder, sourceKeyCodeOffset);
                         MouseWheelDefinition.AddMouseWheelKeyCode(builder, mouseWheelCode);
-                        MouseWheelDefinition.AddDestinationActionKeyCode(builder, MouseKeyAction.MouseWheelKeyCode);
+                        MouseWheelDefinition.AddDestinationActionKeyCode(builder, MouseKeyAction.Wheel);
                         var mouseDefinitionOffset = MouseDefinition.EndMouseDefinition(builder);
 
                         DeviceFunctionDefinitionWrapper.StartDeviceFunctionDefinitionWrapper(builder);
@@ -775,7 +775,7 @@ namespace BELDATIX.IPC.Commons
                             macroActionsVector,
                             config.MacroPlayAction,
                             config.RepeatTime,
-                            SourceKeyTriggerAction.Default);
+                            SourceKeyTriggerAction.SinglePress);
                     }
                 }
             }
@@ -1511,7 +1511,7 @@ namespace BELDATIX.IPC.Commons
             ulong baseId,
             bool microphoneMuted = false,
             byte microphoneLevel = 0,
-            PolarPattern microphonePolarPattern = PolarPattern.CARDIOID,
+            PolarPattern microphonePolarPattern = PolarPattern.Cardioid,
             bool highPassEnabled = false,
             bool lowPassEnabled = false,
             bool sidetoneEnabled = false,
@@ -1643,7 +1643,7 @@ namespace BELDATIX.IPC.Commons
               builder,
               (byte)1,
               presetMode,
-              LightingPresetTriggerMode.Unknown,
+              LightingPresetTriggerMode.None,
               presetModeConfig.Duration,
               presetModeConfig.Direction,
               presetModeConfig.ColorType,
@@ -1653,7 +1653,7 @@ namespace BELDATIX.IPC.Commons
             var triggerModeConfig = LightingEffectControlPresetModeConfiguration.CreateLightingEffectControlPresetModeConfiguration(
                builder,
                (byte)2,
-               LightingPresetMode.Unknown,
+               LightingPresetMode.None,
                triggerMode,
                triggerConfig.Duration,
                triggerConfig.Direction,
@@ -1707,9 +1707,9 @@ namespace BELDATIX.IPC.Commons
             ulong baseId,
             List<List<(LedKeyCode Code, Avalonia.Media.Color Color)>> frames,
             uint profile = 1,
-            LightingStoringScenarios scenarios = LightingStoringScenarios.None,
+            LightingStoringScenarios scenarios = LightingStoringScenarios.ApplicationLighting,
             ushort speed = 0,
-            FrameLightTarget target = FrameLightTarget.Keyboard)
+            FrameLightTarget target = FrameLightTarget.Normal)
         {
             var builder = new FlatBufferBuilder(1024);
             var frameDataOffsets = new Offset<PerFrameKeyColors>[frames.Count];
@@ -2010,9 +2010,9 @@ namespace BELDATIX.IPC.Commons
                     SOCDDefinition.AddFirstSourceKeyCode(builder, sourceKeyCode.Value);
                     SOCDDefinition.AddSecondSourceKeyCode(builder, rowKeyCode.Value);
                     SOCDDefinition.AddBehaviour(builder, item[i].Behaviour);
-                    // The absolute-priority field is written only for SecondKeyPriority. For every
+                    // The absolute-priority field is written only for AbsolutePriority. For every
                     // other behaviour it is left out.
-                    if (item[i].Behaviour == SOCDBehaviour.SecondKeyPriority)
+                    if (item[i].Behaviour == SOCDBehaviour.AbsolutePriority)
                     {
                         SOCDDefinition.AddAbsolutePriorityKeyCodeSetting(builder, sourceKeyCode.Value);
                     }

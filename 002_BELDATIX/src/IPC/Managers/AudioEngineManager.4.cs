@@ -132,7 +132,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
         if (deviceMessage.HasReceivedResponse)
         {
             Log.Information("Received get device message. BaseId: {BaseId}, DeviceModel:{DeviceModel}", deviceMessage.Response.DeviceInfo.BaseId, deviceMessage.Response.DeviceInfo.DeviceModel);
-            if (deviceMessage.Response.DeviceInfo.SupportedFeatures.Contains(ConfigFeature.Audio))
+            if (deviceMessage.Response.DeviceInfo.SupportedFeatures.Contains(ConfigFeature.Audios))
             {
                 var audioConfig = deviceMessage.Response.DeviceInfo.DeviceModel.GetDeviceAudioConfiguration();
                 Log.Information("Device has Audio feature. Start assign to Audio Engine process");

@@ -88,7 +88,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
     private async Task TrySwitchToSoleAudioDeviceAsync()
     {
         var soleAudioDevices = DorvoNor.Instance.GetAvailableDevices()
-            .Where(d => d.DeviceInfo.SupportedFeatures.Contains(BELDATIX.Common.Device.Enums.ConfigFeature.Audio))
+            .Where(d => d.DeviceInfo.SupportedFeatures.Contains(BELDATIX.Common.Device.Enums.ConfigFeature.Audios))
             .ToList();
 
         if (soleAudioDevices.Count != 1) return;
@@ -122,7 +122,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
             if (!isAvailableForDisplay)
                 return;
 
-            if (!device.DeviceInfo.SupportedFeatures.Contains(BELDATIX.Common.Device.Enums.ConfigFeature.Audio))
+            if (!device.DeviceInfo.SupportedFeatures.Contains(BELDATIX.Common.Device.Enums.ConfigFeature.Audios))
                 return;
 
             await TrySwitchToSoleAudioDeviceAsync();

@@ -1740,7 +1740,7 @@ internal class CommunicationHubManager : IServiceManager, IRecipient<ServiceStat
     /// </summary>
     public void SetFrameLightData(ulong baseId, List<List<(LedKeyCode ledKeyCode, Avalonia.Media.Color color)>> frames, uint profile = 1,
                                   CommunicationHub.LightingStoringScenarios scenarios =
-                                      CommunicationHub.LightingStoringScenarios.RUN_UNTIL_EXEC, ushort speed = 0,
+                                      CommunicationHub.LightingStoringScenarios.ApplicationLighting, ushort speed = 0,
                                   CommunicationHub.FrameLightTarget target = CommunicationHub.FrameLightTarget.Normal)
     {
         if (!_isConnected)

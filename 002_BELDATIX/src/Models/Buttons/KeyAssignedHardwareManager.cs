@@ -59,7 +59,7 @@ namespace BELDATIX.Models.Buttons
                         {
                             switch (assignKeyResponseWrapper.Value.DeviceFunctionDefinitionType)
                             {
-                                case DeviceFunctionDefinition.Mouse:
+                                case DeviceFunctionDefinition.MouseDefinition:
                                     var mouseDef = assignKeyResponseWrapper.Value.DeviceFunctionDefinitionAsMouseDefinition();
                                     if (mouseDef.SourceKey.HasValue)
                                     {
@@ -67,7 +67,7 @@ namespace BELDATIX.Models.Buttons
                                         strAssignedKeyCode = mouseDef.DestinationActionKeyCode;
                                     }
                                     break;
-                                case DeviceFunctionDefinition.KeyBoard:
+                                case DeviceFunctionDefinition.KeyboardDefinition:
                                     var keyboardDef = assignKeyResponseWrapper.Value.DeviceFunctionDefinitionAsKeyboardDefinition();
                                     if (keyboardDef.SourceKey.HasValue)
                                     {
@@ -75,7 +75,7 @@ namespace BELDATIX.Models.Buttons
                                         strAssignedKeyCode = keyboardDef.DestinationActionKeyCode;
                                     }
                                     break;
-                                case DeviceFunctionDefinition.Consumer:
+                                case DeviceFunctionDefinition.ConsumerDefinition:
                                     var consumerDef = assignKeyResponseWrapper.Value.DeviceFunctionDefinitionAsConsumerDefinition();
                                     if (consumerDef.SourceKey.HasValue)
                                     {
@@ -83,7 +83,7 @@ namespace BELDATIX.Models.Buttons
                                         strAssignedKeyCode = consumerDef.DestinationActionKeyCode;
                                     }
                                     break;
-                                case DeviceFunctionDefinition.Extra:
+                                case DeviceFunctionDefinition.ExtraDefinition:
                                     var extraDef = assignKeyResponseWrapper.Value.DeviceFunctionDefinitionAsExtraDefinition();
                                     if (extraDef.SourceKey.HasValue)
                                     {
@@ -91,7 +91,7 @@ namespace BELDATIX.Models.Buttons
                                         strAssignedKeyCode = extraDef.DestinationActionKeyCode;
                                     }
                                     break;
-                                case DeviceFunctionDefinition.MediaDAC:
+                                case DeviceFunctionDefinition.MediaDACDefinition:
                                     var mediaDACDef = assignKeyResponseWrapper.Value.DeviceFunctionDefinitionAsMediaDACDefinition();
                                     if (mediaDACDef.SourceKey.HasValue)
                                     {
@@ -99,7 +99,7 @@ namespace BELDATIX.Models.Buttons
                                         strAssignedKeyCode = mediaDACDef.DestinationActionKeyCode;
                                     }
                                     break;
-                                case DeviceFunctionDefinition.GamePad:
+                                case DeviceFunctionDefinition.GamePadDefinition:
                                     var gamepadDef = assignKeyResponseWrapper.Value.DeviceFunctionDefinitionAsGamePadDefinition();
                                     if (gamepadDef.SourceKey.HasValue)
                                     {
@@ -107,7 +107,7 @@ namespace BELDATIX.Models.Buttons
                                         strAssignedKeyCode = gamepadDef.DestinationActionKeyCode;
                                     }
                                     break;
-                                case DeviceFunctionDefinition.MouseWheel:
+                                case DeviceFunctionDefinition.MouseWheelDefinition:
                                     var mouseWheelDef = assignKeyResponseWrapper.Value.DeviceFunctionDefinitionAsMouseWheelDefinition();
                                     if (mouseWheelDef.SourceKey.HasValue)
                                     {

@@ -167,7 +167,7 @@ public class CalibrationEditState
     /// </summary>
     private void OnKeyPressed(KeyPressAction action, CalibrationElement? calibrationElement)
     {
-        if (action == KeyPressAction.Click && calibrationElement is not null)
+        if (action == KeyPressAction.Select && calibrationElement is not null)
         {
             calibrationElement.IsSelected = !calibrationElement.IsSelected;
             if (calibrationElement.IsSelected)
@@ -301,7 +301,7 @@ public class CalibrationEditState
                     // Only elements not yet in the wanted state are clicked, so each goes through
                     // the normal select or deselect path just once.
                     if (item.IsSelected != selected)
-                        OnKeyPressed(KeyPressAction.Click, item);
+                        OnKeyPressed(KeyPressAction.Select, item);
                 }
                 break;
             default:
@@ -315,7 +315,7 @@ public class CalibrationEditState
                         if (item.IsSelected != selected &&
                             item.Context is UnifiedKey { Target: var t } && keyCodeSet.Contains(t))
                         {
-                            OnKeyPressed(KeyPressAction.Click, item);
+                            OnKeyPressed(KeyPressAction.Select, item);
                         }
                     }
                 }

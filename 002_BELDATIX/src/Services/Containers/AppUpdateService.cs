@@ -18,6 +18,7 @@ using Velopack;
 using Velopack.Locators;
 using Velopack.Logging;
 using Velopack.Sources;
+using Resources = BELDATIX.Assets.Languages.Resources;
 using SemanticVersion = Velopack.SemanticVersion;
 
 

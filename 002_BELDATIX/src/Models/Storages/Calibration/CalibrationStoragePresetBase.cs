@@ -39,7 +39,7 @@ namespace BELDATIX.Models.Storages.Calibration
     {
         public byte Deadzone { get; set; } // [0, 100]
         public byte Outerzone { get; set; } = 100; // [0, 100]
-        public CommunicationHub.ThumbstickMode Mode { get; set; } = CommunicationHub.ThumbstickMode.Linear;
+        public CommunicationHub.ThumbstickMode Mode { get; set; } = CommunicationHub.ThumbstickMode.Normal;
         
         public int[] CustomizePoints { get; set; } = [10, 10, 20, 80, 95, 100];
     }

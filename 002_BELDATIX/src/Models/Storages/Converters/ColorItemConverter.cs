@@ -34,7 +34,7 @@ class ColorItemConverter : JsonConverter<ColorItem?>
     {
         // A null item is written as a flat color with no stops, so it reads back as a non-null
         // item.
-        var surrogate = new EntrySurrogate { ColorType = value?.ColorType ?? ColorType.FlatColor, Colors = value?.Colors ?? [] };
+        var surrogate = new EntrySurrogate { ColorType = value?.ColorType ?? ColorType.Solid, Colors = value?.Colors ?? [] };
         serializer.Serialize(writer, surrogate);
     }
 }

@@ -20,7 +20,7 @@ namespace BELDATIX.Models.Storages.Converters
             var dto = serializer.Deserialize<EqualizerBandDTO>(reader);
             if (dto == null) return null;
 
-            var bandType = EqualizerBandType.Peaking;
+            var bandType = EqualizerBandType.Bell;
             // An unknown stored band type number falls back to Peaking rather than failing the
             // load.
             if (Enum.IsDefined(typeof(EqualizerBandType), dto.BandType)) bandType = (EqualizerBandType)dto.BandType;

@@ -232,7 +232,7 @@ namespace BELDATIX.Models.Storages.Lights
                 Opacity = 100,
                 SpeedPercentage = 60
             };
-            breathing.PaletteCurrentColor = new ColorItem(type: ColorType.Palette,
+            breathing.PaletteCurrentColor = new ColorItem(type: ColorType.Solid,
                 colorStops: new ObservableCollection<ColorStop>
                 {
                     new() { Color = Avalonia.Media.Color.FromRgb((byte)(255), (byte)(0), (byte)(0))}
@@ -246,7 +246,7 @@ namespace BELDATIX.Models.Storages.Lights
                 BaseId = baseId,
                 Opacity = 23
             };
-            solid.PaletteCurrentColor = new ColorItem(type: ColorType.Palette,
+            solid.PaletteCurrentColor = new ColorItem(type: ColorType.Solid,
                 colorStops: new ObservableCollection<ColorStop>
                 {
                     new() { Color = Avalonia.Media.Color.FromRgb((byte)(50), (byte)(197), (byte)(255))  }

@@ -34,10 +34,10 @@ namespace BELDATIX.Models.Storages.Sensor
             DpiLevelItemsSelectedIndex = 2;
             LiftDistanceConfigs = new()
             {
-                SensorLiftDistanceConfig.StableHighDistance,
-                SensorLiftDistanceConfig.MidStableHighDistance
+                SensorLiftDistanceConfig.Lift2mm,
+                SensorLiftDistanceConfig.Lift1mm
             };
-            // Starts on the first lift-distance option, StableHighDistance.
+            // Starts on the first lift-distance option, Lift2mm.
             LiftDistanceConfigsSelectedIndex = 0;
             AngleTuneAngle = 0;
             AngleSnapEnable = true;

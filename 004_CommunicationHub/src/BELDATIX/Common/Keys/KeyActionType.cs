@@ -15,6 +15,52 @@ namespace BELDATIX.Common.Keys
 
     Launcher,
 
-    GameMode
+    GameMode,
+
+    Disabled,
+
+    Media,
+
+    Consumer,
+
+    MouseButton,
+
+    MouseWheel,
+
+    DpiSwitcher,
+
+    DpiCycling,
+
+    DpiLock,
+
+    Profile,
+
+    ProfileLock,
+
+    PageSwitch,
+
+    Layer,
+
+    SystemMapping,
+
+    WindowsHotkey,
+
+    KeyBehaviors,
+
+    SingleMacro,
+
+    TimerKeyStroke,
+
+    SnapTap,
+
+    AutoDriving,
+
+    Abilities,
+
+    Custom,
+
+    CommandKey,
+
+    SequenceKey
   }
 }
