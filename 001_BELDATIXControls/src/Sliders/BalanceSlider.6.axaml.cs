@@ -1,5 +1,6 @@
 using System;
 using Avalonia;
+using BELDATIX.Controls.Commons;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Shapes;
@@ -56,10 +57,10 @@ public partial class BalanceSlider : Slider
                     ParentBinding("Value"),
                     ParentBinding("Minimum"),
                     ParentBinding("Maximum"),
-                    new ReflectionBinding("Bounds")
+                    new ReflectionBindingExtension("Bounds")
                     {
                         ElementName = "ProgressBar"
-                    },
+                    }.ProvideValue(new NameScopeServiceProvider(nameScope)),
                     new ReflectionBinding { Source = lowerHalf },
                     new ReflectionBinding { Source = true }
                 }

@@ -1,4 +1,6 @@
 using Avalonia;
+using Avalonia.Markup.Xaml.MarkupExtensions;
+using BELDATIX.Controls.Commons;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Data;
@@ -40,7 +42,7 @@ public partial class ColorSlider : Slider
         // The binding resolves "#PART_Track" through the template's name scope, so the track must
         // be registered under exactly that name.
         tickBarStyle.Setters.Add(new Setter(TickBar.ReservedSpaceProperty,
-            new Binding("#PART_Track.Thumb.Bounds")));
+            new ReflectionBindingExtension("#PART_Track.Thumb.Bounds").ProvideValue(new NameScopeServiceProvider(nameScope))));
         sliderContainer.Styles.Add(tickBarStyle);
         border.Child = sliderContainer;
 

@@ -1,4 +1,6 @@
 using Avalonia;
+using Avalonia.Markup.Xaml.MarkupExtensions;
+using BELDATIX.Controls.Commons;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Data;
@@ -43,7 +45,7 @@ namespace BELDATIX.Controls.Sliders
             {
                 Setters =
                 {
-                    new Setter(TickBar.ReservedSpaceProperty, new ReflectionBinding("#PART_Track.Thumb.Bounds"))
+                    new Setter(TickBar.ReservedSpaceProperty, new ReflectionBindingExtension("#PART_Track.Thumb.Bounds").ProvideValue(new NameScopeServiceProvider(nameScope)))
                 }
             });
 
@@ -85,10 +87,10 @@ namespace BELDATIX.Controls.Sliders
                     TemplatedParentBinding("Value"),
                     TemplatedParentBinding("Minimum"),
                     TemplatedParentBinding("Maximum"),
-                    new ReflectionBinding("Bounds")
+                    new ReflectionBindingExtension("Bounds")
                     {
                         ElementName = "ProgressBar"
-                    },
+                    }.ProvideValue(new NameScopeServiceProvider(nameScope)),
                     new ReflectionBinding { Source = false }
                 }
             });

@@ -4,6 +4,8 @@ using BELDATIX.Controls.Converters;
 using BELDATIX.Controls.Sliders.Converters;
 
 using Avalonia;
+using Avalonia.Markup.Xaml.MarkupExtensions;
+using BELDATIX.Controls.Commons;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Input;
@@ -42,7 +44,7 @@ namespace BELDATIX.Controls.Sliders
             {
                 Setters =
                 {
-                    new Setter(TickBar.ReservedSpaceProperty, new ReflectionBinding("#PART_Track.Thumb.Bounds"))
+                    new Setter(TickBar.ReservedSpaceProperty, new ReflectionBindingExtension("#PART_Track.Thumb.Bounds").ProvideValue(new NameScopeServiceProvider(nameScope)))
                 }
             });
             border.Child = container;
@@ -87,7 +89,7 @@ namespace BELDATIX.Controls.Sliders
                     ParentBinding("Value"),
                     ParentBinding("Minimum"),
                     ParentBinding("Maximum"),
-                    new ReflectionBinding("Bounds") { ElementName = "ProgressBar" },
+                    new ReflectionBindingExtension("Bounds") { ElementName = "ProgressBar" }.ProvideValue(new NameScopeServiceProvider(nameScope)),
                     new ReflectionBinding { Source = true }
                 }
             });

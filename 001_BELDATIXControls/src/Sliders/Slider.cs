@@ -30,38 +30,38 @@ namespace BELDATIX.Controls.Sliders
             ((IThemeVariantProvider)lightTheme).Key = ThemeVariant.Light;
             // AddDeferred stores the builder method, not a brush. The brush is only created when
             // the key is first looked up.
-            lightTheme.AddDeferred("SliderThumbOuterBorderBorderBrush", ResourceFactories.CreateMediumGrayBrush);
-            lightTheme.AddDeferred("SliderThumbInnerBorderBorderBrush", ResourceFactories.CreateBrandWhiteBrush);
-            lightTheme.AddDeferred("SliderThumbCoreBorderBrush", ResourceFactories.CreateShadesBlack40Brush);
-            lightTheme.AddDeferred("SliderTrackBorderBrush", ResourceFactories.CreateShadesBlack20Brush);
-            lightTheme.AddDeferred("SliderTrackBackgroundBrush", ResourceFactories.CreateBrandBlackTintBrush);
-            lightTheme.AddDeferred("SliderProgressBorderBrush", ResourceFactories.CreateShadesWhite20Brush);
-            lightTheme.AddDeferred("SliderStyleBackgroundBrush", ResourceFactories.CreateHorizontalShadeBrush);
-            lightTheme.AddDeferred("VerticalSliderStyleBackgroundBrush", ResourceFactories.CreateVerticalShadeBrush);
-            lightTheme.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", ResourceFactories.CreateLightGrayBrush);
-            lightTheme.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", ResourceFactories.CreateBrandWhiteBrush2);
-            lightTheme.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", ResourceFactories.CreateAccentTintBrush);
+            lightTheme.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => ResourceFactories.CreateMediumGrayBrush(serviceProvider));
+            lightTheme.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => ResourceFactories.CreateBrandWhiteBrush(serviceProvider));
+            lightTheme.AddDeferred("SliderThumbCoreBorderBrush", _ => ResourceFactories.CreateShadesBlack40Brush(serviceProvider));
+            lightTheme.AddDeferred("SliderTrackBorderBrush", _ => ResourceFactories.CreateShadesBlack20Brush(serviceProvider));
+            lightTheme.AddDeferred("SliderTrackBackgroundBrush", _ => ResourceFactories.CreateBrandBlackTintBrush(serviceProvider));
+            lightTheme.AddDeferred("SliderProgressBorderBrush", _ => ResourceFactories.CreateShadesWhite20Brush(serviceProvider));
+            lightTheme.AddDeferred("SliderStyleBackgroundBrush", _ => ResourceFactories.CreateHorizontalShadeBrush(serviceProvider));
+            lightTheme.AddDeferred("VerticalSliderStyleBackgroundBrush", _ => ResourceFactories.CreateVerticalShadeBrush(serviceProvider));
+            lightTheme.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => ResourceFactories.CreateLightGrayBrush(serviceProvider));
+            lightTheme.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", _ => ResourceFactories.CreateBrandWhiteBrush2(serviceProvider));
+            lightTheme.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", _ => ResourceFactories.CreateAccentTintBrush(serviceProvider));
             // Keys must match the lookups used elsewhere character for character, so renaming one
             // here breaks the lookup silently.
-            lightTheme.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", ResourceFactories.CreateOffWhiteBrush);
-            lightTheme.AddDeferred("SliderThumbCoreBorderDisabledBrush", ResourceFactories.CreateShadesBlack40TintBrush);
+            lightTheme.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => ResourceFactories.CreateOffWhiteBrush(serviceProvider));
+            lightTheme.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => ResourceFactories.CreateShadesBlack40TintBrush(serviceProvider));
             resources.ThemeDictionaries.Add(ThemeVariant.Light, lightTheme);
 
             var darkTheme = new ResourceDictionary();
             ((IThemeVariantProvider)darkTheme).Key = ThemeVariant.Dark;
-            darkTheme.AddDeferred("SliderThumbOuterBorderBorderBrush", ResourceFactories.CreateShadesBlack40Brush2);
-            darkTheme.AddDeferred("SliderThumbInnerBorderBorderBrush", ResourceFactories.CreateBrandWhiteBrush3);
-            darkTheme.AddDeferred("SliderThumbCoreBorderBrush", ResourceFactories.CreateShadesBlack30Brush);
-            darkTheme.AddDeferred("SliderTrackBorderBrush", ResourceFactories.CreateShadesWhite20Brush2);
-            darkTheme.AddDeferred("SliderTrackBackgroundBrush", ResourceFactories.CreateShadesWhite10Brush);
-            darkTheme.AddDeferred("SliderProgressBorderBrush", ResourceFactories.CreateShadesWhite20Brush3);
-            darkTheme.AddDeferred("SliderStyleBackgroundBrush", ResourceFactories.CreateHorizontalShadeBrush2);
-            darkTheme.AddDeferred("VerticalSliderStyleBackgroundBrush", ResourceFactories.CreateVerticalShadeBrush2);
-            darkTheme.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", ResourceFactories.CreateNearBlackBrush);
-            darkTheme.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", ResourceFactories.CreateBrandBlackBrush);
-            darkTheme.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", ResourceFactories.CreateAccentTintBrush2);
-            darkTheme.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", ResourceFactories.CreateDarkGrayBrush);
-            darkTheme.AddDeferred("SliderThumbCoreBorderDisabledBrush", ResourceFactories.CreateDarkGrayBrush);
+            darkTheme.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => ResourceFactories.CreateShadesBlack40Brush2(serviceProvider));
+            darkTheme.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => ResourceFactories.CreateBrandWhiteBrush3(serviceProvider));
+            darkTheme.AddDeferred("SliderThumbCoreBorderBrush", _ => ResourceFactories.CreateShadesBlack30Brush(serviceProvider));
+            darkTheme.AddDeferred("SliderTrackBorderBrush", _ => ResourceFactories.CreateShadesWhite20Brush2(serviceProvider));
+            darkTheme.AddDeferred("SliderTrackBackgroundBrush", _ => ResourceFactories.CreateShadesWhite10Brush(serviceProvider));
+            darkTheme.AddDeferred("SliderProgressBorderBrush", _ => ResourceFactories.CreateShadesWhite20Brush3(serviceProvider));
+            darkTheme.AddDeferred("SliderStyleBackgroundBrush", _ => ResourceFactories.CreateHorizontalShadeBrush2(serviceProvider));
+            darkTheme.AddDeferred("VerticalSliderStyleBackgroundBrush", _ => ResourceFactories.CreateVerticalShadeBrush2(serviceProvider));
+            darkTheme.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => ResourceFactories.CreateNearBlackBrush(serviceProvider));
+            darkTheme.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", _ => ResourceFactories.CreateBrandBlackBrush(serviceProvider));
+            darkTheme.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", _ => ResourceFactories.CreateAccentTintBrush2(serviceProvider));
+            darkTheme.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => ResourceFactories.CreateDarkGrayBrush(serviceProvider));
+            darkTheme.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => ResourceFactories.CreateDarkGrayBrush(serviceProvider));
             resources.ThemeDictionaries.Add(ThemeVariant.Dark, darkTheme);
 
             resources.Add("SliderTopHeaderMargin", new Thickness(0, 0, 0, 4));
@@ -85,7 +85,7 @@ namespace BELDATIX.Controls.Sliders
             resources.AddDeferred("HadoukenSliderRightRepeatButton", _ => BuildExtendedTrackButtonTheme());
             resources.AddDeferred("HadoukenSliderTopRepeatButton", _ => BuildPlainTrackButtonTheme());
             resources.AddDeferred("HadoukenSliderBottomRepeatButton", _ => BuildPlainTrackButtonTheme());
-            resources.AddDeferred("HadoukenSliderThumbTheme", BuildThumbTheme);
+            resources.AddDeferred("HadoukenSliderThumbTheme", _ => BuildThumbTheme(serviceProvider));
             // Resources are assigned before the styles that reference them are added.
             slider.Resources = resources;
 

@@ -28,8 +28,8 @@ namespace BELDATIX.Configurations.Headsets
             // product throws NotSupportedException at construction, so a new model must be added
             // here before this configuration can be built for it.
             _pid = (product == CloudIII) ? (ushort)0x03CC :
-                    (product == Cloud3S) ? (ushort)0x089D :
-                    (product == Cloud3SCL) ? (ushort)0x0ACE :
+                    (product == CloudIIIDTS) ? (ushort)0x089D :
+                    (product == CloudIIISecondSource) ? (ushort)0x0ACE :
                     throw new NotSupportedException();
         }
 

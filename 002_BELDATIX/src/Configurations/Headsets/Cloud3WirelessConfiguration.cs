@@ -36,7 +36,7 @@ namespace BELDATIX.Configurations.Headsets
             // Only the plain wireless model and its combo are accepted; every other product throws
             // NotSupportedException.
             _pid = (product == CloudIIIWireless) ? (ushort)0x0FCC :
-                    (product == Cloud3WirelessCombo) ? (ushort)0x05B7 :
+                    (product == CloudIIIWirelessDTS) ? (ushort)0x05B7 :
                     throw new NotSupportedException();
         }
 
