@@ -84,7 +84,7 @@ namespace BELDATIX.Controls.Containers
                 canvas.Save();
                 canvas.ClipRect(Bounds.ToSKRect());
                 canvas.SetMatrix(SKMatrix.Identity);
-                canvas.DrawImage(backdrop, area.Left, area.Top, paint);
+                canvas.DrawImage(backdrop, area.Left, area.Top, SKSamplingOptions.Default, paint);
                 canvas.Restore();
             }
         }

@@ -127,6 +127,10 @@ namespace BELDATIX.Controls.Sliders
             public static IBrush CreateBrush23(IResourceHost host) => Dynamic(host, "ColorShadesWhite20");
 
             public static IBrush CreateBrush24(IResourceHost host) => Solid(0xFF191919);
+            public static IBrush CreateBrush25(IResourceHost host) => Dynamic(host, "ColorBrandBlack");
+            public static IBrush CreateBrush26(IResourceHost host) => Dynamic(host, "SystemAccentColor", 0.4);
+            public static IBrush CreateBrush27(IResourceHost host) => Solid(0xFF787878);
+            public static IBrush CreateBrush28(IResourceHost host) => Solid(0xFF787878);
         }
     }
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Avalonia;
+using Avalonia.Controls.Templates;
+using BELDATIX.Controls.Commons;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Data;
@@ -31,41 +33,41 @@ public partial class BalanceSlider : Slider
         ((IThemeVariantProvider)light).Key = ThemeVariant.Light;
         // AddDeferred stores the factory instead of a brush, so each brush is only built the first
         // time its key is looked up.
-        light.AddDeferred("SliderThumbOuterBorderBorderBrush", CreateLightSliderThumbOuterBorderBorderBrush);
-        light.AddDeferred("SliderThumbInnerBorderBorderBrush", CreateLightSliderThumbInnerBorderBorderBrush);
-        light.AddDeferred("SliderThumbCoreBorderBrush", CreateLightSliderThumbCoreBorderBrush);
-        light.AddDeferred("BalanceSliderTrackBorderBrush", CreateLightBalanceSliderTrackBorderBrush);
-        light.AddDeferred("BalanceSliderTrackBackgroundBrush", CreateLightBalanceSliderTrackBackgroundBrush);
-        light.AddDeferred("BalanceSliderProgressBorderBrush", CreateLightBalanceSliderProgressBorderBrush);
-        light.AddDeferred("BalanceSliderStyleBackgroundBrush", CreateLightBalanceSliderStyleBackgroundBrush);
-        light.AddDeferred("VerticalBalanceSliderStyleBackgroundBrush", CreateLightVerticalBalanceSliderStyleBackgroundBrush);
-        light.AddDeferred("BalanceSliderNotchBrush", CreateLightBalanceSliderNotchBrush);
-        light.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", CreateLightSliderThumbOuterBorderBorderDisabledBrush);
-        light.AddDeferred("BalanceSliderThumbOuterBorderBackgroundDisabledBrush", CreateLightBalanceSliderThumbOuterBorderBackgroundDisabledBrush);
-        light.AddDeferred("BalanceSliderThumbInnerBorderBackgroundDisabledBrush", CreateLightBalanceSliderThumbInnerBorderBackgroundDisabledBrush);
+        light.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => ResourceBrushes.CreateBrush1(root));
+        light.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => ResourceBrushes.CreateBrush2(root));
+        light.AddDeferred("SliderThumbCoreBorderBrush", _ => ResourceBrushes.CreateBrush3(root));
+        light.AddDeferred("BalanceSliderTrackBorderBrush", _ => ResourceBrushes.CreateBrush4(root));
+        light.AddDeferred("BalanceSliderTrackBackgroundBrush", _ => ResourceBrushes.CreateBrush5(root));
+        light.AddDeferred("BalanceSliderProgressBorderBrush", _ => ResourceBrushes.CreateBrush6(root));
+        light.AddDeferred("BalanceSliderStyleBackgroundBrush", _ => ResourceBrushes.CreateBrush7(root));
+        light.AddDeferred("VerticalBalanceSliderStyleBackgroundBrush", _ => ResourceBrushes.CreateBrush8(root));
+        light.AddDeferred("BalanceSliderNotchBrush", _ => ResourceBrushes.CreateBrush9(root));
+        light.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => ResourceBrushes.CreateBrush10(root));
+        light.AddDeferred("BalanceSliderThumbOuterBorderBackgroundDisabledBrush", _ => ResourceBrushes.CreateBrush11(root));
+        light.AddDeferred("BalanceSliderThumbInnerBorderBackgroundDisabledBrush", _ => ResourceBrushes.CreateBrush12(root));
         // Lookups must use this key exactly as spelled here, in both the light and dark
         // dictionaries, or they will not find the brush.
-        light.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", CreateLightSliderThumbInnerBorderBorderDisabledBrush);
-        light.AddDeferred("SliderThumbCoreBorderDisabledBrush", CreateLightSliderThumbCoreBorderDisabledBrush);
+        light.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => ResourceBrushes.CreateBrush13(root));
+        light.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => ResourceBrushes.CreateBrush14(root));
         // Adding under ThemeVariant.Light must match the Key set on the dictionary above.
         resources.ThemeDictionaries.Add(ThemeVariant.Light, light);
 
         var dark = new ResourceDictionary();
         ((IThemeVariantProvider)dark).Key = ThemeVariant.Dark;
-        dark.AddDeferred("SliderThumbOuterBorderBorderBrush", CreateDarkSliderThumbOuterBorderBorderBrush);
-        dark.AddDeferred("SliderThumbInnerBorderBorderBrush", CreateDarkSliderThumbInnerBorderBorderBrush);
-        dark.AddDeferred("SliderThumbCoreBorderBrush", CreateDarkSliderThumbCoreBorderBrush);
-        dark.AddDeferred("BalanceSliderTrackBorderBrush", CreateDarkBalanceSliderTrackBorderBrush);
-        dark.AddDeferred("BalanceSliderTrackBackgroundBrush", CreateDarkBalanceSliderTrackBackgroundBrush);
-        dark.AddDeferred("BalanceSliderProgressBorderBrush", CreateDarkBalanceSliderProgressBorderBrush);
-        dark.AddDeferred("BalanceSliderStyleBackgroundBrush", CreateDarkBalanceSliderStyleBackgroundBrush);
-        dark.AddDeferred("VerticalBalanceSliderStyleBackgroundBrush", CreateDarkVerticalBalanceSliderStyleBackgroundBrush);
-        dark.AddDeferred("BalanceSliderNotchBrush", CreateDarkBalanceSliderNotchBrush);
-        dark.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", CreateDarkSliderThumbOuterBorderBorderDisabledBrush);
-        dark.AddDeferred("BalanceSliderThumbOuterBorderBackgroundDisabledBrush", CreateDarkBalanceSliderThumbOuterBorderBackgroundDisabledBrush);
-        dark.AddDeferred("BalanceSliderThumbInnerBorderBackgroundDisabledBrush", CreateDarkBalanceSliderThumbInnerBorderBackgroundDisabledBrush);
-        dark.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", CreateDarkSliderThumbInnerBorderBorderDisabledBrush);
-        dark.AddDeferred("SliderThumbCoreBorderDisabledBrush", CreateDarkSliderThumbCoreBorderDisabledBrush);
+        dark.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => ResourceBrushes.CreateBrush15(root));
+        dark.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => ResourceBrushes.CreateBrush16(root));
+        dark.AddDeferred("SliderThumbCoreBorderBrush", _ => ResourceBrushes.CreateBrush17(root));
+        dark.AddDeferred("BalanceSliderTrackBorderBrush", _ => ResourceBrushes.CreateBrush18(root));
+        dark.AddDeferred("BalanceSliderTrackBackgroundBrush", _ => ResourceBrushes.CreateBrush19(root));
+        dark.AddDeferred("BalanceSliderProgressBorderBrush", _ => ResourceBrushes.CreateBrush20(root));
+        dark.AddDeferred("BalanceSliderStyleBackgroundBrush", _ => ResourceBrushes.CreateBrush21(root));
+        dark.AddDeferred("VerticalBalanceSliderStyleBackgroundBrush", _ => ResourceBrushes.CreateBrush22(root));
+        dark.AddDeferred("BalanceSliderNotchBrush", _ => ResourceBrushes.CreateBrush23(root));
+        dark.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => ResourceBrushes.CreateBrush24(root));
+        dark.AddDeferred("BalanceSliderThumbOuterBorderBackgroundDisabledBrush", _ => ResourceBrushes.CreateBrush25(root));
+        dark.AddDeferred("BalanceSliderThumbInnerBorderBackgroundDisabledBrush", _ => ResourceBrushes.CreateBrush26(root));
+        dark.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => ResourceBrushes.CreateBrush27(root));
+        dark.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => ResourceBrushes.CreateBrush28(root));
         resources.ThemeDictionaries.Add(ThemeVariant.Dark, dark);
 
         // These values sit outside the theme dictionaries, so they are the same in light and dark.
@@ -83,16 +85,16 @@ public partial class BalanceSlider : Slider
         resources.Add("SliderVerticalThumbHeight", 22d);
         // The repeat buttons and the thumb theme are deferred like the brushes and are built on
         // first use.
-        resources.AddDeferred("HadoukenSliderLeftRepeatButton", CreateHadoukenSliderLeftRepeatButton);
-        resources.AddDeferred("HadoukenSliderRightRepeatButton", CreateHadoukenSliderRightRepeatButton);
-        resources.AddDeferred("HadoukenSliderTopRepeatButton", CreateHadoukenSliderTopRepeatButton);
-        resources.AddDeferred("HadoukenSliderBottomRepeatButton", CreateHadoukenSliderBottomRepeatButton);
-        resources.AddDeferred("HadoukenSliderThumbTheme", CreateHadoukenSliderThumbTheme);
+        resources.AddDeferred("HadoukenSliderLeftRepeatButton", _ => BuildExtendedTrackButtonTheme());
+        resources.AddDeferred("HadoukenSliderRightRepeatButton", _ => BuildExtendedTrackButtonTheme());
+        resources.AddDeferred("HadoukenSliderTopRepeatButton", _ => BuildPlainTrackButtonTheme());
+        resources.AddDeferred("HadoukenSliderBottomRepeatButton", _ => BuildPlainTrackButtonTheme());
+        resources.AddDeferred("HadoukenSliderThumbTheme", _ => BuildThumbTheme(serviceProvider));
         root.Resources = resources;
 
         // Styles
         var toolTipStyle = CreateStyle(Selectors.OfType(null, typeof(ToolTip)),
-            new Setter(TemplatedControl.TemplateProperty, new ControlTemplate { Content = CreateToolTipTemplateContent(serviceProvider) }));
+            new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<ToolTip>((_, _) => BuildValuePopup())));
         // This applies to ToolTip controls under the root, which includes the tooltip shown on the
         // thumb.
         root.Styles.Add(toolTipStyle);
@@ -100,6 +102,8 @@ public partial class BalanceSlider : Slider
         // The setters resolve through dynamic resources, so the track colours follow theme changes
         // without rebuilding the theme.
         var theme = new ControlTheme { TargetType = typeof(BalanceSlider) };
+        // The markup names this theme HadoukenLikeSlider.
+        resources.Add("HadoukenLikeSlider", theme);
         theme.Setters.Add(DynamicSetter(serviceProvider, TemplatedControl.BackgroundProperty, "SliderTrackFill"));
         theme.Setters.Add(DynamicSetter(serviceProvider, TemplatedControl.BorderThicknessProperty, "SliderBorderThemeThickness"));
         theme.Setters.Add(DynamicSetter(serviceProvider, TemplatedControl.ForegroundProperty, "SliderTrackValueFill"));
@@ -109,12 +113,12 @@ public partial class BalanceSlider : Slider
         theme.Children.Add(CreateStyle(PseudoClass(":horizontal"),
             new Setter(Layoutable.MinWidthProperty, 100d),
             new Setter(Layoutable.MinHeightProperty, 22d),
-            new Setter(TemplatedControl.TemplateProperty, new ControlTemplate { Content = CreateHorizontalTemplateContent(serviceProvider) })));
+            new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<BalanceSlider>((slider, nameScope) => BuildHorizontalTemplate(slider, nameScope)))));
 
         theme.Children.Add(CreateStyle(PseudoClass(":vertical"),
             new Setter(Layoutable.MinWidthProperty, 22d),
             new Setter(Layoutable.MinHeightProperty, 100d),
-            new Setter(TemplatedControl.TemplateProperty, new ControlTemplate { Content = CreateVerticalTemplateContent(serviceProvider) })));
+            new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<BalanceSlider>((_, nameScope) => (Control)XamlClosure_65.Build_41(new NameScopeServiceProvider(nameScope))))));
 
         // A tick bar shows either for its own side or for Outside. With Outside, all four named
         // bars match, so ticks appear on both sides in either orientation.

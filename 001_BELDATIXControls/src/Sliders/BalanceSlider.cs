@@ -5,6 +5,7 @@ using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Data;
 using Avalonia.Input;
+using Avalonia.Markup.Xaml.XamlIl.Runtime;
 using Avalonia.Media;
 
 namespace BELDATIX.Controls.Sliders;
@@ -79,6 +80,9 @@ public partial class BalanceSlider : Slider
 
     public BalanceSlider()
     {
+        // The code-built resources, styles and theme go first, so the markup's own resources are
+        // added to them.
+        IntializeComponent(XamlIlRuntimeHelpers.CreateRootServiceProviderV2(), this);
         InitializeComponent();
         // This builds the initial tip from the default Value before any change notification fires.
         UpdateTip();

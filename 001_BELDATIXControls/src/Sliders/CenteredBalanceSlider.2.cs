@@ -179,15 +179,15 @@ public partial class CenteredBalanceSlider : Slider
                 TargetType = typeof(Thumb)
             };
             controlTheme.Setters.Add(new Setter(TemplatedControl.TemplateProperty,
-                new FuncControlTemplate((_, nameScope) => (Control)Build_38(nameScope))));
+                new FuncControlTemplate((_, nameScope) => BalanceSlider.BuildThumbContent(nameScope))));
 
             // The disabled style is nested in the theme, so it applies only to thumbs using this
             // theme and only while they have the :disabled pseudo-class.
             Style disabledStyle = new Style(x => x.Nesting().Class(":disabled"));
 
             // These selectors match Borders by name inside the thumb template. If the template
-            // built by Build_38 renames PART_OuterBorder, PART_InnerBorder or PART_Core, the
-            // disabled brushes silently stop applying.
+            // built by BalanceSlider.BuildThumbContent renames PART_OuterBorder, PART_InnerBorder
+            // or PART_Core, the disabled brushes silently stop applying.
             Style outerBorderStyle = new Style(x => x.Nesting().Template().OfType<Border>().Name("PART_OuterBorder"));
             outerBorderStyle.Setters.Add(new Setter(Border.BackgroundProperty,
                 new DynamicResourceExtension("CenteredBalanceSliderThumbOuterBorderBackgroundDisabledBrush").ProvideValue(serviceProvider)));

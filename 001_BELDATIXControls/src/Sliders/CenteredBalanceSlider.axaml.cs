@@ -33,42 +33,42 @@ public partial class CenteredBalanceSlider : Slider
         ((IThemeVariantProvider)lightTheme).Key = ThemeVariant.Light;
         // AddDeferred runs the builder only on first lookup, so brushes a template never asks for
         // are never created.
-        lightTheme.AddDeferred("SliderThumbOuterBorderBorderBrush", BuildLightThumbOuterBorderBorderBrush);
-        lightTheme.AddDeferred("SliderThumbInnerBorderBorderBrush", BuildLightThumbInnerBorderBorderBrush);
-        lightTheme.AddDeferred("SliderThumbCoreBorderBrush", BuildLightThumbCoreBorderBrush);
-        lightTheme.AddDeferred("CenteredBalanceSliderTrackBorderBrush", BuildLightTrackBorderBrush);
-        lightTheme.AddDeferred("CenteredBalanceSliderTrackBackgroundBrush", BuildLightTrackBackgroundBrush);
-        lightTheme.AddDeferred("CenteredBalanceSliderProgressBorderBrush", BuildLightProgressBorderBrush);
-        lightTheme.AddDeferred("CenteredBalanceSliderStyleBackgroundBrush", BuildLightStyleBackgroundBrush);
-        lightTheme.AddDeferred("VerticalCenteredBalanceSliderStyleBackgroundBrush", BuildLightVerticalStyleBackgroundBrush);
-        lightTheme.AddDeferred("CenteredBalanceSliderNotchBrush", BuildLightNotchBrush);
-        lightTheme.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", BuildLightThumbOuterBorderBorderDisabledBrush);
-        lightTheme.AddDeferred("CenteredBalanceSliderThumbOuterBorderBackgroundDisabledBrush", BuildLightThumbOuterBorderBackgroundDisabledBrush);
-        lightTheme.AddDeferred("CenteredBalanceSliderThumbInnerBorderBackgroundDisabledBrush", BuildLightThumbInnerBorderBackgroundDisabledBrush);
+        lightTheme.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => TemplateBrushes.CreateGrayBrush(slider));
+        lightTheme.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => TemplateBrushes.CreateBrandWhiteBrush(slider));
+        lightTheme.AddDeferred("SliderThumbCoreBorderBrush", _ => TemplateBrushes.CreateShadesBlack40Brush(slider));
+        lightTheme.AddDeferred("CenteredBalanceSliderTrackBorderBrush", _ => TemplateBrushes.CreateShadesBlack20Brush(slider));
+        lightTheme.AddDeferred("CenteredBalanceSliderTrackBackgroundBrush", _ => TemplateBrushes.CreateBrandBlackTintBrush(slider));
+        lightTheme.AddDeferred("CenteredBalanceSliderProgressBorderBrush", _ => TemplateBrushes.CreateShadesWhite20Brush(slider));
+        lightTheme.AddDeferred("CenteredBalanceSliderStyleBackgroundBrush", _ => TemplateBrushes.CreateHorizontalShadeBrush(slider));
+        lightTheme.AddDeferred("VerticalCenteredBalanceSliderStyleBackgroundBrush", _ => TemplateBrushes.CreateVerticalShadeBrush(slider));
+        lightTheme.AddDeferred("CenteredBalanceSliderNotchBrush", _ => TemplateBrushes.CreateShadesBlack20Brush2(slider));
+        lightTheme.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => TemplateBrushes.CreateLightGrayBrush(slider));
+        lightTheme.AddDeferred("CenteredBalanceSliderThumbOuterBorderBackgroundDisabledBrush", _ => TemplateBrushes.CreateBrandWhiteBrush2(slider));
+        lightTheme.AddDeferred("CenteredBalanceSliderThumbInnerBorderBackgroundDisabledBrush", _ => TemplateBrushes.CreateAccentTintBrush(slider));
         // This key is spelled the same way in both themes; a template lookup must match it
         // character for character or the brush comes back unresolved.
-        lightTheme.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", BuildLightThumbInnerBorderBorderDisabledBrush);
-        lightTheme.AddDeferred("SliderThumbCoreBorderDisabledBrush", BuildLightThumbCoreBorderDisabledBrush);
+        lightTheme.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => TemplateBrushes.CreatePaleGrayBrush(slider));
+        lightTheme.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => TemplateBrushes.CreateShadesBlack40TintBrush(slider));
         // The light and dark dictionaries must hold the same keys. A key present in only one
         // leaves that brush unresolved while the other theme is active.
         resources.ThemeDictionaries.Add(ThemeVariant.Light, lightTheme);
 
         var darkTheme = new ResourceDictionary();
         ((IThemeVariantProvider)darkTheme).Key = ThemeVariant.Dark;
-        darkTheme.AddDeferred("SliderThumbOuterBorderBorderBrush", BuildDarkThumbOuterBorderBorderBrush);
-        darkTheme.AddDeferred("SliderThumbInnerBorderBorderBrush", BuildDarkThumbInnerBorderBorderBrush);
-        darkTheme.AddDeferred("SliderThumbCoreBorderBrush", BuildDarkThumbCoreBorderBrush);
-        darkTheme.AddDeferred("CenteredBalanceSliderTrackBorderBrush", BuildDarkTrackBorderBrush);
-        darkTheme.AddDeferred("CenteredBalanceSliderTrackBackgroundBrush", BuildDarkTrackBackgroundBrush);
-        darkTheme.AddDeferred("CenteredBalanceSliderProgressBorderBrush", BuildDarkProgressBorderBrush);
-        darkTheme.AddDeferred("CenteredBalanceSliderStyleBackgroundBrush", BuildDarkStyleBackgroundBrush);
-        darkTheme.AddDeferred("VerticalCenteredBalanceSliderStyleBackgroundBrush", BuildDarkVerticalStyleBackgroundBrush);
-        darkTheme.AddDeferred("CenteredBalanceSliderNotchBrush", BuildDarkNotchBrush);
-        darkTheme.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", BuildDarkThumbOuterBorderBorderDisabledBrush);
-        darkTheme.AddDeferred("CenteredBalanceSliderThumbOuterBorderBackgroundDisabledBrush", BuildDarkThumbOuterBorderBackgroundDisabledBrush);
-        darkTheme.AddDeferred("CenteredBalanceSliderThumbInnerBorderBackgroundDisabledBrush", BuildDarkThumbInnerBorderBackgroundDisabledBrush);
-        darkTheme.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", BuildDarkThumbInnerBorderBorderDisabledBrush);
-        darkTheme.AddDeferred("SliderThumbCoreBorderDisabledBrush", BuildDarkThumbCoreBorderDisabledBrush);
+        darkTheme.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => TemplateBrushes.CreateShadesBlack40Brush2(slider));
+        darkTheme.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => TemplateBrushes.CreateBrandWhiteBrush3(slider));
+        darkTheme.AddDeferred("SliderThumbCoreBorderBrush", _ => TemplateBrushes.CreateShadesBlack30Brush(slider));
+        darkTheme.AddDeferred("CenteredBalanceSliderTrackBorderBrush", _ => TemplateBrushes.CreateShadesWhite20Brush2(slider));
+        darkTheme.AddDeferred("CenteredBalanceSliderTrackBackgroundBrush", _ => TemplateBrushes.CreateShadesWhite10Brush(slider));
+        darkTheme.AddDeferred("CenteredBalanceSliderProgressBorderBrush", _ => TemplateBrushes.CreateShadesWhite20Brush3(slider));
+        darkTheme.AddDeferred("CenteredBalanceSliderStyleBackgroundBrush", _ => TemplateBrushes.CreateHorizontalShadeBrush2(slider));
+        darkTheme.AddDeferred("VerticalCenteredBalanceSliderStyleBackgroundBrush", _ => TemplateBrushes.CreateVerticalShadeBrush2(slider));
+        darkTheme.AddDeferred("CenteredBalanceSliderNotchBrush", _ => TemplateBrushes.CreateShadesWhite20Brush4(slider));
+        darkTheme.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => TemplateBrushes.CreateLightGrayBrush(slider));
+        darkTheme.AddDeferred("CenteredBalanceSliderThumbOuterBorderBackgroundDisabledBrush", _ => TemplateBrushes.CreateBrandWhiteBrush2(slider));
+        darkTheme.AddDeferred("CenteredBalanceSliderThumbInnerBorderBackgroundDisabledBrush", _ => TemplateBrushes.CreateAccentTintBrush(slider));
+        darkTheme.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => TemplateBrushes.CreatePaleGrayBrush(slider));
+        darkTheme.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => TemplateBrushes.CreateShadesBlack40TintBrush(slider));
         resources.ThemeDictionaries.Add(ThemeVariant.Dark, darkTheme);
 
         // Shared sizes below sit outside the theme dictionaries, so they are the same in light and
@@ -88,11 +88,11 @@ public partial class CenteredBalanceSlider : Slider
         resources.Add("SliderVerticalThumbHeight", 22d);
         // Repeat-button and thumb themes are also deferred; the templates look them up by these
         // keys.
-        resources.AddDeferred("HadoukenSliderLeftRepeatButton", BuildLeftRepeatButtonTheme);
-        resources.AddDeferred("HadoukenSliderRightRepeatButton", BuildRightRepeatButtonTheme);
-        resources.AddDeferred("HadoukenSliderTopRepeatButton", BuildTopRepeatButtonTheme);
-        resources.AddDeferred("HadoukenSliderBottomRepeatButton", BuildBottomRepeatButtonTheme);
-        resources.AddDeferred("HadoukenSliderThumbTheme", BuildThumbTheme);
+        resources.AddDeferred("HadoukenSliderLeftRepeatButton", _ => BuildExtendedTrackButtonTheme());
+        resources.AddDeferred("HadoukenSliderRightRepeatButton", _ => BuildExtendedTrackButtonTheme());
+        resources.AddDeferred("HadoukenSliderTopRepeatButton", _ => BuildPlainTrackButtonTheme());
+        resources.AddDeferred("HadoukenSliderBottomRepeatButton", _ => BuildPlainTrackButtonTheme());
+        resources.AddDeferred("HadoukenSliderThumbTheme", _ => BuildThumbTheme(serviceProvider));
         slider.Resources = resources;
 
         // Applies to every ToolTip inside this slider, which includes the thumb tooltip that shows

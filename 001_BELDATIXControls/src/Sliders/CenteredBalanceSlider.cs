@@ -1,4 +1,5 @@
 using Avalonia;
+using Avalonia.Markup.Xaml.XamlIl.Runtime;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Input;
@@ -91,6 +92,9 @@ public partial class CenteredBalanceSlider : Slider
 	/// </summary>
 	public CenteredBalanceSlider()
 	{
+		// The code-built resources, styles and theme go first, so the markup's own resources are
+		// added to them.
+		Populate(XamlIlRuntimeHelpers.CreateRootServiceProviderV2(), this);
 		this.InitializeComponent();
 		// The tip is set at construction so it already shows the starting Value before any change
 		// event fires.

@@ -20,7 +20,11 @@ namespace BELDATIX.Controls.Sliders
     
     public partial class ColorSlider : Slider
     {
-        public ColorSlider() => InitializeComponent();
+        public ColorSlider()
+        {
+            InitializeLayout();
+            InitializeComponent();
+        }
         public ColorSlider(global::System.IServiceProvider serviceProvider) => InitializeComponent(serviceProvider);
         
         private void InitializeComponent()

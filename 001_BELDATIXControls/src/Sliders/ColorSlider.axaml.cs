@@ -3,6 +3,7 @@ using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Templates;
 using Avalonia.Markup.Xaml.MarkupExtensions;
+using Avalonia.Markup.Xaml.XamlIl.Runtime;
 using Avalonia.Metadata;
 using Avalonia.Styling;
 
@@ -21,25 +22,26 @@ namespace BELDATIX.Controls.Sliders
             MinHeight = 20;
             MinWidth = 120;
 
+            var brushes = CreateResourceBrushes();
             var resources = new ResourceDictionary();
 
             var lightResources = new ResourceDictionary();
             // AddDeferred stores a factory instead of a brush. Each factory runs only when its key
-            // is first requested, so brushes that no template asks for are never built.
-            lightResources.AddDeferred("SliderColorBarBorderBrush", BuildLightSliderColorBarBorderBrush);
-            lightResources.AddDeferred("SliderThumbOuterBorderBorderBrush", BuildLightSliderThumbOuterBorderBorderBrush);
-            lightResources.AddDeferred("SliderThumbInnerBorderBorderBrush", BuildLightSliderThumbInnerBorderBorderBrush);
-            lightResources.AddDeferred("SliderThumbCoreBorderBrush", BuildLightSliderThumbCoreBorderBrush);
-            lightResources.AddDeferred("IncreaseButtonBorderBrush", BuildLightIncreaseButtonBorderBrush);
-            lightResources.AddDeferred("IncreaseButtonBackgroundBrush", BuildLightIncreaseButtonBackgroundBrush);
-            lightResources.AddDeferred("VerticalIncreaseButtonBackgroundBrush", BuildLightVerticalIncreaseButtonBackgroundBrush);
-            lightResources.AddDeferred("DecreaseButtonBorderBrush", BuildLightDecreaseButtonBorderBrush);
-            lightResources.AddDeferred("RepeatButtonDisabledBorderBrush", BuildLightRepeatButtonDisabledBorderBrush);
-            lightResources.AddDeferred("RepeatButtonDisabledBackgroundBrush", BuildLightRepeatButtonDisabledBackgroundBrush);
-            lightResources.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", BuildLightSliderThumbOuterBorderBorderDisabledBrush);
-            lightResources.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", BuildLightSliderThumbOuterBorderBackgroundDisabledBrush);
-            lightResources.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", BuildLightSliderThumbInnerBorderBorderDisabledBrush);
-            lightResources.AddDeferred("SliderThumbCoreBorderDisabledBrush", BuildLightSliderThumbCoreBorderDisabledBrush);
+            // is first requested.
+            lightResources.AddDeferred("SliderColorBarBorderBrush", _ => brushes[0]);
+            lightResources.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => brushes[1]);
+            lightResources.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => brushes[2]);
+            lightResources.AddDeferred("SliderThumbCoreBorderBrush", _ => brushes[3]);
+            lightResources.AddDeferred("IncreaseButtonBorderBrush", _ => brushes[4]);
+            lightResources.AddDeferred("IncreaseButtonBackgroundBrush", _ => brushes[5]);
+            lightResources.AddDeferred("VerticalIncreaseButtonBackgroundBrush", _ => brushes[6]);
+            lightResources.AddDeferred("DecreaseButtonBorderBrush", _ => brushes[7]);
+            lightResources.AddDeferred("RepeatButtonDisabledBorderBrush", _ => brushes[8]);
+            lightResources.AddDeferred("RepeatButtonDisabledBackgroundBrush", _ => brushes[9]);
+            lightResources.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => brushes[10]);
+            lightResources.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", _ => brushes[11]);
+            lightResources.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => brushes[11]);
+            lightResources.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => brushes[11]);
             // Theme dictionaries are picked by the control's actual theme variant. A switch
             // between Light and Dark swaps every brush in this set without rebuilding the
             // templates. A key that appears in only one variant falls through to ancestor
@@ -49,20 +51,20 @@ namespace BELDATIX.Controls.Sliders
             var darkResources = new ResourceDictionary();
             // The keys must match the light set one for one, so that each lookup finds an entry in
             // both variants.
-            darkResources.AddDeferred("SliderColorBarBorderBrush", BuildDarkSliderColorBarBorderBrush);
-            darkResources.AddDeferred("SliderThumbOuterBorderBorderBrush", BuildDarkSliderThumbOuterBorderBorderBrush);
-            darkResources.AddDeferred("SliderThumbInnerBorderBorderBrush", BuildDarkSliderThumbInnerBorderBorderBrush);
-            darkResources.AddDeferred("SliderThumbCoreBorderBrush", BuildDarkSliderThumbCoreBorderBrush);
-            darkResources.AddDeferred("IncreaseButtonBorderBrush", BuildDarkIncreaseButtonBorderBrush);
-            darkResources.AddDeferred("IncreaseButtonBackgroundBrush", BuildDarkIncreaseButtonBackgroundBrush);
-            darkResources.AddDeferred("VerticalIncreaseButtonBackgroundBrush", BuildDarkVerticalIncreaseButtonBackgroundBrush);
-            darkResources.AddDeferred("DecreaseButtonBorderBrush", BuildDarkDecreaseButtonBorderBrush);
-            darkResources.AddDeferred("RepeatButtonDisabledBorderBrush", BuildDarkRepeatButtonDisabledBorderBrush);
-            darkResources.AddDeferred("RepeatButtonDisabledBackgroundBrush", BuildDarkRepeatButtonDisabledBackgroundBrush);
-            darkResources.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", BuildDarkSliderThumbOuterBorderBorderDisabledBrush);
-            darkResources.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", BuildDarkSliderThumbOuterBorderBackgroundDisabledBrush);
-            darkResources.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", BuildDarkSliderThumbInnerBorderBorderDisabledBrush);
-            darkResources.AddDeferred("SliderThumbCoreBorderDisabledBrush", BuildDarkSliderThumbCoreBorderDisabledBrush);
+            darkResources.AddDeferred("SliderColorBarBorderBrush", _ => brushes[12]);
+            darkResources.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => brushes[13]);
+            darkResources.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => brushes[14]);
+            darkResources.AddDeferred("SliderThumbCoreBorderBrush", _ => brushes[15]);
+            darkResources.AddDeferred("IncreaseButtonBorderBrush", _ => brushes[16]);
+            darkResources.AddDeferred("IncreaseButtonBackgroundBrush", _ => brushes[17]);
+            darkResources.AddDeferred("VerticalIncreaseButtonBackgroundBrush", _ => brushes[18]);
+            darkResources.AddDeferred("DecreaseButtonBorderBrush", _ => brushes[19]);
+            darkResources.AddDeferred("RepeatButtonDisabledBorderBrush", _ => brushes[8]);
+            darkResources.AddDeferred("RepeatButtonDisabledBackgroundBrush", _ => brushes[9]);
+            darkResources.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => brushes[10]);
+            darkResources.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", _ => brushes[11]);
+            darkResources.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => brushes[11]);
+            darkResources.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => brushes[11]);
             resources.ThemeDictionaries.Add(ThemeVariant.Dark, darkResources);
 
             // This leaves 4 pixels of space below the header and none on the other sides.
@@ -81,11 +83,11 @@ namespace BELDATIX.Controls.Sliders
             resources.Add("SliderVerticalThumbHeight", 20d);
             // The repeat-button and thumb themes are deferred in the same way as the brushes, so
             // each is built the first time a template looks up its key.
-            resources.AddDeferred("HadoukenSliderLeftRepeatButton", BuildLeftRepeatButtonTheme);
-            resources.AddDeferred("HadoukenSliderRightRepeatButton", BuildRightRepeatButtonTheme);
-            resources.AddDeferred("HadoukenSliderTopRepeatButton", BuildTopRepeatButtonTheme);
-            resources.AddDeferred("HadoukenSliderBottomRepeatButton", BuildBottomRepeatButtonTheme);
-            resources.AddDeferred("HadoukenSliderThumbTheme", BuildThumbTheme);
+            resources.AddDeferred("HadoukenSliderLeftRepeatButton", _ => BuildExtendedTrackButtonTheme());
+            resources.AddDeferred("HadoukenSliderRightRepeatButton", _ => BuildExtendedTrackButtonTheme());
+            resources.AddDeferred("HadoukenSliderTopRepeatButton", _ => BuildPlainTrackButtonTheme());
+            resources.AddDeferred("HadoukenSliderBottomRepeatButton", _ => BuildPlainTrackButtonTheme());
+            resources.AddDeferred("HadoukenSliderThumbTheme", _ => BuildThumbTheme(XamlIlRuntimeHelpers.CreateRootServiceProviderV2()));
             // The dictionary is assigned before the control theme is built, so every
             // DynamicResource lookup in the templates and styles below can resolve from this
             // instance's own Resources. Keys not found here are looked up further up the logical

@@ -67,14 +67,14 @@ namespace BELDATIX.Controls.Sliders
             return theme;
         }
 
-        private static ControlTheme BuildExtendedTrackButtonTheme()
+        protected static ControlTheme BuildExtendedTrackButtonTheme()
         {
             // Negative top and bottom margins grow the focus target 10 units beyond the button on
             // each side, enlarging the clickable area around a thin horizontal track.
             return BuildTrackButtonTheme(new Thickness(0, -10, 0, -10));
         }
 
-        private static ControlTheme BuildPlainTrackButtonTheme()
+        protected static ControlTheme BuildPlainTrackButtonTheme()
         {
             return BuildTrackButtonTheme(new Thickness(0, 0, 0, 0));
         }

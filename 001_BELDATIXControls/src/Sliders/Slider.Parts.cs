@@ -163,12 +163,15 @@ namespace BELDATIX.Controls.Sliders
         /// <summary>
         /// The thumb's tool tip shows its content in a value bubble pointing down at the thumb.
         /// </summary>
-        private static object? BuildToolTipTemplate(IServiceProvider? _)
+        protected static object? BuildToolTipTemplate(IServiceProvider? _) =>
+            new TemplateResult<Control>(BuildToolTipTemplate(null!, new NameScope()), new NameScope());
+
+        protected static Control BuildToolTipTemplate(ToolTip _, INameScope __)
         {
             var popup = new ValuePopup();
             popup.SetValue(ValuePopup.ArrowPositionProperty, ArrowPosition.Bottom, BindingPriority.Template);
             popup.Bind(ValuePopup.ValueProperty, new ReflectionBinding("."));
-            return new TemplateResult<Control>(popup, new NameScope());
+            return popup;
         }
     }
 }

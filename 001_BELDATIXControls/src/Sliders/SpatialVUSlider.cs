@@ -1,5 +1,7 @@
 using System;
 using Avalonia;
+using Avalonia.Controls.Templates;
+using Avalonia.Markup.Xaml.XamlIl.Runtime;
 using Avalonia.Automation.Peers;
 using Avalonia.Controls.Automation.Peers;
 using Avalonia.Controls;
@@ -94,46 +96,47 @@ public partial class SpatialVUSlider : Slider
 
     private static ResourceDictionary CreateResources()
     {
+        var services = XamlIlRuntimeHelpers.CreateRootServiceProviderV2();
         var resources = new ResourceDictionary();
 
         var light = new ResourceDictionary();
         ((IThemeVariantProvider)light).Key = ThemeVariant.Light;
         // AddDeferred runs each builder only on the first lookup of its key, so unused brushes are
         // never created.
-        light.AddDeferred("SliderThumbOuterBorderBorderBrush", XamlClosure_71.Build_1);
-        light.AddDeferred("SliderThumbInnerBorderBorderBrush", XamlClosure_71.Build_2);
-        light.AddDeferred("SliderThumbCoreBorderBrush", XamlClosure_71.Build_3);
-        light.AddDeferred("SliderTrackBorderBrush", XamlClosure_71.Build_4);
-        light.AddDeferred("SliderTrackBackgroundBrush", XamlClosure_71.Build_5);
-        light.AddDeferred("SliderProgressBorderBrush", XamlClosure_71.Build_6);
-        light.AddDeferred("SliderStyleBackgroundBrush", XamlClosure_71.Build_7);
-        light.AddDeferred("VerticalSliderStyleBackgroundBrush", XamlClosure_71.Build_8);
-        light.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", XamlClosure_71.Build_9);
-        light.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", XamlClosure_71.Build_10);
-        light.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", XamlClosure_71.Build_11);
-        light.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", XamlClosure_71.Build_12);
-        light.AddDeferred("SliderThumbCoreBorderDisabledBrush", XamlClosure_71.Build_13);
-        light.AddDeferred("SliderGainLabelForeground", XamlClosure_71.Build_14);
+        light.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => XamlClosure_71.Build_1(services));
+        light.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => XamlClosure_71.Build_2(services));
+        light.AddDeferred("SliderThumbCoreBorderBrush", _ => XamlClosure_71.Build_3(services));
+        light.AddDeferred("SliderTrackBorderBrush", _ => XamlClosure_71.Build_4(services));
+        light.AddDeferred("SliderTrackBackgroundBrush", _ => XamlClosure_71.Build_5(services));
+        light.AddDeferred("SliderProgressBorderBrush", _ => XamlClosure_71.Build_6(services));
+        light.AddDeferred("SliderStyleBackgroundBrush", _ => XamlClosure_71.Build_7(services));
+        light.AddDeferred("VerticalSliderStyleBackgroundBrush", _ => XamlClosure_71.Build_8(services));
+        light.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => XamlClosure_71.Build_9(services));
+        light.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", _ => XamlClosure_71.Build_10(services));
+        light.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", _ => XamlClosure_71.Build_11(services));
+        light.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => XamlClosure_71.Build_12(services));
+        light.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => XamlClosure_71.Build_13(services));
+        light.AddDeferred("SliderGainLabelForeground", _ => XamlClosure_71.Build_14(services));
         resources.ThemeDictionaries.Add(ThemeVariant.Light, light);
 
         var dark = new ResourceDictionary();
         ((IThemeVariantProvider)dark).Key = ThemeVariant.Dark;
         // The dark set must use the same keys as the light set, or a Dynamic lookup falls back
         // elsewhere when the theme flips.
-        dark.AddDeferred("SliderThumbOuterBorderBorderBrush", XamlClosure_71.Build_15);
-        dark.AddDeferred("SliderThumbInnerBorderBorderBrush", XamlClosure_71.Build_16);
-        dark.AddDeferred("SliderThumbCoreBorderBrush", XamlClosure_71.Build_17);
-        dark.AddDeferred("SliderTrackBorderBrush", XamlClosure_71.Build_18);
-        dark.AddDeferred("SliderTrackBackgroundBrush", XamlClosure_71.Build_19);
-        dark.AddDeferred("SliderProgressBorderBrush", XamlClosure_71.Build_20);
-        dark.AddDeferred("SliderStyleBackgroundBrush", XamlClosure_71.Build_21);
-        dark.AddDeferred("VerticalSliderStyleBackgroundBrush", XamlClosure_71.Build_22);
-        dark.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", XamlClosure_71.Build_23);
-        dark.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", XamlClosure_71.Build_24);
-        dark.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", XamlClosure_71.Build_25);
-        dark.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", XamlClosure_71.Build_26);
-        dark.AddDeferred("SliderThumbCoreBorderDisabledBrush", XamlClosure_71.Build_27);
-        dark.AddDeferred("SliderGainLabelForeground", XamlClosure_71.Build_28);
+        dark.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => XamlClosure_71.Build_15(services));
+        dark.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => XamlClosure_71.Build_16(services));
+        dark.AddDeferred("SliderThumbCoreBorderBrush", _ => XamlClosure_71.Build_17(services));
+        dark.AddDeferred("SliderTrackBorderBrush", _ => XamlClosure_71.Build_18(services));
+        dark.AddDeferred("SliderTrackBackgroundBrush", _ => XamlClosure_71.Build_19(services));
+        dark.AddDeferred("SliderProgressBorderBrush", _ => XamlClosure_71.Build_20(services));
+        dark.AddDeferred("SliderStyleBackgroundBrush", _ => XamlClosure_71.Build_21(services));
+        dark.AddDeferred("VerticalSliderStyleBackgroundBrush", _ => XamlClosure_71.Build_22(services));
+        dark.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => XamlClosure_71.Build_23(services));
+        dark.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", _ => XamlClosure_71.Build_24(services));
+        dark.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", _ => XamlClosure_71.Build_25(services));
+        dark.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => XamlClosure_71.Build_26(services));
+        dark.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => XamlClosure_71.Build_27(services));
+        dark.AddDeferred("SliderGainLabelForeground", _ => XamlClosure_71.Build_28(services));
         resources.ThemeDictionaries.Add(ThemeVariant.Dark, dark);
 
         resources.Add("SliderTopHeaderMargin", new Thickness(0, 0, 0, 4));
@@ -151,11 +154,11 @@ public partial class SpatialVUSlider : Slider
         resources.Add("SliderVerticalThumbWidth", 22d);
         resources.Add("SliderVerticalThumbHeight", 22d);
 
-        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderLeftRepeatButton, XamlClosure_71.Build_29);
-        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderRightRepeatButton, XamlClosure_71.Build_31);
-        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderTopRepeatButton, XamlClosure_71.Build_33);
-        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderBottomRepeatButton, XamlClosure_71.Build_35);
-        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderThumbTheme, XamlClosure_71.Build_37);
+        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderLeftRepeatButton, _ => XamlClosure_71.Build_29(services));
+        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderRightRepeatButton, _ => XamlClosure_71.Build_31(services));
+        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderTopRepeatButton, _ => XamlClosure_71.Build_33(services));
+        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderBottomRepeatButton, _ => XamlClosure_71.Build_35(services));
+        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderThumbTheme, _ => XamlClosure_71.Build_37(services));
 
         return resources;
     }
@@ -180,7 +183,7 @@ public partial class SpatialVUSlider : Slider
             {
                 new Setter(MinWidthProperty, 68d),
                 new Setter(MinHeightProperty, 100d),
-                new Setter(TemplateProperty, CreateTemplate(XamlClosure_71.Build_40)),
+                new Setter(TemplateProperty, new FuncControlTemplate<SpatialVUSlider>(TemplateBuilder.BuildSliderTemplate)),
             }
         });
 

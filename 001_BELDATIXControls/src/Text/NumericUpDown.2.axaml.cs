@@ -153,7 +153,7 @@ public partial class NumericUpDown : Avalonia.Controls.NumericUpDown
                             // fill.
                             Setters =
                             {
-                                new Setter(TemplatedControl.BackgroundProperty, StaticResource(serviceProvider, "TouchableTransaprent")),
+                                new Setter(TemplatedControl.BackgroundProperty, CreateTouchableTransparentBrush(serviceProvider)),
                             },
                         },
                         new Style(x => x.Nesting().Template().OfType<RepeatButton>().Descendant().OfType<ContentPresenter>().Descendant().OfType<ThemedSvg>())
@@ -167,7 +167,7 @@ public partial class NumericUpDown : Avalonia.Controls.NumericUpDown
                         {
                             Setters =
                             {
-                                new Setter(ContentPresenter.BackgroundProperty, StaticResource(serviceProvider, "TouchableTransaprent")),
+                                new Setter(ContentPresenter.BackgroundProperty, CreateTouchableTransparentBrush(serviceProvider)),
                             },
                         },
                     },

@@ -1,4 +1,5 @@
 using Avalonia;
+using Avalonia.Markup.Xaml.XamlIl.Runtime;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Markup.Xaml.MarkupExtensions;
@@ -99,10 +100,13 @@ public partial class NumericUpDown : Avalonia.Controls.NumericUpDown
         dark["RepeatButtonIconCssPressed"] = "\n                        .outlined { stroke: #F9F9F9; }\n                        .filled { fill: #F9F9F9; }\n                    ";
         resources.ThemeDictionaries[ThemeVariant.Dark] = dark;
 
+        resources["NumericUpDownButtonSpinner"] = CreateButtonSpinnerTheme(XamlIlRuntimeHelpers.CreateRootServiceProviderV2());
+        resources["NumericUpDownTextBox"] = new ControlTheme(typeof(TextBox)) { Setters = { new Setter(TemplateProperty, TextBoxTemplate) } };
         Resources = resources;
 
         var style = new Style(x => x.OfType<NumericUpDown>());
         style.Setters.Add(new Setter(TextAlignmentProperty, TextAlignment.Center));
+        style.Setters.Add(new Setter(TemplateProperty, SpinnerTemplate));
 
         var disabled = new Style(x => x.Nesting().Class(":disabled"));
 

@@ -85,8 +85,8 @@ namespace BELDATIX.Controls.Text {
                 increaseButton.Bind(InputElement.IsTabStopProperty, new TemplateBinding(InputElement.IsTabStopProperty).ProvideValue());
                 // Both buttons use the same theme and brush resources; if a key is missing or has
                 // another type, the "as" cast yields null rather than throwing.
-                increaseButton.SetValue(StyledElement.ThemeProperty, ResolveStaticResource("NumericUpDownRepeatButton", StyledElement.ThemeProperty) as ControlTheme, BindingPriority.Template);
-                increaseButton.SetValue(TemplatedControl.BackgroundProperty, ResolveStaticResource("TouchableTransaprent", TemplatedControl.BackgroundProperty) as IBrush, BindingPriority.Template);
+                increaseButton.SetValue(StyledElement.ThemeProperty, CreateRepeatButtonTheme(param) as ControlTheme, BindingPriority.Template);
+                increaseButton.SetValue(TemplatedControl.BackgroundProperty, CreateTouchableTransparentBrush(param) as IBrush, BindingPriority.Template);
                 increaseButton.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Stretch, BindingPriority.Template);
                 increaseButton.SetValue(ContentControl.VerticalContentAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
                 // This attached property only has an effect inside a RelativePanel; here the
@@ -112,8 +112,8 @@ namespace BELDATIX.Controls.Text {
                 decreaseButton.Name = "PART_DecreaseButton";
                 nameScope.Register("PART_DecreaseButton", decreaseButton);
                 decreaseButton.Bind(InputElement.IsTabStopProperty, new TemplateBinding(InputElement.IsTabStopProperty).ProvideValue());
-                decreaseButton.SetValue(StyledElement.ThemeProperty, ResolveStaticResource("NumericUpDownRepeatButton", StyledElement.ThemeProperty) as ControlTheme, BindingPriority.Template);
-                decreaseButton.SetValue(TemplatedControl.BackgroundProperty, ResolveStaticResource("TouchableTransaprent", TemplatedControl.BackgroundProperty) as IBrush, BindingPriority.Template);
+                decreaseButton.SetValue(StyledElement.ThemeProperty, CreateRepeatButtonTheme(param) as ControlTheme, BindingPriority.Template);
+                decreaseButton.SetValue(TemplatedControl.BackgroundProperty, CreateTouchableTransparentBrush(param) as IBrush, BindingPriority.Template);
                 decreaseButton.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Stretch, BindingPriority.Template);
                 decreaseButton.SetValue(ContentControl.VerticalContentAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
                 decreaseButton.SetValue(Layoutable.MinWidthProperty, 16d, BindingPriority.Template);

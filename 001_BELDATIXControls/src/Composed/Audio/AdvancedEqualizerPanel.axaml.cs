@@ -53,43 +53,44 @@ public partial class AdvancedEqualizerPanel : UserControl
         panel.MaxHeight = 550;
         panel.MinHeight = 420;
 
+        var brushes = panel.CreateResourceBrushes();
         var resources = new ResourceDictionary();
 
         // Light and dark dictionaries must define the same keys, because any key missing from the
         // active variant falls back to outer resources or stays unset.
         var light = new ResourceDictionary();
         ((IThemeVariantProvider)light).Key = ThemeVariant.Light;
-        light.AddDeferred("GraphRefPillForegroundBrush", XamlClosure_13.Build_1);
-        light.AddDeferred("GraphRefPillBackgroundBrush", XamlClosure_13.Build_2);
-        light.AddDeferred("SliderPanelBorderBrush", XamlClosure_13.Build_3);
-        light.AddDeferred("SliderPanelBackgroundBrush", XamlClosure_13.Build_4);
-        light.AddDeferred("ParametersBorderBrush", XamlClosure_13.Build_5);
-        light.AddDeferred("ParametersBackgroundBrush", XamlClosure_13.Build_6);
-        light.AddDeferred("ParametersLabelForegroundBrush", XamlClosure_13.Build_7);
-        light.AddDeferred("LabelForegroundBrush", XamlClosure_13.Build_8);
-        light.AddDeferred("TitleForegroundBrush", XamlClosure_13.Build_9);
-        light.AddDeferred("BalanceSliderTickBrush", XamlClosure_13.Build_10);
-        light.AddDeferred("DividerBackgroundBrush", XamlClosure_13.Build_11);
-        light.AddDeferred("FilterTypeListItemBackgroundBrushHover", XamlClosure_13.Build_12);
-        light.AddDeferred("FilterTypeListItemBackgroundBrushSelected", XamlClosure_13.Build_13);
+        light.AddDeferred("GraphRefPillForegroundBrush", _ => brushes[0]);
+        light.AddDeferred("GraphRefPillBackgroundBrush", _ => brushes[1]);
+        light.AddDeferred("SliderPanelBorderBrush", _ => brushes[2]);
+        light.AddDeferred("SliderPanelBackgroundBrush", _ => brushes[3]);
+        light.AddDeferred("ParametersBorderBrush", _ => brushes[4]);
+        light.AddDeferred("ParametersBackgroundBrush", _ => brushes[5]);
+        light.AddDeferred("ParametersLabelForegroundBrush", _ => brushes[6]);
+        light.AddDeferred("LabelForegroundBrush", _ => brushes[7]);
+        light.AddDeferred("TitleForegroundBrush", _ => brushes[8]);
+        light.AddDeferred("BalanceSliderTickBrush", _ => brushes[9]);
+        light.AddDeferred("DividerBackgroundBrush", _ => brushes[10]);
+        light.AddDeferred("FilterTypeListItemBackgroundBrushHover", _ => brushes[11]);
+        light.AddDeferred("FilterTypeListItemBackgroundBrushSelected", _ => brushes[12]);
         resources.ThemeDictionaries.Add(ThemeVariant.Light, light);
 
         // The dark set has no ParametersBackgroundBrush, so in dark mode that brush resolves from
         // outer resources.
         var dark = new ResourceDictionary();
         ((IThemeVariantProvider)dark).Key = ThemeVariant.Dark;
-        dark.AddDeferred("GraphRefPillForegroundBrush", XamlClosure_13.Build_14);
-        dark.AddDeferred("GraphRefPillBackgroundBrush", XamlClosure_13.Build_15);
-        dark.AddDeferred("SliderPanelBorderBrush", XamlClosure_13.Build_16);
-        dark.AddDeferred("SliderPanelBackgroundBrush", XamlClosure_13.Build_17);
-        dark.AddDeferred("ParametersBorderBrush", XamlClosure_13.Build_18);
-        dark.AddDeferred("ParametersLabelForegroundBrush", XamlClosure_13.Build_19);
-        dark.AddDeferred("LabelForegroundBrush", XamlClosure_13.Build_20);
-        dark.AddDeferred("TitleForegroundBrush", XamlClosure_13.Build_21);
-        dark.AddDeferred("BalanceSliderTickBrush", XamlClosure_13.Build_22);
-        dark.AddDeferred("DividerBackgroundBrush", XamlClosure_13.Build_23);
-        dark.AddDeferred("FilterTypeListItemBackgroundBrushHover", XamlClosure_13.Build_24);
-        dark.AddDeferred("FilterTypeListItemBackgroundBrushSelected", XamlClosure_13.Build_25);
+        dark.AddDeferred("GraphRefPillForegroundBrush", _ => brushes[13]);
+        dark.AddDeferred("GraphRefPillBackgroundBrush", _ => brushes[14]);
+        dark.AddDeferred("SliderPanelBorderBrush", _ => brushes[15]);
+        dark.AddDeferred("SliderPanelBackgroundBrush", _ => brushes[16]);
+        dark.AddDeferred("ParametersBorderBrush", _ => brushes[17]);
+        dark.AddDeferred("ParametersLabelForegroundBrush", _ => brushes[18]);
+        dark.AddDeferred("LabelForegroundBrush", _ => brushes[19]);
+        dark.AddDeferred("TitleForegroundBrush", _ => brushes[20]);
+        dark.AddDeferred("BalanceSliderTickBrush", _ => brushes[21]);
+        dark.AddDeferred("DividerBackgroundBrush", _ => brushes[22]);
+        dark.AddDeferred("FilterTypeListItemBackgroundBrushHover", _ => brushes[23]);
+        dark.AddDeferred("FilterTypeListItemBackgroundBrushSelected", _ => ResourceFactory.CreateHighlightBrush(panel));
         resources.ThemeDictionaries.Add(ThemeVariant.Dark, dark);
 
         // Theme-independent entries; ToBrushConverter has to be here before the parameters border
