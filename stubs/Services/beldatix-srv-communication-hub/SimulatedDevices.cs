@@ -20,16 +20,16 @@ internal static class SimulatedDevices
     public static readonly List<SimulatedDevice> All =
     [
         Device(1001, "AlloyRise75", "Keyboard", "0A01", "0100",
-            a: ["Lights1", "Lights2", "Lights3", "Keys", "KeysSetting"], b: [], c: []),
+            a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported", "GeneralKeyAssignmentSupported", "MacroKeyAssignmentSupported"], b: [], c: []),
         Device(1002, "PulsefireHaste2", "Mouse", "0B01", "0100",
-            a: ["Lights1", "Lights2", "Lights3", "Keys", "KeysSetting", "MotionSensor"], b: ["MotionSensor"], c: []),
+            a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported", "GeneralKeyAssignmentSupported", "MacroKeyAssignmentSupported", "DPISettingsSupported"], b: ["MouseSensorAdditionalFunctionsSupported"], c: []),
         Device(1003, "CloudIII", "Headset", "03CC", "0100",
-            a: [], b: ["AudioSetting"], c: []),
+            a: [], b: ["GeneralAudioSettingsSupported"], c: []),
         Device(1004, "QuadCast2S", "Microphone", "0D84", "0100",
-            a: ["Lights1", "Lights2", "Lights3"], b: ["AudioSetting"], c: []),
+            a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported"], b: ["GeneralAudioSettingsSupported"], c: []),
         // ClutchTalonConfiguration asks for primary firmware 24900 (0x6144) or later.
         Device(1005, "ClutchTalon", "Gamepad", "0C01", "6200",
-            a: ["Keys"], b: [], c: ["KeyCalibration"]),
+            a: ["GeneralKeyAssignmentSupported"], b: [], c: ["RapidTriggerSupported"]),
     ];
 
     /// <summary>

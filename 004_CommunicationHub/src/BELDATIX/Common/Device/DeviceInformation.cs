@@ -124,37 +124,37 @@ public class DeviceInformation {
             var supportFeatureAs = GetSupportFeatureA(communicationHubDeviceInfo);
 
             // Lights needs all three light flags and is never offered for a three-in-one child.
-            if (supportFeatureAs.Contains(CommunicationHub.SupportFeaturesA.Lights1) &&
-                supportFeatureAs.Contains(CommunicationHub.SupportFeaturesA.Lights2) &&
-                supportFeatureAs.Contains(CommunicationHub.SupportFeaturesA.Lights3) &&
+            if (supportFeatureAs.Contains(CommunicationHub.SupportFeaturesA.LEDBrightnessConfigSupported) &&
+                supportFeatureAs.Contains(CommunicationHub.SupportFeaturesA.LightingPresetModeSupported) &&
+                supportFeatureAs.Contains(CommunicationHub.SupportFeaturesA.LightingDirectModeSupported) &&
                 !communicationHubDeviceInfo.IsThreeInOneChild)
                 configFeatures.Add(ConfigFeature.Lights);
 
-            if (supportFeatureAs.Contains(CommunicationHub.SupportFeaturesA.Keys)) {
+            if (supportFeatureAs.Contains(CommunicationHub.SupportFeaturesA.GeneralKeyAssignmentSupported)) {
                 // On a gamepad the Keys flag alone gives Buttons; other categories also need
                 // KeysSetting to get Keys.
                 if (communicationHubDeviceInfo.Category == CommunicationHub.ProductCategory.Gamepad)
                     configFeatures.Add(ConfigFeature.Buttons);
-                else if (supportFeatureAs.Contains(CommunicationHub.SupportFeaturesA.KeysSetting))
+                else if (supportFeatureAs.Contains(CommunicationHub.SupportFeaturesA.MacroKeyAssignmentSupported))
                     configFeatures.Add(ConfigFeature.Keys);
             }
 
             var supportFeatureBs = GetSupportFeatureB(communicationHubDeviceInfo);
 
-            if (supportFeatureBs.Contains(CommunicationHub.SupportFeaturesB.AudioSetting))
+            if (supportFeatureBs.Contains(CommunicationHub.SupportFeaturesB.GeneralAudioSettingsSupported))
                 configFeatures.Add(ConfigFeature.Audios);
 
             // Sensor needs the motion flag in both the A and B sets.
-            if (supportFeatureAs.Contains(CommunicationHub.SupportFeaturesA.MotionSensor) &&
-                supportFeatureBs.Contains(CommunicationHub.SupportFeaturesB.MotionSensor))
+            if (supportFeatureAs.Contains(CommunicationHub.SupportFeaturesA.DPISettingsSupported) &&
+                supportFeatureBs.Contains(CommunicationHub.SupportFeaturesB.MouseSensorAdditionalFunctionsSupported))
                 configFeatures.Add(ConfigFeature.Sensor);
 
             var supportFeatureCs = GetSupportFeatureC(communicationHubDeviceInfo);
 
             // Either calibration flag adds Calibration; ClutchTalon gets it even without either
             // flag.
-            if (supportFeatureCs.Contains(CommunicationHub.SupportFeaturesC.KeyCalibration) ||
-                supportFeatureCs.Contains(CommunicationHub.SupportFeaturesC.KeyCalibrationTapInterval)) {
+            if (supportFeatureCs.Contains(CommunicationHub.SupportFeaturesC.RapidTriggerSupported) ||
+                supportFeatureCs.Contains(CommunicationHub.SupportFeaturesC.SOCDFeatureSupported)) {
                 configFeatures.Add(ConfigFeature.Calibration);
             } else if (communicationHubDeviceInfo.Product == CommunicationHub.Products.ClutchTalon &&
                      !configFeatures.Contains(ConfigFeature.Calibration)) {

@@ -24,12 +24,12 @@ public partial class LightPreset : ObservableObject
     [ObservableProperty] private ObservableCollection<ListItemInfo> _effects = [];
 
     [ObservableProperty] private ColorItem _colorItem = new(
-        colorType: ColorType.Gradient,
-        colorStopCollection: [
+        type: ColorType.Gradient,
+        colorStops: [
             new(Avalonia.Media.Colors.Red, 0),
             new(Avalonia.Media.Colors.Green, 0),
             new(Avalonia.Media.Colors.Blue, 0)
         ]);
 
-    [ObservableProperty] private SwatchGradientMode _swatchGradientMode = SwatchGradientMode.Element;
+    [ObservableProperty] private SwatchGradientMode _swatchGradientMode = SwatchGradientMode.PieChart;
 }
