@@ -25,4 +25,12 @@ namespace BELDATIX.Controls.Commons
             }
         }
     }
+
+    /// <summary>
+    /// The extension form of <see cref="Extension.GetBitmap"/>, for callers that write uri.GetBitmap().
+    /// </summary>
+    public static class UriExtension
+    {
+        public static Bitmap? GetBitmap(this Uri uri) => Extension.GetBitmap(uri);
+    }
 }

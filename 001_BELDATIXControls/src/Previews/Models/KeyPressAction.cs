@@ -10,4 +10,5 @@ public enum KeyPressAction
     Enable = 2,
     Disable = 3,
     Unselect = 4,
+    DoubleClick = 5,
 }
