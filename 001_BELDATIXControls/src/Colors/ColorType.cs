@@ -43,6 +43,11 @@ namespace BELDATIX.Controls.Colors
         /// <summary>
         /// Gradient
         /// </summary>
-        Gradient
+        Gradient,
+
+        /// <summary>
+        /// A single colour, no blend
+        /// </summary>
+        None
     }
 }

@@ -14,4 +14,5 @@ public interface ISensorRadioButtonsItem
   int X { get; set; }
   int Y { get; set; }
   int Default { get; set; }
+  string Description { get; set; }
 }

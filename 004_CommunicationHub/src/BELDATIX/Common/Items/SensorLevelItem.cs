@@ -15,6 +15,7 @@ public partial class SensorLevelItem : ObservableObject, ISensorRadioButtonsItem
     [ObservableProperty] private int _y;
     [ObservableProperty] private int _default;
     [ObservableProperty] private Color _color;
+    [ObservableProperty] private string _description = string.Empty;
 
     /// <summary>
     /// Parameter order differs from assignment order: d goes to Default and comes before x and y.
