@@ -180,7 +180,7 @@ public partial class Navigation
         return presenter;
     }
 
-    private static Control BuildProfileItemTemplate(object _, INameScope __) => CreateItem();
+    private Control BuildProfileItemTemplate(object item, INameScope _) => CreateNavigationItemTemplate().Build(item)!;
 
     private Control BuildDeviceItemTemplate(object _, INameScope __) => CreateDeviceEntry("mlDevices");
 
