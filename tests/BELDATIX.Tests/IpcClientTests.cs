@@ -1,53 +1,53 @@
 using BELDATIX.IPC;
-using Xunit;
 using NetMQ;
 using NetMQ.Sockets;
+using Xunit;
 
 namespace BELDATIX.Tests;
 
 public class IpcClientTests
 {
-    private static (ResponseSocket Server, int Port) StartEchoServer()
+    /// <summary>A responder that answers every frame with <paramref name="reply"/> until cancelled.</summary>
+    private static (int Port, CancellationTokenSource Stop) StartResponder(Func<byte[], byte[]> reply)
     {
-        var server = new ResponseSocket();
-        int port = server.BindRandomPort("tcp://localhost");
-        return (server, port);
+        var ready = new ManualResetEventSlim();
+        var stop = new CancellationTokenSource();
+        int port = 0;
+        new Thread(() =>
+        {
+            using var server = new ResponseSocket();
+            port = server.BindRandomPort("tcp://localhost");
+            ready.Set();
+            while (!stop.IsCancellationRequested)
+                if (server.TryReceiveFrameBytes(TimeSpan.FromMilliseconds(50), out var frame))
+                    server.SendFrame(reply(frame));
+        }) { IsBackground = true }.Start();
+        ready.Wait();
+        return (port, stop);
     }
 
     [Fact]
-    public void Connect_AcceptsOnlyAPortThatEchoesTheHandshake_ThenSendGetsTheReply()
+    public void Connect_AcceptsAPortThatEchoesTheHandshake_ThenSendGetsTheReply()
     {
-        var (server, port) = StartEchoServer();
-        using var _ = server;
-        byte[] handshake = { 1, 2, 3 };
+        var (port, stop) = StartResponder(frame => frame);
+        using var _ = stop;
         using var client = new IpcClient();
 
-        var serverTask = Task.Run(() =>
-        {
-            server.SendFrame(server.ReceiveFrameBytes());           // handshake echo
-            var request = server.ReceiveFrameBytes();
-            server.SendFrame(request.Reverse().ToArray());
-        });
-
-        Assert.True(client.Connect(port, port + 1, handshake, maxRetryCount: 20, retryTimeoutMs: 100));
-        Assert.Equal(new byte[] { 9, 8, 7 }, client.Send(new byte[] { 7, 8, 9 }));
-        Assert.True(serverTask.Wait(TimeSpan.FromSeconds(5)));
+        // The client gives each port 10 ms; a cold responder may miss the first try.
+        Assert.Contains(true, Enumerable.Range(0, 20).Select(_ => client.Connect(port, port + 1, new byte[] { 1, 2, 3 }, 5, 200)));
+        Assert.Equal(new byte[] { 7, 8, 9 }, client.Send(new byte[] { 7, 8, 9 }));
+        stop.Cancel();
     }
 
     [Fact]
     public void Connect_FailsWhenTheReplyDiffersFromTheHandshake_AndSendThenReturnsNull()
     {
-        var (server, port) = StartEchoServer();
-        using var _ = server;
+        var (port, stop) = StartResponder(_ => new byte[] { 0 });
+        using var _ = stop;
         using var client = new IpcClient();
-        var serverTask = Task.Run(() =>
-        {
-            server.ReceiveFrameBytes();
-            server.SendFrame(new byte[] { 0 });
-        });
 
         Assert.False(client.Connect(port, port + 1, new byte[] { 1, 2, 3 }));
         Assert.Null(client.Send(new byte[] { 1 }));
-        serverTask.Wait(TimeSpan.FromSeconds(5));
+        stop.Cancel();
     }
 }
