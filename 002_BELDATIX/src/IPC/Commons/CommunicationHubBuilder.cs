@@ -1614,9 +1614,10 @@ namespace BELDATIX.IPC.Commons
            List<Avalonia.Media.Color> colors)
         {
             builder.StartVector(3, colors.Count, 1);
-            foreach (var color in colors)
+            // FlatBuffers builds a vector from its end, so the colours go in last first.
+            for (var i = colors.Count - 1; i >= 0; i--)
             {
-                global::Common.Color.CreateColor(builder, color.R, color.G, color.B);
+                global::Common.Color.CreateColor(builder, colors[i].R, colors[i].G, colors[i].B);
             }
             return builder.EndVector();
         }
