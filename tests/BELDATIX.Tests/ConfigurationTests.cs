@@ -1,0 +1,48 @@
+using Avalonia.Headless.XUnit;
+using BELDATIX.Configurations;
+using BELDATIX.Configurations.Gamepads;
+using BELDATIX.Configurations.Headsets;
+using BELDATIX.Configurations.Keyboards;
+using BELDATIX.Configurations.Microphones;
+using BELDATIX.Configurations.Mouses;
+using BELDATIX.Extensions;
+using CommunicationHub;
+using Xunit;
+
+namespace BELDATIX.Tests;
+
+public class ConfigurationTests
+{
+    [AvaloniaFact]
+    public void EachKindOfDevice_FindsItsConfigurationsForItsProduct()
+    {
+        Assert.IsType<AlloyRise75Configuration>(Products.AlloyRise75.GetDeviceKeyConfiguration());
+        Assert.IsType<AlloyRise75Configuration>(Products.AlloyRise75.GetDeviceLightConfiguration());
+
+        Assert.IsType<PulsefireHaste2Configuration>(Products.PulsefireHaste2.GetSensorConfiguration());
+
+        // The DTS variant shares the Cloud III class, which takes its audio endpoint from the product.
+        var headset = Assert.IsType<Cloud3Configuration>(Products.CloudIIIDTS.GetDeviceAudioConfiguration());
+        Assert.Equal(0x089D, headset.AudioOutputEndpointProductId);
+
+        Assert.IsType<QuadCast2SConfiguration>(Products.QuadCast2S.GetDeviceAudioConfiguration());
+
+        Assert.IsType<ClutchTalonConfiguration>(Products.ClutchTalon.GetDeviceCalibrationConfiguration());
+
+        foreach (var product in new[] { Products.AlloyRise75, Products.PulsefireHaste2, Products.CloudIIIDTS, Products.QuadCast2S, Products.ClutchTalon })
+        {
+            Assert.NotNull(product.GetGeneralConfiguration());
+            Assert.True(product.IsFrontSupported());
+        }
+    }
+
+    [AvaloniaFact]
+    public void AProductWithoutConfiguration_IsNotShown_AndItsLookupsThrow()
+    {
+        Assert.False(Products.Unknown.IsFrontSupported());
+        Assert.Throws<NotImplementedException>(() => Products.Unknown.GetGeneralConfiguration());
+        Assert.Throws<NotImplementedException>(() => Products.Unknown.GetDeviceAudioConfiguration());
+        // A model in a shared audio class that the class does not know is refused by the class itself.
+        Assert.Throws<NotSupportedException>(() => new Cloud3Configuration(Products.CloudIIIWireless));
+    }
+}
