@@ -70,7 +70,7 @@ internal static class Program
                 RequestData.DeviceList => new() { ["BaseIds"] = SimulatedDevices.All.Select(d => d.BaseId).ToArray() },
                 RequestData.FirmwareUpdateSummary => new() { ["Devices"] = SimulatedDevices.All.Select(d => SimulatedDevices.FirmwareStatus(d.BaseId)).ToArray() },
                 RequestData.VirtualDevicesList => new() { ["Response"] = Enumerable.Range(0, request.RequestDataAsVirtualDevicesList().RequestLength)
-                    .Select(i => SimulatedDevices.VirtualDevice(request.RequestDataAsVirtualDevicesList().Request(i))).ToArray() },
+                    .Select(i => SimulatedDevices.VirtualDevice(request.RequestDataAsVirtualDevicesList().Request(i))).OfType<Dictionary<string, object?>>().ToArray() },
                 _ => null,
             };
             if (reply is null)

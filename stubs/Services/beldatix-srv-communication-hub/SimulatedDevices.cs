@@ -75,9 +75,23 @@ internal static class SimulatedDevices
 
     /// <summary>
     /// The information of a product shown in the virtual demo: that of the simulated device of the
-    /// product, else only the product under a numeric id.
+    /// product, else the product under a numeric id with the category its name tells; products that
+    /// are no device of a known category (accessories, store items) are left out.
     /// </summary>
-    public static Dictionary<string, object?> VirtualDevice(object product) =>
+    public static Dictionary<string, object?>? VirtualDevice(object product) =>
         All.FirstOrDefault(d => string.Equals((string)d.Information["Product"]!, product.ToString(), StringComparison.OrdinalIgnoreCase))?.Information
-        ?? new() { ["DeviceId"] = (900000 + Convert.ToInt32(product)).ToString(), ["Product"] = product };
+        ?? (CategoryOf(product.ToString()!) is { } category
+            ? new() { ["DeviceId"] = (900000 + Convert.ToInt32(product)).ToString(), ["Product"] = product, ["Category"] = category }
+            : null);
+
+    private static string? CategoryOf(string product) => product switch
+    {
+        _ when product.StartsWith("PulsefireMat") => "MousePad",
+        _ when product.StartsWith("Pulsefire") => "Mouse",
+        _ when product.StartsWith("Alloy") || product.StartsWith("Origins") || product.StartsWith("Eve") => "Keyboard",
+        _ when product.StartsWith("Cloud") || product.StartsWith("Cirro") => "Headset",
+        _ when product.EndsWith("Cast") || product.Contains("Cast2") || product.Contains("CastS") => "Microphone",
+        _ when product.StartsWith("Clutch") => "Gamepad",
+        _ => null,
+    };
 }
