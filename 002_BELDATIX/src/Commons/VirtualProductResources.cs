@@ -392,7 +392,9 @@ public static class VirtualProductResources
     private static ObservableCollection<ColorStop> FromResource(string key)
     {
         object? value = null;
-        Avalonia.Application.Current?.TryGetResource(key, Avalonia.Application.Current.ActualThemeVariant, out value);
+        // The colours are plain application resources, looked up without a theme: this runs from a
+        // static initializer that a worker thread may trigger, where ActualThemeVariant may not be read.
+        Avalonia.Application.Current?.TryGetResource(key, null, out value);
         return [new ColorStop(value is ISolidColorBrush brush ? brush.Color : value as Color? ?? default)];
     }
 

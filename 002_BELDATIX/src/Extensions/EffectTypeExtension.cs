@@ -40,14 +40,36 @@ internal static class EffectTypeExtension
             EffectType.AIImage => "avares://BELDATIX/Assets/Icons/icon-effect-ai-image.svg",
             EffectType.VUMeter => "avares://BELDATIX/Assets/Icons/icon-effect-sunrise.svg",
             EffectType.MirrorWave => "avares://BELDATIX/Assets/Icons/icon-effect-swipe.svg",
+            // The further effect types that the device configurations offer have no icon of their own:
+            // they show the lights icon.
+            EffectType.AllUp or EffectType.Blinking or EffectType.Breathing7 or EffectType.Brightness or
+            EffectType.Candle or EffectType.Colorful or EffectType.CountDown or EffectType.Cycle or
+            EffectType.DOUBLE_COLOR_BREATHING or EffectType.Disco or EffectType.Draw or EffectType.Effect or
+            EffectType.Flash or EffectType.Flight or EffectType.Flow or EffectType.Frequency or
+            EffectType.GMResponsive or EffectType.Gilead or EffectType.Glow or EffectType.Graffiti or
+            EffectType.HYPERION_BACKGROUND or EffectType.Heartbeat or EffectType.InstantStatic or
+            EffectType.LED_EFFECT_TYPE_AUDIO_VISUALIZER_ENERGY_BETR_BREATHE or
+            EffectType.LED_EFFECT_TYPE_AUDIO_VISUALIZER_ENERGY_BETR_STATIC or
+            EffectType.LED_EFFECT_TYPE_AUDIO_VISUALIZER_ENERGY_BETR_ZOOM_OUT or EffectType.LineWave or
+            EffectType.Meteor or EffectType.Morph or EffectType.MotionSync or EffectType.MusicBar or
+            EffectType.MusicFlux or EffectType.MusicPulse or EffectType.MusicShine or EffectType.Neon or
+            EffectType.Notice or EffectType.Off or EffectType.Perlin or EffectType.PowerOnReturn or
+            EffectType.Progressives or EffectType.RAINBOW_RIPPLE or EffectType.REACTIVE_MIX or EffectType.Rain or
+            EffectType.Rainbow or EffectType.Reactive or EffectType.Ripple or EffectType.RippleVertical or
+            EffectType.Ripple_With_Key or EffectType.Rolling or EffectType.Shining or EffectType.SineWave or
+            EffectType.Snow or EffectType.Sonar or EffectType.SpecificBreathing or EffectType.Spray or
+            EffectType.Starlight or EffectType.TRI_COLOR_BREATHING or EffectType.Thunder or
+            EffectType.TickingBomb or EffectType.Tide or EffectType.UserDefined or EffectType.Vortex or
+            EffectType.Wheel
+                => "avares://BELDATIX/Assets/Icons/icon-device-config-lights.svg",
             _ => throw new ArgumentOutOfRangeException(nameof(effectType), $"No SVG path defined for {effectType}")
         };
     }
 
     /// <summary>
     /// Labels for software effects. SpectrumWave shows as calming waves, Twilight as twinkle and
-    /// Wave as surging waves. Cycle, VUMeter and MirrorWave are not listed and throw, so they must
-    /// never reach the software list.
+    /// Wave as surging waves. VUMeter and MirrorWave are not listed and throw, so they must never
+    /// reach the software list.
     /// </summary>
     internal static string GetSWEffectName(this EffectType effectType)
     {
@@ -65,6 +87,28 @@ internal static class EffectTypeExtension
             EffectType.Twilight => Resources.Twinkle,
             EffectType.Wave => Resources.SurgingWaves,
             EffectType.AIImage => Resources.AIImage,
+            // The further effect types that the device configurations offer have no localized label:
+            // they show their type name.
+            EffectType.AllUp or EffectType.Blinking or EffectType.Breathing7 or EffectType.Brightness or
+            EffectType.Candle or EffectType.Colorful or EffectType.CountDown or EffectType.Cycle or
+            EffectType.DOUBLE_COLOR_BREATHING or EffectType.Disco or EffectType.Draw or EffectType.Effect or
+            EffectType.Flash or EffectType.Flight or EffectType.Flow or EffectType.Frequency or
+            EffectType.GMResponsive or EffectType.Gilead or EffectType.Glow or EffectType.Graffiti or
+            EffectType.HYPERION_BACKGROUND or EffectType.Heartbeat or EffectType.InstantStatic or
+            EffectType.LED_EFFECT_TYPE_AUDIO_VISUALIZER_ENERGY_BETR_BREATHE or
+            EffectType.LED_EFFECT_TYPE_AUDIO_VISUALIZER_ENERGY_BETR_STATIC or
+            EffectType.LED_EFFECT_TYPE_AUDIO_VISUALIZER_ENERGY_BETR_ZOOM_OUT or EffectType.LineWave or
+            EffectType.Meteor or EffectType.Morph or EffectType.MotionSync or EffectType.MusicBar or
+            EffectType.MusicFlux or EffectType.MusicPulse or EffectType.MusicShine or EffectType.Neon or
+            EffectType.Notice or EffectType.Off or EffectType.Perlin or EffectType.PowerOnReturn or
+            EffectType.Progressives or EffectType.RAINBOW_RIPPLE or EffectType.REACTIVE_MIX or EffectType.Rain or
+            EffectType.Rainbow or EffectType.Reactive or EffectType.Ripple or EffectType.RippleVertical or
+            EffectType.Ripple_With_Key or EffectType.Rolling or EffectType.Shining or EffectType.SineWave or
+            EffectType.Snow or EffectType.Sonar or EffectType.SpecificBreathing or EffectType.Spray or
+            EffectType.Starlight or EffectType.TRI_COLOR_BREATHING or EffectType.Thunder or
+            EffectType.TickingBomb or EffectType.Tide or EffectType.UserDefined or EffectType.Vortex or
+            EffectType.Wheel
+                => effectType.ToString(),
             _ => throw new ArgumentOutOfRangeException(nameof(effectType), $"No name defined for {effectType}")
         };
     }

@@ -354,7 +354,10 @@ public class LightsPreviewControl : Control
         double scaleFactor = Config.Image.Size.Width / imageBounds.Width;
 
         // 設置編輯層
-        SetupHoverLayer(keyLayouts, imageBounds);
+        // The general LightsPreviewControl shares this code and also shows cards whose preview has no
+        // keys (keys and calibration), which get the image without a hover layer.
+        if (keyLayouts.Count > 0)
+            SetupHoverLayer(keyLayouts, imageBounds);
 
         Binding backgroundVisibleBinding = new Binding(nameof(Config.EditedMode))
         {

@@ -173,7 +173,7 @@ namespace BELDATIX.ViewModels.Keys
             };
 
             // Filtering the device's list keeps its order and drops every action type not named
-            // above. If none remain, indexing the default entry below throws.
+            // above. If none remain, no action is selected.
             var actions = new ObservableCollection<KeyActionType>(supportedActions.Where(action => tempSupportedList.Contains(action)).ToList());
 
             var temp_supported_actions = new ObservableCollection<ListItemInfo>();
@@ -194,7 +194,7 @@ namespace BELDATIX.ViewModels.Keys
             {
                 BaseId = deviceInfo.BaseId,
                 AssignActions = temp_supported_actions,
-                CurrentAction = temp_supported_actions[DEFAULT_INDEX],
+                CurrentAction = temp_supported_actions.ElementAtOrDefault(DEFAULT_INDEX),
                 KeyStorage = keyStorage,
                 DeviceModel = deviceInfo.DeviceModel
             };
