@@ -74,15 +74,25 @@ internal static class SimulatedDevices
     public static Dictionary<string, object?> FirmwareStatus(ulong baseId) => new() { ["BaseId"] = baseId };
 
     /// <summary>
-    /// The information of a product shown in the virtual demo: that of the simulated device of the
-    /// product, else the product under a numeric id with the category its name tells; products that
-    /// are no device of a known category (accessories, store items) are left out.
+    /// The information of a product shown in the virtual demo, under its own id: that of the
+    /// simulated device of the product, else the product with the category its name tells and the
+    /// features of the simulated device of that category; products that are no device of a known
+    /// category (accessories, store items) are left out.
     /// </summary>
-    public static Dictionary<string, object?>? VirtualDevice(object product) =>
-        All.FirstOrDefault(d => string.Equals((string)d.Information["Product"]!, product.ToString(), StringComparison.OrdinalIgnoreCase))?.Information
-        ?? (CategoryOf(product.ToString()!) is { } category
-            ? new() { ["DeviceId"] = (900000 + Convert.ToInt32(product)).ToString(), ["Product"] = product, ["Category"] = category }
-            : null);
+    public static Dictionary<string, object?>? VirtualDevice(object product)
+    {
+        var id = (900000 + Convert.ToInt32(product)).ToString();
+        if (All.FirstOrDefault(d => string.Equals((string)d.Information["Product"]!, product.ToString(), StringComparison.OrdinalIgnoreCase)) is { } device)
+            return new(device.Information) { ["DeviceId"] = id };
+        if (CategoryOf(product.ToString()!) is not { } category)
+            return null;
+        var like = All.FirstOrDefault(d => (string)d.Information["Category"]! == category)?.Information;
+        return new()
+        {
+            ["DeviceId"] = id, ["Product"] = product, ["Category"] = category,
+            ["SupportFeaturesA"] = like?["SupportFeaturesA"], ["SupportFeaturesB"] = like?["SupportFeaturesB"], ["SupportFeaturesC"] = like?["SupportFeaturesC"],
+        };
+    }
 
     private static string? CategoryOf(string product) => product switch
     {
