@@ -14,6 +14,7 @@ using BELDATIX.Platform.Services.General;
 using BELDATIX.Platform.Services.Gamepad;
 using BELDATIX.Platform.Services.Mouse;
 using BELDATIX.Services;
+using BELDATIX.Services.AI.Impls;
 using BELDATIX.Services.Containers;
 using BELDATIX.Services.Drivers;
 using BELDATIX.Services.Launchers;
@@ -124,6 +125,8 @@ public class App : Application
 
         _serviceContainer.Register<IContainerService, AppUpdateService>(Reuse.Singleton);
         _serviceContainer.Register<IContainerService, NetworkCheckService>(Reuse.Singleton);
+
+        _serviceContainer.Register<OpenAIImageServiceImpl>(Reuse.Singleton);
 
         // Register ViewModels
         _serviceContainer.Register<VirtualDemoViewModel>(Reuse.Singleton);
