@@ -180,11 +180,23 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
     [RelayCommand]
     public static async Task ShowLearnMore()
     {
-        var ps = new ProcessStartInfo("https://vendor.example/pages/instant-pair")
+        const string link = "https://vendor.example/pages/instant-pair";
+        try
         {
-            UseShellExecute = true
-        };
-        Process.Start(ps);
+            var ps = CommonUtils.GetLaunchBrowserProcessStartInfo(link);
+            if (ps != null)
+            {
+                Process.Start(ps);
+            }
+            else
+            {
+                Log.Error($"Failed to create ProcessStartInfo: {link}");
+            }
+        }
+        catch (Exception e)
+        {
+            Log.Error(e, $"Failed to open link: {link}");
+        }
     }
 
     private void DeviceAdded(NordeDor device, bool IsAvailableForDisplay)

@@ -21,9 +21,9 @@ public partial class DeviceInformationView : UserControl
             }
         }));
 
-        // Registered with the tunnel strategy so the view sees Enter and Escape before the text
-        // box itself handles the key.
-        AddHandler(KeyUpEvent, TextBox_KeyUp, Avalonia.Interactivity.RoutingStrategies.Tunnel);
+        // Registered on the editor with the tunnel strategy, so Enter and Escape are seen before the
+        // text box itself handles the key.
+        Text_Title.AddHandler(KeyUpEvent, TextBox_KeyUp, Avalonia.Interactivity.RoutingStrategies.Tunnel);
     }
 
     protected override void OnLoaded(Avalonia.Interactivity.RoutedEventArgs e)
