@@ -127,8 +127,8 @@ namespace BELDATIX.Devices {
 					});
 				});
 
-			// Controllers and DFU-mode devices get no navigation here, leaving Navigation null.
-			if (deviceInfo.Category != ProductCategory.Gamepad && !deviceInfo.IsDfuMode) {
+			// DFU-mode devices get no navigation here, leaving Navigation null.
+			if (!deviceInfo.IsDfuMode) {
 				if (InstantPairHelper.IsStandardProduct(deviceInfo) || InstantPairHelper.EmblemsDeviceSupportsFullFeatureSet(deviceInfo)) {
 					Navigation = CreateNavigations(features, deviceStorage.DeviceDisplayName, deviceInfo.IsHardwareModeOnly);
 				}
