@@ -315,7 +315,7 @@ namespace BELDATIX.Extensions
                 Products.CloudStinger3WirelessPS => true,
                 Products.PulsefireSagaPro => true,
                 Products.PulsefireSagaProInstantPair => true,
-                Products.SelviTec_MicrophoneIsOnMute => true,
+                Products.Emblems => true,
                 Products.PulsefireHaste2Pro => true,
                 Products.PulsefireHaste2ProInstantPair => true,
                 Products.PulsefireHaste3Pro => true,

@@ -223,7 +223,6 @@ public enum Products : byte
     NuphyAllora60HotswapTriple = 213,
     PAW3335 = 214,
     PMW3395 = 215,
-    SelviTec_MicrophoneIsOnMute = 216,
     Software_GIP = 217,
     TechMade_TH500 = 218,
     TechMade_USB_Gamepad = 219

@@ -6,7 +6,8 @@
 // device and type; a get is answered with the device's starting value of the reply, overlaid with
 // the fields of the last matching set (same device, same values of the fields both share, such as
 // the profile); a set is acknowledged by sending it back. At start, and again for each new
-// subscriber, each device is announced with a device-connected notification.
+// subscriber, each device is announced with a device-connected notification. StartFirmwareUpdate
+// is acknowledged, then answered with firmware update notifications, one step at a time.
 using CommunicationHub;
 using Google.FlatBuffers;
 using Action = CommunicationHub.Action;
@@ -49,11 +50,57 @@ internal static class Program
     /// </summary>
     private static readonly Dictionary<(ulong BaseId, string Type), List<Dictionary<string, object?>>> Commands = new();
 
+    /// <summary>
+    /// The firmware update statuses still to be sent, one a tick, as DeviceManagerViewModel reads
+    /// them: Updating starts the bar at 0, Queued carries the progress, Succeeded ends it.
+    /// </summary>
+    private static readonly Queue<(SimulatedDevice Device, Dictionary<string, object?> Status)> FirmwareSteps = new();
+
     private static void Main(string[] args)
     {
         var (server, publisher) = ServiceHost.Ports(args, (6890, 6899), (7890, 7899));
         var connected = SimulatedDevices.All.Select(d => Connected(d.BaseId)).ToList();
-        ServiceHost.Run("beldatix-srv-communication-hub", server, publisher, Answer, connected);
+        ServiceHost.Run("beldatix-srv-communication-hub", server, publisher, Answer, connected, SendFirmwareStep, 700);
+    }
+
+    /// <summary>
+    /// Queues the steps of an update for each named device that the summary says has one.
+    /// </summary>
+    private static void StartFirmwareUpdate(StartFirmwareUpdate request)
+    {
+        var baseIds = Enumerable.Range(0, request.ClientBaseIdsLength).Select(request.ClientBaseIds).Append(request.MajorBaseId);
+        foreach (var device in SimulatedDevices.All.Where(d => baseIds.Contains(d.BaseId)))
+        {
+            var status = SimulatedDevices.FirmwareStatus(device);
+            if (status.GetValueOrDefault("State") is not "UpdateAvalable")
+                continue;
+            foreach (var (state, progress) in new[] { ("Updating", 0), ("Queued", 25), ("Queued", 50), ("Queued", 75), ("Succeeded", 100) })
+                FirmwareSteps.Enqueue((device, new(status) { ["State"] = state, ["Progress"] = progress }));
+        }
+    }
+
+    /// <summary>
+    /// Sends the next firmware update status and keeps it for the summary; once the update has
+    /// succeeded the device runs the new version, which the summary then calls the latest.
+    /// </summary>
+    private static void SendFirmwareStep(Action<byte[]> publish)
+    {
+        if (!FirmwareSteps.TryDequeue(out var step))
+            return;
+        var (device, status) = step;
+        device.Settings["DeviceFirmwareUpdateStatus"] = status;
+        if (status["State"] is "Succeeded")
+        {
+            device.Settings["DeviceFirmwareUpdateStatus"] = new(status) { ["State"] = "Latest" };
+            device.Information["PrimaryFirmwareVersion"] = Convert.ToInt32(status["LatestVersion"]).ToString("X4");
+        }
+        var builder = new FlatBufferBuilder(256);
+        var notification = Tables.Build(builder, typeof(IncomingNotification), new Dictionary<string, object?>
+        {
+            ["NotificationType"] = Notification.FirmwareUpdateNotification,
+            ["Notification"] = new Dictionary<string, object?> { ["Devices"] = new object[] { status } },
+        });
+        publish([13, (byte)Notification.FirmwareUpdateNotification, 0, .. Finish(builder, device.BaseId, Action.IncomingNotification, notification)]);
     }
 
     private static byte[] Answer(byte[] bytes, Action<byte[]> publish)
@@ -65,10 +112,12 @@ internal static class Program
         if (message.ActionType == Action.AddRequest)
         {
             var request = message.ActionAsAddRequest();
+            if (request.RequestDataType == RequestData.StartFirmwareUpdate)
+                StartFirmwareUpdate(request.RequestDataAsStartFirmwareUpdate());
             Dictionary<string, object?>? reply = request.RequestDataType switch
             {
                 RequestData.DeviceList => new() { ["BaseIds"] = SimulatedDevices.All.Select(d => d.BaseId).ToArray() },
-                RequestData.FirmwareUpdateSummary => new() { ["Devices"] = SimulatedDevices.All.Select(d => SimulatedDevices.FirmwareStatus(d.BaseId)).ToArray() },
+                RequestData.FirmwareUpdateSummary => new() { ["Devices"] = SimulatedDevices.All.Select(SimulatedDevices.FirmwareStatus).ToArray() },
                 RequestData.VirtualDevicesList => new() { ["Response"] = Enumerable.Range(0, request.RequestDataAsVirtualDevicesList().RequestLength)
                     .Select(i => SimulatedDevices.VirtualDevice(request.RequestDataAsVirtualDevicesList().Request(i))).OfType<Dictionary<string, object?>>().ToArray() },
                 _ => null,

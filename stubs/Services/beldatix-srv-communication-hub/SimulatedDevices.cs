@@ -1,5 +1,6 @@
 // Part of the stand-in for beldatix-srv-communication-hub (see Program.cs): the simulated
-// devices, one of each product category the app's Configurations hold, each with the product,
+// devices, one of each product category the app's Configurations hold and one for each job those
+// do not reach (wireless, calibration, instant pair, firmware update ...), each with the product,
 // USB ids, firmware versions and supported features that its configuration expects, and the
 // starting values of the settings the app reads from it. Enum values are given by name.
 namespace BELDATIX.Stubs.Services.CommunicationHubService;
@@ -30,6 +31,38 @@ internal static class SimulatedDevices
         // ClutchTalonConfiguration asks for primary firmware 24900 (0x6144) or later.
         Device(1005, "ClutchTalon", "Gamepad", "0C01", "6200",
             a: ["GeneralKeyAssignmentSupported"], b: [], c: ["RapidTriggerSupported"]),
+        // One device for each job the five above do not reach.
+        // Hardware lighting effects (SoloCast2ProConfiguration.GetSupportHWEffects).
+        Device(1006, "SoloCast2Pro", "Microphone", "02C8", "0100",
+            a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported"], b: ["GeneralAudioSettingsSupported"], c: []),
+        // Keyboard calibration: actuation point, rapid trigger and SOCD.
+        Device(1007, "Origins2Pro65", "Keyboard", "0A02", "0100",
+            a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported", "GeneralKeyAssignmentSupported", "MacroKeyAssignmentSupported"], b: [], c: ["RapidTriggerSupported", "SOCDFeatureSupported"]),
+        // Wireless mouse: battery, low-power threshold, sleep time, control mode.
+        Device(1008, "PulsefireHaste2Wireless", "Mouse", "0B02", "0100", wireless: true,
+            a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported", "GeneralKeyAssignmentSupported", "MacroKeyAssignmentSupported", "DPISettingsSupported"], b: ["MouseSensorAdditionalFunctionsSupported", "WirelessRFCommandsSupported"], c: []),
+        // Wireless headset with lights and audio: its lights, audio prompts, battery, sleep time.
+        Device(1009, "CloudFlight2PCPS", "Headset", "0AC1", "0100", wireless: true,
+            a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported"], b: ["GeneralAudioSettingsSupported", "AdvancedAudioSettingsSupported", "WirelessRFCommandsSupported"], c: []),
+        // Instant pair: the receiver (at the lowest firmware InstantPairHelper accepts, 4118) and
+        // the mouse paired under it, in its first client slot.
+        Device(1010, "Emblems", "Dongle3in1", "0E01", "4118",
+            a: [], b: [], c: ["ThreeInOneDongleCommandsSupported"], settings: new()
+            {
+                ["ThreeInOneDongleModeStatusResponse"] = new()
+                {
+                    ["DongleModeStatus"] = "MultipleConnection",
+                    ["ClientDeviceInfo"] = new object[] { new Dictionary<string, object?> { ["ClientDevice"] = "Device1", ["DeviceType"] = "Mouse", ["ConnectionStatus"] = "connected", ["Product"] = "PulsefireHaste2ProInstantPair" } },
+                },
+            }),
+        Device(1011, "PulsefireHaste2ProInstantPair", "Mouse", "0B03", "4118", wireless: true, pairedChild: true,
+            a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported", "GeneralKeyAssignmentSupported", "MacroKeyAssignmentSupported", "DPISettingsSupported"], b: ["MouseSensorAdditionalFunctionsSupported", "WirelessRFCommandsSupported"], c: []),
+        // Firmware update: the summary offers 0200 in place of its 0100 (see Program.FirmwareSteps).
+        Device(1012, "PulsefireHaste2S", "Mouse", "0B04", "0100",
+            a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported", "GeneralKeyAssignmentSupported", "MacroKeyAssignmentSupported", "DPISettingsSupported"], b: ["MouseSensorAdditionalFunctionsSupported"], c: [], settings: new()
+            {
+                ["DeviceFirmwareUpdateStatus"] = new() { ["State"] = "UpdateAvalable", ["LatestVersion"] = 0x0200 },
+            }),
     ];
 
     /// <summary>
@@ -48,7 +81,8 @@ internal static class SimulatedDevices
     };
 
     private static SimulatedDevice Device(ulong baseId, string product, string category, string productId, string firmware,
-                                          string[] a, string[] b, string[] c) =>
+                                          string[] a, string[] b, string[] c, bool wireless = false, bool pairedChild = false,
+                                          Dictionary<string, Dictionary<string, object?>>? settings = null) =>
         new(baseId, new()
         {
             ["DeviceId"] = baseId.ToString(),
@@ -65,13 +99,16 @@ internal static class SimulatedDevices
             ["SupportFeaturesA"] = a,
             ["SupportFeaturesB"] = b,
             ["SupportFeaturesC"] = c,
-        }, new() { ["DeviceSerialNumberResponse"] = new() { ["SerialNumber"] = "SN" + baseId } });
+            ["IsWirelessProduct"] = wireless,
+            ["IsThreeInOneChild"] = pairedChild,
+        }, new(settings ?? []) { ["DeviceSerialNumberResponse"] = new() { ["SerialNumber"] = "SN" + baseId } });
 
     /// <summary>
-    /// A device's entry in the firmware update summary: the state left at its first value, as no
-    /// update is known.
+    /// A device's entry in the firmware update summary: its own status, else the state left at
+    /// its first value, as no update is known.
     /// </summary>
-    public static Dictionary<string, object?> FirmwareStatus(ulong baseId) => new() { ["BaseId"] = baseId };
+    public static Dictionary<string, object?> FirmwareStatus(SimulatedDevice device) =>
+        new(device.StartingValues("DeviceFirmwareUpdateStatus")) { ["BaseId"] = device.BaseId };
 
     /// <summary>
     /// The information of a product shown in the virtual demo, under its own id: that of the
