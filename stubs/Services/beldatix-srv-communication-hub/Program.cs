@@ -105,6 +105,9 @@ internal static class Program
         received.Add(fields);
         if (received.Count > 64)
             received.RemoveAt(0);
+        // A key assignment reset of the device (ResetMcu) drops the assignments it was given.
+        if (type == "ResetGeneralKeyAssignmentSettings" && fields.GetValueOrDefault("ResetMcu") is true)
+            Commands.Remove((baseId, "GeneralKeyAssignmentEvent"));
 
         var get = Gets.TryGetValue(type, out var known) ? known
             : type.EndsWith("Response") ? (type, type[..^"Response".Length], [])

@@ -86,7 +86,7 @@ class PulsefireHaste2Configuration:ILightConfiguration,IKeyConfiguration,ISensor
 
     public ObservableCollection<KeyActionType> GetSupportedKeyActionTypes()
     {
-        return [KeyActionType.DpiCycling, KeyActionType.Profile, KeyActionType.MouseButton, KeyActionType.MouseWheel, KeyActionType.Disabled];
+        return [KeyActionType.DpiCycling, KeyActionType.Profile, KeyActionType.KeysAndButtons, KeyActionType.Disabled];
     }
     
     /// <summary>

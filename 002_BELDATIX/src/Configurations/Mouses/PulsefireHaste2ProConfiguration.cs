@@ -93,7 +93,7 @@ class PulsefireHaste2ProConfiguration:ILightConfiguration,IKeyConfiguration,ISen
 
     public ObservableCollection<KeyActionType> GetSupportedKeyActionTypes()
     {
-        return [KeyActionType.DpiCycling, KeyActionType.Profile, KeyActionType.MouseButton, KeyActionType.MouseWheel, KeyActionType.Disabled];
+        return [KeyActionType.DpiCycling, KeyActionType.Profile, KeyActionType.KeysAndButtons, KeyActionType.Disabled];
     }
     
     /// <summary>

@@ -390,7 +390,8 @@ namespace BELDATIX.ViewModels.Buttons
                 }
             }
 
-            _hardwareManager?.SetAssignedKeyToHardware(_layer, keys);
+            // A save with no remapped key is a reset: the device is told to clear the layer.
+            _hardwareManager?.SetAssignedKeyToHardware(_layer, keys, keys.Count == 0);
         }
 
         public override void UpdatePreviewImage(SKUColor skuColor, DeviceInformation deviceInfo)

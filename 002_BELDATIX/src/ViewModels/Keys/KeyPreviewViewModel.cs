@@ -636,13 +636,13 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
         _communicationHubManager?.SetResetGeneralKeyAssignmentSetting(BaseId, _currentProfileIndex, _resetMcu);
 
         var simpleKeyStorage = new ObservableCollection<FunctionAssignmentStorage>();
-        var macroKeyStorage = new ObservableCollection<FunctionAssignmentStorage>();
         byte groupId = 0;
         
         // Step 2 - Packing normal and macro keys per SwitchLayer
         foreach (SwitchLayer layer in Enum.GetValues(typeof(SwitchLayer)))
         {
             var simpleKeyStatusList = new ObservableCollection<FunctionAssignmentStorage>();
+            var macroKeyStorage = new ObservableCollection<FunctionAssignmentStorage>();
             foreach (var keyElement in previewConfig.KeyLayouts)
             {
                 if (keyElement.Context is not KeyAssignment keyAssignmentInfo)
@@ -684,8 +684,7 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
                 _communicationHubManager?.SetGeneralKeyAssignment(BaseId, _currentProfileIndex, layer, simpleKeyStatusList);
             }
                 
-            // macroKeyStorage is not reset per layer, so each layer's call also carries the macros
-            // of earlier layers.
+            // macroKeyStorage is built per layer, so each layer's call carries only its own macros.
             if (macroKeyStorage.Count > 0)
             {
                 _communicationHubManager?.SetMacroAssignment(BaseId, _currentProfileIndex, layer, macroKeyStorage);

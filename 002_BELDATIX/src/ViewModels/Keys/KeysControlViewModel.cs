@@ -168,7 +168,7 @@ namespace BELDATIX.ViewModels.Keys
             var tempSupportedList = new List<KeyActionType>
             {
                 KeyActionType.KeysAndButtons,
-                KeyActionType.Launcher,
+                KeyActionType.Macro,
                 KeyActionType.DeviceSpecific,
             };
 

@@ -2,11 +2,19 @@ using System.Windows.Input;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Input;
+using BELDATIX.Common.Views;
 
 namespace BELDATIX.Views.Keys;
 
 public partial class KeyPreviewView : UserControl
 {
+    public KeyPreviewView()
+    {
+        InitializeComponent();
+        // Lets the view model's active state follow this view automatically.
+        ViewModelActivationBehavior.SetEnableAutoIsActive(this, true);
+    }
+
     /// <summary>
     /// Bound in the XAML to the view model's ClickCommand, so a press anywhere on the preview runs
     /// it.
