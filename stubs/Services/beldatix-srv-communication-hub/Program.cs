@@ -5,8 +5,9 @@
 // device list requests are answered from them; every command is stored with its fields under its
 // device and type; a get is answered with the device's starting value of the reply, overlaid with
 // the fields of the last matching set (same device, same values of the fields both share, such as
-// the profile); a set is acknowledged by sending it back. At start, and again for each new
-// subscriber, each device is announced with a device-connected notification.
+// the profile); a set is acknowledged by sending it back; a key assignment reset (ResetMcu) drops
+// the device's key assignments; key and macro commands are printed. At start, and again for each
+// new subscriber, each device is announced with a device-connected notification.
 using CommunicationHub;
 using Google.FlatBuffers;
 using Action = CommunicationHub.Action;
@@ -105,6 +106,8 @@ internal static class Program
         received.Add(fields);
         if (received.Count > 64)
             received.RemoveAt(0);
+        if (type.Contains("KeyAssignment") || type.StartsWith("Macro"))
+            Console.WriteLine($"hub received for {baseId}: {type} {System.Text.Json.JsonSerializer.Serialize(fields)}");
         // A key assignment reset of the device (ResetMcu) drops the assignments it was given.
         if (type == "ResetGeneralKeyAssignmentSettings" && fields.GetValueOrDefault("ResetMcu") is true)
             Commands.Remove((baseId, "GeneralKeyAssignmentEvent"));
