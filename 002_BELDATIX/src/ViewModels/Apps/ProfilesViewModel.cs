@@ -165,6 +165,7 @@ namespace BELDATIX.ViewModels.Apps
             ReloadProfile(CurrentProfile);
             CurrentStorage.CurrentProfileChanged += CurrentStorage_CurrentProfileChanged;
             CurrentProfile.LinkGames.CollectionChanged += LinkGames_CollectionChanged;
+            CurrentProfile.PropertyChanged += CurrentProfile_PropertyChanged;
         }
 
         protected override void OnDeactivated()
@@ -172,6 +173,7 @@ namespace BELDATIX.ViewModels.Apps
             base.OnDeactivated();
             CurrentStorage.CurrentProfileChanged -= CurrentStorage_CurrentProfileChanged;
             CurrentProfile.LinkGames.CollectionChanged -= LinkGames_CollectionChanged;
+            CurrentProfile.PropertyChanged -= CurrentProfile_PropertyChanged;
         }
 
         /// <summary>
@@ -185,8 +187,10 @@ namespace BELDATIX.ViewModels.Apps
                 // CurrentProfile is still the previous profile at this point; unsubscribe must
                 // happen before it is replaced.
                 CurrentProfile.LinkGames.CollectionChanged -= LinkGames_CollectionChanged;
+                CurrentProfile.PropertyChanged -= CurrentProfile_PropertyChanged;
                 CurrentProfile = newProfile;
                 CurrentProfile.LinkGames.CollectionChanged += LinkGames_CollectionChanged;
+                CurrentProfile.PropertyChanged += CurrentProfile_PropertyChanged;
                 ReloadProfile(newProfile);
                 StorageCenter.Instance.SaveAppStorage();
             }
@@ -195,6 +199,18 @@ namespace BELDATIX.ViewModels.Apps
         private void LinkGames_CollectionChanged(object? sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             StorageCenter.Instance.SaveAppStorage();
+        }
+
+        /// <summary>
+        /// A rename or the game-link switch of the current profile is stored at once; its
+        /// wallpaper and thumbnail are stored by their own handlers below.
+        /// </summary>
+        private void CurrentProfile_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName is nameof(ProfileStorage.Name) or nameof(ProfileStorage.IsGameLinkOn))
+            {
+                StorageCenter.Instance.SaveAppStorage();
+            }
         }
 
         private void ReloadProfile(ProfileStorage profile)
@@ -396,6 +412,7 @@ namespace BELDATIX.ViewModels.Apps
         public void DuplicateProfile(ProfileStorage profile)
         {
             CurrentStorage.DuplicateProfile(profile);
+            StorageCenter.Instance.SaveAppStorage();
         }
 
         [RelayCommand]
