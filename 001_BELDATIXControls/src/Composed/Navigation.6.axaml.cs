@@ -77,13 +77,13 @@ namespace BELDATIX.Controls.Composed
             });
         }
 
-        private FuncDataTemplate<object> CreateNavigationItemTemplate()
+        private FuncTreeDataTemplate<object> CreateNavigationItemTemplate(Type? selectionContainerType = null)
         {
             // The converter is looked up once, when the template is created. If it is not found,
             // the icon binding gets no converter.
             this.TryFindResource("ImagePathToBitmapConverter", out var converter);
 
-            return new FuncDataTemplate<object>((_, _) =>
+            return new FuncTreeDataTemplate<object>((_, _) =>
             {
                 var item = new ListItem();
                 item.Bind(ListItem.TextProperty, new ReflectionBinding("Title"));
@@ -92,18 +92,18 @@ namespace BELDATIX.Controls.Composed
                     Converter = converter as IValueConverter
                 });
                 item.ShowImage = true;
-                // Selection comes from the enclosing ListBoxItem, not from the data item, so the
-                // item follows list selection.
+                // Selection comes from the enclosing ListBoxItem (or the given container, as the
+                // tree's TreeViewItem), not from the data item, so the item follows its selection.
                 item.Bind(ListItem.IsSelectedProperty, new ReflectionBinding("IsSelected")
                 {
                     RelativeSource = new RelativeSource(RelativeSourceMode.FindAncestor)
                     {
-                        AncestorType = typeof(ListBoxItem)
+                        AncestorType = selectionContainerType ?? typeof(ListBoxItem)
                     }
                 });
                 item.Bind(ListItem.ShowNotificationProperty, new ReflectionBinding("IsAttentionNeeded"));
                 return item;
-            });
+            }, item => (item as Models.INavigationItem)?.SubItems ?? []);
         }
         #endregion
     }

@@ -167,7 +167,7 @@ public partial class Navigation
 
     private static object BuildChevronRight(IServiceProvider? _) => StreamGeometry.Parse("M8.532 6 4.22 1.5M8.532 6 4.22 10.5");
 
-    private object BuildNavigationItemTemplate(IServiceProvider? _) => CreateNavigationItemTemplate();
+    private object BuildNavigationItemTemplate(IServiceProvider? _) => CreateNavigationItemTemplate(typeof(TreeViewItem));
 
     #endregion
 

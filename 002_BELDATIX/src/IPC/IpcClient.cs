@@ -119,8 +119,17 @@ public class IpcClient : IDisposable
         {
             if (_socket is not null && _connectPath is not null)
             {
-                _socket.Disconnect(_connectPath);
-                Log.Information("IpcClient: Disconnected from server ({Port})", _connectPort);
+                try
+                {
+                    _socket.Disconnect(_connectPath);
+                    Log.Information("IpcClient: Disconnected from server ({Port})", _connectPort);
+                }
+                catch (EndpointNotFoundException)
+                {
+                    // A second stop before a new Connect succeeded finds the socket already
+                    // disconnected.
+                    Log.Information("IpcClient: Already disconnected from server ({Port})", _connectPort);
+                }
             }
         }
     }
