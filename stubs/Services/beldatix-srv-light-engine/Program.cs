@@ -3,9 +3,11 @@
 // last" and LightEngineManager talks to. StartEngine keeps the device's key positions and answers
 // with the topic its frames go out on; the effect actions keep each device's list of effects
 // (insert, update, remove at an index, clear, replace all) and are acknowledged by sending the
-// message back. Every 200 ms each started device gets a FramesData message on its topic that
-// paints each key with its effects stacked in list order: an effect covers the positions it names
-// (all keys when it names none) with the first colour it holds, blended by its opacity.
+// message back, and each change is written to stdout. Every 200 ms each started device gets a
+// FramesData message on its topic that paints each key with its effects stacked as the app lists
+// them, the first (index 0, where the app inserts a new effect) on top: an effect covers the
+// positions it names (all keys when it names none) with the first colour it holds, blended by its
+// opacity.
 using Google.FlatBuffers;
 using LightEngine;
 using Action = LightEngine.Action;
@@ -14,7 +16,11 @@ namespace BELDATIX.Stubs.Services.LightEngineService;
 
 internal static class Program
 {
-    private sealed record Effect(HashSet<(int X, int Y)>? Positions, (byte R, byte G, byte B)? Color, double Opacity);
+    private sealed record Effect(HashSet<(int X, int Y)>? Positions, (byte R, byte G, byte B)? Color, double Opacity, string Kind = "")
+    {
+        public override string ToString() =>
+            $"{Kind} {(Color is var (r, g, b) ? $"#{r:X2}{g:X2}{b:X2}" : "-")} x{Opacity:0.##} on {(Positions is null ? "all" : Positions.Count.ToString())} keys";
+    }
 
     private sealed class Engine
     {
@@ -78,6 +84,8 @@ internal static class Program
                 engine.Effects = Enumerable.Range(0, replace.LightEffectsLength).Select(i => Read(replace.LightEffects(i))).ToList();
                 break;
         }
+        if (message.ActionType is not (Action.StartEngine or Action.StopEngine) && engine is not null)
+            Console.WriteLine($"beldatix-srv-light-engine: {baseId} {message.ActionType}: [{string.Join("; ", engine.Effects)}]");
         return bytes;
     }
 
@@ -99,7 +107,7 @@ internal static class Program
         var positions = fields.GetValueOrDefault("Positions") is object?[] { Length: > 0 } named
             ? named.OfType<Dictionary<string, object?>>().Select(p => (Convert.ToInt32(p["X"]), Convert.ToInt32(p["Y"]))).ToHashSet()
             : null;
-        return new Effect(positions, FirstColor(fields), effect.Value.Opacity);
+        return new Effect(positions, FirstColor(fields), effect.Value.Opacity, effect.Value.StrategyType.ToString());
     }
 
     private static (byte, byte, byte)? FirstColor(object? value) => value switch
@@ -119,7 +127,7 @@ internal static class Program
             var keys = engine.Keys.Select(key =>
             {
                 double r = 0, g = 0, b = 0;
-                foreach (var effect in engine.Effects)
+                foreach (var effect in Enumerable.Reverse(engine.Effects))
                     if (effect.Color is var (er, eg, eb) && (effect.Positions is null || effect.Positions.Contains(key)))
                         (r, g, b) = (r + (er - r) * effect.Opacity, g + (eg - g) * effect.Opacity, b + (eb - b) * effect.Opacity);
                 PositionColorMap.StartPositionColorMap(builder);

@@ -135,6 +135,7 @@ public class LightsPreviewControl : Control
         // the selection box even when edit mode was switched off mid-drag.
         if (Config?.Image != null && Config.KeyLayouts != null)
         {
+            _mouseMovePosition = e.GetCurrentPoint(this).Position;
             SelectEnd();
         }
 
@@ -465,5 +466,20 @@ public class LightsPreviewControl : Control
         _selectZone.IsVisible = false;
         _selectZone.Width = 0;
         _selectZone.Height = 0;
+
+        // A press and release in edit mode make the keys the box touches the selection (a click
+        // selects the key under it); every key's state goes to the config's listeners.
+        if (Config?.EditedMode != true || !_mousePressedPosition.HasValue || !_mouseMovePosition.HasValue) return;
+        Point start = _mousePressedPosition.Value, end = _mouseMovePosition.Value;
+        Rect box = new Rect(Math.Min(start.X, end.X), Math.Min(start.Y, end.Y), Math.Abs(end.X - start.X), Math.Abs(end.Y - start.Y));
+        Rect imageBounds = KeyLayoutCalculator<LightElement>.GetActualImagePosition(Config.Image, Bounds);
+        var states = new ObservableCollection<(object Key, bool IsSelected)>();
+        foreach (LightElement key in KeyLayoutCalculator<LightElement>.GetActualKeyLayouts(Config.Image, imageBounds, Config.KeyLayouts))
+        {
+            if (GetOriginLightElement(key) is not { Context: { } context } originKey) continue;
+            originKey.IsActive = box.Intersects(new Rect(key.StartPosition, key.Size));
+            states.Add((context, originKey.IsActive));
+        }
+        Config.RaiseSelectionStateChanged(states);
     }
 }

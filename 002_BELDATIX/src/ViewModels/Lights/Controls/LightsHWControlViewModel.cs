@@ -262,10 +262,14 @@ public partial class LightsHWControlViewModel : ObservableRecipient, IDeviceTabV
 
     partial void OnIsLightsOnChanged(bool value)
     {
-        // Only switching the lights on is sent to the device. Switching them off sends nothing
-        // from here.
-        if (!value)
+        // Switching the lights off sends a steady black; switching them on puts the current
+        // effect back.
+        if (value)
         {
+            if (CurrentEffect?.Content is HWEffectViewModelBase hwEffectViewModel)
+            {
+                hwEffectViewModel.ApplyEffect(hwEffectViewModel.PresetMode, hwEffectViewModel.PresetModeConfig);
+            }
             return;
         }
 

@@ -1,0 +1,11 @@
+using Avalonia.Controls;
+
+namespace BELDATIX.Views.Effects.Software;
+
+public partial class TwilightView : UserControl
+{
+    public TwilightView()
+    {
+        InitializeComponent();
+    }
+}
