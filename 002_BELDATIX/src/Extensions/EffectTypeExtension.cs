@@ -60,7 +60,7 @@ internal static class EffectTypeExtension
             EffectType.Snow or EffectType.Sonar or EffectType.SpecificBreathing or EffectType.Spray or
             EffectType.Starlight or EffectType.TRI_COLOR_BREATHING or EffectType.Thunder or
             EffectType.TickingBomb or EffectType.Tide or EffectType.UserDefined or EffectType.Vortex or
-            EffectType.Wheel
+            EffectType.Wheel or EffectType.EFFECT_ID_KM_LIGHT_SPEED_BLUE or EffectType.EFFECT_ID_KM_LIGHT_RUNNING_WATER
                 => "avares://BELDATIX/Assets/Icons/icon-device-config-lights.svg",
             _ => throw new ArgumentOutOfRangeException(nameof(effectType), $"No SVG path defined for {effectType}")
         };
@@ -129,6 +129,10 @@ internal static class EffectTypeExtension
             EffectType.Wave => Resources.SurgingWaves,
             EffectType.VUMeter => "VU Meter",
             EffectType.MirrorWave => "Mirror Wave",
+            // The further hardware effects that the device configurations offer show their type name.
+            EffectType.Off or EffectType.Flash or EffectType.Sonar or EffectType.Rain or EffectType.TRI_COLOR_BREATHING or
+            EffectType.RAINBOW_RIPPLE or EffectType.EFFECT_ID_KM_LIGHT_SPEED_BLUE or EffectType.EFFECT_ID_KM_LIGHT_RUNNING_WATER
+                => effectType.ToString(),
             _ => throw new ArgumentOutOfRangeException(nameof(effectType), $"No name defined for {effectType}")
         };
     }
