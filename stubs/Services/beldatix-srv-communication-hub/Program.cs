@@ -5,7 +5,7 @@
 // device list requests are answered from them; every command is stored with its fields under its
 // device and type; a get is answered with the device's starting value of the reply, overlaid with
 // the fields of the last matching set (same device, same values of the fields both share, such as
-// the profile); a set is acknowledged by sending it back. At start, and again for each new
+// the profile); a set is acknowledged by sending it back and written to stdout. At start, and again for each new
 // subscriber, each device is announced with a device-connected notification. StartFirmwareUpdate
 // is acknowledged, then answered with firmware update notifications, one step at a time.
 using CommunicationHub;
@@ -159,7 +159,10 @@ internal static class Program
             : type.EndsWith("Response") ? (type, type[..^"Response".Length], [])
             : default;
         if (get.Reply is null)
+        {
+            Console.WriteLine($"beldatix-srv-communication-hub: {baseId} {type} {System.Text.Json.JsonSerializer.Serialize(fields)}");
             return bytes;
+        }
 
         // A get sent as an empty reply table names nothing; a request table names what to match
         // the set on, such as the profile.
