@@ -6,9 +6,10 @@
 // device and type; a get is answered with the device's starting value of the reply, overlaid with
 // the fields of the last matching set (same device, same values of the fields both share, such as
 // the profile); a set is acknowledged by sending it back; a key assignment reset (ResetMcu) drops
-// the device's key assignments; key and macro commands are printed. At start, and again for each
-// new subscriber, each device is announced with a device-connected notification. StartFirmwareUpdate
-// is acknowledged, then answered with firmware update notifications, one step at a time.
+// the device's key assignments; key, macro and lighting commands are printed. At start, and again
+// for each new subscriber, each device is announced with a device-connected notification.
+// StartFirmwareUpdate is acknowledged, then answered with firmware update notifications, one step
+// at a time.
 using CommunicationHub;
 using Google.FlatBuffers;
 using Action = CommunicationHub.Action;
@@ -155,7 +156,7 @@ internal static class Program
         received.Add(fields);
         if (received.Count > 64)
             received.RemoveAt(0);
-        if (type.Contains("KeyAssignment") || type.StartsWith("Macro"))
+        if (type.Contains("KeyAssignment") || type.StartsWith("Macro") || type.StartsWith("Lighting"))
             Console.WriteLine($"hub received for {baseId}: {type} {System.Text.Json.JsonSerializer.Serialize(fields)}");
         // A key assignment reset of the device (ResetMcu) drops the assignments it was given.
         if (type == "ResetGeneralKeyAssignmentSettings" && fields.GetValueOrDefault("ResetMcu") is true)
