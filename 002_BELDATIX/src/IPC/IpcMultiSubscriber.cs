@@ -145,6 +145,9 @@ public class IpcMultiSubscriber : IDisposable
                 try
                 {
                     _socket = new SubscriberSocket();
+                    // A new socket holds no subscription: the topics of the one before are
+                    // subscribed again by the caller.
+                    _topics.Clear();
                     _connectPath = $"tcp://localhost:{port}";
                     _connectPort = port;
 

@@ -6,7 +6,8 @@
 // device and type; a get is answered with the device's starting value of the reply, overlaid with
 // the fields of the last matching set (same device, same values of the fields both share, such as
 // the profile); a set is acknowledged by sending it back; a key assignment reset (ResetMcu) drops
-// the device's key assignments; key, macro and lighting commands are printed. At start, and again
+// the device's key assignments; a clear all of the receiver's pairings is
+// followed by the paired device's first connection; every set is printed. At start, and again
 // for each new subscriber, each device is announced with a device-connected notification.
 // StartFirmwareUpdate is acknowledged, then answered with firmware update notifications, one step
 // at a time.
@@ -156,17 +157,23 @@ internal static class Program
         received.Add(fields);
         if (received.Count > 64)
             received.RemoveAt(0);
-        if (type.Contains("KeyAssignment") || type.StartsWith("Macro") || type.StartsWith("Lighting"))
-            Console.WriteLine($"hub received for {baseId}: {type} {System.Text.Json.JsonSerializer.Serialize(fields)}");
         // A key assignment reset of the device (ResetMcu) drops the assignments it was given.
         if (type == "ResetGeneralKeyAssignmentSettings" && fields.GetValueOrDefault("ResetMcu") is true)
             Commands.Remove((baseId, "GeneralKeyAssignmentEvent"));
+        // After a clear all (slot 0) the receiver's device pairs again at once, as one kept in
+        // pairing mode would, and the receiver announces that first connection.
+        if (type == "ThreeInOneDongleClearPairingInfoConfiguration" && Convert.ToInt32(fields.GetValueOrDefault("DeviceId")) == 0)
+            foreach (var child in SimulatedDevices.All.Where(d => d.Information["IsThreeInOneChild"] is true))
+                publish(FirstConnection(baseId, child));
 
         var get = Gets.TryGetValue(type, out var known) ? known
             : type.EndsWith("Response") ? (type, type[..^"Response".Length], [])
             : default;
         if (get.Reply is null)
+        {
+            Console.WriteLine($"hub received for {baseId}: {type} {System.Text.Json.JsonSerializer.Serialize(fields)}");
             return bytes;
+        }
 
         // A get sent as an empty reply table names nothing; a request table names what to match
         // the set on, such as the profile.
@@ -207,6 +214,20 @@ internal static class Program
         IncomingNotification.StartIncomingNotification(builder);
         var notification = IncomingNotification.EndIncomingNotification(builder);
         return [13, (byte)Notification.DeviceAdded, 0, .. Finish(builder, baseId, Action.IncomingNotification, notification.Value)];
+    }
+
+    /// <summary>
+    /// The receiver's notification that a device paired with it for the first time.
+    /// </summary>
+    private static byte[] FirstConnection(ulong receiverBaseId, SimulatedDevice child)
+    {
+        var builder = new FlatBufferBuilder(64);
+        var notification = Tables.Build(builder, typeof(IncomingNotification), new Dictionary<string, object?>
+        {
+            ["NotificationType"] = Notification.ThreeInOneDongleConnectionStatusNotification,
+            ["Notification"] = new Dictionary<string, object?> { ["ConnectionType"] = "FirstConnectionViaUniAA", ["Product"] = child.Information["Product"] },
+        });
+        return [13, (byte)Notification.ThreeInOneDongleConnectionStatusNotification, 0, .. Finish(builder, receiverBaseId, Action.IncomingNotification, notification)];
     }
 
     private static byte[] Finish(FlatBufferBuilder builder, ulong baseId, Action actionType, int action)
