@@ -61,7 +61,7 @@ public class DevicePageTests
     }
 
     [AvaloniaFact]
-    public async Task HubKilledTwiceInARow_TheManagerReconnectsToTheRelaunchedHub()
+    public async Task HubKilledTwiceInARow_TheManagerReconnectsToTheRelaunchedHub_AndHearsItsNotifications()
     {
         var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
         Assert.True(await TestEnvironment.Until(() => hub.IsConnected));
@@ -78,6 +78,16 @@ public class DevicePageTests
 
         Assert.True(await TestEnvironment.Until(() => reconnected && hub.GetDeviceList() is { Length: > 0 }, 30000), "the manager did not reconnect");
         WeakReferenceMessenger.Default.UnregisterAll(recipient);
+
+        // The relaunched hub's notifications reach the manager too: it announces its devices to
+        // each new subscription.
+        var announced = false;
+        void OnNotification(CommunicationHub.Notification n, byte[] _) => announced |= n == CommunicationHub.Notification.DeviceAdded;
+        hub.OnReceivedNotificationMessage += OnNotification;
+        await hub.StopAsync();
+        await hub.StartAsync();
+        Assert.True(await TestEnvironment.Until(() => announced, 10000), "no notification after the restart");
+        hub.OnReceivedNotificationMessage -= OnNotification;
     }
 
     /// <summary>The hub stand-ins that this test process's launcher started, and no other.</summary>
