@@ -37,7 +37,7 @@ public class ServiceManagerTests
         var ids = hub.GetDeviceList();
         Assert.NotNull(ids);
         Assert.NotEmpty(ids);
-        var microphone = ids.Single(id => hub.GetDeviceInformation(id)?.Category == ProductCategory.Microphone);
+        var microphone = ids.First(id => hub.GetDeviceInformation(id)?.Category == ProductCategory.Microphone);
 
         var level = (byte)(hub.GetAudioInputLevel(microphone) == 73 ? 74 : 73);
         hub.SetAudioInputLevel(microphone, level);

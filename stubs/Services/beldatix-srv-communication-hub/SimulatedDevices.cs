@@ -38,10 +38,10 @@ internal static class SimulatedDevices
         // Keyboard calibration: actuation point, rapid trigger and SOCD.
         Device(1007, "Origins2Pro65", "Keyboard", "0A02", "0100",
             a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported", "GeneralKeyAssignmentSupported", "MacroKeyAssignmentSupported"], b: [], c: ["RapidTriggerSupported", "SOCDFeatureSupported"]),
-        // Wireless mouse: battery, low-power threshold, sleep time, control mode.
+        // Wireless mouse: battery status and low-power threshold.
         Device(1008, "PulsefireHaste2Wireless", "Mouse", "0B02", "0100", wireless: true,
             a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported", "GeneralKeyAssignmentSupported", "MacroKeyAssignmentSupported", "DPISettingsSupported"], b: ["MouseSensorAdditionalFunctionsSupported", "WirelessRFCommandsSupported"], c: []),
-        // Wireless headset with lights and audio: its lights, audio prompts, battery, sleep time.
+        // Wireless headset with lights and audio: sleep time, control mode (hardware mode), audio prompts.
         Device(1009, "CloudFlight2PCPS", "Headset", "0AC1", "0100", wireless: true,
             a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported"], b: ["GeneralAudioSettingsSupported", "AdvancedAudioSettingsSupported", "WirelessRFCommandsSupported"], c: []),
         // Instant pair: the receiver (at the lowest firmware InstantPairHelper accepts, 4118) and
