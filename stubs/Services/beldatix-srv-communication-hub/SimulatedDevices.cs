@@ -114,15 +114,15 @@ internal static class SimulatedDevices
     /// The information of a product shown in the virtual demo, under its own id: that of the
     /// simulated device of the product, else the product with the category its name tells and the
     /// features of the simulated device of that category; products that are no device of a known
-    /// category (accessories, store items) are left out.
+    /// category (accessories, store items, the instant-pair receiver) are left out.
     /// </summary>
     public static Dictionary<string, object?>? VirtualDevice(object product)
     {
         var id = (900000 + Convert.ToInt32(product)).ToString();
-        if (All.FirstOrDefault(d => string.Equals((string)d.Information["Product"]!, product.ToString(), StringComparison.OrdinalIgnoreCase)) is { } device)
-            return new(device.Information) { ["DeviceId"] = id };
         if (CategoryOf(product.ToString()!) is not { } category)
             return null;
+        if (All.FirstOrDefault(d => string.Equals((string)d.Information["Product"]!, product.ToString(), StringComparison.OrdinalIgnoreCase)) is { } device)
+            return new(device.Information) { ["DeviceId"] = id };
         var like = All.FirstOrDefault(d => (string)d.Information["Category"]! == category)?.Information;
         return new()
         {
