@@ -38,10 +38,10 @@ internal static class SimulatedDevices
         // Keyboard calibration: actuation point, rapid trigger and SOCD.
         Device(1007, "Origins2Pro65", "Keyboard", "0A02", "0100",
             a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported", "GeneralKeyAssignmentSupported", "MacroKeyAssignmentSupported"], b: [], c: ["RapidTriggerSupported", "SOCDFeatureSupported"]),
-        // Wireless mouse: battery, low-power threshold, sleep time, control mode.
+        // Wireless mouse: battery status and low-power threshold.
         Device(1008, "PulsefireHaste2Wireless", "Mouse", "0B02", "0100", wireless: true,
             a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported", "GeneralKeyAssignmentSupported", "MacroKeyAssignmentSupported", "DPISettingsSupported"], b: ["MouseSensorAdditionalFunctionsSupported", "WirelessRFCommandsSupported"], c: []),
-        // Wireless headset with lights and audio: its lights, audio prompts, battery, sleep time.
+        // Wireless headset with lights and audio: sleep time, control mode (hardware mode), audio prompts.
         Device(1009, "CloudFlight2PCPS", "Headset", "0AC1", "0100", wireless: true,
             a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported"], b: ["GeneralAudioSettingsSupported", "AdvancedAudioSettingsSupported", "WirelessRFCommandsSupported"], c: []),
         // Instant pair: the receiver (at the lowest firmware InstantPairHelper accepts, 4118) and
@@ -114,15 +114,15 @@ internal static class SimulatedDevices
     /// The information of a product shown in the virtual demo, under its own id: that of the
     /// simulated device of the product, else the product with the category its name tells and the
     /// features of the simulated device of that category; products that are no device of a known
-    /// category (accessories, store items) are left out.
+    /// category (accessories, store items, the instant-pair receiver) are left out.
     /// </summary>
     public static Dictionary<string, object?>? VirtualDevice(object product)
     {
         var id = (900000 + Convert.ToInt32(product)).ToString();
-        if (All.FirstOrDefault(d => string.Equals((string)d.Information["Product"]!, product.ToString(), StringComparison.OrdinalIgnoreCase)) is { } device)
-            return new(device.Information) { ["DeviceId"] = id };
         if (CategoryOf(product.ToString()!) is not { } category)
             return null;
+        if (All.FirstOrDefault(d => string.Equals((string)d.Information["Product"]!, product.ToString(), StringComparison.OrdinalIgnoreCase)) is { } device)
+            return new(device.Information) { ["DeviceId"] = id };
         var like = All.FirstOrDefault(d => (string)d.Information["Category"]! == category)?.Information;
         return new()
         {
