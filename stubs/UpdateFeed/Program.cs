@@ -1,6 +1,7 @@
 // Stand-in for the vendor's update server that AppUpdateService asks through Velopack's
 // SimpleWebSource: it serves, over HTTP on 127.0.0.1 only, the release feed files
 // (releases.{channel}.json, RELEASES, the .nupkg packages) of the folder named on the command line.
+// It also stands in for the outside address NetworkCheckService asks: /generate_204 answers 204.
 // Usage: UpdateFeed <release folder> [port, default 8780]
 using System.Net;
 
@@ -24,23 +25,36 @@ internal static class Program
             // Velopack adds query parameters (id, localVersion, arch); only the file name counts.
             var name = Path.GetFileName(Uri.UnescapeDataString(context.Request.Url!.AbsolutePath));
             var file = Path.Combine(folder, name);
-            if (name.Length > 0 && File.Exists(file))
+            try
             {
-                using var stream = File.OpenRead(file);
-                context.Response.ContentLength64 = stream.Length;
-                stream.CopyTo(context.Response.OutputStream);
+                if (name == "generate_204")
+                {
+                    context.Response.StatusCode = 204;
+                }
+                else if (name.Length > 0 && File.Exists(file))
+                {
+                    using var stream = File.OpenRead(file);
+                    context.Response.ContentLength64 = stream.Length;
+                    stream.CopyTo(context.Response.OutputStream);
+                }
+                else if (name.StartsWith("releases.") && name.EndsWith(".json"))
+                {
+                    // A folder without a feed for the asked channel holds no release: an empty feed.
+                    context.Response.OutputStream.Write("{\"Assets\":[]}"u8);
+                }
+                else
+                {
+                    context.Response.StatusCode = 404;
+                }
+                Console.WriteLine($"{context.Request.HttpMethod} {context.Request.Url.PathAndQuery} -> {context.Response.StatusCode}");
+                context.Response.Close();
             }
-            else if (name.StartsWith("releases.") && name.EndsWith(".json"))
+            catch (Exception ex)
             {
-                // A folder without a feed for the asked channel holds no release: an empty feed.
-                context.Response.OutputStream.Write("{\"Assets\":[]}"u8);
+                // The client went away mid-answer (an aborted download): drop it and keep serving.
+                Console.WriteLine($"{context.Request.HttpMethod} {context.Request.Url.PathAndQuery} -> aborted ({ex.Message})");
+                context.Response.Abort();
             }
-            else
-            {
-                context.Response.StatusCode = 404;
-            }
-            Console.WriteLine($"{context.Request.HttpMethod} {context.Request.Url.PathAndQuery} -> {context.Response.StatusCode}");
-            context.Response.Close();
         }
     }
 }

@@ -416,17 +416,17 @@ public class AppUpdateService : IContainerService
 
 			await	Task.Run(async () =>
 			{
+				bool isUpdateFound = false;
+
+				//if we have internet connection
+				//check for any updates in the server
+				if (_isConnected)
+					isUpdateFound = await CheckForUpdateAsync();
+
 				while (!ct.IsCancellationRequested)
 				{
-					bool isUpdateFound = false;
-
-					//if we have internet connection
-					//check for any updates in the server
-					if (_isConnected)
-						isUpdateFound = await CheckForUpdateAsync();
-
 					//delay between several tries
-					//if there is no update is found yet
+					//if there is no update is found yet, or the last one was put off ("Later")
 					while (isUpdateFound == false && !ct.IsCancellationRequested)
 					{
 						// Waits one hour between checks when online and 10 seconds when offline,
@@ -438,6 +438,7 @@ public class AppUpdateService : IContainerService
 							isUpdateFound = await CheckForUpdateAsync();
 						}
 					}
+					isUpdateFound = false;
 
 					// Settings are read again on each cycle, so changing the automatic-update
 					// option takes effect on the next found update.
@@ -497,7 +498,7 @@ public class AppUpdateService : IContainerService
 							if (!_isConnected)
 							{
 								// An offline confirmation only sets Idle and reports Error; the
-								// outer loop then checks again.
+								// outer loop then checks again after its wait.
 								ResetService(true);
 							}
 							else

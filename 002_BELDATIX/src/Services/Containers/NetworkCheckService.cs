@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Messages;
+using Microsoft.Extensions.Configuration;
 
 namespace BELDATIX.Services.Containers;
 
@@ -12,10 +13,19 @@ public class NetworkCheckService : IContainerService
 	private bool _isConnected = false;
 	private HttpClient _httpClient;
 	private CancellationTokenSource _cts;
+	/// <summary>
+	/// The NETWORK_CHECK_URL setting of AppConfigs.json replaces it when present.
+	/// </summary>
+	private readonly string _checkURI = "http://www.gstatic.com/generate_204";
 
 	public NetworkCheckService()
 	{
 		_httpClient = new HttpClient();
+	}
+
+	public NetworkCheckService(IConfigurationRoot conf) : this()
+	{
+		_checkURI = conf["NETWORK_CHECK_URL"] ?? _checkURI;
 	}
 
 	public bool IsConnected()
@@ -31,7 +41,7 @@ public class NetworkCheckService : IContainerService
 	{
 		try
 		{
-			var response = await _httpClient.GetAsync("http://www.gstatic.com/generate_204");
+			var response = await _httpClient.GetAsync(_checkURI);
 			if (response.StatusCode == System.Net.HttpStatusCode.NoContent)
 			{
 				return true;

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using Avalonia;
 using Avalonia.Media;
 using Avalonia.Styling;
+using Avalonia.Threading;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
@@ -245,7 +246,9 @@ internal partial class GeneralSettingsViewModel : ObservableRecipient
         // same flag to unregister, so IsUpdatesEnabled must not change in between.
         if (IsUpdatesEnabled)
         {
-            WeakReferenceMessenger.Default.Register<AppUpdateStatusChangedMessage>(this, (r, m) =>
+            // The messages come from the service loop and Velopack's progress thread, and
+            // UpdateStatus reaches the button's command, so the work is done on the UI thread.
+            WeakReferenceMessenger.Default.Register<AppUpdateStatusChangedMessage>(this, (r, m) => Dispatcher.UIThread.Post(() =>
             {
                 var angle = 0.0;
                 var status = AppUpdateStatus.Idle;
@@ -264,7 +267,7 @@ internal partial class GeneralSettingsViewModel : ObservableRecipient
 
                 // Turns a percent into degrees for the progress ring. Example: 25 gives 90.
                 UpdateProgressInAngle = 3.6 * angle;
-            });
+            }));
         }
 
         WeakReferenceMessenger.Default.Register<DriverStatusChangedMessage>(this, (r, m) =>
@@ -658,12 +661,10 @@ internal partial class GeneralSettingsViewModel : ObservableRecipient
     {
         switch (UpdateStatus)
         {
-            // From Idle the check is only simulated: it shows Checking for 3 seconds, then
-            // UpToDate, without calling the update service.
+            // From Idle the service asks the feed; its answer arrives as a status message.
             case AppUpdateStatus.Idle:
                 UpdateStatus = AppUpdateStatus.Checking;
-                await Task.Delay(3000);
-                UpdateStatus = AppUpdateStatus.UpToDate;
+                await _appUpdateService.CheckForUpdateAsync();
                 break;
             // The real states hand work to the service. Later status arrives through
             // AppUpdateStatusChangedMessage.
