@@ -9,6 +9,7 @@ using Serilog.Core;
 using Serilog.Events;
 using Splat;
 using Velopack;
+using Velopack.Locators;
 using Xunit;
 
 [assembly: AvaloniaTestApplication(typeof(BELDATIX.Tests.TestAppBuilder))]
@@ -24,11 +25,13 @@ public static class TestAppBuilder
 {
     /// <summary>
     /// Program.Main's start: Velopack, then Program.BuildAvaloniaApp with the headless platform in
-    /// place of the desktop one.
+    /// place of the desktop one. Velopack sees an installed 1.0.0 on the channel a packed AppImage
+    /// has (see README), so that the update jobs run.
     /// </summary>
     public static AppBuilder BuildAvaloniaApp()
     {
-        VelopackApp.Build().Run();
+        VelopackApp.Build().SetLocator(new TestVelopackLocator("BELDATIX", "1.0.0", Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("HOME")!, "packages")).FullName,
+            null, null, null, "linux-x64-stable")).Run();
         return AppBuilder.Configure<App>()
             .UseSkia()
             .UseHeadless(new AvaloniaHeadlessPlatformOptions { UseHeadlessDrawing = false })

@@ -124,7 +124,8 @@ public class AppUpdateService : IContainerService
 			return null;
 
 		List<string> notes = new List<string>();
-		string markdown = VelopackLocator.Current.GetLatestLocalFullPackage().NotesMarkdown;
+		// A packed AppImage keeps no local package until an update is downloaded: no local notes.
+		string markdown = VelopackLocator.Current.GetLatestLocalFullPackage()?.NotesMarkdown;
 		notes.Add(markdown);
 
 		VelopackAssetFeed updateFeed = null;
