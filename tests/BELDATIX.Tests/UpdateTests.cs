@@ -3,6 +3,7 @@ using System.Diagnostics;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Interactivity;
+using Avalonia.Threading;
 using Avalonia.VisualTree;
 using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Commons;
@@ -44,6 +45,18 @@ public class UpdateTests
         public int FeedRequests => Requests.Count(r => r.StartsWith("GET /releases."));
 
         public void Dispose() => _process.Kill();
+    }
+
+    /// <summary>
+    /// The headless Close leaves the window's pages loaded, so its shell would keep answering the
+    /// navigation messages of later tests: the pages are taken out first.
+    /// </summary>
+    private static void Close(MainWindow window, MainWindowViewModel main)
+    {
+        main.OverlayViewModel = null;
+        main.ContentViewModel = null;
+        Dispatcher.UIThread.RunJobs();
+        window.Close();
     }
 
     private static void SetAutomaticUpdate(bool on)
@@ -169,7 +182,7 @@ public class UpdateTests
         }
         finally
         {
-            window.Close();
+            Close(window, main);
         }
     }
 
@@ -197,7 +210,7 @@ public class UpdateTests
         }
         finally
         {
-            window.Close();
+            Close(window, main);
         }
     }
 }
