@@ -35,24 +35,25 @@ public class SimulatedJobsTests
         var manager = new DeviceManagerViewModel { IsActive = true };
         try
         {
-            var entry = manager.DeviceViewModels.Single(d => d.DeviceInformation!.DeviceModel == Products.PulsefireHaste2S);
-            Assert.True(entry.NewFirmwareIsAvailable);
-            Assert.Equal(UpdateFirmwareState.FirmwareAvailable, entry.UpdateState);
-            var component = entry.Components[0];
-            Assert.Equal("0.2.0.0 Ready", component.StatusText);
-            var progress = new List<int>();
-            component.PropertyChanged += (_, e) =>
-            {
-                if (e.PropertyName == nameof(component.UpdateProgress))
-                    progress.Add(component.UpdateProgress);
-            };
+            // A device added meanwhile rebuilds the list, so the entry is looked up on each look.
+            DeviceInformationViewModel Entry() => manager.DeviceViewModels.Single(d => d.DeviceInformation!.DeviceModel == Products.PulsefireHaste2S);
+            Assert.True(Entry().NewFirmwareIsAvailable);
+            Assert.Equal(UpdateFirmwareState.FirmwareAvailable, Entry().UpdateState);
+            Assert.Equal("0.2.0.0 Ready", Entry().Components[0].StatusText);
 
-            entry.UpdateFirmwareCommand.Execute(null);
+            Entry().UpdateFirmwareCommand.Execute(null);
 
-            Assert.True(await TestEnvironment.Until(() => entry.UpdateState == UpdateFirmwareState.UpdateComplete, 10000),
-                $"state {entry.UpdateState}, progress {string.Join(" ", progress)}");
-            Assert.Equal(FirmwareStatus.Updated, component.Status);
-            Assert.Equal([25, 50, 75, 100], progress);
+            var progress = new SortedSet<int>();
+            Assert.True(await TestEnvironment.Until(() =>
+                {
+                    progress.Add(Entry().Components[0].UpdateProgress);
+                    return Entry().UpdateState == UpdateFirmwareState.UpdateComplete;
+                }, 10000),
+                $"state {Entry().UpdateState}, progress {string.Join(" ", progress)}");
+            Assert.Equal(FirmwareStatus.Updated, Entry().Components[0].Status);
+            // The steps come 0.7 s apart, so the bar is seen between its start and its end.
+            Assert.Subset(new SortedSet<int> { 0, 25, 50, 75, 100 }, progress);
+            Assert.Contains(progress, p => p is > 0 and < 100);
         }
         finally
         {

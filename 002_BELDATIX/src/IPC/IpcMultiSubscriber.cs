@@ -145,6 +145,9 @@ public class IpcMultiSubscriber : IDisposable
                 try
                 {
                     _socket = new SubscriberSocket();
+                    // A new socket after a relaunch keeps the topics subscribed before.
+                    foreach (var topic in _topics)
+                        _socket.Subscribe(topic);
                     _connectPath = $"tcp://localhost:{port}";
                     _connectPort = port;
 
