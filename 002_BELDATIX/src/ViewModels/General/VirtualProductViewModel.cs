@@ -48,7 +48,9 @@ namespace BELDATIX.ViewModels.General
                 // The delay and Background priority let pending UI work run before the device is
                 // built.
                 await Task.Delay(500);
-                var device = await Dispatcher.UIThread.InvokeAsync(() => new NordeDor(info), DispatcherPriority.Background);
+                // An activation in the meantime may have built the device already: it is taken then.
+                var device = await Dispatcher.UIThread.InvokeAsync(() => WeakReferenceMessenger.Default.Send(new DeviceMessage(), info.BaseId) is { HasReceivedResponse: true } existing
+                    ? existing.Response : new NordeDor(info), DispatcherPriority.Background);
                 ApplyDevice(device);
             }
             catch (Exception)
