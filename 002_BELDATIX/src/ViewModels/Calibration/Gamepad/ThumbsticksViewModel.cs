@@ -105,23 +105,23 @@ public partial class ThumbsticksViewModel : ObservableRecipient, IGamepadCalibra
 
     private static SensitivityShape ToSensitivityShape(ThumbstickMode mode) => mode switch
     {
-        ThumbstickMode.Agressive => SensitivityShape.Aggressive,
-        ThumbstickMode.Normal => SensitivityShape.Normal,
+        ThumbstickMode.NonLinearTwo => SensitivityShape.Smooth,
+        ThumbstickMode.NonLinearThree => SensitivityShape.Aggressive,
         ThumbstickMode.Customize => SensitivityShape.Custom,
-        ThumbstickMode.Smooth => SensitivityShape.Smooth,
-        _ => SensitivityShape.Normal
+        ThumbstickMode.NonLinearFour => SensitivityShape.Normal,
+        _ => SensitivityShape.Aggressive
     };
 
     /// <summary>
-    /// Unknown shapes map to Unknown here, while unknown modes map back to Normal in
-    /// ToSensitivityShape, so Unknown loaded from a device shows as Normal.
+    /// Unknown shapes map to Unknown here, while unknown modes map to the second curve in
+    /// ToSensitivityShape, so Unknown loaded from a device shows as that curve.
     /// </summary>
     private static ThumbstickMode ToThumbstickMode(SensitivityShape mode) => mode switch
     {
-        SensitivityShape.Aggressive => ThumbstickMode.Agressive,
-        SensitivityShape.Normal => ThumbstickMode.Normal,
+        SensitivityShape.Smooth => ThumbstickMode.NonLinearTwo,
+        SensitivityShape.Aggressive => ThumbstickMode.NonLinearThree,
         SensitivityShape.Custom => ThumbstickMode.Customize,
-        SensitivityShape.Smooth => ThumbstickMode.Smooth,
+        SensitivityShape.Normal => ThumbstickMode.NonLinearFour,
         _ => ThumbstickMode.Unknown
     };
 
