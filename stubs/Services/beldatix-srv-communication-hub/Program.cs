@@ -7,7 +7,8 @@
 // the fields of the last matching set (same device, same values of the fields both share, such as
 // the profile); a set is acknowledged by sending it back. At start, and again for each new
 // subscriber, each device is announced with a device-connected notification. StartFirmwareUpdate
-// is acknowledged, then answered with firmware update notifications, one step at a time.
+// is acknowledged, then answered with firmware update notifications, one step at a time. Each
+// command is printed with its fields.
 using CommunicationHub;
 using Google.FlatBuffers;
 using Action = CommunicationHub.Action;
@@ -43,6 +44,8 @@ internal static class Program
         ["ThumbstickStatusRequest"] = ("ThumbstickStatusResponse", "ThumbstickConfiguration", []),
         ["ThumbstickCustomizeRequest"] = ("ThumbstickCustomizeResponse", "ThumbstickCustomizeConfiguration", []),
         ["VibrationLevelRequest"] = ("VibrationLevelResponse", "VibrationLevelConfiguration", []),
+        ["DPISettingsInformationResponse"] = ("DPISettingsInformationResponse", "DPISettings", []),
+        ["SOCDSettingsInformationRequest"] = ("SOCDSettingsInformationResponse", "SOCDSetup", []),
     };
 
     /// <summary>
@@ -152,6 +155,7 @@ internal static class Program
         if (!Commands.TryGetValue((baseId, type), out var received))
             Commands[(baseId, type)] = received = [];
         received.Add(fields);
+        Console.WriteLine($"hub: {baseId} {type} {System.Text.Json.JsonSerializer.Serialize(fields)}");
         if (received.Count > 64)
             received.RemoveAt(0);
 

@@ -1,0 +1,230 @@
+using System.Reflection;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Headless;
+using Avalonia.Headless.XUnit;
+using Avalonia.Input;
+using Avalonia.Threading;
+using Avalonia.VisualTree;
+using BELDATIX.Common.Device.Enums;
+using BELDATIX.Common.Items;
+using BELDATIX.Commons;
+using BELDATIX.Controls.Composed.Calibration;
+using BELDATIX.Controls.Previews.Models;
+using BELDATIX.IPC;
+using BELDATIX.IPC.Managers;
+using BELDATIX.Messages;
+using BELDATIX.ViewModels.Apps;
+using CommunityToolkit.Mvvm.Messaging;
+using BELDATIX.Models.Keys;
+using BELDATIX.Models.Storages.Calibration;
+using BELDATIX.Models.Calibration;
+using BELDATIX.Services.Launchers;
+using BELDATIX.ViewModels;
+using BELDATIX.ViewModels.Calibration;
+using BELDATIX.ViewModels.Sensors;
+using BELDATIX.Views;
+using BELDATIX.Views.Calibration.Gamepad;
+using BELDATIX.Views.Sensors;
+using CommunicationHub;
+using Google.FlatBuffers;
+using Splat;
+using Xunit;
+using Action = CommunicationHub.Action;
+using GamepadControl = BELDATIX.ViewModels.Calibration.Gamepad.CalibrationControlViewModel;
+using GamepadEdit = BELDATIX.ViewModels.Calibration.Gamepad.CalibrationEditViewModel;
+using ThumbsticksViewModel = BELDATIX.ViewModels.Calibration.Gamepad.ThumbsticksViewModel;
+using TriggersViewModel = BELDATIX.ViewModels.Calibration.Gamepad.TriggersViewModel;
+
+namespace BELDATIX.Tests;
+
+/// <summary>
+/// The sensor and calibration pages of the simulated devices, shown through their real views and
+/// view models; what they send is read back from the hub stand-in.
+/// </summary>
+public class CalibrationTests
+{
+    private static async Task<(Window Window, DeviceContentViewModel Content, object Page)> Open(Products product, ConfigFeature feature)
+    {
+        Assert.True(await TestEnvironment.Until(() => DorvoNor.Instance.GetAvailableDevices().Any(d => d.DeviceInfo.DeviceModel == product && d.ContentViewModel != null)),
+            $"{product} not connected; logged:\n" + TestEnvironment.ErrorsLogged);
+        var content = DorvoNor.Instance.GetAvailableDevices().First(d => d.DeviceInfo.DeviceModel == product).ContentViewModel;
+        var window = new Window { Width = 1400, Height = 900, Content = new DeviceContentView { DataContext = content } };
+        window.Show();
+        content.CurrentTab = content.TabItems.Single(t => t.FeatureType == feature);
+        await Settle();
+        return (window, content, content.CurrentTab.Content!);
+    }
+
+    private static async Task Settle()
+    {
+        await Task.Delay(300);
+        Dispatcher.UIThread.RunJobs();
+    }
+
+    private static T Find<T>(Window window) where T : Visual => window.GetVisualDescendants().OfType<T>().First();
+
+    /// <summary>A get sent to the hub stand-in as the app's managers send one.</summary>
+    private static AddCommand HubGet(ulong baseId, CommandData type)
+    {
+        // The client the hub manager talks through, so that the get reaches the stand-in it set.
+        var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
+        var client = (IpcClient)typeof(CommunicationHubManager).GetField("_ipcClient", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(hub)!;
+        var builder = new FlatBufferBuilder(64);
+        builder.StartTable(0);
+        var table = builder.EndTable();
+        AddCommand.StartAddCommand(builder);
+        AddCommand.AddCommandDataType(builder, type);
+        AddCommand.AddCommandData(builder, table);
+        var command = AddCommand.EndAddCommand(builder);
+        Message.StartMessage(builder);
+        Message.AddBaseId(builder, baseId);
+        Message.AddAction(builder, command.Value);
+        Message.AddActionType(builder, Action.AddCommand);
+        Message.FinishMessageBuffer(builder, Message.EndMessage(builder));
+        return Message.GetRootAsMessage(new ByteBuffer(client.Send(builder.SizedByteArray()))).ActionAsAddCommand();
+    }
+
+    [AvaloniaFact]
+    public async Task Sensor_ClickingAStageMakesItActive_AndATypedValueReachesTheHub()
+    {
+        var (window, content, page) = await Open(Products.PulsefireHaste2, ConfigFeature.Sensor);
+        try
+        {
+            var sensor = Assert.IsType<SensorControlViewModel>(page);
+            var radios = window.GetVisualDescendants().OfType<RadioButton>().ToList();
+            Assert.Equal(sensor.DpiLevelItems.Count, radios.Count);
+            radios[3].Command!.Execute(radios[3].CommandParameter);
+            Assert.Same(sensor.DpiLevelItems[3], sensor.DpiLevelItemActive);
+
+            var box = window.GetVisualDescendants().OfType<TextBox>().First(t => t.Name == "DpiTextBox");
+            box.Text = "1234";
+            box.KeyBindings.Single().Command.Execute(box.Text);
+            Assert.Equal(1250, sensor.DpiLevelItems[3].X);
+
+            var dpi = HubGet(content.BaseId, CommandData.DPISettingsInformationResponse).CommandDataAsDPISettingsInformationResponse();
+            Assert.Equal(3, dpi.CurrentDpiIndex);
+            Assert.Equal(1250, dpi.DpiLevels(3)!.Value.Resolution);
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task KeyboardCalibration_NewPresetWithActuationAndSOCDPair_IsSavedAndSentToTheHub()
+    {
+        var (window, content, page) = await Open(Products.Origins2Pro65, ConfigFeature.Calibration);
+        try
+        {
+            var control = Assert.IsType<CalibrationControlViewModel>(page);
+            var presets = control.Presets.Count;
+            control.NewPresetCommand.Execute(null);
+            await Settle();
+            var edit = Assert.IsType<CalibrationEditViewModel>(content.OverlayContentViewModel);
+            var config = edit.PreviewConfig;
+            var keys = config.KeyLayouts.Where(k => k.Context is UnifiedKey).Take(3).ToList();
+            var press = typeof(CalibrationPreviewConfig).GetMethod("RaiseKeyPressed", BindingFlags.NonPublic | BindingFlags.Instance)!;
+
+            // Actuation point: a key, then the slider, which snaps to a tenth of a millimetre.
+            press.Invoke(config, [KeyPressAction.Select, keys[0]]);
+            var slider = Find<Slider>(window);
+            var point = slider.TranslatePoint(new Point(slider.Bounds.Width * 0.47, slider.Bounds.Height / 2), window)!.Value;
+            window.MouseDown(point, MouseButton.Left);
+            window.MouseUp(point, MouseButton.Left);
+            var actuation = keys[0].ActuationPoint!.Value;
+            Assert.InRange(actuation, 1.5, 2.5);
+            Assert.Equal(Math.Round(actuation, 1), actuation, 6);
+
+            // SOCD: a pair of two keys.
+            edit.CurrentCalibrationItem = edit.CalibrationItems.Single(i => i.CalibrationType == BELDATIX.Models.Calibration.CalibrationType.SOCD);
+            await Settle();
+            var socd = Assert.IsType<SOCDViewModel>(edit.CurrentCalibrationView);
+            socd.CreateBindingCommand.Execute(null);
+            press.Invoke(config, [KeyPressAction.Select, keys[1]]);
+            press.Invoke(config, [KeyPressAction.Select, keys[2]]);
+            Assert.False(socd.SocdItems.Single().IsNew);
+
+            edit.PreviousViewCommand.Execute("Primary");
+            await Settle();
+            Assert.Null(content.OverlayContentViewModel);
+            Assert.Equal(presets + 1, control.Presets.Count);
+            var saved = control.StorageData!.StoragePresets.OfType<CalibrationStoragePreset>().Last();
+            Assert.Contains(saved.StorageKeys, k => Math.Abs(k.ActuationPoint - actuation) < 1e-6);
+            Assert.Single(saved.SocdItems);
+            Assert.Equal(1, HubGet(content.BaseId, CommandData.SOCDSettingsInformationRequest).CommandDataAsSOCDSettingsInformationResponse().SocdDefinitionLength);
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task GamepadCalibration_EditedCurveAndDeadZone_KeepThePresetsModeAndReachTheHubOnSave()
+    {
+        var headers = new List<object?>();
+        var recipient = new object();
+        WeakReferenceMessenger.Default.Register<NavigateShellHeaderMessage>(recipient, (_, m) => headers.Add(m.ViewModel));
+        var (window, content, page) = await Open(Products.ClutchTalon, ConfigFeature.Calibration);
+        try
+        {
+            var control = Assert.IsType<GamepadControl>(page);
+            var preset = Assert.Single(control.Presets, p => p.Thumbstick.Left.Mode == ThumbstickMode.NonLinearFour && p.Thumbstick.Right.Mode == ThumbstickMode.NonLinearFour);
+            control.EditPresetCommand.Execute(preset);
+            await Settle();
+            var edit = Assert.IsType<GamepadEdit>(content.OverlayContentViewModel);
+            Assert.IsType<ThumbsticksViewModel>(edit.CurrentContentView);
+
+            var panel = Find<SensitivityPanel>(window);
+            Assert.Equal(SensitivityShape.Normal, panel.Shape);
+            panel.Minimum = 12;
+            Assert.Equal(12, edit.CurrentPreset!.Thumbstick.Left.Deadzone);
+            Assert.Equal(ThumbstickMode.NonLinearFour, edit.CurrentPreset.Thumbstick.Left.Mode);
+
+            // The header's save writes the edit to the device; the overlay's save keeps it.
+            await Settle();
+            Assert.IsType<OnboardProfileSaveViewModel>(headers.Last()).SaveCommand.Execute(null);
+            edit.SaveCommand.Execute(null);
+            await Settle();
+            Assert.Null(content.OverlayContentViewModel);
+            Assert.Equal(12, control.CurrentPreset.Thumbstick.Left.Deadzone);
+            var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
+            var status = hub.GetThumbstickStatusResponse(content.BaseId, 1)!.Value;
+            Assert.Equal(ThumbstickMode.NonLinearFour, status.LeftThumbstickMode);
+            Assert.Equal(12, status.LeftThumbstickDeadzone);
+        }
+        finally
+        {
+            WeakReferenceMessenger.Default.UnregisterAll(recipient);
+            window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public void Triggers_AStartAboveTheEndIsNotTaken()
+    {
+        var preset = new GamepadInputStoragePreset();
+        var triggers = TriggersViewModel.Create(1, preset);
+        var window = new Window { Width = 1000, Height = 400, Content = new TriggersView { DataContext = triggers } };
+        try
+        {
+            window.Show();
+            Dispatcher.UIThread.RunJobs();
+            var minimum = Find<SensitivityPanel>(window).FindControl<TextBox>("PART_Minimum")!;
+            var panel = Find<SensitivityPanel>(window);
+            minimum.Text = "90";
+            Dispatcher.UIThread.RunJobs();
+            Assert.True(0 == triggers.LeftMin, $"min {panel.Minimum} max {panel.Maximum} vm {triggers.LeftMin}/{triggers.LeftMax}");
+            minimum.Text = "20";
+            Dispatcher.UIThread.RunJobs();
+            Assert.True(20 == triggers.LeftMin, $"min {panel.Minimum} max {panel.Maximum} vm {triggers.LeftMin}/{triggers.LeftMax} text {minimum.Text}");
+            Assert.Equal(20, preset.TriggerDeadzones.Left.StartPoint);
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+}
