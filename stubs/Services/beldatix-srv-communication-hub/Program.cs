@@ -46,6 +46,8 @@ internal static class Program
         ["ThumbstickStatusRequest"] = ("ThumbstickStatusResponse", "ThumbstickConfiguration", []),
         ["ThumbstickCustomizeRequest"] = ("ThumbstickCustomizeResponse", "ThumbstickCustomizeConfiguration", []),
         ["VibrationLevelRequest"] = ("VibrationLevelResponse", "VibrationLevelConfiguration", []),
+        ["DPISettingsInformationResponse"] = ("DPISettingsInformationResponse", "DPISettings", []),
+        ["SOCDSettingsInformationRequest"] = ("SOCDSettingsInformationResponse", "SOCDSetup", []),
     };
 
     /// <summary>
