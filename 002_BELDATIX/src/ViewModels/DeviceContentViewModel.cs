@@ -523,7 +523,7 @@ public partial class DeviceContentViewModel : ObservableRecipient
         
         // A device without the audio engine feature must not leave mic auto sleep off or meters
         // polling from an earlier device page.
-        if (!deviceInfo.SupportedFeatures.Contains(ConfigFeature.AudioEngineSpatialSound))
+        if (!deviceInfo.SupportedFeatures.Contains(ConfigFeature.Audios))
         {
             await _audioEngineManager.SetMicAutoSleepEnabledAsync(true);
             await _audioEngineManager.StopMeterPolling();

@@ -784,7 +784,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
 
         var supportedFeatures = device.DeviceInfo.SupportedFeatures;
 
-        if (!supportedFeatures.Contains(ConfigFeature.AudioEngineSpatialSound))
+        if (!supportedFeatures.Contains(ConfigFeature.Audios))
         {
             return;
         }

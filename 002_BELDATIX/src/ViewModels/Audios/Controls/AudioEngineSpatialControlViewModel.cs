@@ -47,7 +47,6 @@ public partial class AudioEngineSpatialControlViewModel : ObservableRecipient, I
     private bool _isUpdatingSpatialWidthControl;
     private Timer? _delayUpdateTimer;
     private DispatcherTimer? _pollingTimer;
-    private bool _isOutputDistanceLoadFirstTime = true;
 
     public AudioEngineSpatialControlViewModel()
     {
@@ -391,12 +390,10 @@ public partial class AudioEngineSpatialControlViewModel : ObservableRecipient, I
 
     partial void OnOutputDistanceChanged(float oldValue, float newValue)
     {
-        // The first distance change after construction is swallowed, because it comes from the
-        // initial load rather than from the user. The flag is cleared on any early return,
-        // including silent and virtual-device updates, so only one change is ever skipped.
-        if (_isUpdatingOutputDistance || _isOutputDistanceLoadFirstTime || CommonUtils.IsVirtualDevice(BaseId))
+        // The engine's value arrives through UpdateOutputDistanceSilently, so every other change
+        // comes from the user.
+        if (_isUpdatingOutputDistance || CommonUtils.IsVirtualDevice(BaseId))
         {
-            _isOutputDistanceLoadFirstTime = false;
             return;
         }
 

@@ -6,8 +6,7 @@ namespace BELDATIX.Views.Audios.Controls.Devices
     public partial class Cloud3AudioView : UserControl
     {
         /// <summary>
-        /// Resources define only item layouts; the hosting list supplies the Cloud3AudioViewModel
-        /// data context.
+        /// The tab hands the view its Cloud3AudioViewModel; the resources lay out the preset items.
         /// </summary>
         public Cloud3AudioView()
         {
