@@ -21,7 +21,7 @@ namespace BELDATIX.Models.Storages.Audios
         public bool Is8ChSideRearSwapEnabled { get; set; }
         public bool Is12ChSideRearSwapEnabled { get; set; }
         public int ChatSpatialPosition { get; set; }
-        public List<float> PerChannelFaders { get; set; } = new();
+        public List<float> PerChannelFaders { get; set; } = new(new float[13]);
         public List<bool> PerChannelMuteStates { get; set; } = new();
         public List<bool> PerChannelSoloStates { get; set; } = new();
 
