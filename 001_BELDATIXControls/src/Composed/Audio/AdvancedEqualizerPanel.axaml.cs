@@ -237,7 +237,7 @@ public partial class AdvancedEqualizerPanel : UserControl
         var canvas = new AdvancedEqualizerCanvas { Name = "PART_Canvas" };
         nameScope.Register("PART_Canvas", canvas);
         canvas.Bind(AdvancedEqualizerCanvas.EqualizerBandsProperty, new ReflectionBinding("EqualizerBands"));
-        canvas.Bind(AdvancedEqualizerCanvas.FrequenciesProperty, new ReflectionBinding("Frequencies"));
+        canvas.Bind(AdvancedEqualizerCanvas.FrequenciesProperty, new ReflectionBinding("Frequencies") { TargetNullValue = DEFAULT_FREQUENCIES });
         canvas.Bind(AdvancedEqualizerCanvas.GainsProperty, new ReflectionBinding("Gains"));
         canvas.Bind(AdvancedEqualizerCanvas.SelectedBandProperty, new ReflectionBinding("SelectedBand") { Mode = BindingMode.TwoWay });
 
