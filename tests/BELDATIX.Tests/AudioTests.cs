@@ -3,6 +3,7 @@ using Avalonia.Controls;
 using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
 using Avalonia.Input;
+using Avalonia.LogicalTree;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using BELDATIX.Common.Device.Enums;
@@ -20,6 +21,7 @@ using BELDATIX.Views.Audios.Controls;
 using BELDATIX.Views.Audios.Controls.Devices;
 using Splat;
 using Xunit;
+using ListView = BELDATIX.Controls.Collection.ListView;
 
 namespace BELDATIX.Tests;
 
@@ -39,6 +41,8 @@ public class AudioTests
         var window = new MainWindow { DataContext = main };
         window.Show();
         var shell = Assert.IsType<NavigationShellViewModel>(main.ContentViewModel);
+        // The hub stand-in may be restarting (its launcher starts it anew): the page is opened once it answers.
+        Assert.True(await TestEnvironment.Until(() => Hub.IsConnected && Hub.GetDeviceInformation(baseId) != null));
         Assert.True(await TestEnvironment.Until(() => shell.NavigationDevices.OfType<DeviceNavigationItem>().Any(i => i.BaseId == baseId)),
             "the device is not in the pane; logged:\n" + TestEnvironment.ErrorsLogged);
         shell.SelectedItem = shell.NavigationDevices.OfType<DeviceNavigationItem>().First(i => i.BaseId == baseId);
@@ -120,7 +124,105 @@ public class AudioTests
             Assert.Contains(preset, storage.EqualizerPresets);
             Assert.Equal(parametric ? EqualizerType.OutputParametric : EqualizerType.OutputSimple, preset.EqualizerType);
             Assert.True(await TestEnvironment.Until(() => window.GetVisualDescendants().OfType<Cloud3AudioView>()
-                .SelectMany(v => v.GetVisualDescendants().OfType<BELDATIX.Controls.Collection.ListView>()).Any(l => l.SelectedItem == preset)), "the preset is not picked in the list");
+                .SelectMany(v => v.GetVisualDescendants().OfType<ListView>()).Any(l => l.SelectedItem == preset)), "the preset is not picked in the list");
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task SoundMenu_ShowsItsHeaders_AndListsTheMicrophoneAsInputOnly()
+    {
+        var main = new MainWindowViewModel();
+        var window = new MainWindow { DataContext = main };
+        window.Show();
+        try
+        {
+            var shell = Assert.IsType<NavigationShellViewModel>(main.ContentViewModel);
+            Assert.True(await TestEnvironment.Until(() => shell.InputSoundDevices.OfType<SoundDeviceItem>().Any(i => i.BaseId == QuadCast2S)),
+                "the microphone is not in the input list; logged:\n" + TestEnvironment.ErrorsLogged);
+            var sound = await Find<Button>(window, b => b.Flyout is Flyout { Content: Control c } && c.GetLogicalDescendants().OfType<ListView>().Count() == 2);
+            sound.Flyout!.ShowAt(sound);
+            var menu = (Control)((Flyout)sound.Flyout).Content!;
+            var texts = menu.GetLogicalDescendants().OfType<TextBlock>().Select(t => t.Text).ToList();
+            Assert.Contains("OUTPUT", texts);
+            Assert.Contains("INPUT", texts);
+            var lists = menu.GetLogicalDescendants().OfType<ListView>().ToList();
+            Assert.DoesNotContain(lists[0].Items.OfType<SoundDeviceItem>(), i => i.BaseId == QuadCast2S);
+            Assert.Contains(lists[1].Items.OfType<SoundDeviceItem>(), i => i.BaseId == QuadCast2S);
+            sound.Flyout.Hide();
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task QuadCast2SPage_PolarPatternAndBalance_ReachTheHub()
+    {
+        var (window, _) = await OpenPage(QuadCast2S, ConfigFeature.Audios);
+        try
+        {
+            var view = await Find<QuadCast2SAudioView>(window);
+            var patterns = await Find<ListBox>(view);
+            patterns.SelectedIndex = patterns.SelectedIndex == 2 ? 3 : 2;
+            Assert.Equal(patterns.SelectedIndex == 2 ? CommunicationHub.PolarPattern.Stereo : CommunicationHub.PolarPattern.Bidirectional,
+                Hub.GetAudioInputPolarPattern(QuadCast2S));
+
+            var balance = await Find<Slider>(view, s => s.Minimum < 0);
+            balance.Value = balance.Minimum;
+            Assert.True(await TestEnvironment.Until(() => Hub.GetAudioInputMonitoringBalanceLevel(QuadCast2S) == 0, 3000));
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task CloudIIIChannelMix_ShowsThirteenFaders_SavesAnEdit_AndCloses()
+    {
+        var (window, content) = await OpenPage(CloudIII, ConfigFeature.AudioEngineSpatialSound);
+        try
+        {
+            var spatial = await Find<AudioEngineSpatialControlView>(window);
+            Click(await Find<Button>(spatial, b => b.Content as string == "Advanced"));
+            var view = await Find<AudioAdvancedSpatialView>(window);
+            await Find<TextBox>(view);
+            var faders = view.GetVisualDescendants().OfType<TextBox>().ToList();
+            Assert.Equal(13, faders.Count);
+            Assert.All(faders, f => Assert.False(string.IsNullOrEmpty(f.Text)));
+
+            faders[0].Focus();
+            faders[0].Text = "-6.5";
+            faders[1].Focus();
+            var storage = StorageCenter.Instance.GetDeviceStorage(CloudIII)!.AllStorages.OfType<AudioEngineSpatialStorageData>().Single();
+            Assert.Equal(-6.5f, storage.PerChannelFaders[0]);
+
+            Click(await Find<Button>(view));
+            Assert.Null(content.OverlayContentViewModel);
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task CloudIIISpatialPanel_FirstDistanceMove_IsKept()
+    {
+        var (window, _) = await OpenPage(CloudIII, ConfigFeature.AudioEngineSpatialSound);
+        try
+        {
+            var spatial = await Find<AudioEngineSpatialControlView>(window);
+            var distance = spatial.GetVisualDescendants().OfType<Slider>().ElementAt(1);
+            var storage = StorageCenter.Instance.GetDeviceStorage(CloudIII)!.AllStorages.OfType<AudioEngineSpatialStorageData>().Single();
+            var wanted = storage.SpatialDistance == 0.75f ? 0.25f : 0.75f;
+            distance.Value = wanted;
+            Assert.True(await TestEnvironment.Until(() => storage.SpatialDistance == wanted, 3000), $"distance stored: {storage.SpatialDistance}");
         }
         finally
         {
