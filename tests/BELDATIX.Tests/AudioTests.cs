@@ -229,4 +229,20 @@ public class AudioTests
             window.Close();
         }
     }
+
+    [AvaloniaFact]
+    public async Task CloudIIIPage_TellsThatTheAudioDriverIsMissing()
+    {
+        var (window, _) = await OpenPage(CloudIII, ConfigFeature.Audios);
+        try
+        {
+            var toast = await Find<BELDATIX.Controls.Status.ToastStatus>(window, t => t.IsVisible);
+            Assert.Equal(BELDATIX.Assets.Languages.Resources.DriverInstallToast, toast.Message);
+            Assert.Equal(BELDATIX.Assets.Languages.Resources.InstallDrivers, toast.ButtonText);
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
 }
