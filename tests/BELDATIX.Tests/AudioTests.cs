@@ -90,11 +90,12 @@ public class AudioTests
             var view = await Find<Cloud3AudioView>(window);
             Click(await Find<Button>(view, b => b.Content as string == "New equalizer"));
             var card = await Find<Border>(window, b => b.Name == (parametric ? "PART_Advance" : "PART_Simple"));
-            window.UpdateLayout();
+            Assert.True(await TestEnvironment.Until(() => card.Bounds.Width > 0));
             var point = card.TranslatePoint(new Point(card.Bounds.Width / 2, card.Bounds.Height / 2), window)!.Value;
             window.MouseDown(point, MouseButton.Left);
             window.MouseUp(point, MouseButton.Left);
 
+            Assert.True(await TestEnvironment.Until(() => content.OverlayContentViewModel != null), "no editor opened");
             IEqualizerPreset preset;
             if (parametric)
             {

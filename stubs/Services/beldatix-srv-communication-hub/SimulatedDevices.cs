@@ -43,7 +43,7 @@ internal static class SimulatedDevices
         ["AudioInputLevelResponse"] = new() { ["Level"] = 50 },
         ["AudioOutputLevelResponse"] = new() { ["Level"] = 50 },
         ["AudioInputMonitoringLevelResponse"] = new() { ["Level"] = 50 },
-        ["AudioInputMonitoringBalanceLevelResponse"] = new() { ["Level"] = 50 },
+        ["AudioInputMonitoringBalanceLevelResponse"] = new() { ["Level"] = 3 },
         ["AudioOutputChatMixSettingsResponse"] = new() { ["Level"] = 50 },
     };
 
