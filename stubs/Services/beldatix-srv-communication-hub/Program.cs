@@ -155,7 +155,7 @@ internal static class Program
         received.Add(fields);
         if (received.Count > 64)
             received.RemoveAt(0);
-        if (type.Contains("KeyAssignment") || type.StartsWith("Macro"))
+        if (type.Contains("KeyAssignment") || type.StartsWith("Macro") || (type.StartsWith("Audio") && !type.EndsWith("Response")))
             Console.WriteLine($"hub received for {baseId}: {type} {System.Text.Json.JsonSerializer.Serialize(fields)}");
         // A key assignment reset of the device (ResetMcu) drops the assignments it was given.
         if (type == "ResetGeneralKeyAssignmentSettings" && fields.GetValueOrDefault("ResetMcu") is true)
