@@ -45,10 +45,19 @@ public class AudioTests
         Assert.True(await TestEnvironment.Until(() => Hub.IsConnected && Hub.GetDeviceInformation(baseId) != null));
         Assert.True(await TestEnvironment.Until(() => shell.NavigationDevices.OfType<DeviceNavigationItem>().Any(i => i.BaseId == baseId)),
             "the device is not in the pane; logged:\n" + TestEnvironment.ErrorsLogged);
-        shell.SelectedItem = shell.NavigationDevices.OfType<DeviceNavigationItem>().First(i => i.BaseId == baseId);
-        var content = Assert.IsType<DeviceContentViewModel>(shell.ContentViewModel);
-        content.CurrentTab = content.TabItems.First(t => t.FeatureType == feature);
-        return (window, content);
+        // A hub restart makes the device anew; the page is opened again until its tab is shown.
+        DeviceContentViewModel? content = null;
+        for (var attempt = 0; attempt < 3; attempt++)
+        {
+            shell.SelectedItem = null!;
+            shell.SelectedItem = shell.NavigationDevices.OfType<DeviceNavigationItem>().First(i => i.BaseId == baseId);
+            content = Assert.IsType<DeviceContentViewModel>(shell.ContentViewModel);
+            content.CurrentTab = content.TabItems.First(t => t.FeatureType == feature);
+            var page = content.CurrentTab.Content;
+            if (await TestEnvironment.Until(() => window.GetVisualDescendants().OfType<Control>().Any(c => c.DataContext == page && c.GetType().Name.EndsWith("View")), 5000))
+                break;
+        }
+        return (window, content!);
     }
 
     private static async Task<T> Find<T>(Visual root, Func<T, bool>? match = null) where T : Visual

@@ -81,7 +81,7 @@ public partial class BalanceSlider : Slider
             // is ignored, and the element keeps its default theme.
             void ApplyTheme(StyledElement element, string key)
             {
-                object? theme = new StaticResourceExtension(key).ProvideValue(serviceProvider);
+                object? theme = new DynamicResourceExtension(key);
                 if (theme is ControlTheme controlTheme)
                 {
                     // This uses template priority like the other template-set values, so a local
