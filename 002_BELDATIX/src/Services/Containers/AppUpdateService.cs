@@ -124,7 +124,8 @@ public class AppUpdateService : IContainerService
 			return null;
 
 		List<string> notes = new List<string>();
-		string markdown = VelopackLocator.Current.GetLatestLocalFullPackage().NotesMarkdown;
+		// A packed AppImage keeps no local package until an update is downloaded: no local notes.
+		string markdown = VelopackLocator.Current.GetLatestLocalFullPackage()?.NotesMarkdown;
 		notes.Add(markdown);
 
 		VelopackAssetFeed updateFeed = null;
@@ -416,17 +417,17 @@ public class AppUpdateService : IContainerService
 
 			await	Task.Run(async () =>
 			{
+				bool isUpdateFound = false;
+
+				//if we have internet connection
+				//check for any updates in the server
+				if (_isConnected)
+					isUpdateFound = await CheckForUpdateAsync();
+
 				while (!ct.IsCancellationRequested)
 				{
-					bool isUpdateFound = false;
-
-					//if we have internet connection
-					//check for any updates in the server
-					if (_isConnected)
-						isUpdateFound = await CheckForUpdateAsync();
-
 					//delay between several tries
-					//if there is no update is found yet
+					//if there is no update is found yet, or the last one was put off ("Later")
 					while (isUpdateFound == false && !ct.IsCancellationRequested)
 					{
 						// Waits one hour between checks when online and 10 seconds when offline,
@@ -438,6 +439,7 @@ public class AppUpdateService : IContainerService
 							isUpdateFound = await CheckForUpdateAsync();
 						}
 					}
+					isUpdateFound = false;
 
 					// Settings are read again on each cycle, so changing the automatic-update
 					// option takes effect on the next found update.
@@ -497,7 +499,7 @@ public class AppUpdateService : IContainerService
 							if (!_isConnected)
 							{
 								// An offline confirmation only sets Idle and reports Error; the
-								// outer loop then checks again.
+								// outer loop then checks again after its wait.
 								ResetService(true);
 							}
 							else
