@@ -99,13 +99,7 @@ internal static class Program
             device.Settings["DeviceFirmwareUpdateStatus"] = new(status) { ["State"] = "Latest" };
             device.Information["PrimaryFirmwareVersion"] = Convert.ToInt32(status["LatestVersion"]).ToString("X4");
         }
-        var builder = new FlatBufferBuilder(256);
-        var notification = Tables.Build(builder, typeof(IncomingNotification), new Dictionary<string, object?>
-        {
-            ["NotificationType"] = Notification.FirmwareUpdateNotification,
-            ["Notification"] = new Dictionary<string, object?> { ["Devices"] = new object[] { status } },
-        });
-        publish([13, (byte)Notification.FirmwareUpdateNotification, 0, .. Finish(builder, device.BaseId, Action.IncomingNotification, notification)]);
+        publish(Notify(device.BaseId, Notification.FirmwareUpdateNotification, new() { ["Devices"] = new object[] { status } }));
     }
 
     private static byte[] Answer(byte[] bytes, Action<byte[]> publish)
@@ -166,7 +160,8 @@ internal static class Program
         // pairing mode would, and the receiver announces that first connection.
         if (type == "ThreeInOneDongleClearPairingInfoConfiguration" && Convert.ToInt32(fields.GetValueOrDefault("DeviceId")) == 0)
             foreach (var child in SimulatedDevices.All.Where(d => d.Information["IsThreeInOneChild"] is true))
-                publish(FirstConnection(baseId, child));
+                publish(Notify(baseId, Notification.ThreeInOneDongleConnectionStatusNotification,
+                    new() { ["ConnectionType"] = "FirstConnectionViaUniAA", ["Product"] = child.Information["Product"] }));
 
         var get = Gets.TryGetValue(type, out var known) ? known
             : type.EndsWith("Response") ? (type, type[..^"Response".Length], [])
@@ -219,17 +214,15 @@ internal static class Program
     }
 
     /// <summary>
-    /// The receiver's notification that a device paired with it for the first time.
+    /// A notification of the given type about a device, with its fields: its topic (13, the
+    /// notification, 0), then a Message naming the device.
     /// </summary>
-    private static byte[] FirstConnection(ulong receiverBaseId, SimulatedDevice child)
+    private static byte[] Notify(ulong baseId, Notification type, Dictionary<string, object?> fields)
     {
-        var builder = new FlatBufferBuilder(64);
-        var notification = Tables.Build(builder, typeof(IncomingNotification), new Dictionary<string, object?>
-        {
-            ["NotificationType"] = Notification.ThreeInOneDongleConnectionStatusNotification,
-            ["Notification"] = new Dictionary<string, object?> { ["ConnectionType"] = "FirstConnectionViaUniAA", ["Product"] = child.Information["Product"] },
-        });
-        return [13, (byte)Notification.ThreeInOneDongleConnectionStatusNotification, 0, .. Finish(builder, receiverBaseId, Action.IncomingNotification, notification)];
+        var builder = new FlatBufferBuilder(256);
+        var notification = Tables.Build(builder, typeof(IncomingNotification),
+            new Dictionary<string, object?> { ["NotificationType"] = type, ["Notification"] = fields });
+        return [13, (byte)type, 0, .. Finish(builder, baseId, Action.IncomingNotification, notification)];
     }
 
     private static byte[] Finish(FlatBufferBuilder builder, ulong baseId, Action actionType, int action)
