@@ -37,7 +37,7 @@ public class AudioTests
 
     private static async Task<(MainWindow Window, DeviceContentViewModel Content)> OpenPage(ulong baseId, ConfigFeature feature)
     {
-        var main = new MainWindowViewModel();
+        var main = TestEnvironment.NewMainWindowViewModel();
         var window = new MainWindow { DataContext = main };
         window.Show();
         var shell = Assert.IsType<NavigationShellViewModel>(main.ContentViewModel);
@@ -57,6 +57,8 @@ public class AudioTests
             if (await TestEnvironment.Until(() => window.GetVisualDescendants().OfType<Control>().Any(c => c.DataContext == page && c.GetType().Name.EndsWith("View")), 5000))
                 break;
         }
+        // The page takes messages (an overlay to open) once its view is loaded, as it is before a user clicks.
+        Assert.True(await TestEnvironment.Until(() => content!.IsActive), "the page is not active");
         return (window, content!);
     }
 
@@ -88,10 +90,64 @@ public class AudioTests
         }
     }
 
+    [AvaloniaTheory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task CloudIIIPage_NewEqualizer_IsMadeEditedSavedAndPicked(bool parametric)
+    {
+        var (window, content) = await OpenPage(CloudIII, ConfigFeature.Audios);
+        try
+        {
+            var view = await Find<Cloud3AudioView>(window);
+            Click(await Find<Button>(view, b => b.Content as string == "New equalizer"));
+            var card = await Find<Border>(window, b => b.Name == (parametric ? "PART_Advance" : "PART_Simple"));
+            Assert.True(await TestEnvironment.Until(() => card.Bounds.Width > 0));
+            var point = card.TranslatePoint(new Point(card.Bounds.Width / 2, card.Bounds.Height / 2), window)!.Value;
+            window.MouseDown(point, MouseButton.Left);
+            window.MouseUp(point, MouseButton.Left);
+
+            Assert.True(await TestEnvironment.Until(() => content.OverlayContentViewModel != null), "no editor opened");
+            IEqualizerPreset preset;
+            if (parametric)
+            {
+                var editor = Assert.IsType<AudioParametricEqualizerEditViewModel>(content.OverlayContentViewModel);
+                var panel = await Find<AdvancedEqualizerPanel>(window);
+                Assert.Equal(10, panel.EqualizerBands.Count);
+                preset = editor.SelectedEqPreset!;
+                panel.SelectedBand = panel.EqualizerBands[2];
+                panel.GetVisualDescendants().OfType<NumericUpDown>().ElementAt(1).Value = -3;
+                Click(await Find<Button>(window.GetVisualDescendants().OfType<AudioParametricEqualizerEditView>().Single(), b => b.Content as string == "Close"));
+                Assert.Equal(-3, preset.BandsCollection[0][2].Gain);
+            }
+            else
+            {
+                var editor = Assert.IsType<AudioSimpleEqualizerEditViewModel>(content.OverlayContentViewModel);
+                var panel = await Find<SimpleEqualizerPanel>(window);
+                Assert.True(await TestEnvironment.Until(() => panel.GetVisualDescendants().OfType<BELDATIX.Controls.Sliders.BalanceSlider>().Count() == 10));
+                preset = editor.SelectedEqPreset;
+                panel.GetVisualDescendants().OfType<BELDATIX.Controls.Sliders.BalanceSlider>().ElementAt(3).MediumValue = 4;
+                Click(await Find<Button>(window.GetVisualDescendants().OfType<AudioSimpleEqualizerEditView>().Single(), b => b.Content as string == "Close"));
+                Assert.Equal(4, preset.BandsCollection[0][3].Gain);
+            }
+
+            Assert.Null(content.OverlayContentViewModel);
+            var storage = StorageCenter.Instance.GetDeviceStorage(CloudIII)!.AllStorages.OfType<AudioStorageData>().Single();
+            Assert.True(await TestEnvironment.Until(() => storage.AudioEngineCommonPreset.SelectedOutputEqualizerPresetGuid == preset.Guid));
+            Assert.Contains(preset, storage.EqualizerPresets);
+            Assert.Equal(parametric ? EqualizerType.OutputParametric : EqualizerType.OutputSimple, preset.EqualizerType);
+            Assert.True(await TestEnvironment.Until(() => window.GetVisualDescendants().OfType<Cloud3AudioView>()
+                .SelectMany(v => v.GetVisualDescendants().OfType<ListView>()).Any(l => l.SelectedItem == preset)), "the preset is not picked in the list");
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
     [AvaloniaFact]
     public async Task SoundMenu_ShowsItsHeaders_AndListsTheMicrophoneAsInputOnly()
     {
-        var main = new MainWindowViewModel();
+        var main = TestEnvironment.NewMainWindowViewModel();
         var window = new MainWindow { DataContext = main };
         window.Show();
         try
@@ -131,6 +187,35 @@ public class AudioTests
             var balance = await Find<Slider>(view, s => s.Minimum < 0);
             balance.Value = balance.Minimum;
             Assert.True(await TestEnvironment.Until(() => Hub.GetAudioInputMonitoringBalanceLevel(QuadCast2S) == 0, 3000));
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task CloudIIIChannelMix_ShowsThirteenFaders_SavesAnEdit_AndCloses()
+    {
+        var (window, content) = await OpenPage(CloudIII, ConfigFeature.AudioEngineSpatialSound);
+        try
+        {
+            var spatial = await Find<AudioEngineSpatialControlView>(window);
+            Click(await Find<Button>(spatial, b => b.Content as string == "Advanced"));
+            var view = await Find<AudioAdvancedSpatialView>(window);
+            await Find<TextBox>(view);
+            var faders = view.GetVisualDescendants().OfType<TextBox>().ToList();
+            Assert.Equal(13, faders.Count);
+            Assert.All(faders, f => Assert.False(string.IsNullOrEmpty(f.Text)));
+
+            faders[0].Focus();
+            faders[0].Text = "-6.5";
+            faders[1].Focus();
+            var storage = StorageCenter.Instance.GetDeviceStorage(CloudIII)!.AllStorages.OfType<AudioEngineSpatialStorageData>().Single();
+            Assert.Equal(-6.5f, storage.PerChannelFaders[0]);
+
+            Click(await Find<Button>(view));
+            Assert.Null(content.OverlayContentViewModel);
         }
         finally
         {

@@ -57,7 +57,7 @@ public class DeviceManagerTests
         var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
         Assert.True(await TestEnvironment.Until(() => hub.IsConnected && DorvoNor.Instance.GetAllDevices().Any(d => d.DeviceInfo.Category == ProductCategory.Dongle3in1)));
         var receiver = DorvoNor.Instance.GetAllDevices().First(d => d.DeviceInfo.Category == ProductCategory.Dongle3in1).DeviceInfo;
-        var main = new MainWindowViewModel();
+        var main = TestEnvironment.NewMainWindowViewModel();
         var window = new MainWindow { DataContext = main, Width = 1400, Height = 900 };
         try
         {

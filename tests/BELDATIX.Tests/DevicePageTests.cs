@@ -24,7 +24,7 @@ public class DevicePageTests
     [AvaloniaFact]
     public async Task GamepadInThePane_OpensAPageWhoseTabsHaveRoom_AndItsPaneChildSwitchesTheTab()
     {
-        var main = new MainWindowViewModel();
+        var main = TestEnvironment.NewMainWindowViewModel();
         var window = new MainWindow { DataContext = main, Width = 1400, Height = 900 };
         try
         {

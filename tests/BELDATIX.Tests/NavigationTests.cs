@@ -36,7 +36,7 @@ public class NavigationTests
             e.Handled = true;
         }
         Dispatcher.UIThread.UnhandledException += OnError;
-        var main = new MainWindowViewModel();
+        var main = TestEnvironment.NewMainWindowViewModel();
         var window = new MainWindow { DataContext = main };
         try
         {

@@ -34,7 +34,7 @@ public class ProfilesTests
 
     private static async Task<(MainWindowViewModel Main, Window Window, ProfilesView View)> OpenOverlay()
     {
-        var main = new MainWindowViewModel();
+        var main = TestEnvironment.NewMainWindowViewModel();
         var window = new MainWindow { DataContext = main };
         window.Show();
         var shell = Assert.IsType<NavigationShellViewModel>(main.ContentViewModel);
@@ -99,7 +99,7 @@ public class ProfilesTests
     public async Task ASwitch_SendsTheDevicesSettingsOfTheNewProfileToTheHubAgain()
     {
         var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
-        var main = new MainWindowViewModel();
+        var main = TestEnvironment.NewMainWindowViewModel();
         Assert.True(await TestEnvironment.Until(() => hub.IsConnected &&
             DorvoNor.Instance.GetAllDevices().Any(d => d.DeviceInfo.SupportedFeatures.Contains(ConfigFeature.Lights))));
         var lit = DorvoNor.Instance.GetAllDevices().First(d => d.DeviceInfo.SupportedFeatures.Contains(ConfigFeature.Lights)).DeviceInfo;
@@ -123,7 +123,7 @@ public class ProfilesTests
     [AvaloniaFact]
     public async Task ALinkedProgram_SwitchesToItsProfileWhileItRuns_AndBackWhenItEnds()
     {
-        var main = new MainWindowViewModel();
+        var main = TestEnvironment.NewMainWindowViewModel();
         var name = $"bxgame{Environment.ProcessId % 10000}";
         var program = Path.Combine(Directory.CreateTempSubdirectory("beldatix-game-").FullName, name);
         File.Copy("/bin/sleep", program);

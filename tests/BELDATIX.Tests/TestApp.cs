@@ -1,9 +1,14 @@
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using Avalonia;
 using Avalonia.Headless;
+using BELDATIX.Commons;
+using BELDATIX.Models.Storages;
 using BELDATIX.Services.Launchers;
+using BELDATIX.ViewModels;
+using BELDATIX.Views;
 using Serilog;
 using Serilog.Core;
 using Serilog.Events;
@@ -30,6 +35,13 @@ public static class TestAppBuilder
     /// </summary>
     public static AppBuilder BuildAvaloniaApp()
     {
+        // MainWindow.OnClosing only hides the window (the program stays in the tray); a test's window
+        // is not shown again, so once hidden it lets go of its view model and its pages.
+        Visual.IsVisibleProperty.Changed.AddClassHandler<MainWindow>((window, e) =>
+        {
+            if (e.NewValue is false)
+                window.DataContext = null;
+        });
         VelopackApp.Build().SetLocator(new TestVelopackLocator("BELDATIX", "1.0.0", Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("HOME")!, "packages")).FullName,
             null, null, null, "linux-x64-stable")).Run();
         return AppBuilder.Configure<App>()
@@ -78,6 +90,27 @@ internal static class TestEnvironment
     private sealed class DelegatingSink(Action<LogEvent> emit) : ILogEventSink
     {
         public void Emit(LogEvent logEvent) => emit(logEvent);
+    }
+
+    private static MainWindowViewModel? _mainWindowViewModel;
+
+    /// <summary>
+    /// The program makes one MainWindowViewModel, which follows each profile switch (a device reload)
+    /// and polls for linked programs. Each test makes its own; the one of the test before stops
+    /// following, so that a switch reloads the devices once, as in the program, and not once for
+    /// every earlier test (which drove the test host to many GB).
+    /// </summary>
+    public static MainWindowViewModel NewMainWindowViewModel()
+    {
+        if (_mainWindowViewModel is { } previous)
+        {
+            const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+            var changed = typeof(AppStorage).GetEvent(nameof(AppStorage.CurrentProfileChanged))!;
+            changed.RemoveEventHandler(StorageCenter.Instance.GetAppStorage(), Delegate.CreateDelegate(changed.EventHandlerType!, previous,
+                typeof(MainWindowViewModel).GetMethod("CurrentStorage_CurrentProfileChanged", Private)!));
+            ((System.Timers.Timer)typeof(MainWindowViewModel).GetField("_gameLinkMonitorTimer", Private)!.GetValue(previous)!).Stop();
+        }
+        return _mainWindowViewModel = new MainWindowViewModel();
     }
 
     public static string RepositoryRoot

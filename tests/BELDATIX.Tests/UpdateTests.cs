@@ -157,7 +157,7 @@ public class UpdateTests
     [AvaloniaFact]
     public async Task DriverPage_OpensFromSettings_AndBackReturnsToTheProgram()
     {
-        var main = new MainWindowViewModel();
+        var main = TestEnvironment.NewMainWindowViewModel();
         var window = new MainWindow { DataContext = main };
         window.Show();
         try
@@ -189,7 +189,7 @@ public class UpdateTests
     [AvaloniaFact]
     public async Task ReleaseNotes_OpenOverSettings_AndBackShowsSettingsAgain()
     {
-        var main = new MainWindowViewModel();
+        var main = TestEnvironment.NewMainWindowViewModel();
         var window = new MainWindow { DataContext = main };
         window.Show();
         try
