@@ -105,9 +105,8 @@ internal static class TestEnvironment
         if (_mainWindowViewModel is { } previous)
         {
             const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-            var changed = typeof(AppStorage).GetEvent(nameof(AppStorage.CurrentProfileChanged))!;
-            changed.RemoveEventHandler(StorageCenter.Instance.GetAppStorage(), Delegate.CreateDelegate(changed.EventHandlerType!, previous,
-                typeof(MainWindowViewModel).GetMethod("CurrentStorage_CurrentProfileChanged", Private)!));
+            StorageCenter.Instance.GetAppStorage().CurrentProfileChanged -= typeof(MainWindowViewModel)
+                .GetMethod("CurrentStorage_CurrentProfileChanged", Private)!.CreateDelegate<Action<ProfileStorage?, ProfileStorage?>>(previous);
             ((System.Timers.Timer)typeof(MainWindowViewModel).GetField("_gameLinkMonitorTimer", Private)!.GetValue(previous)!).Stop();
         }
         return _mainWindowViewModel = new MainWindowViewModel();
