@@ -6,6 +6,7 @@ using Avalonia.Headless.XUnit;
 using Avalonia.Input;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
+using BELDATIX.Assets.Languages;
 using BELDATIX.Common.Device.Enums;
 using BELDATIX.Common.Items;
 using BELDATIX.Commons;
@@ -86,7 +87,7 @@ public class CalibrationTests
     }
 
     [AvaloniaFact]
-    public async Task Sensor_ClickingAStageMakesItActive_AndATypedValueReachesTheHub()
+    public async Task Sensor_ClickingAStageMakesItActive_ATypedValueAndTheSwitchesReachTheHub()
     {
         var (window, content, page) = await Open(Products.PulsefireHaste2, ConfigFeature.Sensor);
         try
@@ -105,6 +106,21 @@ public class CalibrationTests
             var dpi = HubGet(content.BaseId, CommandData.DPISettingsInformationResponse).CommandDataAsDPISettingsInformationResponse();
             Assert.Equal(3, dpi.CurrentDpiIndex);
             Assert.Equal(1250, dpi.DpiLevels(3)!.Value.Resolution);
+
+            // Each switch, found by its label and clicked where it shows, turns and reaches the hub.
+            foreach (var label in new[] { Resources.AngleSnappingTitle, Resources.MotionSyncTitle })
+            {
+                var toggle = window.GetVisualDescendants().OfType<ToggleSwitch>().Single(t => Equals(t.Content, label));
+                var was = toggle.IsChecked;
+                var track = toggle.GetVisualDescendants().OfType<Border>().Single(b => b.Name == "OuterBorder");
+                var point = track.TranslatePoint(new Point(track.Bounds.Width / 2, track.Bounds.Height / 2), window)!.Value;
+                window.MouseDown(point, MouseButton.Left);
+                window.MouseUp(point, MouseButton.Left);
+                Assert.NotEqual(was, toggle.IsChecked);
+            }
+            var extra = HubGet(content.BaseId, CommandData.SensorAdditionalCustomizationResponse).CommandDataAsSensorAdditionalCustomizationResponse();
+            Assert.Equal(sensor.AngleSnapEnable, extra.AngleSnapEnable);
+            Assert.Equal(sensor.MotionSyncEnable, extra.MotionSyncEnable);
         }
         finally
         {
