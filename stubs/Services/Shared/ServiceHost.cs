@@ -36,7 +36,7 @@ internal static class ServiceHost
     /// loop's thread every tickMs milliseconds, with the same way to publish.
     /// </summary>
     public static void Run(string name, (int First, int Last) server, (int First, int Last) publisher,
-                           Func<byte[], Action<byte[]>, byte[]> answer, IReadOnlyList<byte[]> startNotifications,
+                           Func<byte[], Action<byte[]>, byte[]> answer, IEnumerable<byte[]> startNotifications,
                            Action<Action<byte[]>>? onTick = null, int tickMs = 100)
     {
         using var responder = new ResponseSocket();

@@ -6,11 +6,12 @@
 // device and type; a get is answered with the device's starting value of the reply, overlaid with
 // the fields of the last matching set (same device, same values of the fields both share, such as
 // the profile); a set is acknowledged by sending it back; a key assignment reset (ResetMcu) drops
-// the device's key assignments; a clear all of the receiver's pairings is
-// followed by the paired device's first connection; every set is printed. At start, and again
-// for each new subscriber, each device is announced with a device-connected notification.
-// StartFirmwareUpdate is acknowledged, then answered with firmware update notifications, one step
-// at a time.
+// the device's key assignments; a clear of a receiver slot's pairing (or of all) reports the
+// devices paired in it gone, and a clear all is followed by their first connection; every set is
+// printed. At start, and again for each new subscriber, each device present is announced with a
+// device-connected notification. StartFirmwareUpdate is acknowledged, then answered with firmware
+// update notifications, one step at a time, after which the device restarts: it is reported gone,
+// then connected again with its new version.
 using CommunicationHub;
 using Google.FlatBuffers;
 using Action = CommunicationHub.Action;
@@ -56,16 +57,25 @@ internal static class Program
     private static readonly Dictionary<(ulong BaseId, string Type), List<Dictionary<string, object?>>> Commands = new();
 
     /// <summary>
-    /// The firmware update statuses still to be sent, one a tick, as DeviceManagerViewModel reads
-    /// them: Updating starts the bar at 0, Queued carries the progress, Succeeded ends it.
+    /// The notifications still to be sent, one a tick, each made as it goes out: the firmware
+    /// update statuses, as DeviceManagerViewModel reads them (Updating starts the bar at 0, Queued
+    /// carries the progress, Succeeded ends it), and devices coming and going.
     /// </summary>
-    private static readonly Queue<(SimulatedDevice Device, Dictionary<string, object?> Status)> FirmwareSteps = new();
+    private static readonly Queue<Func<byte[]>> Steps = new();
+
+    /// <summary>
+    /// The devices that are gone (unpaired, or restarting after an update): left out of the device
+    /// list and of the announcements to a new subscriber.
+    /// </summary>
+    private static readonly HashSet<ulong> Gone = [];
+
+    private static IEnumerable<SimulatedDevice> Present => SimulatedDevices.All.Where(d => !Gone.Contains(d.BaseId));
 
     private static void Main(string[] args)
     {
         var (server, publisher) = ServiceHost.Ports(args, (6890, 6899), (7890, 7899));
-        var connected = SimulatedDevices.All.Select(d => Connected(d.BaseId)).ToList();
-        ServiceHost.Run("beldatix-srv-communication-hub", server, publisher, Answer, connected, SendFirmwareStep, 700);
+        var connected = Present.Select(d => Connected(d.BaseId));
+        ServiceHost.Run("beldatix-srv-communication-hub", server, publisher, Answer, connected, SendStep, 700);
     }
 
     /// <summary>
@@ -80,26 +90,49 @@ internal static class Program
             if (status.GetValueOrDefault("State") is not "UpdateAvalable")
                 continue;
             foreach (var (state, progress) in new[] { ("Updating", 0), ("Queued", 25), ("Queued", 50), ("Queued", 75), ("Succeeded", 100) })
-                FirmwareSteps.Enqueue((device, new(status) { ["State"] = state, ["Progress"] = progress }));
+            {
+                var step = new Dictionary<string, object?>(status) { ["State"] = state, ["Progress"] = progress };
+                Steps.Enqueue(() => FirmwareStep(device, step));
+            }
+            // The flashed device restarts: it leaves, and comes back with its new version.
+            Steps.Enqueue(() => Leave(device));
+            Steps.Enqueue(() => Arrive(device));
         }
     }
 
-    /// <summary>
-    /// Sends the next firmware update status and keeps it for the summary; once the update has
-    /// succeeded the device runs the new version, which the summary then calls the latest.
-    /// </summary>
-    private static void SendFirmwareStep(Action<byte[]> publish)
+    private static void SendStep(Action<byte[]> publish)
     {
-        if (!FirmwareSteps.TryDequeue(out var step))
-            return;
-        var (device, status) = step;
+        if (Steps.TryDequeue(out var step))
+            publish(step());
+    }
+
+    /// <summary>
+    /// A firmware update status, kept for the summary; once the update has succeeded the device
+    /// runs the new version, which the summary then calls the latest.
+    /// </summary>
+    private static byte[] FirmwareStep(SimulatedDevice device, Dictionary<string, object?> status)
+    {
         device.Settings["DeviceFirmwareUpdateStatus"] = status;
         if (status["State"] is "Succeeded")
         {
             device.Settings["DeviceFirmwareUpdateStatus"] = new(status) { ["State"] = "Latest" };
             device.Information["PrimaryFirmwareVersion"] = Convert.ToInt32(status["LatestVersion"]).ToString("X4");
         }
-        publish(Notify(device.BaseId, Notification.FirmwareUpdateNotification, new() { ["Devices"] = new object[] { status } }));
+        return Notify(device.BaseId, Notification.FirmwareUpdateNotification, new() { ["Devices"] = new object[] { status } });
+    }
+
+    /// <summary>The device leaves: the device-removed notification.</summary>
+    private static byte[] Leave(SimulatedDevice device)
+    {
+        Gone.Add(device.BaseId);
+        return Notify(device.BaseId, Notification.DeviceRemoved, []);
+    }
+
+    /// <summary>The device comes (back): the device-connected notification.</summary>
+    private static byte[] Arrive(SimulatedDevice device)
+    {
+        Gone.Remove(device.BaseId);
+        return Connected(device.BaseId);
     }
 
     private static byte[] Answer(byte[] bytes, Action<byte[]> publish)
@@ -115,7 +148,7 @@ internal static class Program
                 StartFirmwareUpdate(request.RequestDataAsStartFirmwareUpdate());
             Dictionary<string, object?>? reply = request.RequestDataType switch
             {
-                RequestData.DeviceList => new() { ["BaseIds"] = SimulatedDevices.All.Select(d => d.BaseId).ToArray() },
+                RequestData.DeviceList => new() { ["BaseIds"] = Present.Select(d => d.BaseId).ToArray() },
                 RequestData.FirmwareUpdateSummary => new() { ["Devices"] = SimulatedDevices.All.Select(SimulatedDevices.FirmwareStatus).ToArray() },
                 RequestData.VirtualDevicesList => new() { ["Response"] = Enumerable.Range(0, request.RequestDataAsVirtualDevicesList().RequestLength)
                     .Select(i => SimulatedDevices.VirtualDevice(request.RequestDataAsVirtualDevicesList().Request(i))).OfType<Dictionary<string, object?>>().ToArray() },
@@ -156,12 +189,25 @@ internal static class Program
         // A key assignment reset of the device (ResetMcu) drops the assignments it was given.
         if (type == "ResetGeneralKeyAssignmentSettings" && fields.GetValueOrDefault("ResetMcu") is true)
             Commands.Remove((baseId, "GeneralKeyAssignmentEvent"));
-        // After a clear all (slot 0) the receiver's device pairs again at once, as one kept in
-        // pairing mode would, and the receiver announces that first connection.
-        if (type == "ThreeInOneDongleClearPairingInfoConfiguration" && Convert.ToInt32(fields.GetValueOrDefault("DeviceId")) == 0)
-            foreach (var child in SimulatedDevices.All.Where(d => d.Information["IsThreeInOneChild"] is true))
-                publish(Notify(baseId, Notification.ThreeInOneDongleConnectionStatusNotification,
+        // A clear of a slot's pairing (or of all, slot 0) unpairs the devices paired in it, which
+        // the receiver reports gone. After a clear all they pair again at once, as ones kept in
+        // pairing mode would, and the receiver announces each first connection, a tick apart.
+        if (type == "ThreeInOneDongleClearPairingInfoConfiguration" && device.Settings.TryGetValue("ThreeInOneDongleModeStatusResponse", out var mode))
+        {
+            var slot = Convert.ToInt32(fields.GetValueOrDefault("DeviceId"));
+            var clients = ((object[])mode["ClientDeviceInfo"]!).Cast<Dictionary<string, object?>>()
+                .Where(c => slot == 0 || Equals(c["ClientDevice"], $"Device{slot}")).Select(c => c["Product"]).ToList();
+            foreach (var child in SimulatedDevices.All.Where(d => d.Information["IsThreeInOneChild"] is true && clients.Contains(d.Information["Product"])))
+            {
+                if (!Gone.Contains(child.BaseId))
+                    publish(Leave(child));
+                if (slot != 0)
+                    continue;
+                Steps.Enqueue(() => Arrive(child));
+                Steps.Enqueue(() => Notify(baseId, Notification.ThreeInOneDongleConnectionStatusNotification,
                     new() { ["ConnectionType"] = "FirstConnectionViaUniAA", ["Product"] = child.Information["Product"] }));
+            }
+        }
 
         var get = Gets.TryGetValue(type, out var known) ? known
             : type.EndsWith("Response") ? (type, type[..^"Response".Length], [])

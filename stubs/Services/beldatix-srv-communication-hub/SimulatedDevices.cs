@@ -44,6 +44,10 @@ internal static class SimulatedDevices
         // Wireless headset with lights and audio: sleep time, control mode (hardware mode), audio prompts.
         Device(1009, "CloudFlight2PCPS", "Headset", "0AC1", "0100", wireless: true,
             a: ["LEDBrightnessConfigSupported", "LightingPresetModeSupported", "LightingDirectModeSupported"], b: ["GeneralAudioSettingsSupported", "AdvancedAudioSettingsSupported", "WirelessRFCommandsSupported"], c: []),
+        // Its dongle, under the headset's device id, as a wireless headset comes (the device
+        // manager lists the headset as the dongle's component, the home page the headset).
+        Device(1013, "CloudFlight2PCPS", "Headset", "0AC2", "0100", wireless: true, dongleOf: 1009,
+            a: [], b: ["WirelessRFCommandsSupported"], c: []),
         // Instant pair: the receiver (at the lowest firmware InstantPairHelper accepts, 4118) and
         // the mouse paired under it, in its first client slot.
         Device(1010, "Emblems", "Dongle3in1", "0E01", "4118",
@@ -82,10 +86,10 @@ internal static class SimulatedDevices
 
     private static SimulatedDevice Device(ulong baseId, string product, string category, string productId, string firmware,
                                           string[] a, string[] b, string[] c, bool wireless = false, bool pairedChild = false,
-                                          Dictionary<string, Dictionary<string, object?>>? settings = null) =>
+                                          Dictionary<string, Dictionary<string, object?>>? settings = null, ulong? dongleOf = null) =>
         new(baseId, new()
         {
-            ["DeviceId"] = baseId.ToString(),
+            ["DeviceId"] = (dongleOf ?? baseId).ToString(),
             ["Product"] = product,
             ["Category"] = category,
             ["UsbVendorId"] = "1209",
@@ -101,6 +105,7 @@ internal static class SimulatedDevices
             ["SupportFeaturesC"] = c,
             ["IsWirelessProduct"] = wireless,
             ["IsThreeInOneChild"] = pairedChild,
+            ["IsDongle"] = dongleOf is not null,
         }, new(settings ?? []) { ["DeviceSerialNumberResponse"] = new() { ["SerialNumber"] = "SN" + baseId } });
 
     /// <summary>
