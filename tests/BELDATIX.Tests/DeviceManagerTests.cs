@@ -20,7 +20,8 @@ using Xunit;
 namespace BELDATIX.Tests;
 
 /// <summary>
-/// The device manager's rename, and the receiver's pairing notification, as the program shows them.
+/// The device manager's rename, and the receiver's forget and pairing notification, as the program
+/// shows them.
 /// </summary>
 public class DeviceManagerTests
 {
@@ -52,27 +53,39 @@ public class DeviceManagerTests
     }
 
     [AvaloniaFact]
-    public async Task ReceiverPairsAfterAClearAll_TheNotificationShows_AndOkClosesIt()
+    public async Task ForgetRemovesThePairedDevice_AfterAClearAllItPairsAgain_TheNotificationShows_AndOkClosesIt()
     {
         var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
-        Assert.True(await TestEnvironment.Until(() => hub.IsConnected && DorvoNor.Instance.GetAllDevices().Any(d => d.DeviceInfo.Category == ProductCategory.Dongle3in1)));
+        Assert.True(await TestEnvironment.Until(() => hub.IsConnected && DorvoNor.Instance.GetAllDevices().Any(d => d.DeviceInfo.Category == ProductCategory.Dongle3in1)
+                                                      && DorvoNor.Instance.GetAllDevices().Any(d => d.DeviceInfo.IsThreeInOneChild)));
         var receiver = DorvoNor.Instance.GetAllDevices().First(d => d.DeviceInfo.Category == ProductCategory.Dongle3in1).DeviceInfo;
         var main = TestEnvironment.NewMainWindowViewModel();
         var window = new MainWindow { DataContext = main, Width = 1400, Height = 900 };
+        var pairs = new InstantPairDeviceManagerViewModel { IsActive = true };
         try
         {
             window.Show();
             Assert.True(await TestEnvironment.Until(() => main.ContentViewModel is NavigationShellViewModel { IsActive: true }));
+            var shell = (NavigationShellViewModel)main.ContentViewModel!;
+            Assert.True(await TestEnvironment.Until(() => shell.InstantPairDevices.Count == 1));
+
+            // Forget device: the receiver reports the device gone, and its card and pane entry go.
+            Assert.Single(pairs.Cards).ForgetDeviceCommand.Execute(null);
+            Assert.True(await TestEnvironment.Until(() => pairs.Cards.Count == 0 && shell.InstantPairDevices.Count == 0),
+                $"{pairs.Cards.Count} cards, {shell.InstantPairDevices.Count} pane entries");
+
             hub.SetThreeInOneDongleClearParingInfo(receiver.BaseId, 0);
 
             Assert.True(await TestEnvironment.Until(() => window.GetVisualDescendants().OfType<InstantPairNotificationView>().Any()), "no pairing notification");
             Assert.IsType<InstantPairNotificationViewModel>(main.OverlayViewModel).OKCommand.Execute(null);
             Assert.Null(main.OverlayViewModel);
+            Assert.Single(pairs.Cards);
             // Learn more opens no browser here, and the program goes on.
-            await new InstantPairDeviceManagerViewModel().ShowLearnMoreCommand.ExecuteAsync(null);
+            await pairs.ShowLearnMoreCommand.ExecuteAsync(null);
         }
         finally
         {
+            pairs.IsActive = false;
             window.Close();
         }
     }

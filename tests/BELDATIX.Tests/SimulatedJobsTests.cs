@@ -11,8 +11,9 @@ using Xunit;
 namespace BELDATIX.Tests;
 
 /// <summary>
-/// Jobs reached only on the hub stand-in's instant-pair receiver and on its device with a
-/// firmware update, through the program's device list and device manager.
+/// Jobs reached only on the hub stand-in's instant-pair receiver, its wireless headset with its
+/// dongle and its device with a firmware update, through the program's device list and device
+/// manager.
 /// </summary>
 public class SimulatedJobsTests
 {
@@ -25,6 +26,25 @@ public class SimulatedJobsTests
         Assert.Contains(DorvoNor.Instance.GetAllDevices(), d => Common.Device.InstantPairHelper.EmblemsReceiverSupportsFullFeatureSet(d.DeviceInfo));
         Assert.True(await TestEnvironment.Until(() => DorvoNor.Instance.GetAvailableDevices()
             .Any(d => d.DeviceInfo.IsThreeInOneChild && Common.Device.InstantPairHelper.EmblemsDeviceSupportsFullFeatureSet(d.DeviceInfo))));
+    }
+
+    [AvaloniaFact]
+    public async Task DeviceManager_ListsTheWirelessHeadsetByItsDongle_AndTheHomePageTheHeadset()
+    {
+        Assert.True(await TestEnvironment.Until(() => DorvoNor.Instance.GetAllDevices().Count(d => d.DeviceInfo.DeviceModel == Products.CloudFlight2PCPS) == 2));
+        var manager = new DeviceManagerViewModel { IsActive = true };
+        try
+        {
+            var entry = Assert.Single(manager.DeviceViewModels, d => d.DeviceInformation!.DeviceModel == Products.CloudFlight2PCPS);
+            Assert.True(entry.DeviceInformation!.IsDongle);
+            Assert.Equal(["Dongle Firmware", "Headset Firmware"], entry.Components.Select(c => c.Component));
+            Assert.All(entry.Components, c => Assert.Equal("0.1.0.0", c.Version));
+            Assert.False(Assert.Single(DorvoNor.Instance.GetAvailableDevices(), d => d.DeviceInfo.DeviceModel == Products.CloudFlight2PCPS).DeviceInfo.IsDongle);
+        }
+        finally
+        {
+            manager.IsActive = false;
+        }
     }
 
     [AvaloniaFact]
@@ -54,6 +74,12 @@ public class SimulatedJobsTests
             // The steps come 0.7 s apart, so the bar is seen between its start and its end.
             Assert.Subset(new SortedSet<int> { 0, 25, 50, 75, 100 }, progress);
             Assert.Contains(progress, p => p is > 0 and < 100);
+
+            // The flashed device restarts, and comes back with its new version and no update on offer.
+            Assert.True(await TestEnvironment.Until(() => manager.DeviceViewModels.SingleOrDefault(d => d.DeviceInformation!.DeviceModel == Products.PulsefireHaste2S)
+                                                          ?.Components[0].Version == "0.2.0.0"), "the device did not come back with 0.2.0.0");
+            Assert.False(Entry().NewFirmwareIsAvailable);
+            Assert.Equal(FirmwareStatus.None, Entry().Components[0].Status);
         }
         finally
         {
