@@ -9,6 +9,7 @@ using Avalonia.Media;
 using Avalonia.Media.Imaging;
 using Avalonia.Platform;
 using Avalonia.Threading;
+using Avalonia.VisualTree;
 using BELDATIX.Common.Device;
 using BELDATIX.Common.Device.Enums;
 using BELDATIX.Common.Items;
@@ -72,7 +73,30 @@ public class LightingTests
             wave.Opacity = 0;
             Assert.True(await TestEnvironment.Until(() => PreviewShows(preview, solid.PaletteCurrentColor.SolidColor), 5000), "the solid is not below");
 
-            edit.PresetName = "Two effects";
+            // Neon has no software screen: picking it in the library adds nothing to the preset.
+            edit.EnableEffectLibraryCommand.Execute(null);
+            var library = Assert.IsType<LightEffectLibViewModel>(edit.EffectLibraryView);
+            library.CurrentEffect = library.Effects.Single(e => e.Name == "Neon");
+            library.DisableEffectLibraryCommand.Execute("Primary");
+            Assert.Equal(2, edit.Preset.Effects.Count);
+
+            // The edit panel's header names the preset: a double-click on it opens the name box.
+            Dispatcher.UIThread.RunJobs();
+            var label = window.GetVisualDescendants().OfType<StackPanel>().Single(p => p.Name == "PART_HeaderLabel");
+            var point = label.TranslatePoint(new Point(10, 10), window)!.Value;
+            for (var i = 0; i < 2; i++)
+            {
+                window.MouseDown(point, MouseButton.Left);
+                window.MouseUp(point, MouseButton.Left);
+            }
+            var nameBox = window.GetVisualDescendants().OfType<TextBox>().Single(t => t.Name == "PART_HeaderText");
+            Assert.True(nameBox.IsVisible);
+            nameBox.Focus();
+            nameBox.SelectAll();
+            window.KeyTextInput("Two effects");
+            window.KeyReleaseQwerty(PhysicalKey.Enter, RawInputModifiers.None);
+            Dispatcher.UIThread.RunJobs();
+            Assert.False(nameBox.IsVisible);
             edit.PreviousViewCommand.Execute("Primary");
             var saved = tab.Presets.Single(p => p.Name == "Two effects");
             Assert.Same(saved, tab.CurrentPreset);

@@ -190,7 +190,8 @@ public partial class LightsEditViewModel : ObservableRecipient
         // handled here; they are removed with the same token on deactivation.
         WeakReferenceMessenger.Default.Register<AddEffectMessage, ulong>(this, BaseId, (r, addEffectMessage) =>
         {
-            if (addEffectMessage.EffectItem is not null)
+            // An item with no Content (a type with no software screen) stays out of the preset.
+            if (addEffectMessage.EffectItem?.Content is not null)
             {
                 // New effects go to the front, which shifts every existing index by one, so the
                 // whole list is resent below instead of a single update.
