@@ -8,9 +8,11 @@ using Avalonia.Data;
 using Avalonia.Data.Converters;
 using Avalonia.Input;
 using Avalonia.Layout;
+using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Media;
 using Avalonia.Media.Immutable;
 using Avalonia.Styling;
+using BELDATIX.Controls.Commons;
 
 namespace BELDATIX.Controls.Text;
 
@@ -107,12 +109,12 @@ public partial class NumericUpDown : Avalonia.Controls.NumericUpDown
         // empty, so it never overlaps text being composed or typed.
         var watermarkVisibility = new MultiBinding { Converter = BoolConverters.And };
         // Resolved by name through the scope, where PART_TextPresenter is registered further down.
-        watermarkVisibility.Bindings.Add(new ReflectionBinding
+        watermarkVisibility.Bindings.Add(new ReflectionBindingExtension
         {
             ElementName = "PART_TextPresenter",
             Path = "PreeditText",
             Converter = StringConverters.IsNullOrEmpty
-        });
+        }.ProvideValue(new NameScopeServiceProvider(scope)));
         watermarkVisibility.Bindings.Add(new ReflectionBinding
         {
             RelativeSource = new RelativeSource(RelativeSourceMode.TemplatedParent),

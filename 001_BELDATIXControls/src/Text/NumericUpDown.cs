@@ -101,7 +101,7 @@ public partial class NumericUpDown : Avalonia.Controls.NumericUpDown
         resources.ThemeDictionaries[ThemeVariant.Dark] = dark;
 
         resources["NumericUpDownButtonSpinner"] = CreateButtonSpinnerTheme(XamlIlRuntimeHelpers.CreateRootServiceProviderV2());
-        resources["NumericUpDownTextBox"] = new ControlTheme(typeof(TextBox)) { Setters = { new Setter(TemplateProperty, TextBoxTemplate) } };
+        resources["NumericUpDownTextBox"] = new ControlTheme(typeof(Avalonia.Controls.TextBox)) { Setters = { new Setter(TemplateProperty, TextBoxTemplate) } };
         Resources = resources;
 
         var style = new Style(x => x.OfType<NumericUpDown>());
