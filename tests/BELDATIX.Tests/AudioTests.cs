@@ -115,7 +115,13 @@ public class AudioTests
                 Assert.Equal(10, panel.EqualizerBands.Count);
                 preset = editor.SelectedEqPreset!;
                 panel.SelectedBand = panel.EqualizerBands[2];
-                panel.GetVisualDescendants().OfType<NumericUpDown>().ElementAt(1).Value = -3;
+                // The selected band's gain shows in its box; a gain typed there is taken on Enter.
+                var gain = await Find<TextBox>(panel.GetVisualDescendants().OfType<NumericUpDown>().ElementAt(1), t => t.Bounds.Height > 0);
+                Assert.Equal(panel.EqualizerBands[2].Gain.ToString("F1"), gain.Text);
+                gain.Focus();
+                gain.SelectAll();
+                window.KeyTextInput("-3");
+                window.KeyPress(Key.Enter, RawInputModifiers.None, PhysicalKey.Enter, null);
                 Click(await Find<Button>(window.GetVisualDescendants().OfType<AudioParametricEqualizerEditView>().Single(), b => b.Content as string == "Close"));
                 Assert.Equal(-3, preset.BandsCollection[0][2].Gain);
             }
