@@ -65,7 +65,7 @@ public class AudioTests
     private static async Task<T> Find<T>(Visual root, Func<T, bool>? match = null) where T : Visual
     {
         T? found = null;
-        Assert.True(await TestEnvironment.Until(() => (found = root.GetVisualDescendants().OfType<T>().FirstOrDefault(match ?? (_ => true))) != null, 10000),
+        Assert.True(await TestEnvironment.Until(() => (found = root.GetVisualDescendants().OfType<T>().FirstOrDefault(match ?? (_ => true))) != null),
             $"no {typeof(T).Name} shown; logged:\n" + TestEnvironment.ErrorsLogged);
         return found!;
     }
@@ -192,7 +192,7 @@ public class AudioTests
 
             var balance = await Find<Slider>(view, s => s.Minimum < 0);
             balance.Value = balance.Minimum;
-            Assert.True(await TestEnvironment.Until(() => Hub.GetAudioInputMonitoringBalanceLevel(QuadCast2S) == 0, 3000));
+            Assert.True(await TestEnvironment.Until(() => Hub.GetAudioInputMonitoringBalanceLevel(QuadCast2S) == 0));
         }
         finally
         {
@@ -240,7 +240,7 @@ public class AudioTests
             var storage = StorageCenter.Instance.GetDeviceStorage(CloudIII)!.AllStorages.OfType<AudioEngineSpatialStorageData>().Single();
             var wanted = storage.SpatialDistance == 0.75f ? 0.25f : 0.75f;
             distance.Value = wanted;
-            Assert.True(await TestEnvironment.Until(() => storage.SpatialDistance == wanted, 3000), $"distance stored: {storage.SpatialDistance}");
+            Assert.True(await TestEnvironment.Until(() => storage.SpatialDistance == wanted), $"distance stored: {storage.SpatialDistance}");
         }
         finally
         {

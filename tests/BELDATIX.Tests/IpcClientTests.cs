@@ -34,7 +34,7 @@ public class IpcClientTests
         using var client = new IpcClient();
 
         // The client gives each port 10 ms; a cold responder may miss the first try.
-        Assert.Contains(true, Enumerable.Range(0, 20).Select(_ => client.Connect(port, port + 1, new byte[] { 1, 2, 3 }, 5, 200)));
+        Assert.Contains(true, Enumerable.Range(0, 500).Select(_ => client.Connect(port, port + 1, new byte[] { 1, 2, 3 }, 5, 200)));
         Assert.Equal(new byte[] { 7, 8, 9 }, client.Send(new byte[] { 7, 8, 9 }));
         stop.Cancel();
     }

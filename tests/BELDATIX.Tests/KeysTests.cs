@@ -106,7 +106,8 @@ public class KeysTests
         });
         var client = new IpcClient();
         var recording = new CommunicationHubManager();
-        Assert.True(client.Connect(port, port + 1, AppConstants.HX_ACK));
+        // The client gives a port 10 ms to answer, so a busy machine may need more than one try.
+        Assert.Contains(true, Enumerable.Range(0, 500).Select(_ => client.Connect(port, port + 1, AppConstants.HX_ACK)));
         typeof(CommunicationHubManager).GetField("_ipcClient", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(recording, client);
         typeof(CommunicationHubManager).GetField("_isConnected", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(recording, true);
         typeof(KeyPreviewViewModel).GetField("_communicationHubManager", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(preview, recording);

@@ -69,9 +69,9 @@ public class LightingTests
             Assert.Equal(new object[] { wave, solid }, edit.Preset.Effects.Select(e => e.Content));
             // The stand-in paints a wave with its first colour: red over the whole keyboard, and
             // the blue of the solid below once the wave is made transparent.
-            Assert.True(await TestEnvironment.Until(() => PreviewShows(preview, Colors.Red), 5000), "the wave is not on top");
+            Assert.True(await TestEnvironment.Until(() => PreviewShows(preview, Colors.Red)), "the wave is not on top");
             wave.Opacity = 0;
-            Assert.True(await TestEnvironment.Until(() => PreviewShows(preview, solid.PaletteCurrentColor.SolidColor), 5000), "the solid is not below");
+            Assert.True(await TestEnvironment.Until(() => PreviewShows(preview, solid.PaletteCurrentColor.SolidColor)), "the solid is not below");
 
             // Neon has no software screen: picking it in the library adds nothing to the preset.
             edit.EnableEffectLibraryCommand.Execute(null);
@@ -188,15 +188,15 @@ public class LightingTests
         LightingPresetMode Sent() => hub.GetLightingEffectControlPresetModeInfo(baseId, 1).Item1;
 
         tab.CurrentEffect = tab.Effects.Single(e => e.Name == "Cycle");
-        Assert.True(await TestEnvironment.Until(() => Sent() == LightingPresetMode.ColorCycle, 3000));
+        Assert.True(await TestEnvironment.Until(() => Sent() == LightingPresetMode.ColorCycle));
         tab.CurrentEffect = tab.Effects.Single(e => e.Content is BELDATIX.ViewModels.Effects.Hardware.BreathingViewModel);
-        Assert.True(await TestEnvironment.Until(() => Sent() == LightingPresetMode.Breath, 3000));
+        Assert.True(await TestEnvironment.Until(() => Sent() == LightingPresetMode.Breath));
 
         tab.IsLightsOn = false;
         var (mode, config, _, _) = hub.GetLightingEffectControlPresetModeInfo(baseId, 1);
         Assert.Equal(LightingPresetMode.Solid, mode);
         Assert.Equal([Color.FromRgb(0, 0, 0)], config.Colors);
         tab.IsLightsOn = true;
-        Assert.True(await TestEnvironment.Until(() => Sent() == LightingPresetMode.Breath, 3000));
+        Assert.True(await TestEnvironment.Until(() => Sent() == LightingPresetMode.Breath));
     }
 }

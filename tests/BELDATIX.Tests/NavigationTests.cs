@@ -64,7 +64,7 @@ public class NavigationTests
             {
                 group.SelectProductCommand.Execute(group.Products[0]);
                 var product = Assert.IsType<VirtualProductViewModel>(shell.ContentViewModel);
-                Assert.True(await TestEnvironment.Until(() => product.ContentViewModel is DeviceContentViewModel, 10000),
+                Assert.True(await TestEnvironment.Until(() => product.ContentViewModel is DeviceContentViewModel),
                     $"{group.Products[0].Name}: no device content; logged:\n" + TestEnvironment.ErrorsLogged);
                 var content = (DeviceContentViewModel)product.ContentViewModel;
                 seen.Add($"{group.Products[0].Name}: {string.Join(" ", content.TabItems.Select(t => t.FeatureType))}");

@@ -101,7 +101,7 @@ public class ServiceManagerTests
             await audio.SetMicInputGainAsync(7.5f);
             await audio.GetMicInputGainAsync();
 
-            Assert.True(await TestEnvironment.Until(() => gains.Contains(7.5f), 5000), $"gains read: {string.Join(", ", gains)}");
+            Assert.True(await TestEnvironment.Until(() => gains.Contains(7.5f)), $"gains read: {string.Join(", ", gains)}");
         }
         finally
         {

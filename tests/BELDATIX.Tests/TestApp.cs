@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using Avalonia;
 using Avalonia.Headless;
 using BELDATIX.Commons;
+using BELDATIX.IPC.Managers;
 using BELDATIX.Models.Storages;
 using BELDATIX.Services.Launchers;
 using BELDATIX.ViewModels;
@@ -108,6 +109,12 @@ internal static class TestEnvironment
             StorageCenter.Instance.GetAppStorage().CurrentProfileChanged -= typeof(MainWindowViewModel)
                 .GetMethod("CurrentStorage_CurrentProfileChanged", Private)!.CreateDelegate<Action<ProfileStorage?, ProfileStorage?>>(previous);
             ((System.Timers.Timer)typeof(MainWindowViewModel).GetField("_gameLinkMonitorTimer", Private)!.GetValue(previous)!).Stop();
+            // Its shell's hub handlers go too, so a hub notification opens one overlay, not one per earlier test.
+            var shell = typeof(MainWindowViewModel).GetField("_navigationShellViewModel", Private)!.GetValue(previous);
+            var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
+            var handlers = (Delegate?)typeof(CommunicationHubManager).GetField(nameof(hub.OnReceivedNotificationMessage), Private)!.GetValue(hub);
+            foreach (var handler in handlers?.GetInvocationList().Where(h => h.Target == shell) ?? [])
+                hub.OnReceivedNotificationMessage -= (Action<CommunicationHub.Notification, byte[]>)handler;
         }
         return _mainWindowViewModel = new MainWindowViewModel();
     }

@@ -79,10 +79,12 @@ public class UpdateTests
             // The status is shared by all settings pages; an earlier page may have left another.
             general.UpdateStatus = AppUpdateStatus.Idle;
             Assert.True(general.IsUpdateButtonVisible);
+            // The page takes the service's status messages once its view is loaded, as before a user clicks.
+            Assert.True(await TestEnvironment.Until(() => general.IsActive), "the page is not active");
 
             general.CheckUpdateCommand.Execute(null);
 
-            Assert.True(await TestEnvironment.Until(() => general.UpdateStatus == AppUpdateStatus.UpdatePending, 10000),
+            Assert.True(await TestEnvironment.Until(() => general.UpdateStatus == AppUpdateStatus.UpdatePending),
                 $"status {general.UpdateStatus}; feed: {string.Join(" | ", feed.Requests)}");
             Assert.True(feed.FeedRequests > 0);
             Assert.Contains("1.0.1", general.UpdateDetails);
