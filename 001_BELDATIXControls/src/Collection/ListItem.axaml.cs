@@ -230,7 +230,7 @@ namespace BELDATIX.Controls.Collection
                     && !IsSelected
                     && IsEditing)
                 {
-                    Text = _PART_TextBox.Text.Trim();
+                    if (_PART_TextBox is not null) Text = _PART_TextBox.Text?.Trim();
                     IsEditing = false;
                 }
             }
@@ -389,11 +389,11 @@ namespace BELDATIX.Controls.Collection
 
             if (flyout is MenuFlyout menu)
             {
-                FlyoutBase.ShowAttachedFlyout(anchor);
+                flyout.ShowAt(anchor);
             }
             else
             {
-                FlyoutBase.ShowAttachedFlyout(anchor);
+                flyout.ShowAt(anchor);
             }
         }
     }
