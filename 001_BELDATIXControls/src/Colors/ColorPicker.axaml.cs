@@ -15,7 +15,7 @@ public partial class ColorPicker : UserControl
 {
     public static readonly DirectProperty<ColorPicker, ColorItem> ColorProperty =
         AvaloniaProperty.RegisterDirect<ColorPicker, ColorItem>(
-            "ColorItem",
+            "Color",
             o => o.Color,
             (o, v) => o.Color = v);
 
@@ -131,9 +131,13 @@ public partial class ColorPicker : UserControl
             {
                 byte r=0, g=0, b=0;
 
-                r = byte.Parse(value.Substring(0, 2), NumberStyles.HexNumber);
-                g = byte.Parse(value.Substring(2, 2), NumberStyles.HexNumber);
-                b = byte.Parse(value.Substring(4, 2), NumberStyles.HexNumber);
+                if (!byte.TryParse(value.Substring(0, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out r)
+                    || !byte.TryParse(value.Substring(2, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out g)
+                    || !byte.TryParse(value.Substring(4, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out b))
+                {
+                    _updatingFromHex = false;
+                    return;
+                }
 
                 // Hex input carries no alpha, so the colour is always opaque.
                 var color = new Color(255, r, g, b);

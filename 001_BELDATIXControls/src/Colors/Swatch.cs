@@ -37,12 +37,10 @@ namespace BELDATIX.Controls.Colors
             AvaloniaProperty.Register<Swatch, bool>(nameof(IsSelected), false);
 
         /// <summary>
-        /// The property is registered under the name "Colors", not nameof(Color), so bindings and
-        /// styles have to use that name. Its default is a solid ColorItem, so Color is non-null
-        /// unless it is set to null.
+        /// Its default is a solid ColorItem, so Color is non-null unless it is set to null.
         /// </summary>
         public static readonly StyledProperty<ColorItem> ColorProperty =
-            AvaloniaProperty.Register<Swatch, ColorItem>("Colors", new ColorItem(ColorType.Solid));
+            AvaloniaProperty.Register<Swatch, ColorItem>(nameof(Color), new ColorItem(ColorType.Solid));
 
         public static readonly StyledProperty<SwatchGradientMode> GradientModeProperty =
             AvaloniaProperty.Register<Swatch, SwatchGradientMode>(nameof(GradientMode), SwatchGradientMode.Gradient);
