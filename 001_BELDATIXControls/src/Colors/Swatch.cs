@@ -263,7 +263,7 @@ namespace BELDATIX.Controls.Colors
             // so their proportions stay the same.
             double factor = 1;
 
-            if (Color.ColorType == ColorType.Gradient &&
+            if (Color != null && Color.ColorType == ColorType.Gradient &&
                 GradientMode == SwatchGradientMode.PieChart)
                 factor = 10;
 
