@@ -103,7 +103,7 @@ public partial class MicrophoneTestButton : UserControl
     /// <summary>
     /// Starting count; it is replaced on the first bounds change that yields a different value.
     /// </summary>
-    int _segmentCount = 23;
+    int _segmentCount = 10;
 
     public int SegmentCount
     {
