@@ -199,6 +199,7 @@ public partial class SensitivityPanel : UserControl
         IClipboard? clipboard = TopLevel.GetTopLevel(this)?.Clipboard;
         if (clipboard is not null)
         {
+            e.Handled = true;
             try
             {
                 string? text = await clipboard.TryGetTextAsync();
@@ -224,9 +225,9 @@ public partial class SensitivityPanel : UserControl
                     e.Handled = true;
                     return;
                 }
-                // The clipboard is replaced with the spliced full text, so the default paste that
-                // follows inserts a value already checked.
-                await clipboard.SetTextAsync(text);
+                // The default paste is suppressed, so the spliced full text, already checked, is
+                // written into the box here.
+                PART_Maximum.Text = text;
                 // Guard keeps the MaximumProperty handler from rewriting the box text during this
                 // assignment.
                 _isUpdatingValue = true;
@@ -301,6 +302,7 @@ public partial class SensitivityPanel : UserControl
         IClipboard? clipboard = TopLevel.GetTopLevel(this)?.Clipboard;
         if (clipboard is not null)
         {
+            e.Handled = true;
             try
             {
                 string? text = await clipboard.TryGetTextAsync();
@@ -326,7 +328,7 @@ public partial class SensitivityPanel : UserControl
                     e.Handled = true;
                     return;
                 }
-                await clipboard.SetTextAsync(text);
+                PART_Minimum.Text = text;
                 _isUpdatingValue = true;
                 Minimum = value;
                 _isUpdatingValue = false;
