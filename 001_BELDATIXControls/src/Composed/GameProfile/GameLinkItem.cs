@@ -33,6 +33,8 @@ public partial class GameLinkItem : ObservableObject
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return Path is null ? 0 : OperatingSystem.IsWindows()
+            ? StringComparer.InvariantCultureIgnoreCase.GetHashCode(Path)
+            : StringComparer.InvariantCulture.GetHashCode(Path);
     }
 }
