@@ -386,8 +386,8 @@ namespace BELDATIX.Controls.Composed.GameProfile
 
                     // The style gives the Svg icons inside the menu's MenuItems the theme CSS
                     // resource, so they follow theme changes.
-                    Style style = new Style(x => x.OfType<MenuItem>().OfType<Avalonia.Svg.Svg>());
-                    style.Setters.Add(new Setter(Avalonia.Svg.Svg.CssProperty, Resources.GetResourceObservable("IconCssThemeDefault")));
+                    Style style = new Style(x => x.OfType<MenuItem>().Descendant().OfType<Avalonia.Svg.Svg>());
+                    style.Setters.Add(new Setter(Avalonia.Svg.Svg.CssProperty, Resources.GetResourceObservable("IconCssThemeDefault").ToBinding()));
                     _contextMenu.Styles.Add(style);
                 }
 

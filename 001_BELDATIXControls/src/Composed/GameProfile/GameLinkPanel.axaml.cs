@@ -184,6 +184,34 @@ public partial class GameLinkPanel : UserControl
         PART_Gamelinks.SizeChanged += PART_Gamelinks_SizeChanged;
     }
 
+    protected override void OnLoaded(RoutedEventArgs e)
+    {
+        base.OnLoaded(e);
+
+        PART_Gamelinks.SizeChanged -= PART_Gamelinks_SizeChanged;
+        PART_Gamelinks.SizeChanged += PART_Gamelinks_SizeChanged;
+
+        if (GameLinks is not null)
+        {
+            GameLinks.CollectionChanged -= GameLinks_CollectionChanged;
+            GameLinks.CollectionChanged += GameLinks_CollectionChanged;
+        }
+
+        if (_contextMenu is not null)
+        {
+            foreach (var item in _contextMenu.Items)
+            {
+                if (item is MenuItem menuItem)
+                {
+                    menuItem.Click -= OnMenuItemClicked;
+                    menuItem.Click += OnMenuItemClicked;
+                }
+            }
+        }
+
+        UpdateState();
+    }
+
     /// <summary>
     /// Detaches every handler and binding this panel attached, and removes the dialog from the
     /// window. Without this, the window's grid would keep the dialog, and through its handlers this
@@ -376,9 +404,9 @@ public partial class GameLinkPanel : UserControl
 
                     Resources.GetResourceObservable("IconCssThemeDefault");
 
-                    var advancedDefaultIconCssStyle = new Style(x => x.OfType<MenuItem>().OfType<Avalonia.Svg.Svg>())
+                    var advancedDefaultIconCssStyle = new Style(x => x.OfType<MenuItem>().Descendant().OfType<Avalonia.Svg.Svg>())
                     {
-                        Setters = { new Setter(Avalonia.Svg.Svg.CssProperty, Resources.GetResourceObservable("IconCssThemeDefault")) }
+                        Setters = { new Setter(Avalonia.Svg.Svg.CssProperty, Resources.GetResourceObservable("IconCssThemeDefault").ToBinding()) }
                     };
                     _contextMenu.Styles.Add(advancedDefaultIconCssStyle);
                 }
