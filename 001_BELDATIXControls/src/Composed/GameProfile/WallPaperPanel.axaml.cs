@@ -97,8 +97,8 @@ namespace BELDATIX.Controls.Composed.GameProfile
         /// </summary>
         private void UpdateBorderSegments()
         {
-            // Bounds are zero before the first layout pass. Skipping this case avoids computing a
-            // negative dash count.
+            // Bounds are zero before the first layout pass. Small nonzero sizes clamp the dash
+            // count to zero below.
             if (Bounds.Width == 0 || Bounds.Height == 0)
             {
                 return;
@@ -108,10 +108,10 @@ namespace BELDATIX.Controls.Composed.GameProfile
             var spaceY = Bounds.Height - 16;
 
             var count = (int)((spaceX - 5 - 7) / 16);
-            HorizontalSegments = Enumerable.Range(0, count);
+            HorizontalSegments = Enumerable.Range(0, Math.Max(0, count));
 
             count = (int)((spaceY - 5 - 7) / 16);
-            VerticalSegments = Enumerable.Range(0, count);
+            VerticalSegments = Enumerable.Range(0, Math.Max(0, count));
         }
 
         private void UpdateImageBlurEffect()
