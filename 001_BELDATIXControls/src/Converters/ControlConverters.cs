@@ -38,7 +38,7 @@ namespace BELDATIX.Controls.Converters
                                 return 0;
                             }
 
-                            if (items.Count() > 0)
+                            if (items.Count() > 1)
                             {
                                 // The height left after the items is shared across the gaps
                                 // between them. Example: bounds 300, 4 items of 60 gives (300 -
@@ -75,7 +75,7 @@ namespace BELDATIX.Controls.Converters
                                 return 0;
                             }
 
-                            if (items.Count() > 0)
+                            if (items.Count() > 1)
                             {
                                 // Same rule on width. Example: bounds 500, 5 items of 80 gives
                                 // (500 - 400) / 4 = 25.
