@@ -26,6 +26,11 @@ namespace BELDATIX.Controls.Converters
                         int index = items.ToList().IndexOf(item);
                         int count = items.Count();
 
+                        if (count == 1)
+                        {
+                            return bounds.Height;
+                        }
+
                         if (index == 0 || index == (count - 1))
                         {
                             // Example: bounds 300 and 4 items make a slot of 100. The ends get 50
