@@ -65,6 +65,14 @@ internal class ColorHelper
         finalG = (a2 * finalG) + ((a * (1 - a2)) * g);
         finalB = (a2 * finalB) + ((a * (1 - a2)) * b);
 
+        double outA = a2 + (a * (1 - a2));
+        if (outA > 0)
+        {
+            finalR /= outA;
+            finalG /= outA;
+            finalB /= outA;
+        }
+
         // Result alpha is a2 + a*(1-a2); for example, two colors at half alpha give 0.75, which
         // becomes byte 191.
         return Color.FromArgb((byte)((a2 + (a * (1 - a2))) * 255), (byte)(finalR * 255), (byte)(finalG * 255), (byte)(finalB * 255));
