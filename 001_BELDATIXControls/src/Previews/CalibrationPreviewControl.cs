@@ -135,6 +135,14 @@ public class CalibrationPreviewControl : Control
                 UpdateLayoutByBounds(newBounds);
             }
         }
+        else if (change.Property == ConfigProperty && Bounds != default)
+        {
+            // A new config after layout rebuilds at the current size; without an image the old
+            // content is removed.
+            _canvas.Children.Clear();
+            _originToRenderMap.Clear();
+            InitAllElements(Bounds);
+        }
     }
 
     private void UpdateLayoutByBounds(Rect newBounds)
