@@ -21,21 +21,29 @@ public partial class CalibrationTip : UserControl
     public CalibrationTip()
     {
         InitializeComponent();
-        // Theme or resource changes trigger a re-measure so the outline is redrawn in the new
-        // colours.
+        // Theme or resource changes trigger a re-measure and a redraw, so the outline is drawn in
+        // the new colours.
+        ResourcesChanged += OnResourcesChanged;
+    }
+
+    protected override void OnLoaded(RoutedEventArgs e)
+    {
+        base.OnLoaded(e);
+        ResourcesChanged -= OnResourcesChanged;
         ResourcesChanged += OnResourcesChanged;
     }
 
     protected override void OnUnloaded(RoutedEventArgs e)
     {
         base.OnUnloaded(e);
-        // Detached here to pair with the subscription in the constructor.
+        // Detached here to pair with the subscription made on load.
         ResourcesChanged -= OnResourcesChanged;
     }
 
     void OnResourcesChanged(object? sender, ResourcesChangedEventArgs e)
     {
         InvalidateMeasure();
+        InvalidateVisual();
     }
 
     public override void Render(DrawingContext context)
