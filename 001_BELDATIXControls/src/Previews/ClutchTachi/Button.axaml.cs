@@ -55,8 +55,8 @@ public partial class Button : TemplatedControl
                     this.CornerRadius = new CornerRadius(this.Bounds.Height / 2.0);
             }
 
-            // Pseudo-classes are set here for the new key, but its PropertyChanged handler is only
-            // attached in OnLoaded, so later changes on a key set after load are not followed.
+            // Pseudo-classes are set here for the new key; its PropertyChanged handler is attached
+            // here when the control is already loaded, otherwise in OnLoaded.
             if (change.Property == KeyProperty)
             {
                 var oldKey = change.GetOldValue<KeyElement>();
@@ -71,7 +71,13 @@ public partial class Button : TemplatedControl
                     PseudoClasses.Set(":inaccessible", Key.IsInaccessible);
                     PseudoClasses.Set(":actived", Key.IsActive);
                     PseudoClasses.Set(":selected", Key.IsSelected);
+                    if (IsLoaded)
+                    {
+                        Key.PropertyChanged += Key_PropertyChanged;
+                    }
                 }
+                UpdateIconAndText();
+                UpdateTip();
             }
         }
         catch (Exception)
