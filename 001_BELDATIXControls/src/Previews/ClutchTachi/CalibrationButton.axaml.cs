@@ -83,6 +83,7 @@ namespace BELDATIX.Controls.Previews.ClutchTachi
 						Key.PropertyChanged += Key_PropertyChanged;
 						CornerRadius = new CornerRadius(Key.CornerRadius);
 						base.PseudoClasses.Set(":actived", Key.IsActive);
+						base.PseudoClasses.Set(":selected", Key.IsSelected);
 						UpdateIconAndText();
 					}
 					UpdateTip();
@@ -92,6 +93,21 @@ namespace BELDATIX.Controls.Previews.ClutchTachi
 			catch (Exception)
 			{
 			}
+		}
+
+		protected override void OnLoaded(Avalonia.Interactivity.RoutedEventArgs e)
+		{
+			base.OnLoaded(e);
+			if (Key != null)
+			{
+				Key.PropertyChanged -= Key_PropertyChanged;
+				Key.PropertyChanged += Key_PropertyChanged;
+				CornerRadius = new CornerRadius(Key.CornerRadius);
+				base.PseudoClasses.Set(":actived", Key.IsActive);
+				base.PseudoClasses.Set(":selected", Key.IsSelected);
+				UpdateIconAndText();
+			}
+			UpdateTip();
 		}
 
 		protected override void OnUnloaded(Avalonia.Interactivity.RoutedEventArgs e)
