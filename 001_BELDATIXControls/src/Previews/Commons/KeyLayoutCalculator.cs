@@ -126,8 +126,8 @@ internal class KeyLayoutCalculator<T> where T : RenderElementBase, new()
         group.Children.Add(scale);
 
         // 2. 位移
-        double offsetX = targetRect.X - geometry.Bounds.X;
-        double offsetY = targetRect.Y - geometry.Bounds.Y;
+        double offsetX = targetRect.X - geometry.Bounds.X * scaleX;
+        double offsetY = targetRect.Y - geometry.Bounds.Y * scaleY;
         var translate = new TranslateTransform(offsetX, offsetY);
         group.Children.Add(translate);
 
