@@ -78,6 +78,9 @@ namespace BELDATIX.Controls.Previews
             VisualChildren.Add(_canvas);
             LogicalChildren.Add(_canvas);
             ((ISetLogicalParent)_canvas).SetParent(this);
+        }
+        static KeysPreviewControl()
+        {
             ConfigProperty.Changed.AddClassHandler<KeysPreviewControl>((x, e) => x.OnConfigChanged(e));
         }
         private void OnConfigChanged(AvaloniaPropertyChangedEventArgs e)
@@ -135,21 +138,21 @@ namespace BELDATIX.Controls.Previews
             {
                 _contextMenu = new ContextMenuModal();
                 var svgMenuItemStyle = new Style(x =>
-                    x.OfType<MenuItem>().OfType<Avalonia.Svg.Svg>()
+                    x.OfType<MenuItem>().Descendant().OfType<Avalonia.Svg.Svg>()
                 )
                 {
                     Setters =
                 {
-                    new Setter(Avalonia.Svg.Svg.CssProperty, Resources.GetResourceObservable("IconCssThemeDefault"))
+                    new Setter(Avalonia.Svg.Svg.CssProperty, Resources.GetResourceObservable("IconCssThemeDefault").ToBinding())
                 }
                 };
                 var disabledSvgMenuItemStyle = new Style(x =>
-                    x.OfType<MenuItem>().OfType<Avalonia.Svg.Svg>().Class(":disabled")
+                    x.OfType<MenuItem>().Class(":disabled").Descendant().OfType<Avalonia.Svg.Svg>()
                 )
                 {
                     Setters =
                 {
-                    new Setter(Avalonia.Svg.Svg.CssProperty, Resources.GetResourceObservable("IconCssThemeDisabled"))
+                    new Setter(Avalonia.Svg.Svg.CssProperty, Resources.GetResourceObservable("IconCssThemeDisabled").ToBinding())
                 }
                 };
                 _contextMenu.Styles.Add(svgMenuItemStyle);
@@ -480,7 +483,8 @@ namespace BELDATIX.Controls.Previews
                     Color foreground = item.IsInaccessible ? _inaccessibleFontColor : _textColor;
                     if (item.IconPath is null)
                     {
-                        RenderKeyName(context, foreground, rect, item,size);
+                        if (item.DisplayName is not null)
+                            RenderKeyName(context, foreground, rect, item,size);
                     }
                     else
                     {
