@@ -103,6 +103,8 @@ namespace BELDATIX.Controls.Previews.Xbox
                         PseudoClasses.Set(":inaccessible", Key.IsInaccessible);
                         PseudoClasses.Set(":actived", Key.IsActive);
                         PseudoClasses.Set(":selected", Key.IsSelected);
+                        UpdateIconAndText();
+                        UpdateTip();
                     }
                 }
             }
@@ -120,13 +122,24 @@ namespace BELDATIX.Controls.Previews.Xbox
             // strings are rebuilt on either; the handlers are removed on unload.
             base.ActualThemeVariantChanged += Button_ActualThemeVariantChanged;
             base.ResourcesChanged += Button_ResourcesChanged;
+            if (Key != null)
+            {
+                Key.PropertyChanged -= Key_PropertyChanged;
+                Key.PropertyChanged += Key_PropertyChanged;
+                PseudoClasses.Set(":keydisabled", Key.IsDisable);
+                PseudoClasses.Set(":inaccessible", Key.IsInaccessible);
+                PseudoClasses.Set(":actived", Key.IsActive);
+                PseudoClasses.Set(":selected", Key.IsSelected);
+                UpdateIconAndText();
+                UpdateTip();
+            }
             UpdateThemedCss();
         }
 
         protected override void OnUnloaded(RoutedEventArgs e)
         {
-            // Unloading drops the key subscription, but reloading does not restore it; it is only
-            // added again when Key is reassigned.
+            // Unloading drops the key subscription; it is added again when the control is loaded
+            // or when Key is reassigned.
             if (Key != null)
             {
                 Key.PropertyChanged -= Key_PropertyChanged;
