@@ -102,7 +102,7 @@ namespace BELDATIX.Controls.Previews.Xbox
                         _customViewContainer.Child = null;
                     }
                 }
-                else if (change.Property == ConfigProperty || change.Property == CustomViewProperty || change.Property == ImageScaleFactorProperty)
+                if (change.Property == ConfigProperty || change.Property == CustomViewProperty || change.Property == ImageScaleFactorProperty)
                 {
                     // 重新设置子控件
                     SetupChildren();
