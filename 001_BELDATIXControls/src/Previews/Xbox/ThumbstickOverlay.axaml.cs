@@ -50,6 +50,18 @@ namespace BELDATIX.Controls.Previews.Xbox
             InitializeComponent();
         }
 
+        protected override void OnLoaded(Avalonia.Interactivity.RoutedEventArgs e)
+        {
+            base.OnLoaded(e);
+
+            if (Element != null)
+            {
+                Element.PropertyChanged -= Element_PropertyChanged;
+                Element.PropertyChanged += Element_PropertyChanged;
+                CalculateStrokes();
+            }
+        }
+
         protected override void OnUnloaded(Avalonia.Interactivity.RoutedEventArgs e)
         {
             base.OnUnloaded(e);
