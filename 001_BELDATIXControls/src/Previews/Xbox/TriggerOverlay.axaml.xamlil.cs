@@ -35,6 +35,16 @@ namespace BELDATIX.Controls.Previews.Xbox
         {
             InitializeComponent();
         }
+        protected override void OnLoaded(RoutedEventArgs e)
+        {
+            base.OnLoaded(e);
+            if (Element is not null)
+            {
+                Element.PropertyChanged -= Element_PropertyChanged;
+                Element.PropertyChanged += Element_PropertyChanged;
+                CalculateLayouts();
+            }
+        }
         protected override void OnUnloaded(RoutedEventArgs e)
         {
             base.OnUnloaded(e);
