@@ -89,7 +89,7 @@ namespace BELDATIX.Controls.Selection
             foreach (var item in e.RemovedItems)
             {
                 // Removing the unchecked items form the list by converting it to string
-                this.SelectedItems.Remove((string)item);
+                this.SelectedItems.Remove(item.ToString());
 
                 // Making a copy of item list to make change because overvation collections can't be chenged at the same time we itrate with for loop
                 selectedCheckedItems = new ObservableCollection<string>(this.SelectedItems);
