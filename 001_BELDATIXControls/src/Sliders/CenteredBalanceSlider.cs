@@ -85,7 +85,7 @@ public partial class CenteredBalanceSlider : Slider
 	/// MediumValue is a mirror of Value: pointer moves, pointer exit and drag end copy Value into
 	/// it, and a change to it copies back into Value.
 	/// </summary>
-	public static readonly StyledProperty<double> MediumValueProperty = AvaloniaProperty.Register<BalanceSlider, double>(nameof(MediumValue));
+	public static readonly StyledProperty<double> MediumValueProperty = AvaloniaProperty.Register<CenteredBalanceSlider, double>(nameof(MediumValue));
 
 	/// <summary>
 	/// Constructor.
