@@ -331,7 +331,10 @@ public partial class SensorSlider : Slider
                 newValue = Minimum + ( nth * TickFrequency );
             }
         }
-        Math.Abs( newValue - oldValue );
+        if ( Math.Abs( newValue - oldValue ) > Tolerance )
+        {
+            SetCurrentValue( ValueProperty, newValue );
+        }
     }
 
     private void TrackMoved( object sender, PointerEventArgs e )
