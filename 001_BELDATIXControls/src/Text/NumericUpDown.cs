@@ -75,7 +75,9 @@ public partial class NumericUpDown : Avalonia.Controls.NumericUpDown
             // Gọi hàm người dùng truyền vào
             var (inc, pre, suf, fmt) = PreSpin(this.Value, e);
             Increment = inc;
-            FormatString = pre;
+            Prefix = pre;
+            Suffix = suf;
+            FormatString = fmt;
         }
 
         // The base spin always runs, whether or not PreSpin is set.
