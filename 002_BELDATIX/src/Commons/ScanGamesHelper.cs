@@ -111,7 +111,7 @@ public class ScanGamesHelper
                         var name = Regex.Match(content, "\"name\"\\s+\"(.+?)\"").Groups[1].Value;
                         var installDir = Regex.Match(content, "\"installdir\"\\s+\"(.+?)\"").Groups[1].Value;
 
-                        if (!string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(installDir))
+                        if (!string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(installDir) && Directory.Exists(Path.Combine(appsPath, "common", installDir)))
                         {
                             var exeFiles = Directory.GetFiles(Path.Combine(appsPath, "common", installDir), "*.exe", SearchOption.AllDirectories)
                                 .Where(f => !excludeKeywords.Any(k => f.Contains(k, StringComparison.OrdinalIgnoreCase)))
