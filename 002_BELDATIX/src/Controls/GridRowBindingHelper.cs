@@ -51,19 +51,27 @@ namespace BELDATIX.Controls
                     grid.RowDefinitions.Clear();
 
                     // Subscribe to collection changes
-                    if (e.NewValue.HasValue)
+                    if (e.NewValue.HasValue && e.NewValue.Value != null)
                     {
                         foreach (var item in e.NewValue.Value)
                         {
                             grid.RowDefinitions.Add(item);
                         }
 
-                        NotifyCollectionChangedEventHandler handler = (_, _) =>
+                        var weakGrid = new WeakReference<Grid>(grid);
+                        var collection = e.NewValue.Value;
+                        NotifyCollectionChangedEventHandler handler = null!;
+                        handler = (_, _) =>
                         {
-                            grid.RowDefinitions.Clear();
-                            foreach (var item in e.NewValue.Value)
+                            if (!weakGrid.TryGetTarget(out var target))
                             {
-                                grid.RowDefinitions.Add(item);
+                                collection.CollectionChanged -= handler;
+                                return;
+                            }
+                            target.RowDefinitions.Clear();
+                            foreach (var item in collection)
+                            {
+                                target.RowDefinitions.Add(item);
                             }
                         };
                         e.NewValue.Value.CollectionChanged += handler;
