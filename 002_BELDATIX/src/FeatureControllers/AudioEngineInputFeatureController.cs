@@ -389,6 +389,16 @@ public partial class AudioEngineInputFeatureController : ObservableRecipient
             return;
         }
 
+        if (await _audioEngineManager.GetInputDeviceBaseId() != BaseId)
+        {
+            // The selection is reverted and not sent to the engine; the preset list is still kept
+            // in storage so created or edited presets are not lost.
+            Dispatcher.UIThread.Post(() => UpdateSelectedEqualizerSilently(oldValue));
+            MergeEqualizerListToStorage();
+            StorageCenter.Instance.SaveAppStorage();
+            return;
+        }
+
         // A null newValue, for example after the last preset is deleted, is still passed to the
         // engine, and a null Guid is saved.
         await _audioEngineManager.ApplyInputEqualizerPresetAsync(newValue);
