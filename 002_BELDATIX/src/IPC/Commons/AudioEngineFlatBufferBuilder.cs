@@ -76,16 +76,16 @@ public class AudioEngineFlatBufferBuilder
     }
 
     /// <summary>
-    /// The request has no payload. Its mode depends only on isAsync: true writes Sync and false
-    /// writes Async.
+    /// The request has no payload. Its mode depends only on isAsync: true writes Async and false
+    /// writes Sync.
     /// </summary>
     public static byte[] CreateStopEnginePayload(FlatBufferBuilder builder, bool isAsync)
     {
         Request.StartRequest(builder);
         Request.AddAction(builder, AudioEngine.Action.StopEngine);
         Request.AddPayloadType(builder, RequestPayload.NONE);
-        // The mapping is that true gives RequestMode.Sync and false gives RequestMode.Async.
-        Request.AddMode(builder, isAsync ? RequestMode.Sync : RequestMode.Async);
+        // The mapping is that true gives RequestMode.Async and false gives RequestMode.Sync.
+        Request.AddMode(builder, isAsync ? RequestMode.Async : RequestMode.Sync);
         var request = Request.EndRequest(builder);
 
         Message.StartMessage(builder);
@@ -105,7 +105,7 @@ public class AudioEngineFlatBufferBuilder
         Request.StartRequest(builder);
         Request.AddAction(builder, AudioEngine.Action.EnableAllEndpoints);
         Request.AddPayloadType(builder, RequestPayload.NONE);
-        Request.AddMode(builder, isAsync ? RequestMode.Sync : RequestMode.Async);
+        Request.AddMode(builder, isAsync ? RequestMode.Async : RequestMode.Sync);
         var request = Request.EndRequest(builder);
 
         Message.StartMessage(builder);
@@ -124,7 +124,7 @@ public class AudioEngineFlatBufferBuilder
         Request.StartRequest(builder);
         Request.AddAction(builder, AudioEngine.Action.DisableAllEndpoints);
         Request.AddPayloadType(builder, RequestPayload.NONE);
-        Request.AddMode(builder, isAsync ? RequestMode.Sync : RequestMode.Async);
+        Request.AddMode(builder, isAsync ? RequestMode.Async : RequestMode.Sync);
         var request = Request.EndRequest(builder);
 
         Message.StartMessage(builder);
