@@ -226,10 +226,9 @@ public class LightMessageBuilder
     private static Offset<PositionKeyCodeMap>[] ParsePositionKeyCodeMapToVector(FlatBufferBuilder builder,
         ObservableCollection<LightElement> keyLayouts)
     {
-        // Slots whose Context is not a LightKeyCode keep the default offset of 0, so the resulting
-        // vector still has one entry per layout element. With 10 elements of which 8 are keys, two
-        // entries hold offset 0 rather than a table.
-        var lightEffect = new Offset<PositionKeyCodeMap>[keyLayouts.Count];
+        // Elements whose Context is not a LightKeyCode are skipped, so the resulting vector holds
+        // one entry per key only. With 10 elements of which 8 are keys, the vector holds 8 tables.
+        var lightEffect = new List<Offset<PositionKeyCodeMap>>(keyLayouts.Count);
         for (var i = 0; i < keyLayouts.Count; i++)
             if (keyLayouts[i].Context is LightKeyCode keyCode)
             {
@@ -241,10 +240,10 @@ public class LightMessageBuilder
                 LightEngine.PositionKeyCodeMap.AddPosition(builder,
                     LightEngine.Position.CreatePosition(builder, (ushort)keyCode.Position.X, (ushort)keyCode.Position.Y));
 
-                lightEffect[i] = LightEngine.PositionKeyCodeMap.EndPositionKeyCodeMap(builder);
+                lightEffect.Add(LightEngine.PositionKeyCodeMap.EndPositionKeyCodeMap(builder));
             }
 
-        return lightEffect;
+        return lightEffect.ToArray();
     }
 
     public static byte[] ParseSKBitmapToRGBByteArray(SKBitmap skBitmap)
