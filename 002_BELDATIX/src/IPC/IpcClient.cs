@@ -186,6 +186,12 @@ public class IpcClient : IDisposable
                 for (int retry = 0; retry < _maxRetryCount; ++retry)
                     if (_socket.TryReceiveFrameBytes(TimeSpan.FromMilliseconds(_retryTimeoutMs), out byte[]? response))
                         return response;
+
+                // A request socket that got no reply cannot send again, so it is replaced.
+                _socket.Dispose();
+                _socket = new RequestSocket();
+                if (_connectPath is not null)
+                    _socket.Connect(_connectPath);
             }
 
             return null;
