@@ -11,6 +11,12 @@ public class IpcMultiSubscriber : IDisposable
 {
     private readonly object _locker = new();
 
+    /// <summary>
+    /// Held by the receive loop around each receive; taken after a cancel, it waits for that
+    /// receive to end before the socket is replaced, disconnected or disposed.
+    /// </summary>
+    private readonly object _receiveLocker = new();
+
 
     private SubscriberSocket? _socket;
     private string? _connectPath;
@@ -91,7 +97,12 @@ public class IpcMultiSubscriber : IDisposable
             {
                 try
                 {
-                    if (_socket!.TryReceiveFrameBytes(TimeSpan.FromMilliseconds(50), out byte[]? framePayload))
+                    byte[]? framePayload = null;
+                    lock (_receiveLocker)
+                        if (!cancellationToken.IsCancellationRequested)
+                            _socket!.TryReceiveFrameBytes(TimeSpan.FromMilliseconds(50), out framePayload);
+
+                    if (framePayload is not null)
                     {
                         List<byte[]> topics;
                         lock (_locker)
@@ -139,11 +150,14 @@ public class IpcMultiSubscriber : IDisposable
         {
             // A fresh token source is created for each connect so a cancelled receive loop is
             // never reused.
+            _cancellationTokenSource?.Cancel();
+            lock (_receiveLocker) { }
             _cancellationTokenSource = new CancellationTokenSource();
 
             for (int port = startPort; port < endPort; ++port)
                 try
                 {
+                    _socket?.Dispose();
                     _socket = new SubscriberSocket();
                     // A new socket holds no subscription: the topics of the one before are
                     // subscribed again by the caller.
@@ -175,7 +189,7 @@ public class IpcMultiSubscriber : IDisposable
 
 
     /// <summary>
-    /// Starts a new receive loop with a new token; any earlier source is replaced, not cancelled.
+    /// Starts a new receive loop with a new token; any earlier source is cancelled and replaced.
     /// </summary>
     public bool Reconnect()
     {
@@ -185,6 +199,8 @@ public class IpcMultiSubscriber : IDisposable
             {
                 try
                 {
+                    _cancellationTokenSource?.Cancel();
+                    lock (_receiveLocker) { }
                     _cancellationTokenSource = new CancellationTokenSource();
 
                     _socket.Connect(_connectPath);
@@ -218,7 +234,9 @@ public class IpcMultiSubscriber : IDisposable
                 // Throws, and is logged, if Connect was never called; the method then returns
                 // false.
                 _cancellationTokenSource!.Cancel();
+                lock (_receiveLocker) { }
                 _cancellationTokenSource!.Dispose();
+                _cancellationTokenSource = null;
 
                 if (!string.IsNullOrEmpty(_connectPath))
                 {
@@ -239,7 +257,7 @@ public class IpcMultiSubscriber : IDisposable
 
 
     /// <summary>
-    /// The token source is disposed without being cancelled, so a running loop keeps polling.
+    /// The token source is cancelled and disposed, so a running loop stops polling.
     /// </summary>
     public void Dispose()
     {
@@ -247,6 +265,8 @@ public class IpcMultiSubscriber : IDisposable
         {
             if (_cancellationTokenSource is not null)
             {
+                _cancellationTokenSource.Cancel();
+                lock (_receiveLocker) { }
                 _cancellationTokenSource.Dispose();
                 _cancellationTokenSource = null;
             }
