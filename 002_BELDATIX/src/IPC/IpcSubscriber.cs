@@ -118,21 +118,29 @@ public class IpcSubscriber : IDisposable
 
     public byte[]? Receive()
     {
+        SubscriberSocket? socket;
+        byte[]? topic;
         lock (_locker)
         {
-            if (_socket is not null)
+            socket = _socket;
+            topic = _topic;
+        }
+
+        if (socket is not null)
+        {
+            // This blocks until a frame arrives without holding the lock, so Reconnect,
+            // Disconnect and Dispose can run meanwhile.
+            byte[] buf;
+            try { buf = socket.ReceiveFrameBytes(); }
+            catch (ObjectDisposedException) { return null; }
+            catch (TerminatingException) { return null; }
+            // A frame no longer than the topic yields null; for a 4-byte topic, a 10-byte
+            // frame returns its last 6 bytes.
+            if (buf is not null && buf.Length > topic!.Length)
             {
-                // This blocks until a frame arrives and holds the lock meanwhile, so Reconnect,
-                // Disconnect and Dispose wait until it returns.
-                var buf = _socket.ReceiveFrameBytes();
-                // A frame no longer than the topic yields null; for a 4-byte topic, a 10-byte
-                // frame returns its last 6 bytes.
-                if (buf is not null && buf.Length > _topic!.Length)
-                {
-                    var newBuf = new byte[buf.Length - _topic.Length];
-                    Array.Copy(buf, _topic.Length, newBuf, 0, newBuf.Length);
-                    return newBuf;
-                }
+                var newBuf = new byte[buf.Length - topic.Length];
+                Array.Copy(buf, topic.Length, newBuf, 0, newBuf.Length);
+                return newBuf;
             }
         }
 
