@@ -869,7 +869,7 @@ internal partial class AudioEngineManager :  ObservableObject, IServiceManager, 
             Log.Information("AudioEngineManager ResetInputSimpleEqualizer()");
             try
             {
-                InternalResetOutputSimpleEqualizer();
+                InternalResetInputSimpleEqualizer();
             }
             catch (Exception ex)
             {
