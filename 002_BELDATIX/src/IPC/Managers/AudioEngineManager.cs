@@ -165,6 +165,10 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                 
             }
         }
+        catch (Exception ex)
+        {
+            Log.Error(ex, "Failed to handle device removed");
+        }
         finally
         {
             _clientLock.Release();
@@ -374,8 +378,9 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                         if (isSubscriberConnected)
                         {
                             // This subscribes the handler once per successful subscriber connect.
-                            // A repeated connect on the same subscriber instance would attach it
-                            // again.
+                            // Any earlier attachment is removed first, so a repeated connect on the
+                            // same subscriber instance leaves a single handler.
+                            _ipcSubscriber.OnMessageReceived -= OnIPCSubscriberMessageReceived;
                             _ipcSubscriber.OnMessageReceived += OnIPCSubscriberMessageReceived;
                             _ipcSubscriber.Subscribe(AppConstants.AUDIO_ENGINE_RESPONSE_TOPIC);
                         }
@@ -510,10 +515,18 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
             // Start the manager again.
             await StartAsync();
             
-            // Restarted is set after StartAsync has set Started. The IsConnected setter turns it
-            // back into Started when the background loop connects, which also makes the base ID
-            // setters usable again.
-            ServiceStatus = ServiceStatus.Restarted;
+            // Restarted is set after StartAsync has set Started, and only while the background loop
+            // has not yet connected. The IsConnected setter turns it back into Started when the
+            // background loop connects, which also makes the base ID setters usable again.
+            await _clientLock.WaitAsync();
+            try
+            {
+                if (!_isConnected) ServiceStatus = ServiceStatus.Restarted;
+            }
+            finally
+            {
+                _clientLock.Release();
+            }
         }
     }
     
