@@ -124,7 +124,14 @@ internal class LightEngineManager : IServiceManager, IRecipient<ServiceStatusCha
                     // base id.
                     foreach (var kvp in _instanceData)
                     {
-                        StartLightEngine(kvp.Key, kvp.Value.Width, kvp.Value.Height, kvp.Value.KeyLayouts);
+                        try
+                        {
+                            StartLightEngine(kvp.Key, kvp.Value.Width, kvp.Value.Height, kvp.Value.KeyLayouts);
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.Error(ex, "StartLightEngine: baseId: {baseId} could not be started again", kvp.Key);
+                        }
                     }
                     break;
                 }
