@@ -3,6 +3,7 @@ using BELDATIX.Controls.Composed.Audio;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -136,7 +137,7 @@ public partial class Alpha2EqualizerPreset : GeneralEqualizerPreset
 
         if (points.Count > 0)
         {
-            curve.AppendFormat("L{0:F1} {1:F1}", points[0].X, points[0].Y);
+            curve.AppendFormat(CultureInfo.InvariantCulture, "L{0:F1} {1:F1}", points[0].X, points[0].Y);
             for (int i = 1; i < points.Count; i++)
             {
                 var currentPoint = points[i];
@@ -146,7 +147,7 @@ public partial class Alpha2EqualizerPreset : GeneralEqualizerPreset
                 // previous X at the previous height as its control.
                 if (i == points.Count - 1)
                 {
-                    curve.AppendFormat(" Q{0:F1} {1:F1} {2:F1} {3:F1}",
+                    curve.AppendFormat(CultureInfo.InvariantCulture, " Q{0:F1} {1:F1} {2:F1} {3:F1}",
                         (prevPoint.X + currentPoint.X) / 2, prevPoint.Y,
                         currentPoint.X, currentPoint.Y);
                 }
@@ -160,7 +161,7 @@ public partial class Alpha2EqualizerPreset : GeneralEqualizerPreset
                     double endX = (currentPoint.X + nextPoint.X) / 2;
                     double endY = (currentPoint.Y + nextPoint.Y) / 2;
 
-                    curve.AppendFormat(" Q{0:F1} {1:F1} {2:F1} {3:F1}",
+                    curve.AppendFormat(CultureInfo.InvariantCulture, " Q{0:F1} {1:F1} {2:F1} {3:F1}",
                         controlX, controlY, endX, endY);
                 }
             }
@@ -206,7 +207,7 @@ public partial class Alpha2EqualizerPreset : GeneralEqualizerPreset
         double endX2 = 12 + indicatorRadius * Math.Cos(endRad);
         double endY2 = 12 + indicatorRadius * Math.Sin(endRad);
 
-        indicatorSvg = $"""<path class="indicator" d="M{startX:F1} {startY:F1} A{indicatorRadius:F1} {indicatorRadius:F1} 0 0 1 {endX2:F1} {endY2:F1}" stroke="#F7B500" stroke-width="1.0" fill="none" />""";
+        indicatorSvg = FormattableString.Invariant($"""<path class="indicator" d="M{startX:F1} {startY:F1} A{indicatorRadius:F1} {indicatorRadius:F1} 0 0 1 {endX2:F1} {endY2:F1}" stroke="#F7B500" stroke-width="1.0" fill="none" />""");
 
         // Generate the output SVG string
         var thirdSvg = new StringBuilder();
