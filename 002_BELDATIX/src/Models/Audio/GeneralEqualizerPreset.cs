@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Globalization;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Communicationhub = global::CommunicationHub;
 using BELDATIX.Controls.Composed.Audio;
@@ -184,9 +185,10 @@ public partial class GeneralEqualizerPreset : ObservableObject, IEqualizerPreset
     {
         IsRenaming = false;
 
-        // The choice between 5-band and 10-band defaults is based on the count of the outer
-        // collection.
-        bool is5BandsEqualizer = BandsCollection.Count == 5;
+        // The choice between 5-band and 10-band defaults is based on the band count of the
+        // selected inner collection.
+        bool is5BandsEqualizer = SelectedBandCollectionIndex >= 0 && SelectedBandCollectionIndex < BandsCollection.Count
+            && BandsCollection[SelectedBandCollectionIndex].Count == 5;
         if (SelectedBandCollectionIndex >= 0 && SelectedBandCollectionIndex < BandsCollection.Count)
         {
             var index = 0;
@@ -306,7 +308,7 @@ public partial class GeneralEqualizerPreset : ObservableObject, IEqualizerPreset
         {
             // A straight line runs from the left-edge start at (1, 12) to the first band before
             // the curve begins.
-            curvePath.AppendFormat("L{0:F1} {1:F1}", sortedBands[0].x, sortedBands[0].y);
+            curvePath.AppendFormat(CultureInfo.InvariantCulture, "L{0:F1} {1:F1}", sortedBands[0].x, sortedBands[0].y);
 
             for (int i = 1; i < sortedBands.Count; i++)
             {
@@ -318,7 +320,7 @@ public partial class GeneralEqualizerPreset : ObservableObject, IEqualizerPreset
                 if (i == sortedBands.Count - 1)
                 {
                     // Last point - end the curve on the last band
-                    curvePath.AppendFormat(" Q{0:F1} {1:F1} {2:F1} {3:F1}",
+                    curvePath.AppendFormat(CultureInfo.InvariantCulture, " Q{0:F1} {1:F1} {2:F1} {3:F1}",
                         (previous.x + current.x) / 2, previous.y, current.x, current.y);
                 }
                 else
@@ -333,7 +335,7 @@ public partial class GeneralEqualizerPreset : ObservableObject, IEqualizerPreset
                     var cp2x = (current.x + next.x) / 2;
                     var cp2y = (current.y + next.y) / 2;
 
-                    curvePath.AppendFormat(" Q{0:F1} {1:F1} {2:F1} {3:F1}",
+                    curvePath.AppendFormat(CultureInfo.InvariantCulture, " Q{0:F1} {1:F1} {2:F1} {3:F1}",
                         cp1x, cp1y, cp2x, cp2y);
                 }
             }
