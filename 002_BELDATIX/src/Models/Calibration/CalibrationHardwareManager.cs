@@ -240,8 +240,8 @@ namespace BELDATIX.Models.Calibration
                             thumbstick.Right.Deadzone, thumbstick.Right.Outerzone);
 
             // ToArray copies the list, so later edits to the preset do not change the cached
-            // state. This throws if CustomizePoints is null.
-            var originalLeftCustomizePoints = thumbstick.Left.CustomizePoints.ToArray();
+            // state. A null list stays null.
+            var originalLeftCustomizePoints = thumbstick.Left.CustomizePoints?.ToArray();
             if (thumbstick.Left.Mode == ThumbstickMode.Customize)
             {
                 // Each int is cast to a byte without range checks, so values outside 0 to 255
@@ -251,7 +251,7 @@ namespace BELDATIX.Models.Calibration
                     ThumbstickTarget.Left, bytes);
             }
 
-            var originalRightCustomizePoints = thumbstick.Right.CustomizePoints.ToArray();
+            var originalRightCustomizePoints = thumbstick.Right.CustomizePoints?.ToArray();
             if (thumbstick.Right.Mode == ThumbstickMode.Customize)
             {
                 var bytes = originalRightCustomizePoints.Select(x => (byte)x).ToArray();
