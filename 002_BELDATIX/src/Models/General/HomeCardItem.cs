@@ -203,13 +203,13 @@ public partial class HomeCardItem : ObservableRecipient
         }
 
         // When the light engine manager reconnects, the frame handler is registered again, and it
-        // is removed on disconnect. This reconnect handling runs for GIP cards too, even though
-        // they took their frames from the GIP service.
+        // is removed on disconnect. GIP cards skip this reconnect handling, since they take their
+        // frames from the GIP service.
         WeakReferenceMessenger.Default.Register<ManagerConnectionStateChangedMessage>(this, (r, m) =>
         {
             var (manager, isConnected) = m.Value;
 
-            if (manager is LightEngineManager)
+            if (manager is LightEngineManager && Product != Products.Software_GIP)
             {
                 if (isConnected)
                 {
