@@ -77,10 +77,15 @@ namespace BELDATIX.Models.Storages
         {
             if (Profiles.Contains(profile))
             {
+                var removedCurrentAtZero = ProfileIndex == 0 && Profiles.IndexOf(profile) == 0;
                 Profiles.Remove(profile);
                 // Selection always falls back to the first profile, even if the removed one was
                 // not current; if the list is now empty, GetCurrentProfile will create a new one.
                 ProfileIndex = 0;
+                if (removedCurrentAtZero)
+                {
+                    CurrentProfileChanged?.Invoke(profile, Profiles.FirstOrDefault());
+                }
             }
         }
 
