@@ -213,6 +213,14 @@ internal sealed class Program
             {
                 // A pipe error only restarts the loop, so the listener keeps running.
                 Log.Warning(ex, "Activation pipe error, restarting listener.");
+                try
+                {
+                    await Task.Delay(TimeSpan.FromSeconds(1), token);
+                }
+                catch (OperationCanceledException)
+                {
+                    break;
+                }
             }
         }
     }
