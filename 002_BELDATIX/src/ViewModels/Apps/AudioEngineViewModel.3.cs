@@ -227,8 +227,8 @@ public partial class AudioEngineViewModel : ObservableRecipient
 
         IsInstallationRunning = false;
 
-        IsEnableAll = true;
-        IsEngineStarted = true;
+        IsEngineStarted = _audioEngineManager.IsConnected;
+        IsEnableAll = IsDriverInstalled && IsEngineStarted;
 
         Log.Information("InstallDriver() ended");
     }
