@@ -462,11 +462,18 @@ public partial class AudioEngineViewModel : ObservableRecipient
         {
             CommonUtils.RunOnUIThread(async () =>
             {
-                await _audioEngineManager!.SetOutputEqualizerGainsAsync(OutputEqualizerGains.ToArray(), 10);
+                try
+                {
+                    await _audioEngineManager!.SetOutputEqualizerGainsAsync(OutputEqualizerGains.ToArray(), 10);
 
-                // Any manual gain edit clears the selected preset, because the gains no longer
-                // match it.
-                SelectedOutputEqPreset = null;
+                    // Any manual gain edit clears the selected preset, because the gains no longer
+                    // match it.
+                    SelectedOutputEqPreset = null;
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(ex, "An error occurred while OutputEqualizerValuesCollectionChanged()");
+                }
             });
         });
     }

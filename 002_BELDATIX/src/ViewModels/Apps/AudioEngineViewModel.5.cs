@@ -607,20 +607,27 @@ namespace BELDATIX.ViewModels.Apps
 
         async partial void OnSelectedOutputEqPresetChanged(EqPreset? oldValue, EqPreset? newValue)
         {
-            // A preset is applied only when it has exactly ten band gains. Any other count, or
-            // null, leaves the bands and the engine unchanged.
-            if (newValue != null && newValue.Gains.Count == 10)
+            try
             {
-                // The flag is raised while the bands are filled. This stops each band change from
-                // making its own engine call, and all ten go out together below.
-                _isUpdatingOutputEqualizerGain = true;
-                for (int i = 0; i < 10; i++)
+                // A preset is applied only when it has exactly ten band gains. Any other count, or
+                // null, leaves the bands and the engine unchanged.
+                if (newValue != null && newValue.Gains.Count == 10)
                 {
-                    OutputEqualizerGains[i] = newValue.Gains[i];
+                    // The flag is raised while the bands are filled. This stops each band change from
+                    // making its own engine call, and all ten go out together below.
+                    _isUpdatingOutputEqualizerGain = true;
+                    for (int i = 0; i < 10; i++)
+                    {
+                        OutputEqualizerGains[i] = newValue.Gains[i];
+                    }
+                    _isUpdatingOutputEqualizerGain = false;
+                    // The whole set of ten gains is sent in one call, after the flag is cleared.
+                    await _audioEngineManager.SetOutputEqualizerGainsAsync(OutputEqualizerGains.ToArray(), 10);
                 }
-                _isUpdatingOutputEqualizerGain = false;
-                // The whole set of ten gains is sent in one call, after the flag is cleared.
-                await _audioEngineManager.SetOutputEqualizerGainsAsync(OutputEqualizerGains.ToArray(), 10);
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, $"An error occurred while {nameof(OnSelectedOutputEqPresetChanged)}()");
             }
         }
 
