@@ -1,6 +1,7 @@
 using Avalonia.Threading;
 using CommunityToolkit.Mvvm.ComponentModel;
 using BELDATIX.Controls.Composed.Audio;
+using Serilog;
 using System;
 using System.Collections.ObjectModel;
 using System.Runtime.Versioning;
@@ -25,36 +26,45 @@ namespace BELDATIX.ViewModels.Apps
         async partial void OnIsEngineStartedChanged(bool oldValue, bool newValue)
         { 
             this.IsEnableAll = false;
-            if (newValue)
+            try
             {
-                // The engine must be running before devices are routed or parameters are read, so
-                // every later step depends on this await finishing first.
-                await _audioEngineManager.StartAsync();
-                // An empty or null output name leaves the engine's current output as it was. When
-                // a name is set, mic-only mode is switched off first and the output device is
-                // applied after that.
-                if (!string.IsNullOrEmpty(this.SelectedOutputDeviceName))
+                if (newValue)
                 {
-                    await _audioEngineManager.SetMicOnlyModeAsync(false);
-                    await _audioEngineManager.SetOutputDeviceNameAsync(this.SelectedOutputDeviceName);
+                    // The engine must be running before devices are routed or parameters are read, so
+                    // every later step depends on this await finishing first.
+                    await _audioEngineManager.StartAsync();
+                    // An empty or null output name leaves the engine's current output as it was. When
+                    // a name is set, mic-only mode is switched off first and the output device is
+                    // applied after that.
+                    if (!string.IsNullOrEmpty(this.SelectedOutputDeviceName))
+                    {
+                        await _audioEngineManager.SetMicOnlyModeAsync(false);
+                        await _audioEngineManager.SetOutputDeviceNameAsync(this.SelectedOutputDeviceName);
+                    }
+                    // An empty or null input name leaves the engine's current input unchanged.
+                    if (!string.IsNullOrEmpty(this.SelectedInputDeviceName))
+                    {
+                        await _audioEngineManager.SetInputDeviceNameAsync(this.SelectedInputDeviceName);
+                    }
+                    // Parameters are read only after both devices are applied, so the values returned
+                    // reflect the chosen routing. Meter polling starts last, once the engine is fully
+                    // configured.
+                    await _audioEngineManager.GetAllParameters();
+                    await _audioEngineManager.StartMeterPolling();
                 }
-                // An empty or null input name leaves the engine's current input unchanged.
-                if (!string.IsNullOrEmpty(this.SelectedInputDeviceName))
+                else
                 {
-                    await _audioEngineManager.SetInputDeviceNameAsync(this.SelectedInputDeviceName);
+                    await _audioEngineManager.StopAsync();
                 }
-                // Parameters are read only after both devices are applied, so the values returned
-                // reflect the chosen routing. Meter polling starts last, once the engine is fully
-                // configured.
-                await _audioEngineManager.GetAllParameters();
-                await _audioEngineManager.StartMeterPolling();
             }
-            else
+            catch (Exception ex)
             {
-                await _audioEngineManager.StopAsync();
+                Log.Error(ex, $"An error occurred while {nameof(OnIsEngineStartedChanged)}()");
             }
-
-            this.IsEnableAll = true;
+            finally
+            {
+                this.IsEnableAll = true;
+            }
         }
 
         [ObservableProperty]
