@@ -154,11 +154,12 @@ public partial class AudioHWControlViewModel : ObservableRecipient
     private void AudioServiceOnEndpointVolumeChanged(AudioEndpoint endpoint, bool muted, int volume, bool triggerBySystem)
     {
         // Only changes the system reports are mirrored; changes this panel caused are dropped
-        // here. Both output and input endpoints are matched against the input product id.
-        // RefreshAudioEndpoints filters by the output product id instead.
+        // here. Each endpoint is matched against the product id configured for its type.
         if (endpoint is null
             || !triggerBySystem
-            || endpoint.ProductId != _audioConfiguration.AudioInputEndpointProductId)
+            || endpoint.ProductId != (endpoint.Type == AudioEndpointType.Output
+                ? _audioConfiguration.AudioOutputEndpointProductId
+                : _audioConfiguration.AudioInputEndpointProductId))
         {
             return;
         }
@@ -295,7 +296,9 @@ public partial class AudioHWControlViewModel : ObservableRecipient
     {
         if (CommonUtils.IsVirtualDevice(BaseId)) return;
         
-        var items = _audioService.GetAudioEndpoints().FindAll(x => x.ProductId == _audioConfiguration.AudioOutputEndpointProductId);
+        var items = _audioService.GetAudioEndpoints().FindAll(x => x.ProductId == (x.Type == AudioEndpointType.Input
+            ? _audioConfiguration.AudioInputEndpointProductId
+            : _audioConfiguration.AudioOutputEndpointProductId));
         // Serialises refreshes, because endpoint-change events and activation can both start
         // GetBasicInfo concurrently.
         lock (_endpointRefreshGuard)

@@ -116,9 +116,10 @@ internal partial class Cloud3WirelessAudioViewModel : ObservableRecipient, IDevi
         if (!triggerBySystem)
             return;
         
-        // Both endpoint types are matched against the input product id here, while
-        // RefreshAudioEndpoints filters by the output product id.
-        if (endpoint.ProductId != _audioConfiguration.AudioInputEndpointProductId)
+        // Each endpoint is matched against the product id configured for its type.
+        if (endpoint.ProductId != (endpoint.Type == AudioEndpointType.Output
+                ? _audioConfiguration.AudioOutputEndpointProductId
+                : _audioConfiguration.AudioInputEndpointProductId))
             return;
         
         CommonUtils.RunOnUIThread(() =>
@@ -216,7 +217,9 @@ internal partial class Cloud3WirelessAudioViewModel : ObservableRecipient, IDevi
         }
 
         var deviceEndpoints = _audioService.GetAudioEndpoints()
-            .FindAll(x => x.ProductId == _audioConfiguration.AudioOutputEndpointProductId);
+            .FindAll(x => x.ProductId == (x.Type == AudioEndpointType.Input
+                ? _audioConfiguration.AudioInputEndpointProductId
+                : _audioConfiguration.AudioOutputEndpointProductId));
 
         // GetBasicInfo can run concurrently from several triggers (endpoint change, dongle
         // reconnect, driver install). The lock serialises the reads so the queued UI updates from

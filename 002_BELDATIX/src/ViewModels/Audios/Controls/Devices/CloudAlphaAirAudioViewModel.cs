@@ -95,7 +95,9 @@ public partial class CloudAlphaAirAudioViewModel : ObservableRecipient, IDeviceT
     {
         // Only reacts to changes raised by the system itself. Changes this view model made are
         // ignored here, so they do not bounce back into the controls.
-        if (endpoint is null || !triggerBySystem || endpoint.ProductId != _audioConfiguration.AudioInputEndpointProductId) return;
+        if (endpoint is null || !triggerBySystem || endpoint.ProductId != (endpoint.Type == AudioEndpointType.Output
+                ? _audioConfiguration.AudioOutputEndpointProductId
+                : _audioConfiguration.AudioInputEndpointProductId)) return;
         CommonUtils.RunOnUIThread(() =>
         {
             switch (endpoint.Type)
@@ -161,7 +163,9 @@ public partial class CloudAlphaAirAudioViewModel : ObservableRecipient, IDeviceT
         // Virtual devices have no system audio endpoint, so nothing is read for them.
         if (CommonUtils.IsVirtualDevice(BaseId)) return;
         var audioEndpoints = _audioService.GetAudioEndpoints()
-            .FindAll(x => x.ProductId == _audioConfiguration.AudioOutputEndpointProductId);
+            .FindAll(x => x.ProductId == (x.Type == AudioEndpointType.Input
+                ? _audioConfiguration.AudioInputEndpointProductId
+                : _audioConfiguration.AudioOutputEndpointProductId));
         // Refreshes can come at once from activation, endpoint changes and driver messages. The
         // lock keeps their per-endpoint reads from interleaving.
         lock (_endpointRefreshGuard)

@@ -127,9 +127,11 @@ namespace BELDATIX.ViewModels.Audios.Controls.Devices
 
         private void AudioServiceOnEndpointVolumeChanged(AudioEndpoint? endpoint, bool muted, int volume, bool triggerBySystem)
         {
-            // Only changes raised by the system for this headset's endpoints are mirrored; the
-            // product id compared is the input endpoint's, for output and input events alike.
-            if (endpoint != null && triggerBySystem && endpoint.ProductId == _audioConfiguration.AudioInputEndpointProductId)
+            // Only changes raised by the system for this headset's endpoints are mirrored; each
+            // endpoint is matched against the product id configured for its type.
+            if (endpoint != null && triggerBySystem && endpoint.ProductId == (endpoint.Type == AudioEndpointType.Output
+                    ? _audioConfiguration.AudioOutputEndpointProductId
+                    : _audioConfiguration.AudioInputEndpointProductId))
             {
                 CommonUtils.RunOnUIThread(() =>
                 {
@@ -273,10 +275,12 @@ namespace BELDATIX.ViewModels.Audios.Controls.Devices
             // service for them.
             if (!CommonUtils.IsVirtualDevice(BaseId))
             {
-                // Endpoints are chosen by the output endpoint's product id, and both input and
-                // output entries of that product are then read.
+                // Each endpoint is chosen by the product id configured for its type, and both
+                // input and output entries of that product are then read.
                 List<AudioEndpoint> audioEndpoints = _audioService.GetAudioEndpoints().FindAll(x =>
-                    x.ProductId == _audioConfiguration.AudioOutputEndpointProductId);
+                    x.ProductId == (x.Type == AudioEndpointType.Input
+                        ? _audioConfiguration.AudioInputEndpointProductId
+                        : _audioConfiguration.AudioOutputEndpointProductId));
 
                 // Refreshes can be triggered at once from endpoint changes, driver results and
                 // dongle reconnects; the lock keeps their reads from interleaving.
