@@ -105,7 +105,9 @@ public partial class Cloud3AudioViewModel : ObservableRecipient, IDeviceTabViewM
         // Only changes raised by the system are mirrored. Changes this view model made itself
         // arrive with triggerBySystem false and are dropped, which avoids a feedback loop with the
         // slider.
-        if (endpoint is null || triggerBySystem == false || endpoint.ProductId != _audioConfiguration.AudioInputEndpointProductId)
+        if (endpoint is null || triggerBySystem == false || endpoint.ProductId != (endpoint.Type == AudioEndpointType.Output
+                ? _audioConfiguration.AudioOutputEndpointProductId
+                : _audioConfiguration.AudioInputEndpointProductId))
             return;
 
         CommonUtils.RunOnUIThread(() =>
@@ -208,7 +210,9 @@ public partial class Cloud3AudioViewModel : ObservableRecipient, IDeviceTabViewM
         if (CommonUtils.IsVirtualDevice(BaseId))
             return;
 
-        var audioEndpoints = _audioService.GetAudioEndpoints().FindAll(x => x.ProductId == _audioConfiguration.AudioOutputEndpointProductId);
+        var audioEndpoints = _audioService.GetAudioEndpoints().FindAll(x => x.ProductId == (x.Type == AudioEndpointType.Input
+            ? _audioConfiguration.AudioInputEndpointProductId
+            : _audioConfiguration.AudioOutputEndpointProductId));
         // Endpoint changes and driver-install messages can both start a refresh. The lock keeps
         // two refreshes from interleaving their reads and updates.
         lock (_endpointRefreshGuard)
