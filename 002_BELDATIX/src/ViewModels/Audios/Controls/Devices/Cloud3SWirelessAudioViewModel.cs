@@ -124,10 +124,10 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
         }
         ushort? productId = endpoint.ProductId;
         var obj = ((productId.HasValue) ? new int?(productId.GetValueOrDefault()) : null);
-        int audioInputEndpointProductId = _audioConfiguration.AudioInputEndpointProductId;
+        int endpointProductId = endpoint.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Output ? _audioConfiguration.AudioOutputEndpointProductId : _audioConfiguration.AudioInputEndpointProductId;
         
         // Endpoints that have no product id give null here and never match, so they are ignored.
-        if (!(obj == audioInputEndpointProductId))
+        if (!(obj == endpointProductId))
         {
             return;
         }
@@ -314,7 +314,7 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
         // Virtual devices have no system audio endpoint, so the volume sliders keep whatever value
         // they had.
         if (BELDATIX.Commons.CommonUtils.IsVirtualDevice(BaseId)) return;
-        var allEndpoints = _audioService.GetAudioEndpoints().FindAll(x => x.ProductId == _audioConfiguration.AudioOutputEndpointProductId);
+        var allEndpoints = _audioService.GetAudioEndpoints().FindAll(x => x.ProductId == (x.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Input ? _audioConfiguration.AudioInputEndpointProductId : _audioConfiguration.AudioOutputEndpointProductId));
         lock (_endpointSnapshotGuard)
         {
             // Both snapshots are cleared first, so an endpoint that has disappeared does not stay
