@@ -189,7 +189,7 @@ public partial class CloudStinger3WirelessAudioViewModel : ObservableRecipient, 
         // Because this view model creation is 1:1 with the device corresponding to _audioConfiguration.AudioOutputEndpointProductId or _audioConfiguration.AudioInputEndpointProductId,
         // so you can check the current endpoint through ProductId.
         ushort? endpointProductId = endpoint.ProductId;
-        if (endpointProductId != _audioConfiguration.AudioInputEndpointProductId) return;
+        if (endpointProductId != _audioConfiguration.AudioInputEndpointProductId && endpointProductId != _audioConfiguration.AudioOutputEndpointProductId) return;
 
         // The audio service may raise this event off the UI thread. The property setters must run
         // on the UI thread because they notify bindings.
@@ -363,7 +363,7 @@ public partial class CloudStinger3WirelessAudioViewModel : ObservableRecipient, 
         List<AudioEndpoint> availableEndpoints = _audioService.GetAudioEndpoints().FindAll((x) =>
         {
             ushort? endpointProductId = x.ProductId;
-            return endpointProductId == _audioConfiguration.AudioOutputEndpointProductId;
+            return endpointProductId == _audioConfiguration.AudioOutputEndpointProductId || endpointProductId == _audioConfiguration.AudioInputEndpointProductId;
         });
 
         // GetBasicInfo can run several times at once, for example when an endpoint change and a
