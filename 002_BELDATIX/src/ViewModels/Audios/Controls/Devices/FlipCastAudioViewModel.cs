@@ -301,8 +301,11 @@ public partial class FlipCastAudioViewModel : ObservableRecipient, IDeviceTabVie
 
         // Controls stay disabled when no matching endpoint exists. A virtual device returns early,
         // before this point, so its flags stay unchanged.
-        IsEnableOutputControl = outputEndpointFound;
-        IsEnableInputControl = inputEndpointFound;
+        CommonUtils.RunOnUIThread(() =>
+        {
+            IsEnableOutputControl = outputEndpointFound;
+            IsEnableInputControl = inputEndpointFound;
+        });
     }
 
     /// <summary>

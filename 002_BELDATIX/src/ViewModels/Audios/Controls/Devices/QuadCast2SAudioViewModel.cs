@@ -233,13 +233,16 @@ public partial class QuadCast2SAudioViewModel : ObservableRecipient, IDeviceTabV
             }
         }
 
-        // The enable flags are set after the lock so control availability reflects this scan. They
-        // are assigned off the UI thread because the call comes from GetBasicInfo's Task.Run.
-        IsEnableOutputControl = isGetOutputEndpoint;
-        IsEnableInputControl = isGetInputEndpoint;
+        // The enable flags are set after the lock so control availability reflects this scan. The
+        // call comes from GetBasicInfo's Task.Run, so they are assigned on the UI thread.
+        CommonUtils.RunOnUIThread(() =>
+        {
+            IsEnableOutputControl = isGetOutputEndpoint;
+            IsEnableInputControl = isGetInputEndpoint;
+        });
         // With no output endpoint, headphone volume and balance are reset to 0 so the disabled
         // controls do not show stale values.
-        if (IsEnableOutputControl == false)
+        if (isGetOutputEndpoint == false)
         {
             UpdateOutputVolumeSilently(0);
             UpdateBalanceVolumeSilently(0);

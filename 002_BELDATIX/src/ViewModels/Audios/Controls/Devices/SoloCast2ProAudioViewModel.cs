@@ -362,8 +362,11 @@ public partial class SoloCast2ProAudioViewModel : ObservableRecipient, IDeviceTa
         }
 
         // Controls are enabled only when an endpoint of that type was found in this scan.
-        IsEnableOutputControl = foundOutputEndpoint;
-        IsEnableInputControl = foundInputEndpoint;
+        CommonUtils.RunOnUIThread(() =>
+        {
+            IsEnableOutputControl = foundOutputEndpoint;
+            IsEnableInputControl = foundInputEndpoint;
+        });
     }
 
     /// <summary>
