@@ -360,7 +360,7 @@ namespace BELDATIX.ViewModels.Audios.Controls.Devices
             }
 
             // Input controls are enabled only when a matching capture endpoint was found.
-            IsEnableInputControl = hasInputEndpoint;
+            CommonUtils.RunOnUIThread(() => IsEnableInputControl = hasInputEndpoint);
         }
 
         /// <summary>
