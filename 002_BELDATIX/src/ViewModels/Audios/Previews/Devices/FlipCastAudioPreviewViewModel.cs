@@ -2,6 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Avalonia.Media;
 using Avalonia.Media.Imaging;
+using Avalonia.Threading;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Commons;
@@ -112,7 +113,7 @@ public partial class FlipCastAudioPreviewViewModel : PreviewViewModelBase
     }
 
     /// <summary>
-    /// Unlike the Alpha 2 preview, this runs on the calling thread. Brightness 100 maps to alpha
+    /// Key colours are applied on the UI thread. Brightness 100 maps to alpha
     /// 255, and a missing reply counts as 100.
     /// </summary>
     private void RefreshLayouts(byte[] frameBuffer)
@@ -132,22 +133,26 @@ public partial class FlipCastAudioPreviewViewModel : PreviewViewModelBase
         }
 
         var frames = CommonUtils.ConvertFrames(frameBuffer);
+        var keyLayouts = PreviewConfig.KeyLayouts;
 
-        foreach (var light in PreviewConfig.KeyLayouts)
+        Dispatcher.UIThread.Post(() =>
         {
-            if (light.Context is not Common.Lights.LightKeyCode context)
+            foreach (var light in keyLayouts)
             {
-                continue;
-            }
+                if (light.Context is not Common.Lights.LightKeyCode context)
+                {
+                    continue;
+                }
 
-            if (!frames.TryGetValue(context.Position, out var renderColor))
-            {
-                continue;
-            }
+                if (!frames.TryGetValue(context.Position, out var renderColor))
+                {
+                    continue;
+                }
 
-            var a = (byte)Math.Round(255.0 * brightness / 100.0);
-            light.FillColor = new Color(a, renderColor.R, renderColor.G, renderColor.B);
-        }
+                var a = (byte)Math.Round(255.0 * brightness / 100.0);
+                light.FillColor = new Color(a, renderColor.R, renderColor.G, renderColor.B);
+            }
+        });
     }
     
     public override void UpdatePreviewImage(CommunicationHub.SKUColor skuColor, DeviceInformation deviceInfo)

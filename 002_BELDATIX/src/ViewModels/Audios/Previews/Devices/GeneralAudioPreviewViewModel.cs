@@ -57,7 +57,7 @@ namespace BELDATIX.ViewModels.Audios.Previews.Devices
         }
         
         /// <summary>
-        /// Frames are applied on the calling thread. Each key's alpha is brightness scaled from 0
+        /// Frames are applied on the UI thread. Each key's alpha is brightness scaled from 0
         /// to 100 onto 0 to 255, for example 40 gives 102, while RGB comes straight from the frame.
         /// </summary>
         private void RefreshLayouts(byte[] frameBuffer)
@@ -78,23 +78,27 @@ namespace BELDATIX.ViewModels.Audios.Previews.Devices
             }
 
             var frames = CommonUtils.ConvertFrames(frameBuffer);
+            var keyLayouts = PreviewConfig.KeyLayouts;
 
-            foreach (var light in PreviewConfig.KeyLayouts)
+            CommonUtils.RunOnUIThread(() =>
             {
-                if (light.Context is not Common.Lights.LightKeyCode context)
+                foreach (var light in keyLayouts)
                 {
-                    continue;
-                }
+                    if (light.Context is not Common.Lights.LightKeyCode context)
+                    {
+                        continue;
+                    }
 
-                // Keys without a matching position in the frame keep their previous colour.
-                if (!frames.TryGetValue(context.Position, out var renderColor))
-                {
-                    continue;
-                }
+                    // Keys without a matching position in the frame keep their previous colour.
+                    if (!frames.TryGetValue(context.Position, out var renderColor))
+                    {
+                        continue;
+                    }
 
-                var a = (byte)Math.Round(255.0 * brightness / 100.0);
-                light.FillColor = new Color(a, renderColor.R, renderColor.G, renderColor.B);
-            }
+                    var a = (byte)Math.Round(255.0 * brightness / 100.0);
+                    light.FillColor = new Color(a, renderColor.R, renderColor.G, renderColor.B);
+                }
+            });
         }
         
         public override void UpdatePreviewImage(CommunicationHub.SKUColor skuColor, DeviceInformation deviceInfo)

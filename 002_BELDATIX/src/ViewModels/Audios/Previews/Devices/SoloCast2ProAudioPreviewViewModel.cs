@@ -130,17 +130,22 @@ public partial class SoloCast2ProAudioPreviewViewModel : PreviewViewModelBase
         if (frameBuffer.Length > 0 && PreviewConfig is not null)
         {
             var frames = CommonUtils.ConvertFrames(frameBuffer);
+            var keyLayouts = PreviewConfig.KeyLayouts;
 
-            foreach (var keyElement in PreviewConfig.KeyLayouts)
+            // Frames arrive off the UI thread, while the key colours are bound to the view.
+            CommonUtils.RunOnUIThread(() =>
             {
-                if (keyElement.Context is LightKeyCode lightKeyCode && frames.TryGetValue(lightKeyCode.Position, out var color))
+                foreach (var keyElement in keyLayouts)
                 {
-                    // The percentage is mapped onto alpha. For example, 50 gives 255 * 50 / 100 =
-                    // 127.5, which rounds to 128.
-                    var opacity = (byte)Math.Round(255d * globalBrightness / 100d);
-                    keyElement.FillColor = new Color(opacity, color.R, color.G, color.B);
+                    if (keyElement.Context is LightKeyCode lightKeyCode && frames.TryGetValue(lightKeyCode.Position, out var color))
+                    {
+                        // The percentage is mapped onto alpha. For example, 50 gives 255 * 50 / 100 =
+                        // 127.5, which rounds to 128.
+                        var opacity = (byte)Math.Round(255d * globalBrightness / 100d);
+                        keyElement.FillColor = new Color(opacity, color.R, color.G, color.B);
+                    }
                 }
-            }
+            });
         }
     }
 
