@@ -46,7 +46,7 @@ public partial class SoloCast2AudioPreviewViewModel : PreviewViewModelBase
     protected override void OnActivated()
     {
         base.OnActivated();
-        // Volume events replace InputMuted directly, whatever the endpoint's type or product.
+        // Volume events replace InputMuted only for input endpoints of this device's product.
         _audioService.OnEndpointVolumeChanged += AudioServiceOnEndpointVolumeChanged;
         _audioService.OnEndpointsChanged += AudioServiceOnEndpointsChanged;
         // Reads the current state right away, because events only report later changes.
@@ -62,6 +62,10 @@ public partial class SoloCast2AudioPreviewViewModel : PreviewViewModelBase
     
     private void AudioServiceOnEndpointVolumeChanged(AudioEndpoint endpoint, bool muted, int volume, bool triggerBySystem)
     {
+        if (endpoint.Type != AudioEndpointType.Input || endpoint.ProductId != _devieInfo?.PID)
+        {
+            return;
+        }
         InputMuted = muted;
     }
     
