@@ -41,12 +41,12 @@ public partial class FlipCastAudioPreviewViewModel : PreviewViewModelBase
     }
     
     /// <summary>
-    /// Any capture endpoint's mute change is applied, not only this device's, since the endpoint is
-    /// not matched by product id here.
+    /// Only capture endpoints with this device's product id affect InputMuted, and virtual devices
+    /// keep their last known state.
     /// </summary>
     private void AudioServiceOnEndpointVolumeChanged(AudioEndpoint endpoint, bool muted, int volume, bool triggerBySystem)
     {
-        if (endpoint.Type == AudioEndpointType.Input)
+        if (endpoint.Type == AudioEndpointType.Input && endpoint.ProductId == AUDIO_DECIVE_PID && !CommonUtils.IsVirtualDevice(BaseId))
         {
             InputMuted = muted;
         }

@@ -51,12 +51,12 @@ public partial class SoloCast2ProAudioPreviewViewModel : PreviewViewModelBase
     }
 
     /// <summary>
-    /// Unlike the volume change, only input endpoints affect InputMuted here. The endpoint's
-    /// product id is not checked.
+    /// Unlike the volume change, only input endpoints affect InputMuted here. Only endpoints with
+    /// the fixed product id count, and virtual devices keep their last known state.
     /// </summary>
     private void AudioServiceOnEndpointVolumeChanged(AudioEndpoint endpoint, bool muted, int volume, bool triggerBySystem)
     {
-        if (endpoint.Type == AudioEndpointType.Input)
+        if (endpoint.Type == AudioEndpointType.Input && endpoint.ProductId == AUDIO_DECIVE_PID && !CommonUtils.IsVirtualDevice(BaseId))
         {
             InputMuted = muted;
         }
