@@ -273,13 +273,13 @@ public partial class ButtonPreviewViewModel : PreviewViewModelBase
                 break;
 
             case KeyPressAction.Disable:
-                SetKeyDisable(keyElement, false);
+                SetKeyDisable(keyElement, true);
                 _previewKeyElement = null;
                 ApplyAndSaveKeyAssignment(Config, true);
                 break;
 
             case KeyPressAction.Enable:
-                SetKeyDisable(keyElement, true);
+                SetKeyDisable(keyElement, false);
                 _previewKeyElement = null;
                 ApplyAndSaveKeyAssignment(Config, true);
                 break;
