@@ -86,6 +86,10 @@ namespace BELDATIX.ViewModels.Calibration
                     // left CurrentPreset becomes null, and Save then stores SelectedIndex -1.
                     CurrentPreset = Presets.Count > 0 ? Presets.First() : null;
                 }
+                else if (StorageData is not null)
+                {
+                    Save(StorageData, CurrentPreset);
+                }
             }
         }
 
