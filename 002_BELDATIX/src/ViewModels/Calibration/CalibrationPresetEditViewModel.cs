@@ -60,7 +60,8 @@ internal partial class CalibrationPresetEditViewModel : ObservableRecipient
         base.OnDeactivated();
         // Asks the preview owner for its config; when no recipient answers, the response is null
         // and the reset is skipped.
-        var config = WeakReferenceMessenger.Default.Send(new RequestMessage<CalibrationPreviewConfig>(), BaseId)?.Response;
+        var request = WeakReferenceMessenger.Default.Send(new RequestMessage<CalibrationPreviewConfig>(), BaseId);
+        var config = request is not null && request.HasReceivedResponse ? request.Response : null;
         if (config is not null)
         {
             // Leaving the editor turns off free selection and marks every key active again, so the

@@ -57,11 +57,14 @@ internal partial class CalibrationSOCDViewModel : ObservableRecipient
         base.OnActivated();
         // Asks the preview for its layout on this device's channel, then clears every active key
         // so nothing is highlighted on this page.
-        var cLayout = WeakReferenceMessenger.Default.Send(new RequestMessage<CalibrationPreviewConfig>(), BaseId)?.Response;
+        var request = WeakReferenceMessenger.Default.Send(new RequestMessage<CalibrationPreviewConfig>(), BaseId);
+        var cLayout = request.HasReceivedResponse ? request.Response : null;
         cLayout?.KeyLayouts.ForEach(o => o.IsActive = false);
-        // This line assumes the preview config request gets a response; a null response throws
-        // here.
-        cLayout!.FreeSelectionMode = false;
+        // Without a response there is no layout to change.
+        if (cLayout is not null)
+        {
+            cLayout.FreeSelectionMode = false;
+        }
         _deviceProfile = AppLocator.Current.GetService<IGIPService>()?.GetCurrentDeviceProfile(BaseId)!;
         UpdateSOCD();
 
