@@ -101,7 +101,8 @@ internal partial class CalibrationActuationPointViewModel : ObservableRecipient
 
         // The preview config is requested on this device's BaseId channel, so it is shared with
         // the other calibration views of the same device.
-        Config = WeakReferenceMessenger.Default.Send(new RequestMessage<CalibrationPreviewConfig>(), BaseId);
+        var configRequest = WeakReferenceMessenger.Default.Send(new RequestMessage<CalibrationPreviewConfig>(), BaseId);
+        Config = configRequest.HasReceivedResponse ? configRequest.Response : null;
 
         if (Config is not null)
         {
@@ -114,7 +115,7 @@ internal partial class CalibrationActuationPointViewModel : ObservableRecipient
 
         WeakReferenceMessenger.Default.Register<ValueChangedMessage<CalibrationSelectionAction>, ulong>(this, BaseId, (r, m) =>
         {
-            IsButtonsAvailable = Config.KeyLayouts.Any(o => o.IsSelected);
+            IsButtonsAvailable = Config?.KeyLayouts.Any(o => o.IsSelected) == true;
         });
 
         WeakReferenceMessenger.Default.Send(new ValueChangedMessage<GIPDeviceProfile>(
