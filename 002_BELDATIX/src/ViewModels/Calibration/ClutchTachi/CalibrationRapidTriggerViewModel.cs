@@ -78,7 +78,8 @@ internal partial class CalibrationRapidTriggerViewModel : ObservableRecipient
         });
         // The preview config is requested from whichever recipient answers for this BaseId; it may
         // be null, so every later use of Config must tolerate that.
-        Config = WeakReferenceMessenger.Default.Send<RequestMessage<CalibrationPreviewConfig>,ulong>(BaseId);
+        var configRequest = WeakReferenceMessenger.Default.Send<RequestMessage<CalibrationPreviewConfig>,ulong>(BaseId);
+        Config = configRequest.HasReceivedResponse ? configRequest.Response : null;
         if (Config is not null)
         {
             Config.KeyPressed += OnButtonPressed;
@@ -93,7 +94,7 @@ internal partial class CalibrationRapidTriggerViewModel : ObservableRecipient
         WeakReferenceMessenger.Default.Register<ValueChangedMessage<CalibrationSelectionAction>, ulong>(this, BaseId,
             (r, m) =>
             {
-                IsButtonsAvailable = Config.KeyLayouts.Any(o => o.IsSelected);
+                IsButtonsAvailable = Config?.KeyLayouts.Any(o => o.IsSelected) == true;
             });
 
         // Sent after Config is attached, so listeners for this BaseId learn that trigger settings
@@ -167,7 +168,7 @@ internal partial class CalibrationRapidTriggerViewModel : ObservableRecipient
         {
             if (o.IsSelected)
             {
-                o.IsRapidTriggerEnabled = true;
+                o.IsRapidTriggerEnabled = value;
                 o.SyncRapidTriggerPressRelease = true;
                 // A null actuation point makes SaveChanges send RapidTriggerPress as the actuation
                 // point.
@@ -191,7 +192,7 @@ internal partial class CalibrationRapidTriggerViewModel : ObservableRecipient
             if (o.IsSelected)
             {
                 o.IsRapidTriggerEnabled = true;
-                o.SyncRapidTriggerPressRelease = true;
+                o.SyncRapidTriggerPressRelease = value;
                 o.ActuationPoint = null;
                 o.RapidTriggerRelease = ButtonRelease;
                 o.RapidTriggerPress = ButtonPress;
