@@ -327,7 +327,9 @@ namespace BELDATIX.ViewModels.Calibration.Gamepad
                 // page was last deactivated, so the match check below compares against a fresh
                 // device state rather than a stale one. The task is cleared so a later activation
                 // does not await the same completed read again.
-                await _preloadTask;
+                var preloadTask = _preloadTask;
+                await preloadTask;
+                if (_preloadTask != preloadTask || !IsActive) return;
                 _preloadTask = null; // 任務已消耗，清除狀態
             }
 
