@@ -376,5 +376,10 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
                 deviceItem.AddDetailComponent(mainUnits[i].DeviceInfo);
             }
         }
+        // Main units without a matching dongle are listed on their own
+        for (int i = dongles.Count; i < mainUnits.Count; i++)
+        {
+            DeviceViewModels.Add(new DeviceInformationViewModel { DeviceInformation = mainUnits[i].DeviceInfo });
+        }
     }
 }
