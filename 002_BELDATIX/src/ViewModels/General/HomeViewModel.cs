@@ -54,42 +54,51 @@ public partial class HomeViewModel : ObservableRecipient
 	{
 		base.OnActivated();
 
-		// This handler and the next two update card properties on the thread that sent the
-		// message. Every card with a matching BaseId is updated, not just the first.
+		// This handler and the next two update card properties on the UI thread. Every card
+		// with a matching BaseId is updated, not just the first.
 		WeakReferenceMessenger.Default.Register<WirelessDeviceConnectedMessage>(this, (recipient, message) =>
 		{
 			var (baseId, isConnected) = message.Value;
-			foreach (var card in Devices)
+			CommonUtils.RunOnUIThread(() =>
 			{
-				if (card.BaseId == baseId)
+				foreach (var card in Devices)
 				{
-					card.IsConnected = isConnected;
+					if (card.BaseId == baseId)
+					{
+						card.IsConnected = isConnected;
+					}
 				}
-			}
+			});
 		});
 
 		WeakReferenceMessenger.Default.Register<WirelessDeviceBatteryLevelMessage>(this, (recipient, message) =>
 		{
 			var (baseId, batteryLevel) = message.Value;
-			foreach (var card in Devices)
+			CommonUtils.RunOnUIThread(() =>
 			{
-				if (card.BaseId == baseId)
+				foreach (var card in Devices)
 				{
-					card.BatteryLevel = batteryLevel;
+					if (card.BaseId == baseId)
+					{
+						card.BatteryLevel = batteryLevel;
+					}
 				}
-			}
+			});
 		});
 
 		WeakReferenceMessenger.Default.Register<WirelessDeviceChargingMessage>(this, (recipient, message) =>
 		{
 			var (baseId, isCharging) = message.Value;
-			foreach (var card in Devices)
+			CommonUtils.RunOnUIThread(() =>
 			{
-				if (card.BaseId == baseId)
+				foreach (var card in Devices)
 				{
-					card.IsBatteryCharging = isCharging;
+					if (card.BaseId == baseId)
+					{
+						card.IsBatteryCharging = isCharging;
+					}
 				}
-			}
+			});
 		});
 
 		// Registered on the "HomeViewModel" channel, so only name changes sent with that token
@@ -161,9 +170,9 @@ public partial class HomeViewModel : ObservableRecipient
 		WeakReferenceMessenger.Default.Unregister<WirelessDeviceConnectedMessage>(this);
 		WeakReferenceMessenger.Default.Unregister<WirelessDeviceBatteryLevelMessage>(this);
 		WeakReferenceMessenger.Default.Unregister<WirelessDeviceChargingMessage>(this);
-		// Unregister without a token removes this recipient from every channel, including
-		// "HomeViewModel".
-		WeakReferenceMessenger.Default.Unregister<DeviceNameChangedMessage>(this);
+		// The name handler was registered on the "HomeViewModel" channel, so it is removed with
+		// that token.
+		WeakReferenceMessenger.Default.Unregister<DeviceNameChangedMessage, string>(this, "HomeViewModel");
 		WeakReferenceMessenger.Default.Unregister<DeviceAddedMessage>(this);
 		WeakReferenceMessenger.Default.Unregister<DeviceRemovedMessage>(this);
 

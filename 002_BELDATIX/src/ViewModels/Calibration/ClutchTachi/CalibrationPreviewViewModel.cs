@@ -131,10 +131,9 @@ namespace BELDATIX.ViewModels.Calibration.ClutchTachi
 
             // An empty status message clears the preset indicator this view placed in the shell.
             WeakReferenceMessenger.Default.Send(new NavigateShellStatusMessage());
-            WeakReferenceMessenger.Default.Unregister<ValueChangedMessage<CalibrationSelectionAction>>(this);
-            WeakReferenceMessenger.Default.Unregister<RequestMessage<CalibrationPreviewConfig>>(this);
-            // This unregisters only the BaseId token, while the two calls above remove every token
-            // for their message types.
+            // Each handler was registered on the BaseId channel, so each is removed with that token.
+            WeakReferenceMessenger.Default.Unregister<ValueChangedMessage<CalibrationSelectionAction>, ulong>(this, BaseId);
+            WeakReferenceMessenger.Default.Unregister<RequestMessage<CalibrationPreviewConfig>, ulong>(this, BaseId);
             WeakReferenceMessenger.Default.Unregister<ValueChangedMessage<GIPDeviceProfile>, ulong>(this, BaseId);
             _deviceProfile = null;
         }

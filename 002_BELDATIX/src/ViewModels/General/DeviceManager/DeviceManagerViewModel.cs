@@ -51,17 +51,17 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
         WeakReferenceMessenger.Default.Register<WirelessDeviceConnectedMessage>(this, (recipient, message) =>
         {
             var DeviceId = message.Value.deviceId;
-            UpdateBatteryInfo(DeviceId);
+            CommonUtils.RunOnUIThread(() => UpdateBatteryInfo(DeviceId));
         });
         WeakReferenceMessenger.Default.Register<WirelessDeviceBatteryLevelMessage>(this, (recipient, message) =>
         {
             var DeviceId = message.Value.deviceId;
-            UpdateBatteryInfo(DeviceId);
+            CommonUtils.RunOnUIThread(() => UpdateBatteryInfo(DeviceId));
         });
         WeakReferenceMessenger.Default.Register<WirelessDeviceChargingMessage>(this, (recipient, message) =>
         {
             var DeviceId = message.Value.deviceId;
-            UpdateBatteryInfo(DeviceId);
+            CommonUtils.RunOnUIThread(() => UpdateBatteryInfo(DeviceId));
         });
         // Runs after the handlers are registered, so a device arriving during the first build
         // still triggers another rebuild.
