@@ -211,8 +211,12 @@ namespace BELDATIX.ViewModels.InstantPair
                     }
                 }
 
-                // The hub takes a one-based slot number, so loop index 0 becomes slot 1.
-                _communicationHubManager.SetThreeInOneDongleClearParingInfo(instantPairHub.DeviceInfo.BaseId, (byte)(i + 1));
+                // The hub takes a one-based slot number, so loop index 0 becomes slot 1. Without a
+                // matching slot nothing is cleared.
+                if (i < threeInOnePairInfo.Value.ClientDeviceInfoLength)
+                {
+                    _communicationHubManager.SetThreeInOneDongleClearParingInfo(instantPairHub.DeviceInfo.BaseId, (byte)(i + 1));
+                }
             }
         }
 

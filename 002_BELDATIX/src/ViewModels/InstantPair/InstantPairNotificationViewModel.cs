@@ -118,8 +118,15 @@ public partial class InstantPairNotificationViewModel : ObservableRecipient
 			}
 
 			// The clear command takes a one-based slot number, so index 0 becomes slot 1.
-			_communicationHubManager.SetThreeInOneDongleClearParingInfo(
-				instantPariDevice.DeviceInfo.BaseId, (byte)(clientIndex + 1));
+			if (clientIndex < statusResult.Value.ClientDeviceInfoLength)
+			{
+				_communicationHubManager.SetThreeInOneDongleClearParingInfo(
+					instantPariDevice.DeviceInfo.BaseId, (byte)(clientIndex + 1));
+			}
+			else
+			{
+				Log.Error("Cannot find matching client slot in ForgetDevice");
+			}
 		}
 
 		// Closes the overlay on every path that reaches here, whether or not a slot was cleared.
