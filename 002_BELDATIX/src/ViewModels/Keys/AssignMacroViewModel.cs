@@ -25,8 +25,8 @@ namespace BELDATIX.ViewModels.Keys
     public partial class AssignMacroViewModel : ObservableObject
     {
         /// <summary>
-        /// Each preset here is meant to sit at the same index as its stored form in
-        /// MacroStroagePresets, because SavePrest writes back by index.
+        /// Each preset here is meant to have its stored form in MacroStroagePresets, which
+        /// SavePrest finds by Id.
         /// </summary>
         [ObservableProperty]
         private ObservableCollection<MacroConfig> _presets = [];
@@ -72,7 +72,7 @@ namespace BELDATIX.ViewModels.Keys
 
         /// <summary>
         /// This is the persisted list that SavePrest, NewPreset, DuplicatePreset and DeletePreset
-        /// write to. Its order must follow Presets for index-based saving to hit the right entry.
+        /// write to. SavePrest matches its entries to Presets by Id.
         /// </summary>
         public readonly ObservableCollection<MacroStorageConfig> MacroStroagePresets;
 
@@ -699,8 +699,8 @@ namespace BELDATIX.ViewModels.Keys
         }
 
         /// <summary>
-        /// This finds the preset's position in Presets and overwrites the same position in
-        /// MacroStroagePresets, then persists all app storage. A preset not found in Presets is not
+        /// This finds the preset's stored entry in MacroStroagePresets by Id and overwrites it,
+        /// then persists all app storage. A preset not found in Presets or in storage is not
         /// saved.
         /// </summary>
         private void SavePrest(MacroConfig preset)
@@ -715,9 +715,10 @@ namespace BELDATIX.ViewModels.Keys
                 }
 
                 var macroStorage = MacroConfigToMacroStorageConfig(preset);
-                if (macroStorage != null)
+                var storageIndex = MacroStroagePresets.IndexOf(MacroStroagePresets.FirstOrDefault(p => p.Id == preset.Id));
+                if (macroStorage != null && storageIndex >= 0)
                 {
-                    MacroStroagePresets[index] = macroStorage;
+                    MacroStroagePresets[storageIndex] = macroStorage;
                     StorageCenter.Instance.SaveAppStorage();
                 }
             }
