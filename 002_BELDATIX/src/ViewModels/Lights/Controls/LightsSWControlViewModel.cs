@@ -432,8 +432,13 @@ public partial class LightsSWControlViewModel : ObservableRecipient, IDeviceTabV
             {
                 // Falling back to the first preset, or to null, goes through
                 // OnCurrentPresetChanged, which re-applies effects and saves. Deleting a preset
-                // that is not current saves nothing here.
+                // that is not current saves the remaining list directly.
                 CurrentPreset = Presets.Count > 0 ? Presets.First() : null;
+            }
+            else if (LightStorage != null)
+            {
+                LightStorage.ParseFromLightPresets(CurrentPreset, Presets);
+                BELDATIX.Commons.StorageCenter.Instance.SaveAppStorage();
             }
         }
     }
