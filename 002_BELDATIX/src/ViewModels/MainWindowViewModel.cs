@@ -87,16 +87,20 @@ namespace BELDATIX.ViewModels
             // A null new profile is ignored, leaving CurrentProfile unchanged.
             if (newProfile != null)
             {
-                CurrentProfile = newProfile;
-                // This handler can be reached from the timer thread, so device reload is run
-                // directly only when already on the UI thread.
+                // This handler can be reached from the timer thread, so the profile assignment and
+                // device reload are run directly only when already on the UI thread.
                 if (Dispatcher.UIThread.CheckAccess())
                 {
+                    CurrentProfile = newProfile;
                     DorvoNor.Instance.ReloadDevices();
                 }
                 else
                 {
-                    Dispatcher.UIThread.Invoke(DorvoNor.Instance.ReloadDevices);
+                    Dispatcher.UIThread.Invoke(() =>
+                    {
+                        CurrentProfile = newProfile;
+                        DorvoNor.Instance.ReloadDevices();
+                    });
                 }
             }
         }

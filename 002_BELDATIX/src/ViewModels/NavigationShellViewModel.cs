@@ -202,6 +202,14 @@ public partial class NavigationShellViewModel : ObservableRecipient
     /// </summary>
     private void CurrentStorage_CurrentProfileChanged(ProfileStorage oldProfile, ProfileStorage newProfile)
     {
+        // The game-link timer switches profiles on its own thread; the bound items are updated on
+        // the UI thread.
+        if (!Dispatcher.UIThread.CheckAccess())
+        {
+            Dispatcher.UIThread.Invoke(() => CurrentStorage_CurrentProfileChanged(oldProfile, newProfile));
+            return;
+        }
+
         // Unsubscribe from old profile
         if (oldProfile != null)
         {

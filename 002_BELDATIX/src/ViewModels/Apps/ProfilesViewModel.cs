@@ -182,6 +182,14 @@ namespace BELDATIX.ViewModels.Apps
         /// </summary>
         private void CurrentStorage_CurrentProfileChanged(ProfileStorage? oldProfile, ProfileStorage? newProfile)
         {
+            // The game-link timer switches profiles on its own thread; the bound profile is
+            // replaced on the UI thread.
+            if (!Dispatcher.UIThread.CheckAccess())
+            {
+                Dispatcher.UIThread.Invoke(() => CurrentStorage_CurrentProfileChanged(oldProfile, newProfile));
+                return;
+            }
+
             if (newProfile != null)
             {
                 // CurrentProfile is still the previous profile at this point; unsubscribe must
