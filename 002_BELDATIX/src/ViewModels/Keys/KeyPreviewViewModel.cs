@@ -951,10 +951,10 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
         return new KeyPreviewViewModel
         {
             BaseId = deviceInfo.BaseId,
+            _currentProfileIndex = profileIndex,
             PreviewConfig = context,
             DisplayLayers = new ObservableCollection<string>(layers),
             SelectedLayerIndex = 0,
-            _currentProfileIndex = profileIndex,
             _resetMcu = configuration.ResetMcu,
             _product = deviceInfo.DeviceModel
         };

@@ -349,6 +349,7 @@ public partial class SensorControlViewModel : ObservableRecipient, IDeviceTabVie
         return new SensorControlViewModel
         {
             BaseId = deviceInfo.BaseId,
+            _currentProfileIndex = profileIndex,
             // Polling Rate
             PollingRateItems = pollingRates,
             SelectedPollingRateItem = selectedPollingRateItem,
@@ -363,13 +364,13 @@ public partial class SensorControlViewModel : ObservableRecipient, IDeviceTabVie
             LiftOffDistanceItems = liftOffDistanceItems,
             SelectedLiftOffDistanceItem = selectedLiftOffDistanceItem,
 
-            // Other
-            AngleSnapEnable = angleSnapEnable,
-            MotionSyncEnable = motionSyncEnable,
-
             // Angle Tune
             _angleTuneEnable = angleTuneEnable,
             CurrentAngleTuneAngle = currentAngleTuneAngle,
+
+            // Other
+            AngleSnapEnable = angleSnapEnable,
+            MotionSyncEnable = motionSyncEnable,
 
             // Data Model
             SensorStorage = sensorStorage,
@@ -381,7 +382,6 @@ public partial class SensorControlViewModel : ObservableRecipient, IDeviceTabVie
             IsAngleTuneSupported = sensorConfiguration.IsAngleTuneSupported,
             IsLODSupported = sensorConfiguration.IsLODSupported,
             DpiIntervals = sensorConfiguration.DpiIntervals,
-            _currentProfileIndex = profileIndex
         };
     }
 
