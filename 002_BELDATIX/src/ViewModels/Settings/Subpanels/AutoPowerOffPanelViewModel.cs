@@ -76,7 +76,7 @@ namespace BELDATIX.ViewModels.Settings.Subpanels
             // Device info comes from whichever recipient is registered for BaseId. The device is
             // not queried in the designer or when it is not alive.
             var getDeviceInfoMsg = WeakReferenceMessenger.Default.Send<DeviceMessage, ulong>(new DeviceMessage(), BaseId);
-            if (Design.IsDesignMode || CommonUtils.IsDeviceAlive(getDeviceInfoMsg.Response.DeviceInfo) == false)
+            if (Design.IsDesignMode || !getDeviceInfoMsg.HasReceivedResponse || CommonUtils.IsDeviceAlive(getDeviceInfoMsg.Response.DeviceInfo) == false)
                 return;
 
             var response = _communicationHubManager.GetWirelessRFDeviceSleepTime(BaseId, 1);

@@ -80,7 +80,7 @@ internal partial class NotificationsPanelViewModel : ObservableRecipient
         // The reply is keyed by BaseId; without a live device no prompt sound info is read and the
         // selection keeps its current value.
         var response = WeakReferenceMessenger.Default.Send<DeviceMessage, ulong>(new DeviceMessage(), BaseId);
-        if (!CommonUtils.IsDeviceAlive(response.Response.DeviceInfo))
+        if (!response.HasReceivedResponse || !CommonUtils.IsDeviceAlive(response.Response.DeviceInfo))
         {
             return;
         }
@@ -118,12 +118,12 @@ internal partial class NotificationsPanelViewModel : ObservableRecipient
     }
     private void NotificationTypeDescription(string mode)
     {
-        // Matches the literal strings "Voice" and "Tone", so this holds only while those resource
-        // strings equal them; anything else gets the silent description.
+        // Matches the localised Voice and Tone resource strings; anything else gets the silent
+        // description.
         Description = mode switch
         {
-            "Voice" => Resources.NotificationVoiceDescription,
-            "Tone" => Resources.NotificationToneDescription,
+            _ when mode == Resources.Voice => Resources.NotificationVoiceDescription,
+            _ when mode == Resources.Tone => Resources.NotificationToneDescription,
             _ => Resources.NotificationSilentDescription,
         };
     }
@@ -136,8 +136,8 @@ internal partial class NotificationsPanelViewModel : ObservableRecipient
         {
             return;
         }
-        // Every value other than "Voice" is sent as Tone.
-        var soundInfo = newValue == "Voice"
+        // Every value other than the localised Voice entry is sent as Tone.
+        var soundInfo = newValue == Resources.Voice
                 ? PromptSoundModule.VoiceSound
                 : PromptSoundModule.BeepSound;
 
