@@ -96,7 +96,20 @@ public partial class ReleaseNotesView : UserControl
         base.OnUnloaded(e);
         // The legacy handler is detached on unload. Markdown link lambdas are not tracked, so they
         // live as long as their TextBlocks.
-        CleanupSupportLink();
+        if (_txtSupportLink != null)
+        {
+            _txtSupportLink.PointerPressed -= SupportLink_PointerPressed;
+        }
+    }
+
+    protected override void OnLoaded(RoutedEventArgs e)
+    {
+        base.OnLoaded(e);
+        if (_txtSupportLink != null)
+        {
+            _txtSupportLink.PointerPressed -= SupportLink_PointerPressed;
+            _txtSupportLink.PointerPressed += SupportLink_PointerPressed;
+        }
     }
 
     protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
