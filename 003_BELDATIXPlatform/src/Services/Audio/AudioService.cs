@@ -534,9 +534,10 @@ namespace BELDATIX.Platform.Services.Audio
 
                     foreach (var removedId in removedDevices)
                     {
+                        if (!_endpointCache.TryGetValue(removedId, out var removedDevice)) continue;
                         Log.Warning("Device {Id} no longer exists, removing from cache", removedId);
-                        _endpointCache[removedId].AudioVolumeChanged -= EndpointAudioVolumeChanged;
-                        _endpointCache[removedId].Dispose();
+                        removedDevice.AudioVolumeChanged -= EndpointAudioVolumeChanged;
+                        removedDevice.Dispose();
                         _endpointCache.Remove(removedId);
                         needNotify = true;
                     }
