@@ -207,8 +207,8 @@ public class GIPServiceImpl : IGIPService
             return false;
         byte[] request = device.CreateChangeBrightnessCommand(brightness);
         SendCommand(baseId, device.Sequence, request);
-        // This returns false even after the command is queued; a false here does not mean failure.
-        return false;
+        // This returns true once the command is queued.
+        return true;
     }
     /// <summary>
     /// 라이트 엔진 밝기값을 변경합니다.
@@ -477,8 +477,8 @@ public class GIPServiceImpl : IGIPService
             }
 
             // Devices are announced as disconnected before the dictionary is cleared, and light
-            // engines are stopped but kept, so StartLightEngine will not make new ones for the
-            // same ids.
+            // engines are stopped and removed, so StartLightEngine makes new ones for the same
+            // ids.
             foreach (var device in _activeDevices.Values)
             {
                 // GIP 서비스가 연결 중인 디바이스를 모두 해제하는 메세지를 전송합니다.
@@ -489,6 +489,7 @@ public class GIPServiceImpl : IGIPService
             {
                 lightEngine.Stop();
             }
+            _lightEngines.Clear();
         }
     }
 
