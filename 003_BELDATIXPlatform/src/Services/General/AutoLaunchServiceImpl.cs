@@ -10,7 +10,7 @@ namespace BELDATIX.Platform.Services.General;
 
 /// <summary>
 /// Launch at sign-in counts as enabled only when the Run entry exists and its StartupApproved entry
-/// has a first byte of 0. The class can also watch both keys and send AutoLaunchChangedMessage when
+/// has a first byte of 0 or 2. The class can also watch both keys and send AutoLaunchChangedMessage when
 /// that combined state changes.
 /// </summary>
 public class AutoLaunchServiceImpl : IAutoLaunchService
@@ -40,7 +40,7 @@ public class AutoLaunchServiceImpl : IAutoLaunchService
             // approved.
             bool isApproved = approvalKey?.GetValue(APP_NAME) is byte[] approvalData
                 && approvalData.Length > 0
-                && approvalData[0] == 0;
+                && (approvalData[0] == 0 || approvalData[0] == 2);
 
             return hasRunEntry && isApproved;
         }
