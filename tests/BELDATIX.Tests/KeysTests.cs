@@ -169,6 +169,29 @@ public class KeysTests
     }
 
     [AvaloniaFact]
+    public void ClutchTachiButton_DisabledFromTheMenu_IsSavedAsDisabled()
+    {
+        var info = new DeviceInformation(0x7AC41, 1008, 2241, ProductCategory.Gamepad, Products.ClutchTachi, CountryCode.Unknown, SKUColor.BlackBlack,
+            [BELDATIX.Common.Device.Enums.ConfigFeature.Buttons]);
+        var preview = BELDATIX.ViewModels.Buttons.ClutchTachi.ButtonPreviewViewModel.Create(info);
+        FunctionAssignmentSaveMessage? saved = null;
+        var recipient = new object();
+        WeakReferenceMessenger.Default.Register<FunctionAssignmentSaveMessage, ulong>(recipient, info.BaseId, (_, m) => saved = m);
+        try
+        {
+            var button = preview.Config!.KeyLayouts.First(k => k.Context is KeyAssignment);
+            Press(preview.Config, KeyPressAction.Disable, ((KeyAssignment)button.Context).OriginalKey.Target);
+
+            Assert.True(button.IsDisable);
+            Assert.True(Assert.Single(saved!.StorageAssignments).IsDisable);
+        }
+        finally
+        {
+            WeakReferenceMessenger.Default.UnregisterAll(recipient);
+        }
+    }
+
+    [AvaloniaFact]
     public async Task TheKeyboardsMacroPanel_RecordsKeyPresses_AndKeepsThemInTheMacro()
     {
         var (_, info) = await Device(Keyboard);
