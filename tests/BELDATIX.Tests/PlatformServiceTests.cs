@@ -78,6 +78,33 @@ public class GipServiceTests
         }
         Assert.False(gip.RegisterFrameHandler(IGIPService.GIP_VIRTUAL_DEVICE, frames.Add));
     }
+
+    [Fact]
+    public void VirtualGamepad_LightEngineStartedAgainAfterAServiceRestart_SendsFrames()
+    {
+        IGIPService gip = new GIPServiceImpl();
+        var keys = new ObservableCollection<LightElement>
+        {
+            new() { Context = new LightKeyCode(LedKeyCode.LeftCtrl, new Point(0, 0)) },
+        };
+        var frames = new BlockingCollection<byte[]>();
+        gip.Start();
+        Assert.True(gip.StartLightEngine(IGIPService.GIP_VIRTUAL_DEVICE, keys));
+        // A reconnect stops and starts the service; the device then starts its light engine again.
+        gip.Stop();
+        gip.Start();
+        try
+        {
+            Assert.True(gip.StartLightEngine(IGIPService.GIP_VIRTUAL_DEVICE, keys));
+            Assert.True(gip.RegisterFrameHandler(IGIPService.GIP_VIRTUAL_DEVICE, frames.Add));
+            Assert.True(frames.TryTake(out _, TimeSpan.FromSeconds(5)));
+        }
+        finally
+        {
+            gip.StopLightEngine(IGIPService.GIP_VIRTUAL_DEVICE);
+            gip.Stop();
+        }
+    }
 }
 
 public class WindowsOnlyServiceTests
