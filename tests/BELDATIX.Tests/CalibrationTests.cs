@@ -219,6 +219,36 @@ public class CalibrationTests
     }
 
     [AvaloniaFact]
+    public async Task GamepadPreset_WithoutCurvePointsOutsideCustomizeMode_StillSendsItsVibration()
+    {
+        Assert.True(await TestEnvironment.Until(() => DorvoNor.Instance.GetAvailableDevices().Any(d => d.DeviceInfo.DeviceModel == Products.ClutchTalon)));
+        var baseId = DorvoNor.Instance.GetAvailableDevices().First(d => d.DeviceInfo.DeviceModel == Products.ClutchTalon).DeviceInfo.BaseId;
+        var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
+        var manager = new CalibrationHardwareManager(baseId);
+        manager.GetPresetFromHardware();
+        var was = manager.CurrentState;
+        // A stored preset that never had a custom curve has no curve points.
+        var preset = new GamepadInputStoragePreset
+        {
+            Thumbstick = new ThumbstickPair
+            {
+                Left = new Thumbstick { Mode = ThumbstickMode.Normal, CustomizePoints = null! },
+                Right = new Thumbstick { Mode = ThumbstickMode.Normal, CustomizePoints = null! },
+            },
+            VibrationMotors = new VibrationMotorLevels { LeftMain = (byte)(was.VibrationMotors.LeftMain == 40 ? 60 : 40) },
+        };
+        try
+        {
+            manager.SetPresetToHardware(preset);
+            Assert.Equal(preset.VibrationMotors.LeftMain, hub.GetVibrationLevelResponse(baseId, 1)!.Value.LeftMainMotorLevel);
+        }
+        finally
+        {
+            manager.SetPresetToHardware(new GamepadInputStoragePreset { Thumbstick = was.Thumbstick, VibrationMotors = was.VibrationMotors, TriggerDeadzones = was.TriggerDeadzones });
+        }
+    }
+
+    [AvaloniaFact]
     public void Triggers_AStartAboveTheEndIsNotTaken()
     {
         var preset = new GamepadInputStoragePreset();
