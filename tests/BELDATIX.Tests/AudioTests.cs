@@ -249,6 +249,20 @@ public class AudioTests
     }
 
     [AvaloniaFact]
+    public void EqualizerReset_OfAFiveBandPreset_RestoresTheFiveBandDefaults()
+    {
+        var bands = GeneralEqualizerPreset.GetDefault5BandsEqualizerPreset();
+        bands[0].Frequency = 120;
+        bands[0].Gain = 6;
+        var preset = new GeneralEqualizerPreset { EqualizerType = EqualizerType.OutputSimple, BandsCollection = [bands] };
+
+        preset.Reset();
+
+        Assert.Equal([100, 250, 1000, 4000, 8000], bands.Select(b => b.Frequency));
+        Assert.All(bands, b => Assert.Equal(0, b.Gain));
+    }
+
+    [AvaloniaFact]
     public async Task CloudIIIPage_TellsThatTheAudioDriverIsMissing()
     {
         var (window, _) = await OpenPage(CloudIII, ConfigFeature.Audios);
