@@ -1,10 +1,15 @@
+using System.Collections.ObjectModel;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Headless.XUnit;
 using Avalonia.Logging;
+using Avalonia.Media;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
+using BELDATIX.Controls.Colors;
 using BELDATIX.Controls.Composed;
+using BELDATIX.Controls.Composed.GameProfile;
+using CommunityToolkit.Mvvm.Input;
 using BELDATIX.Controls.Previews;
 using ColorSlider = BELDATIX.Controls.Sliders.ColorSlider;
 using Slider = BELDATIX.Controls.Sliders.Slider;
@@ -71,6 +76,62 @@ public class ControlTests
         {
             window.Close();
             Logger.Sink = previous;
+        }
+    }
+
+    [AvaloniaFact]
+    public void WallPaperPanel_LaidOutSmallerThanItsMargins_IsShownWithoutAnError()
+    {
+        var panel = new WallPaperPanel { Width = 10, Height = 10 };
+        var window = new Window { Width = 800, Height = 600, Content = panel };
+        try
+        {
+            window.Show();
+            Dispatcher.UIThread.RunJobs();
+            window.UpdateLayout();
+
+            Assert.Equal(10, panel.Bounds.Width);
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public void ColorPicker_AfterAHexCodeWithATypo_StillTakesANewColor()
+    {
+        var picker = new ColorPicker();
+
+        picker.HexColor = "FF80G0";
+        picker.Color = new ColorItem(Color.FromRgb(255, 128, 0));
+
+        Assert.Equal("FF8000", picker.HexColor);
+    }
+
+    [AvaloniaFact]
+    public void GameLinkPanel_ShownAgain_StillReportsALinkedGame()
+    {
+        var links = new ObservableCollection<GameLinkItem>();
+        int reported = 0;
+        var panel = new GameLinkPanel { GameLinks = links, GameLinksChangedCommand = new RelayCommand<object?>(_ => reported++) };
+        var window = new Window { Width = 800, Height = 600, Content = panel };
+        try
+        {
+            window.Show();
+            Dispatcher.UIThread.RunJobs();
+            window.Content = null;
+            Dispatcher.UIThread.RunJobs();
+            window.Content = panel;
+            Dispatcher.UIThread.RunJobs();
+
+            links.Add(new GameLinkItem { Name = "Game", Path = "/games/game" });
+
+            Assert.Equal(1, reported);
+        }
+        finally
+        {
+            window.Close();
         }
     }
 }
