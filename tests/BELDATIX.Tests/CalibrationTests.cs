@@ -17,9 +17,14 @@ using BELDATIX.IPC.Managers;
 using BELDATIX.Messages;
 using BELDATIX.ViewModels.Apps;
 using CommunityToolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging.Messages;
+using BELDATIX.Common.ClutchTachi;
+using BELDATIX.ViewModels.Calibration.ClutchTachi;
 using BELDATIX.Models.Keys;
 using BELDATIX.Models.Storages.Calibration;
 using BELDATIX.Models.Calibration;
+using BELDATIX.Models.Storages.Sensor;
+using BELDATIX.Models.Storages.Settings;
 using BELDATIX.Services.Launchers;
 using BELDATIX.ViewModels;
 using BELDATIX.ViewModels.Calibration;
@@ -129,6 +134,25 @@ public class CalibrationTests
     }
 
     [AvaloniaFact]
+    public async Task Sensor_AModelOnProfileOneWithAngleTune_SendsBothWhenItsPageIsBuilt()
+    {
+        // A mouse model whose settings live in profile 1 and that tunes the angle, on the hub's
+        // simulated mouse 1012, with the stored angle at its default of 0.
+        var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
+        Assert.True(await TestEnvironment.Until(() => hub.IsConnected));
+        var info = new BELDATIX.Common.Device.DeviceInformation(1012, 0, 0, ProductCategory.Mouse, Products.PulsefireHaste3Wireless,
+            CountryCode.Unknown, SKUColor.BlackBlack, [ConfigFeature.Sensor]);
+        var storage = new SensorStorageData();
+        storage.Init(info);
+        SensorControlViewModel.Create(info, storage, new DeviceSettingsStorageData());
+
+        Assert.Equal(1u, HubGet(1012, CommandData.DPISettingsInformationResponse).CommandDataAsDPISettingsInformationResponse().Profile);
+        var extra = HubGet(1012, CommandData.SensorAdditionalCustomizationResponse).CommandDataAsSensorAdditionalCustomizationResponse();
+        Assert.Equal(1u, extra.Profile);
+        Assert.True(extra.AngleTuneEnable);
+    }
+
+    [AvaloniaFact]
     public async Task KeyboardCalibration_NewPresetWithActuationAndSOCDPair_IsSavedAndSentToTheHub()
     {
         var (window, content, page) = await Open(Products.Origins2Pro65, ConfigFeature.Calibration);
@@ -174,6 +198,77 @@ public class CalibrationTests
         finally
         {
             window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task KeyboardCalibration_APresetDeletedWhileAnotherIsCurrent_LeavesTheStorage()
+    {
+        var (window, _, page) = await Open(Products.Origins2Pro65, ConfigFeature.Calibration);
+        try
+        {
+            var control = Assert.IsType<CalibrationControlViewModel>(page);
+            var spare = new CalibrationStoragePreset { Name = "Spare" };
+            var kept = new CalibrationStoragePreset { Name = "Kept" };
+            control.Presets.Add(spare);
+            control.Presets.Add(kept);
+            // Each selection stores the list, so both are stored with Kept selected.
+            control.CurrentPreset = spare;
+            control.CurrentPreset = kept;
+
+            control.DeletePresetCommand.Execute(spare);
+            Assert.DoesNotContain(spare, control.StorageData!.StoragePresets);
+            Assert.Equal(control.Presets.IndexOf(kept), control.StorageData.SelectedIndex);
+            control.DeletePresetCommand.Execute(kept);
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public void RapidTrigger_SwitchedOffAndUnsynced_SoAreTheSelectedKeys()
+    {
+        const ulong baseId = 0x5EE30;
+        var key = new CalibrationElement { Context = new UnifiedKey(GamePadDestinationKeyCode.A), IsSelected = true };
+        var config = new CalibrationPreviewConfig { KeyLayouts = [key] };
+        var preview = new object();
+        WeakReferenceMessenger.Default.Register<RequestMessage<CalibrationPreviewConfig>, ulong>(preview, baseId, (_, m) => m.Reply(config));
+        var rapidTrigger = CalibrationRapidTriggerViewModel.Create(baseId);
+        try
+        {
+            rapidTrigger.IsActive = true;
+            rapidTrigger.IsRapidTriggerEnabled = false;
+            Assert.False(key.IsRapidTriggerEnabled);
+            rapidTrigger.SyncReleasePress = false;
+            Assert.False(key.SyncRapidTriggerPressRelease);
+        }
+        finally
+        {
+            rapidTrigger.IsActive = false;
+            WeakReferenceMessenger.Default.UnregisterAll(preview);
+        }
+    }
+
+    [AvaloniaFact]
+    public void ClutchTachiCalibrationPages_OpenAndFollowTheSelection_WithNoPreviewToAnswer()
+    {
+        const ulong baseId = 0x5EE31;
+        var actuation = CalibrationActuationPointViewModel.Create(baseId);
+        var rapidTrigger = CalibrationRapidTriggerViewModel.Create(baseId);
+        try
+        {
+            actuation.IsActive = true;
+            rapidTrigger.IsActive = true;
+            WeakReferenceMessenger.Default.Send(new ValueChangedMessage<CalibrationSelectionAction>(CalibrationSelectionAction.Free), baseId);
+            Assert.False(actuation.IsButtonsAvailable);
+            Assert.False(rapidTrigger.IsButtonsAvailable);
+        }
+        finally
+        {
+            actuation.IsActive = false;
+            rapidTrigger.IsActive = false;
         }
     }
 
