@@ -238,4 +238,23 @@ public class KeysTests
             window.Close();
         }
     }
+
+    [AvaloniaFact]
+    public void AMacroEditedAfterAStoredOneFailedToLoad_IsSavedOverItsOwnEntry()
+    {
+        // The first stored macro names a key type this build does not know, so it is not shown.
+        var unreadable = new MacroStorageConfig
+        {
+            Id = Guid.NewGuid(), Name = "Unreadable",
+            Actions = [new() { Key = new KeyStorageUnifiedKey { TargetType = "No.Such.KeyType", Target = 1 } }],
+        };
+        var shown = new MacroStorageConfig { Id = Guid.NewGuid(), Name = "Shown" };
+        var stored = new System.Collections.ObjectModel.ObservableCollection<MacroStorageConfig> { unreadable, shown };
+        var macros = new AssignMacroViewModel(Keyboard, stored);
+        macros.CurrentPreset = Assert.Single(macros.Presets);
+
+        macros.CurrentPreset.Name = "Renamed";
+        Assert.Equal([unreadable.Id, shown.Id], stored.Select(m => m.Id));
+        Assert.Equal("Renamed", stored[1].Name);
+    }
 }
