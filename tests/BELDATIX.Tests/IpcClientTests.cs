@@ -50,4 +50,24 @@ public class IpcClientTests
         Assert.Null(client.Send(new byte[] { 1 }));
         stop.Cancel();
     }
+
+    [Fact]
+    public void Send_AfterARequestWentUnanswered_StillGetsTheNextReply()
+    {
+        // The responder answers the request {9} only after the client has given up on it.
+        var (port, stop) = StartResponder(frame =>
+        {
+            if (frame.SequenceEqual(new byte[] { 9 }))
+                Thread.Sleep(1000);
+            return frame;
+        });
+        using var _ = stop;
+        using var client = new IpcClient();
+
+        Assert.Contains(true, Enumerable.Range(0, 500).Select(_ => client.Connect(port, port + 1, new byte[] { 1, 2, 3 }, 2, 100)));
+        Assert.Null(client.Send(new byte[] { 9 }));
+        Thread.Sleep(1200);
+        Assert.Equal(new byte[] { 7, 8, 9 }, client.Send(new byte[] { 7, 8, 9 }));
+        stop.Cancel();
+    }
 }
