@@ -7,6 +7,7 @@ using Avalonia.Headless.XUnit;
 using BELDATIX.Common.Lights;
 using BELDATIX.Commons;
 using BELDATIX.Controls.Previews.Models;
+using BELDATIX.IPC.Commons;
 using BELDATIX.IPC.Managers;
 using BELDATIX.Messages.AudioEngine;
 using BELDATIX.Services.Drivers;
@@ -73,6 +74,24 @@ public class ServiceManagerTests
         {
             lights.StopLightEngine(baseId);
         }
+    }
+
+    [AvaloniaFact]
+    public void LightEngineStart_CarriesOneKeyCodeEntryPerKey_AndNoneForAnElementThatIsNotAKey()
+    {
+        var keys = new ObservableCollection<LightElement>
+        {
+            new() { Context = new LightKeyCode(LedKeyCode.LeftCtrl, new Point(0, 0)) },
+            new(), // a layout element that is not a key
+            new() { Context = new LightKeyCode(LedKeyCode.LeftAlt, new Point(2, 0)) },
+        };
+
+        var bytes = LightMessageBuilder.CreateStartEngineBuffers(new FlatBufferBuilder(1024), 0x5EED, 3, 1, keys);
+
+        var start = LightEngine.Message.GetRootAsMessage(new ByteBuffer(bytes)).ActionAsStartEngine();
+        var entries = Enumerable.Range(0, start.PositionKeyCodesLength).Select(i => start.PositionKeyCodes(i)!.Value).ToList();
+        Assert.Equal([LedKeyCode.LeftCtrl, LedKeyCode.LeftAlt], entries.Select(e => e.KeyCode));
+        Assert.Equal([(ushort)0, (ushort)2], entries.Select(e => e.Position!.Value.X));
     }
 
     [AvaloniaFact]
