@@ -1,16 +1,23 @@
 using System.Collections.ObjectModel;
+using System.Reflection;
+using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
+using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
+using Avalonia.Input;
 using Avalonia.Logging;
 using Avalonia.Media;
+using Avalonia.Media.Imaging;
+using Avalonia.Platform;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using BELDATIX.Controls.Colors;
 using BELDATIX.Controls.Composed;
 using BELDATIX.Controls.Composed.GameProfile;
-using CommunityToolkit.Mvvm.Input;
 using BELDATIX.Controls.Previews;
+using BELDATIX.Controls.Previews.Models;
+using CommunityToolkit.Mvvm.Input;
 using ColorSlider = BELDATIX.Controls.Sliders.ColorSlider;
 using Slider = BELDATIX.Controls.Sliders.Slider;
 using Xunit;
@@ -128,6 +135,57 @@ public class ControlTests
             links.Add(new GameLinkItem { Name = "Game", Path = "/games/game" });
 
             Assert.Equal(1, reported);
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
+    private static KeysPreviewControl ShowKeysPreview(Window window, KeyElement key)
+    {
+        var config = new KeysPreviewConfig { Image = new WriteableBitmap(new PixelSize(200, 100), new Vector(96, 96), PixelFormat.Bgra8888, AlphaFormat.Premul) };
+        config.KeyLayouts.Add(key);
+        var control = new KeysPreviewControl { Config = config };
+        window.Content = control;
+        window.Show();
+        Dispatcher.UIThread.RunJobs();
+        return control;
+    }
+
+    [AvaloniaFact]
+    public void KeysPreview_AKeyWithNeitherIconNorName_IsDrawn()
+    {
+        var window = new Window { Width = 800, Height = 600 };
+        try
+        {
+            ShowKeysPreview(window, new KeyElement { StartPosition = new Point(10, 10), Size = new Size(40, 30), DisplayName = null! });
+            Assert.NotNull(window.CaptureRenderedFrame());
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public void KeysPreview_RightClickOnAKey_OpensAMenuWhoseIconsTakeTheThemeCss()
+    {
+        var window = new Window { Width = 800, Height = 600 };
+        try
+        {
+            // The key covers the whole image, which is centred in the control.
+            var control = ShowKeysPreview(window, new KeyElement { Size = new Size(200, 100), DisplayName = "A" });
+            window.MouseDown(new Point(400, 300), MouseButton.Right);
+            window.MouseUp(new Point(400, 300), MouseButton.Right);
+            Dispatcher.UIThread.RunJobs();
+
+            var menu = (ContextMenu)typeof(KeysPreviewControl).GetField("_contextMenu", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(control)!;
+            Assert.True(menu.IsOpen);
+            var icon = (Avalonia.Svg.Svg)menu.Items.OfType<MenuItem>().ElementAt(1).Icon!;
+            Assert.True(control.TryFindResource("IconCssThemeDefault", control.ActualThemeVariant, out var css));
+            Assert.Equal(css, icon.GetValue(Avalonia.Svg.Svg.CssProperty));
+            menu.Close();
         }
         finally
         {
