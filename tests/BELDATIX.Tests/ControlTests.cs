@@ -142,6 +142,35 @@ public class ControlTests
         }
     }
 
+    [AvaloniaFact]
+    public void GameLinkPanel_RightClickOnAGame_OpensAMenuWhoseIconsTakeTheThemeCss()
+    {
+        var item = new GameLinkItem { Name = "Game", Path = "/games/game" };
+        var panel = new GameLinkPanel { GameLinks = new ObservableCollection<GameLinkItem> { item } };
+        var window = new Window { Width = 800, Height = 600, Content = panel };
+        try
+        {
+            window.Show();
+            Dispatcher.UIThread.RunJobs();
+            var game = panel.GetVisualDescendants().OfType<Grid>().First(g => g.DataContext == item && g.IsVisible && g.Bounds.Width > 0);
+            var centre = game.TranslatePoint(new Point(game.Bounds.Width / 2, game.Bounds.Height / 2), window)!.Value;
+            window.MouseDown(centre, MouseButton.Right);
+            window.MouseUp(centre, MouseButton.Right);
+            Dispatcher.UIThread.RunJobs();
+
+            var menu = (ContextMenu)typeof(GameLinkPanel).GetField("_contextMenu", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(panel)!;
+            Assert.True(menu.IsOpen);
+            var icon = (Avalonia.Svg.Svg)menu.Items.OfType<MenuItem>().First().Icon!;
+            Assert.True(panel.TryFindResource("IconCssThemeDefault", panel.ActualThemeVariant, out var css));
+            Assert.Equal(css, icon.GetValue(Avalonia.Svg.Svg.CssProperty));
+            menu.Close();
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
     private static KeysPreviewControl ShowKeysPreview(Window window, KeyElement key)
     {
         var config = new KeysPreviewConfig { Image = new WriteableBitmap(new PixelSize(200, 100), new Vector(96, 96), PixelFormat.Bgra8888, AlphaFormat.Premul) };
