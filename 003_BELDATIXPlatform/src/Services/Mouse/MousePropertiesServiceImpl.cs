@@ -17,7 +17,7 @@ public class MousePropertiesServiceImpl : IMousePropertiesService
             var parameters = new uint[3];
             // The three-element array is filled in place by the call, so it has to be sized for
             // all three values before the call.
-            if (!Win32APIs.SystemParametersInfo(UInt32.Parse(((int)Win32APIs.SPI.SPI_GETMOUSE).ToString()), 0, parameters, 0))
+            if (!Win32APIs.SystemParametersInfo((uint)Win32APIs.SPI.SPI_GETMOUSE, 0, parameters, 0))
             {
                 // The error code is read straight after the failed call, before any logging can
                 // overwrite the thread's last error.
@@ -111,7 +111,7 @@ public class MousePropertiesServiceImpl : IMousePropertiesService
                 parameters[2] = 0;
             }
 
-            if (!Win32APIs.SystemParametersInfo(UInt32.Parse(((int)Win32APIs.SPI.SPI_SETMOUSE).ToString()), 0, parameters, 3u))
+            if (!Win32APIs.SystemParametersInfo((uint)Win32APIs.SPI.SPI_SETMOUSE, 0, parameters, 3u))
             {
                 var errorCode = Marshal.GetLastWin32Error();
                 Log.Error("Failed to update Mouse Properties Enhanced Mouse Precision, Error Code: {ErrorCode}", errorCode);
@@ -134,7 +134,7 @@ public class MousePropertiesServiceImpl : IMousePropertiesService
             // gives 480 ms.
             int doulbelClickTime = 200 + 70 * (speedLevel - 1);
             // The new time is passed as the integer argument, with no buffer.
-            if (!Win32APIs.SystemParametersInfo(UInt32.Parse(((int)Win32APIs.SPI.SPI_SETDOUBLECLICKTIME).ToString()), (uint)doulbelClickTime, 0, 3u))
+            if (!Win32APIs.SystemParametersInfo((uint)Win32APIs.SPI.SPI_SETDOUBLECLICKTIME, (uint)doulbelClickTime, 0, 3u))
             {
                 var errorCode = Marshal.GetLastWin32Error();
                 Log.Error("Failed to update Mouse Double Click Speed, Error Code: {ErrorCode}", errorCode);
