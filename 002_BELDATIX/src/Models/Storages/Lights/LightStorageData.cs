@@ -152,9 +152,9 @@ namespace BELDATIX.Models.Storages.Lights
             viewModel.GradientCurrentColor = new ColorItem(type: ColorType.Gradient,
                 colorStops: new ObservableCollection<ColorStop>
                 {
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(0), (byte)(145), (byte)(255)), Position = 0 },
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(68), (byte)(215), (byte)(182)), Position = 0.5 },
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(255), (byte)(255), (byte)(255)), Position = 1 }
+                    new() { Color = Avalonia.Media.Color.FromRgb(0, 145, 255), Position = 0 },
+                    new() { Color = Avalonia.Media.Color.FromRgb(68, 215, 182), Position = 0.5 },
+                    new() { Color = Avalonia.Media.Color.FromRgb(255, 255, 255), Position = 1 }
                 });
 
             return new LightStoragePreset
@@ -174,8 +174,8 @@ namespace BELDATIX.Models.Storages.Lights
             viewModel.Opacity = 100;
             viewModel.SpeedPercentage = 71;
             viewModel.Angle = 60;
-            viewModel.Color1 = Avalonia.Media.Color.FromRgb((byte)(255), (byte)(102), (byte)(102));
-            viewModel.Color2 = Avalonia.Media.Color.FromRgb((byte)(255), (byte)(51), (byte)(51));
+            viewModel.Color1 = Avalonia.Media.Color.FromRgb(255, 102, 102);
+            viewModel.Color2 = Avalonia.Media.Color.FromRgb(255, 51, 51);
 
             return new LightStoragePreset
             {
@@ -209,8 +209,8 @@ namespace BELDATIX.Models.Storages.Lights
                 waveVm.GradientCurrentColor = new ColorItem(type: ColorType.Gradient,
                     colorStops: new ObservableCollection<ColorStop>
                     {
-                        new() { Color = Avalonia.Media.Color.FromRgb((byte)(236), (byte)(247), (byte)(0)), Position = 0.333 },
-                        new() { Color = Avalonia.Media.Color.FromRgb((byte)(109), (byte)(212), (byte)(0)), Position = 0.66 }
+                        new() { Color = Avalonia.Media.Color.FromRgb(236, 247, 0), Position = 0.333 },
+                        new() { Color = Avalonia.Media.Color.FromRgb(109, 212, 0), Position = 0.66 }
                     });
 
                 effects.Add(waveVm);
@@ -235,7 +235,7 @@ namespace BELDATIX.Models.Storages.Lights
             breathing.PaletteCurrentColor = new ColorItem(type: ColorType.Solid,
                 colorStops: new ObservableCollection<ColorStop>
                 {
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(255), (byte)(0), (byte)(0))}
+                    new() { Color = Avalonia.Media.Color.FromRgb(255, 0, 0)}
                 });
 
             // A low-opacity solid layer is added together with the breathing effect in the same
@@ -249,7 +249,7 @@ namespace BELDATIX.Models.Storages.Lights
             solid.PaletteCurrentColor = new ColorItem(type: ColorType.Solid,
                 colorStops: new ObservableCollection<ColorStop>
                 {
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(50), (byte)(197), (byte)(255))  }
+                    new() { Color = Avalonia.Media.Color.FromRgb(50, 197, 255)  }
                 });
 
 
@@ -273,9 +273,9 @@ namespace BELDATIX.Models.Storages.Lights
             spectrumWave.GradientCurrentColor = new ColorItem(type: ColorType.Gradient,
                 colorStops: new ObservableCollection<ColorStop>
                 {
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(182), (byte)(32), (byte)(224)), Position = 0 },
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(247), (byte)(181), (byte)(0)), Position = 0.5 },
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(255), (byte)(102), (byte)(0)), Position = 1 }
+                    new() { Color = Avalonia.Media.Color.FromRgb(182, 32, 224), Position = 0 },
+                    new() { Color = Avalonia.Media.Color.FromRgb(247, 181, 0), Position = 0.5 },
+                    new() { Color = Avalonia.Media.Color.FromRgb(255, 102, 0), Position = 1 }
                 });
 
             return new LightStoragePreset
@@ -295,8 +295,8 @@ namespace BELDATIX.Models.Storages.Lights
                 BaseId = baseId,
                 Opacity = 100,
                 SpeedPercentage = 0,
-                Color1 = Avalonia.Media.Color.FromRgb((byte)(255), (byte)(255), (byte)(255)),
-                Color2 = Avalonia.Media.Color.FromRgb((byte)(106), (byte)(80), (byte)(201))
+                Color1 = Avalonia.Media.Color.FromRgb(255, 255, 255),
+                Color2 = Avalonia.Media.Color.FromRgb(106, 80, 201)
             };
 
             var alternatingPurple = new AlternatingViewModel
@@ -305,8 +305,8 @@ namespace BELDATIX.Models.Storages.Lights
                 BaseId = baseId,
                 Opacity = 100,
                 SpeedPercentage = 23,
-                Color1 = Avalonia.Media.Color.FromRgb((byte)(227), (byte)(0), (byte)(255)),
-                Color2 = Avalonia.Media.Color.FromRgb((byte)(100), (byte)(42), (byte)(213))
+                Color1 = Avalonia.Media.Color.FromRgb(227, 0, 255),
+                Color2 = Avalonia.Media.Color.FromRgb(100, 42, 213)
             };
 
             var wave = new WaveViewModel
@@ -321,10 +321,10 @@ namespace BELDATIX.Models.Storages.Lights
             wave.GradientCurrentColor = new ColorItem(type: ColorType.Gradient,
                 colorStops: new ObservableCollection<ColorStop>
                 {
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(0), (byte)(231), (byte)(255)), Position = 0.125 },
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(120), (byte)(93), (byte)(216)), Position = 0.25 },
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(116), (byte)(87), (byte)(221)), Position = 0.5 },
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(98), (byte)(54), (byte)(255)), Position = 0.75 }
+                    new() { Color = Avalonia.Media.Color.FromRgb(0, 231, 255), Position = 0.125 },
+                    new() { Color = Avalonia.Media.Color.FromRgb(120, 93, 216), Position = 0.25 },
+                    new() { Color = Avalonia.Media.Color.FromRgb(116, 87, 221), Position = 0.5 },
+                    new() { Color = Avalonia.Media.Color.FromRgb(98, 54, 255), Position = 0.75 }
                 });
 
             return new LightStoragePreset
@@ -343,8 +343,8 @@ namespace BELDATIX.Models.Storages.Lights
 
             alternating.Opacity = 100;
             alternating.SpeedPercentage = 38;
-            alternating.Color1 = Avalonia.Media.Color.FromRgb((byte)(88), (byte)(255), (byte)(0));
-            alternating.Color2 = Avalonia.Media.Color.FromRgb((byte)(255), (byte)(0), (byte)(243));
+            alternating.Color1 = Avalonia.Media.Color.FromRgb(88, 255, 0);
+            alternating.Color2 = Avalonia.Media.Color.FromRgb(255, 0, 243);
 
             return new LightStoragePreset
             {
@@ -362,8 +362,8 @@ namespace BELDATIX.Models.Storages.Lights
                 Opacity = 100,
                 SpeedPercentage = 24,
                 Angle = 0,
-                Color1 = Avalonia.Media.Color.FromRgb((byte)(130), (byte)(203), (byte)(52)),
-                Color2 = Avalonia.Media.Color.FromRgb((byte)(203), (byte)(163), (byte)(52))
+                Color1 = Avalonia.Media.Color.FromRgb(130, 203, 52),
+                Color2 = Avalonia.Media.Color.FromRgb(203, 163, 52)
             };
 
             return new LightStoragePreset
@@ -388,11 +388,11 @@ namespace BELDATIX.Models.Storages.Lights
             spectrumWave.GradientCurrentColor = new ColorItem(type: ColorType.Gradient,
                 colorStops: new ObservableCollection<ColorStop>
                 {
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(255), (byte)(51), (byte)(51)), Position = 0 },
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(255), (byte)(51), (byte)(51)), Position = 0.5 },
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(255), (byte)(194), (byte)(26)), Position = 0.69 },
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(154), (byte)(222), (byte)(84)), Position = 0.792 },
-                    new() { Color = Avalonia.Media.Color.FromRgb((byte)(255), (byte)(148), (byte)(77)), Position = 0.827 }
+                    new() { Color = Avalonia.Media.Color.FromRgb(255, 51, 51), Position = 0 },
+                    new() { Color = Avalonia.Media.Color.FromRgb(255, 51, 51), Position = 0.5 },
+                    new() { Color = Avalonia.Media.Color.FromRgb(255, 194, 26), Position = 0.69 },
+                    new() { Color = Avalonia.Media.Color.FromRgb(154, 222, 84), Position = 0.792 },
+                    new() { Color = Avalonia.Media.Color.FromRgb(255, 148, 77), Position = 0.827 }
                 });
 
             return new LightStoragePreset
