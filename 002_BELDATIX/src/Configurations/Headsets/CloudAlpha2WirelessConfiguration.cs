@@ -141,7 +141,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 143, new Point(0.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(171.43)
+        GeometryPathRotation = 171.43
       },
       new LightElement()
       {
@@ -150,7 +150,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 144, new Point(1.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(154.29)
+        GeometryPathRotation = 154.29
       },
       new LightElement()
       {
@@ -159,7 +159,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 145, new Point(2.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(137.14)
+        GeometryPathRotation = 137.14
       },
       new LightElement()
       {
@@ -168,7 +168,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 146, new Point(3.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(120.0)
+        GeometryPathRotation = 120.0
       },
       new LightElement()
       {
@@ -177,7 +177,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 147, new Point(4.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(102.86)
+        GeometryPathRotation = 102.86
       },
       new LightElement()
       {
@@ -186,7 +186,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 148, new Point(5.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(85.71)
+        GeometryPathRotation = 85.71
       },
       new LightElement()
       {
@@ -195,7 +195,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 149, new Point(6.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(68.57)
+        GeometryPathRotation = 68.57
       },
       new LightElement()
       {
@@ -204,7 +204,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 150, new Point(7.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(51.43)
+        GeometryPathRotation = 51.43
       },
       new LightElement()
       {
@@ -213,7 +213,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 151, new Point(8.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(34.29)
+        GeometryPathRotation = 34.29
       },
       new LightElement()
       {
@@ -222,7 +222,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 152, new Point(9.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(17.14)
+        GeometryPathRotation = 17.14
       },
       new LightElement()
       {
@@ -231,7 +231,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 153, new Point(10.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(0.0)
+        GeometryPathRotation = 0.0
       },
       new LightElement()
       {
@@ -240,7 +240,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 154, new Point(11.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(-17.14)
+        GeometryPathRotation = -17.14
       },
       new LightElement()
       {
@@ -249,7 +249,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 155, new Point(12.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(-34.29)
+        GeometryPathRotation = -34.29
       },
       new LightElement()
       {
@@ -258,7 +258,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 156, new Point(13.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(-51.43)
+        GeometryPathRotation = -51.43
       },
       new LightElement()
       {
@@ -267,7 +267,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 157, new Point(14.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(-68.57)
+        GeometryPathRotation = -68.57
       },
       new LightElement()
       {
@@ -276,7 +276,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 158, new Point(15.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(-85.71)
+        GeometryPathRotation = -85.71
       },
       new LightElement()
       {
@@ -285,7 +285,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 159, new Point(16.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(-102.86)
+        GeometryPathRotation = -102.86
       },
       new LightElement()
       {
@@ -294,7 +294,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 160, new Point(17.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(-120.0)
+        GeometryPathRotation = -120.0
       },
       new LightElement()
       {
@@ -303,7 +303,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 161, new Point(18.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(-137.14)
+        GeometryPathRotation = -137.14
       },
       new LightElement()
       {
@@ -312,7 +312,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 162, new Point(19.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(-154.29)
+        GeometryPathRotation = -154.29
       },
       new LightElement()
       {
@@ -321,7 +321,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         FillColorSizeRate = num,
         Context = new LightKeyCode((LedKeyCode) 163, new Point(20.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
-        GeometryPathRotation = new double?(-171.43)
+        GeometryPathRotation = -171.43
       }
     };
   }
