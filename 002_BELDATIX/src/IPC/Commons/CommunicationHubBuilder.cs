@@ -53,7 +53,7 @@ namespace BELDATIX.IPC.Commons
             CommunicationHub.Message.AddBaseId(builder, baseId);
             // Message.Action is the union value slot and takes the raw int offset of the
             // AddCommand table. The ActionType tag set next tells the reader how to interpret it.
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -86,7 +86,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
             CommunicationHub.Message.FinishMessageBuffer(builder, message);
@@ -116,7 +116,7 @@ namespace BELDATIX.IPC.Commons
             var request = AddRequest.EndAddRequest(builder);
 
             Message.StartMessage(builder);
-            Message.AddAction(builder, (int)request.Value);
+            Message.AddAction(builder, request.Value);
             Message.AddActionType(builder, Action.AddRequest);
             var message = Message.EndMessage(builder);
             Message.FinishMessageBuffer(builder, message);
@@ -145,7 +145,7 @@ namespace BELDATIX.IPC.Commons
             var request = AddRequest.EndAddRequest(builder);
 
             Message.StartMessage(builder);
-            Message.AddAction(builder, (int)request.Value);
+            Message.AddAction(builder, request.Value);
             Message.AddActionType(builder, Action.AddRequest);
             var message = Message.EndMessage(builder);
             Message.FinishMessageBuffer(builder, message);
@@ -175,7 +175,7 @@ namespace BELDATIX.IPC.Commons
             var request = AddRequest.EndAddRequest(builder);
 
             Message.StartMessage(builder);
-            Message.AddAction(builder, (int)request.Value);
+            Message.AddAction(builder, request.Value);
             Message.AddActionType(builder, Action.AddRequest);
             var message = Message.EndMessage(builder);
             Message.FinishMessageBuffer(builder, message);
@@ -201,7 +201,7 @@ namespace BELDATIX.IPC.Commons
             var request = AddRequest.EndAddRequest(builder);
 
             Message.StartMessage(builder);
-            Message.AddAction(builder, (int)request.Value);
+            Message.AddAction(builder, request.Value);
             Message.AddActionType(builder, Action.AddRequest);
             var message = Message.EndMessage(builder);
             Message.FinishMessageBuffer(builder, message);
@@ -227,7 +227,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -254,7 +254,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -280,7 +280,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -309,7 +309,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -335,7 +335,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -363,7 +363,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -399,7 +399,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -426,7 +426,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -453,7 +453,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -879,7 +879,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -907,7 +907,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -1834,7 +1834,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -1865,7 +1865,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -1947,7 +1947,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -1976,7 +1976,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -2080,7 +2080,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -2115,7 +2115,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -2143,7 +2143,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -2177,7 +2177,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -2205,7 +2205,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -2237,7 +2237,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -2266,7 +2266,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -2298,7 +2298,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -2327,7 +2327,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
@@ -2355,7 +2355,7 @@ namespace BELDATIX.IPC.Commons
 
             CommunicationHub.Message.StartMessage(builder);
             CommunicationHub.Message.AddBaseId(builder, baseId);
-            CommunicationHub.Message.AddAction(builder, (int)command.Value);
+            CommunicationHub.Message.AddAction(builder, command.Value);
             CommunicationHub.Message.AddActionType(builder, Action.AddCommand);
             var message = CommunicationHub.Message.EndMessage(builder);
 
