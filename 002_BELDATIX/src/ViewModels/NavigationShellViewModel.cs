@@ -588,7 +588,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
             // Only the FirstConnectionViaUniAA status of a three-in-one child is acted on; it
             // opens the instant pair notification for the first matching child device, or does
             // nothing if none is found.
-            Message message = Message.GetRootAsMessage(new Google.FlatBuffers.ByteBuffer((byte[])payload));
+            Message message = Message.GetRootAsMessage(new Google.FlatBuffers.ByteBuffer(payload));
             ThreeInOneDongleConnectionStatusNotification TIOConnectionStatus = message.ActionAsIncomingNotification().NotificationAsThreeInOneDongleConnectionStatusNotification();
             if (TIOConnectionStatus.ConnectionType == ThreeInOneConnectionType.FirstConnectionViaUniAA)
             {

@@ -16,6 +16,6 @@ public partial class NavigationShellView : UserControl
         InitializeComponent();
         // Turns on the shared activation behavior's automatic IsActive handling for this view,
         // after InitializeComponent has loaded the XAML.
-        ViewModelActivationBehavior.SetEnableAutoIsActive((Control)this, true);
+        ViewModelActivationBehavior.SetEnableAutoIsActive(this, true);
     }
 }

@@ -207,8 +207,8 @@ namespace BELDATIX.Controls.Composed.GameProfile {
         {
             // Absolute values keep the size positive even when a negative height is used to mark a
             // top-down bitmap.
-            int width = (int)Math.Abs(data.Width);
-            int height = (int)Math.Abs(data.Height);
+            int width = Math.Abs(data.Width);
+            int height = Math.Abs(data.Height);
 
             // Create SKBitmap with correct dimensions and color type
             var skBitmap = new SKBitmap(width, height, SKColorType.Bgra8888, SKAlphaType.Premul);

@@ -3498,8 +3498,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
 
    /// <summary>
    /// The control view model receives the preview's PreviewConfig instance, so both views work from
-   /// the same configuration. The casts throw InvalidCastException if either Create call returns
-   /// something that is not an ObservableRecipient.
+   /// the same configuration.
    /// </summary>
    public DeviceOverviewChilds CreateChildViewModels(CalibrationStorageData calibrationStorage, DeviceInformation deviceInfo)
    {
@@ -3509,7 +3508,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
       // Create control viewmodel using same preview configuration.
       var controlViewModel = CalibrationControlViewModel.Create(deviceInfo, calibrationStorage, previewViewModel.PreviewConfig);
       
-      return new DeviceOverviewChilds((ObservableRecipient)previewViewModel, (ObservableRecipient)controlViewModel);
+      return new DeviceOverviewChilds(previewViewModel, controlViewModel);
    }
    
    #endregion

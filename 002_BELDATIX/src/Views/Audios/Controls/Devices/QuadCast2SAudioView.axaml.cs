@@ -8,6 +8,6 @@ public partial class QuadCast2SAudioView : UserControl
     {
         InitializeComponent();
         // Opts this view into automatic active-state toggling of its view model on show and hide.
-        BELDATIX.Common.Views.ViewModelActivationBehavior.SetEnableAutoIsActive((Avalonia.Controls.Control)this, true);
+        BELDATIX.Common.Views.ViewModelActivationBehavior.SetEnableAutoIsActive(this, true);
     }
 }
