@@ -122,12 +122,10 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
         {
             return;
         }
-        ushort? productId = endpoint.ProductId;
-        var obj = ((productId.HasValue) ? new int?(productId.GetValueOrDefault()) : null);
         int endpointProductId = endpoint.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Output ? _audioConfiguration.AudioOutputEndpointProductId : _audioConfiguration.AudioInputEndpointProductId;
         
         // Endpoints that have no product id give null here and never match, so they are ignored.
-        if (!(obj == endpointProductId))
+        if (endpoint.ProductId != endpointProductId)
         {
             return;
         }
@@ -393,10 +391,7 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
             if (BELDATIX.Commons.CommonUtils.IsVirtualDevice(BaseId)) return;
             var snapshot = _audioService?.GetAudioEndpoints().Find(d =>
             {
-                ushort? productId = d.ProductId;
-                var obj = ((productId.HasValue) ? new int?(productId.GetValueOrDefault()) : null);
-                int audioOutputEndpointProductId = _audioConfiguration.AudioOutputEndpointProductId;
-                return obj == audioOutputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Output;
+                return d.ProductId == _audioConfiguration.AudioOutputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Output;
             });
             if (snapshot == null) return;
             if (string.IsNullOrEmpty(snapshot.Id) == false) _audioService.SetVolume(snapshot.Id, newValue);
@@ -414,10 +409,7 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
             if (BELDATIX.Commons.CommonUtils.IsVirtualDevice(BaseId)) return;
             var snapshot = _audioService?.GetAudioEndpoints().Find(d =>
             {
-                ushort? productId = d.ProductId;
-                var obj = ((productId.HasValue) ? new int?(productId.GetValueOrDefault()) : null);
-                int audioInputEndpointProductId = _audioConfiguration.AudioInputEndpointProductId;
-                return obj == audioInputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Input;
+                return d.ProductId == _audioConfiguration.AudioInputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Input;
             });
             if (snapshot == null) return;
             if (string.IsNullOrEmpty(snapshot.Id) == false) _audioService.SetVolume(snapshot.Id, newValue);
@@ -457,10 +449,7 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
         if (BELDATIX.Commons.CommonUtils.IsVirtualDevice(BaseId)) return;
         var snapshot = _audioService?.GetAudioEndpoints().Find(d =>
         {
-                ushort? productId = d.ProductId;
-                var obj = ((productId.HasValue) ? new int?(productId.GetValueOrDefault()) : null);
-                int audioOutputEndpointProductId = _audioConfiguration.AudioOutputEndpointProductId;
-                return obj == audioOutputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Output;
+                return d.ProductId == _audioConfiguration.AudioOutputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Output;
             });
         if (snapshot == null) return;
         if (string.IsNullOrEmpty(snapshot.Id) == false) _audioService.SetMuteState(snapshot.Id, newValue);
@@ -472,10 +461,7 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
         if (BELDATIX.Commons.CommonUtils.IsVirtualDevice(BaseId)) return;
         var snapshot = _audioService?.GetAudioEndpoints().Find(d =>
         {
-                ushort? productId = d.ProductId;
-                var obj = ((productId.HasValue) ? new int?(productId.GetValueOrDefault()) : null);
-                int audioInputEndpointProductId = _audioConfiguration.AudioInputEndpointProductId;
-                return obj == audioInputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Input;
+                return d.ProductId == _audioConfiguration.AudioInputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Input;
             });
         if (snapshot == null) return;
         if (string.IsNullOrEmpty(snapshot.Id) == false) _audioService.SetMuteState(snapshot.Id, newValue);
