@@ -173,8 +173,7 @@ namespace BELDATIX.Controls.Previews.ClutchTachi
 				Tip = null;
 				return;
 			}
-			string arg = "Tip";
-			Tip = arg;
+			Tip = "Tip";
 		}
 
 		private void UpdateActiveCss()
