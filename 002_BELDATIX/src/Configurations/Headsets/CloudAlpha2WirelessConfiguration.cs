@@ -139,7 +139,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(641.0, 1075.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 143, new Point(0.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed1, new Point(0.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 171.43
       },
@@ -148,7 +148,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(527.0, 1043.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 144, new Point(1.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed2, new Point(1.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 154.29
       },
@@ -157,7 +157,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(428.0, 973.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 145, new Point(2.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed3, new Point(2.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 137.14
       },
@@ -166,7 +166,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(339.0, 869.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 146, new Point(3.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed4, new Point(3.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 120.0
       },
@@ -175,7 +175,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(290.0, 747.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 147, new Point(4.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed5, new Point(4.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 102.86
       },
@@ -184,7 +184,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(282.0, 619.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 148, new Point(5.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed6, new Point(5.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 85.71
       },
@@ -193,7 +193,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(315.0, 499.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 149, new Point(6.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed7, new Point(6.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 68.57
       },
@@ -202,7 +202,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(382.0, 395.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 150, new Point(7.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed8, new Point(7.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 51.43
       },
@@ -211,7 +211,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(476.0, 312.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 151, new Point(8.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed9, new Point(8.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 34.29
       },
@@ -220,7 +220,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(581.0, 265.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 152, new Point(9.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed10, new Point(9.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 17.14
       },
@@ -229,7 +229,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(701.0, 250.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 153, new Point(10.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed11, new Point(10.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 0.0
       },
@@ -238,7 +238,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(824.0, 265.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 154, new Point(11.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed12, new Point(11.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -17.14
       },
@@ -247,7 +247,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(938.0, 312.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 155, new Point(12.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed13, new Point(12.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -34.29
       },
@@ -256,7 +256,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(1031.0, 395.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 156, new Point(13.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed14, new Point(13.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -51.43
       },
@@ -265,7 +265,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(1097.0, 499.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 157, new Point(14.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed15, new Point(14.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -68.57
       },
@@ -274,7 +274,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(1123.0, 619.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 158, new Point(15.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed16, new Point(15.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -85.71
       },
@@ -283,7 +283,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(1116.0, 747.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 159, new Point(16.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed17, new Point(16.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -102.86
       },
@@ -292,7 +292,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(1070.0, 869.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 160, new Point(17.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed18, new Point(17.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -120.0
       },
@@ -301,7 +301,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(986.0, 973.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 161, new Point(18.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed19, new Point(18.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -137.14
       },
@@ -310,7 +310,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(881.0, 1043.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 162, new Point(19.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed20, new Point(19.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -154.29
       },
@@ -319,7 +319,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         StartPosition = new Point(764.0, 1075.0),
         Size = new Size(100.0, 50.0),
         FillColorSizeRate = num,
-        Context = new LightKeyCode((LedKeyCode) 163, new Point(20.0, 0.0)),
+        Context = new LightKeyCode(LedKeyCode.CustomLed21, new Point(20.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -171.43
       }
