@@ -29,9 +29,9 @@ public class AudioEngineLauncherService : ILauncherService
     /// then server last, then publisher first, then publisher last, for example "2245 2250 2251
     /// 2255".
     /// </summary>
-    public (int, int) ServiceServerPorts => ( 2245, 2250 );
+    public (int, int) ServiceServerPorts => AppConstants.AUDIO_ENGINE_SERVER_PORT;
 
-    public (int, int) ServicePublisherPorts => ( 2251, 2255 );
+    public (int, int) ServicePublisherPorts => AppConstants.AUDIO_ENGINE_PUB_PORT;
 
     public bool IsLaunchedOnAppStartup => true;
 

@@ -22,9 +22,9 @@ public class CommunicationHubLauncherService : ILauncherService
 
     public string ServiceName => "beldatix-srv-communication-hub";
 
-    public (int, int) ServiceServerPorts => (6890, 6899);
+    public (int, int) ServiceServerPorts => AppConstants.COMMUNICATION_HUB_SERVER_PORT;
 
-    public (int, int) ServicePublisherPorts => (7890, 7899);
+    public (int, int) ServicePublisherPorts => AppConstants.COMMUNICATION_HUB_SUBSCRIBER_PORT;
 
     public bool IsLaunchedOnAppStartup => true;
 

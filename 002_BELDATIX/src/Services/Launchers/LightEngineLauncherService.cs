@@ -21,9 +21,9 @@ public class LightEngineLauncherService : ILauncherService
 
     public string ServiceName => "beldatix-srv-light-engine";
 
-    public (int, int) ServiceServerPorts => (1110, 1115);
+    public (int, int) ServiceServerPorts => AppConstants.LIGHT_SERVER_PORT;
 
-    public (int, int) ServicePublisherPorts => (2220, 2225);
+    public (int, int) ServicePublisherPorts => AppConstants.LIGHT_SUBSCRIBER_PORT;
 
     public bool IsLaunchedOnAppStartup => true;
 
