@@ -34,7 +34,7 @@ internal static class CommonUtils
     /// consecutive so that each mock device is distinct from the others.
     /// </summary>
     internal static readonly DeviceInformation MOCK_KEYBOARD_INFO = new(
-        baseId: 7799076, 
+        baseId: AppConstants.MOCK_BASE_ID, 
         vid: 1008, 
         pid: 4000, 
         category: ProductCategory.Keyboard, 
