@@ -263,11 +263,11 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
     /// </summary>
     public static int ParseSidetoneToIndex(byte sidetoneByte)
     {
-        if (sidetoneByte < 250)
+        if (sidetoneByte < SIDETONE_MIN)
         {
             return sidetoneByte + 6;
         }
-        return sidetoneByte - 250;
+        return sidetoneByte - SIDETONE_MIN;
     }
 
     /// <summary>
@@ -276,7 +276,7 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
     /// </summary>
     public static byte ParseIndexToSidetone(int index)
     {
-        return (byte)((250 + index) % 256);
+        return (byte)((SIDETONE_MIN + index) % 256);
     }
 
     // ReSharper disable once AsyncVoidMethod
