@@ -316,7 +316,7 @@ namespace BELDATIX.Platform.Services.Audio
             };
             // The argument order is muted first, then volume. The volume is truncated to a
             // percent, e.g. 0.999 gives 99.
-            OnEndpointVolumeChanged?.Invoke(audioEndpoint, muted, (int)(volume * 100), triggerBySystem);
+            OnEndpointVolumeChanged?.Invoke(audioEndpoint, muted, (int)(volume * ENDPOINT_VOLUME_MULTIPLIER), triggerBySystem);
         }
 
         /// <summary>
