@@ -21,8 +21,8 @@ public partial class SensitivityPanel : UserControl
 
         // The graph canvas axis spans 0 to 100, matching the allowed sensitivity range and the
         // axis mark labels.
-        PART_Canvas.Maximum = 100;
-        PART_Canvas.Minimum = 0;
+        PART_Canvas.Maximum = maxSensitivity;
+        PART_Canvas.Minimum = minSensitivity;
 
         // Starts on the first dropdown item, which the ShapeProperty mapping treats as Smooth,
         // matching the Shape default.

@@ -55,7 +55,7 @@ internal partial class CalibrationActuationPointViewModel : ObservableRecipient
     private double[] _sliderTicks = Enumerable.Range(0, 10).Select(i => 0.2 * (i + 1)).ToArray();
 
     [ObservableProperty]
-    private double _actuationPoint = 1.0;
+    private double _actuationPoint = DefaultActuationPoint;
 
     [ObservableProperty]
     private ObservableCollection<TestBenchItem> _testItems = [];
