@@ -195,7 +195,7 @@ public partial class VirtualDemoViewModel : ObservableRecipient
                 Resources.FeaturedProductsTitle,
                 featuredDevices,
                 newProductsHashSet,
-                (ProductCategory)255);
+                ProductCategory.Unknown);
             var categoriesProducts = groupedByCategory
                 .Select(category => VirtualItemsViewModel.Create(
                     GetCategoryDisplayName(category.Key).ToUpper(),

@@ -486,7 +486,7 @@ namespace BELDATIX.ViewModels.Keys
             else if (target is CommunicationHub.MouseKeyCode mouseKeyCode)
             {
                 // A mouse code not listed below leaves the key as KeyCode value 0.
-                var keyCode = (KeyCode)0;
+                var keyCode = KeyCode.None;
                 switch (mouseKeyCode)
                 {
                     case CommunicationHub.MouseKeyCode.LeftButton: keyCode = KeyCode.MouseLeft; break;
@@ -562,7 +562,7 @@ namespace BELDATIX.ViewModels.Keys
                 target = action.Key.Target;
                 if (target is CommunicationHub.MouseKeyCode mouseKeyCode)
                 {
-                    var keyCode = (KeyCode)0;
+                    var keyCode = KeyCode.None;
                     switch (mouseKeyCode)
                     {
                         case CommunicationHub.MouseKeyCode.LeftButton: keyCode = KeyCode.MouseLeft; break;
