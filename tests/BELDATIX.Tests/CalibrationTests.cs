@@ -52,9 +52,9 @@ public class CalibrationTests
 {
     private static async Task<(Window Window, DeviceContentViewModel Content, object Page)> Open(Products product, ConfigFeature feature)
     {
-        Assert.True(await TestEnvironment.Until(() => DorvoNor.Instance.GetAvailableDevices().Any(d => d.DeviceInfo.DeviceModel == product && d.ContentViewModel != null)),
+        Assert.True(await TestEnvironment.Until(() => DeviceCenter.Instance.GetAvailableDevices().Any(d => d.DeviceInfo.DeviceModel == product && d.ContentViewModel != null)),
             $"{product} not connected; logged:\n" + TestEnvironment.ErrorsLogged);
-        var content = DorvoNor.Instance.GetAvailableDevices().First(d => d.DeviceInfo.DeviceModel == product).ContentViewModel;
+        var content = DeviceCenter.Instance.GetAvailableDevices().First(d => d.DeviceInfo.DeviceModel == product).ContentViewModel;
         var window = new Window { Width = 1400, Height = 900, Content = new DeviceContentView { DataContext = content } };
         window.Show();
         content.CurrentTab = content.TabItems.Single(t => t.FeatureType == feature);
@@ -316,8 +316,8 @@ public class CalibrationTests
     [AvaloniaFact]
     public async Task GamepadPreset_WithoutCurvePointsOutsideCustomizeMode_StillSendsItsVibration()
     {
-        Assert.True(await TestEnvironment.Until(() => DorvoNor.Instance.GetAvailableDevices().Any(d => d.DeviceInfo.DeviceModel == Products.ClutchTalon)));
-        var baseId = DorvoNor.Instance.GetAvailableDevices().First(d => d.DeviceInfo.DeviceModel == Products.ClutchTalon).DeviceInfo.BaseId;
+        Assert.True(await TestEnvironment.Until(() => DeviceCenter.Instance.GetAvailableDevices().Any(d => d.DeviceInfo.DeviceModel == Products.ClutchTalon)));
+        var baseId = DeviceCenter.Instance.GetAvailableDevices().First(d => d.DeviceInfo.DeviceModel == Products.ClutchTalon).DeviceInfo.BaseId;
         var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
         var manager = new CalibrationHardwareManager(baseId);
         manager.GetPresetFromHardware();

@@ -28,8 +28,8 @@ public class DeviceManagerTests
     [AvaloniaFact]
     public async Task Rename_EndsOnEnter_AndIsStored()
     {
-        Assert.True(await TestEnvironment.Until(() => DorvoNor.Instance.GetAllDevices().Any(d => d.DeviceInfo.Category == ProductCategory.Mouse)));
-        var device = DorvoNor.Instance.GetAllDevices().First(d => d.DeviceInfo.Category == ProductCategory.Mouse).DeviceInfo;
+        Assert.True(await TestEnvironment.Until(() => DeviceCenter.Instance.GetAllDevices().Any(d => d.DeviceInfo.Category == ProductCategory.Mouse)));
+        var device = DeviceCenter.Instance.GetAllDevices().First(d => d.DeviceInfo.Category == ProductCategory.Mouse).DeviceInfo;
         var entry = new DeviceInformationViewModel { DeviceInformation = device };
         var window = new Window { Content = new DeviceInformationView { DataContext = entry } };
         try
@@ -56,9 +56,9 @@ public class DeviceManagerTests
     public async Task ForgetRemovesThePairedDevice_AfterAClearAllItPairsAgain_TheNotificationShows_AndOkClosesIt()
     {
         var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
-        Assert.True(await TestEnvironment.Until(() => hub.IsConnected && DorvoNor.Instance.GetAllDevices().Any(d => d.DeviceInfo.Category == ProductCategory.Dongle3in1)
-                                                      && DorvoNor.Instance.GetAllDevices().Any(d => d.DeviceInfo.IsThreeInOneChild)));
-        var receiver = DorvoNor.Instance.GetAllDevices().First(d => d.DeviceInfo.Category == ProductCategory.Dongle3in1).DeviceInfo;
+        Assert.True(await TestEnvironment.Until(() => hub.IsConnected && DeviceCenter.Instance.GetAllDevices().Any(d => d.DeviceInfo.Category == ProductCategory.Dongle3in1)
+                                                      && DeviceCenter.Instance.GetAllDevices().Any(d => d.DeviceInfo.IsThreeInOneChild)));
+        var receiver = DeviceCenter.Instance.GetAllDevices().First(d => d.DeviceInfo.Category == ProductCategory.Dongle3in1).DeviceInfo;
         var main = TestEnvironment.NewMainWindowViewModel();
         var window = new MainWindow { DataContext = main, Width = 1400, Height = 900 };
         var pairs = new InstantPairDeviceManagerViewModel { IsActive = true };

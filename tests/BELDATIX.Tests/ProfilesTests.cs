@@ -101,8 +101,8 @@ public class ProfilesTests
         var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
         var main = TestEnvironment.NewMainWindowViewModel();
         Assert.True(await TestEnvironment.Until(() => hub.IsConnected &&
-            DorvoNor.Instance.GetAllDevices().Any(d => d.DeviceInfo.SupportedFeatures.Contains(ConfigFeature.Lights))));
-        var lit = DorvoNor.Instance.GetAllDevices().First(d => d.DeviceInfo.SupportedFeatures.Contains(ConfigFeature.Lights)).DeviceInfo;
+            DeviceCenter.Instance.GetAllDevices().Any(d => d.DeviceInfo.SupportedFeatures.Contains(ConfigFeature.Lights))));
+        var lit = DeviceCenter.Instance.GetAllDevices().First(d => d.DeviceInfo.SupportedFeatures.Contains(ConfigFeature.Lights)).DeviceInfo;
         // The device's storage in the current profile, as the device page reads it.
         LightStorageData Lights() => StorageCenter.Instance.GetDeviceStorage(lit)!.AllStorages.OfType<LightStorageData>().First();
         byte? HubBrightness() => hub.GetLightingEffectControlLEDBrightnessInformationResponse(lit.BaseId, 0)?.Brightness;

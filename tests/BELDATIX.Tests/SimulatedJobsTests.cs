@@ -20,18 +20,18 @@ public class SimulatedJobsTests
     [AvaloniaFact]
     public async Task TheInstantPairReceiver_IsKept_AndShowsTheDevicePairedUnderIt()
     {
-        Assert.True(await TestEnvironment.Until(() => DorvoNor.Instance.GetAllDevices().Any(d => d.DeviceInfo.DeviceModel == Products.Emblems)),
+        Assert.True(await TestEnvironment.Until(() => DeviceCenter.Instance.GetAllDevices().Any(d => d.DeviceInfo.DeviceModel == Products.Emblems)),
             "the receiver was dropped");
 
-        Assert.Contains(DorvoNor.Instance.GetAllDevices(), d => Common.Device.InstantPairHelper.EmblemsReceiverSupportsFullFeatureSet(d.DeviceInfo));
-        Assert.True(await TestEnvironment.Until(() => DorvoNor.Instance.GetAvailableDevices()
+        Assert.Contains(DeviceCenter.Instance.GetAllDevices(), d => Common.Device.InstantPairHelper.EmblemsReceiverSupportsFullFeatureSet(d.DeviceInfo));
+        Assert.True(await TestEnvironment.Until(() => DeviceCenter.Instance.GetAvailableDevices()
             .Any(d => d.DeviceInfo.IsThreeInOneChild && Common.Device.InstantPairHelper.EmblemsDeviceSupportsFullFeatureSet(d.DeviceInfo))));
     }
 
     [AvaloniaFact]
     public async Task DeviceManager_ListsTheWirelessHeadsetByItsDongle_AndTheHomePageTheHeadset()
     {
-        Assert.True(await TestEnvironment.Until(() => DorvoNor.Instance.GetAllDevices().Count(d => d.DeviceInfo.DeviceModel == Products.CloudFlight2PCPS) == 2));
+        Assert.True(await TestEnvironment.Until(() => DeviceCenter.Instance.GetAllDevices().Count(d => d.DeviceInfo.DeviceModel == Products.CloudFlight2PCPS) == 2));
         var manager = new DeviceManagerViewModel { IsActive = true };
         try
         {
@@ -39,7 +39,7 @@ public class SimulatedJobsTests
             Assert.True(entry.DeviceInformation!.IsDongle);
             Assert.Equal(["Dongle Firmware", "Headset Firmware"], entry.Components.Select(c => c.Component));
             Assert.All(entry.Components, c => Assert.Equal("0.1.0.0", c.Version));
-            Assert.False(Assert.Single(DorvoNor.Instance.GetAvailableDevices(), d => d.DeviceInfo.DeviceModel == Products.CloudFlight2PCPS).DeviceInfo.IsDongle);
+            Assert.False(Assert.Single(DeviceCenter.Instance.GetAvailableDevices(), d => d.DeviceInfo.DeviceModel == Products.CloudFlight2PCPS).DeviceInfo.IsDongle);
         }
         finally
         {
@@ -51,7 +51,7 @@ public class SimulatedJobsTests
     public async Task DeviceManager_OffersTheUpdate_AndFollowsItsProgressToTheEnd()
     {
         Assert.True(await TestEnvironment.Until(() => AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>().IsConnected));
-        Assert.True(await TestEnvironment.Until(() => DorvoNor.Instance.GetAllDevices().Any(d => d.DeviceInfo.DeviceModel == Products.PulsefireHaste2S)));
+        Assert.True(await TestEnvironment.Until(() => DeviceCenter.Instance.GetAllDevices().Any(d => d.DeviceInfo.DeviceModel == Products.PulsefireHaste2S)));
         var manager = new DeviceManagerViewModel { IsActive = true };
         try
         {

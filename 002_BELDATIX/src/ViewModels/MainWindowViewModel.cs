@@ -78,7 +78,7 @@ namespace BELDATIX.ViewModels
 
             LocalizationManager.LanguageChanged += () =>
             {
-                DorvoNor.Instance.ReloadDevices();
+                DeviceCenter.Instance.ReloadDevices();
             };
         }
 
@@ -92,14 +92,14 @@ namespace BELDATIX.ViewModels
                 if (Dispatcher.UIThread.CheckAccess())
                 {
                     CurrentProfile = newProfile;
-                    DorvoNor.Instance.ReloadDevices();
+                    DeviceCenter.Instance.ReloadDevices();
                 }
                 else
                 {
                     Dispatcher.UIThread.Invoke(() =>
                     {
                         CurrentProfile = newProfile;
-                        DorvoNor.Instance.ReloadDevices();
+                        DeviceCenter.Instance.ReloadDevices();
                     });
                 }
             }

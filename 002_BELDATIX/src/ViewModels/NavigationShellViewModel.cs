@@ -524,7 +524,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
         // Devices already present when the shell activates are added here; later ones come through
         // DeviceAddedMessage. Standard products go to the device list, other products only to the
         // instant pair list and only when they support the full feature set.
-        var availableDevices = DorvoNor.Instance.GetAvailableDevices();
+        var availableDevices = DeviceCenter.Instance.GetAvailableDevices();
 
         foreach (var device in availableDevices)
         {
@@ -594,7 +594,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
             {
                 Log.Debug($"Received FirstConnectionViaUniAA");
 
-                var device = DorvoNor.Instance.GetAllDevices().FirstOrDefault(d => d.DeviceInfo.IsThreeInOneChild && d.DeviceInfo.DeviceModel == TIOConnectionStatus.Product);
+                var device = DeviceCenter.Instance.GetAllDevices().FirstOrDefault(d => d.DeviceInfo.IsThreeInOneChild && d.DeviceInfo.DeviceModel == TIOConnectionStatus.Product);
                 if (device is null)
                 {
                     return;
@@ -722,7 +722,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
             return;
         }
 
-        var allDevices = DorvoNor.Instance.GetAvailableDevices().ToDictionary(d => d.DeviceInfo.BaseId);
+        var allDevices = DeviceCenter.Instance.GetAvailableDevices().ToDictionary(d => d.DeviceInfo.BaseId);
 
         // 找到第一个比当前设备 Category 大的设备
         var indexToInsert = NavigationDevices
@@ -757,7 +757,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
             return;
         }
 
-        var allDevices = DorvoNor.Instance.GetAvailableDevices().ToDictionary(d => d.DeviceInfo.BaseId);
+        var allDevices = DeviceCenter.Instance.GetAvailableDevices().ToDictionary(d => d.DeviceInfo.BaseId);
 
         // 找到第一个比当前设备 Category 大的设备
         var indexToInsert = InstantPairDevices

@@ -87,7 +87,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
     /// </summary>
     private async Task TrySwitchToSoleAudioDeviceAsync()
     {
-        var soleAudioDevices = DorvoNor.Instance.GetAvailableDevices()
+        var soleAudioDevices = DeviceCenter.Instance.GetAvailableDevices()
             .Where(d => d.DeviceInfo.SupportedFeatures.Contains(BELDATIX.Common.Device.Enums.ConfigFeature.Audios))
             .ToList();
 

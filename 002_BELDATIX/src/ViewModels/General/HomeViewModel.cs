@@ -128,7 +128,7 @@ public partial class HomeViewModel : ObservableRecipient
 		// Dongles are never shown as cards. Only standard products, or Emblems devices with the
 		// full feature set, are listed, ordered by category so that later inserts can keep that
 		// order.
-		var availableDevices = DorvoNor.Instance.GetAvailableDevices()
+		var availableDevices = DeviceCenter.Instance.GetAvailableDevices()
 			.Where(c => c.DeviceInfo.Category != ProductCategory.Dongle3in1)
 			.Where(d => InstantPairHelper.IsStandardProduct(d.DeviceInfo) || InstantPairHelper.EmblemsDeviceSupportsFullFeatureSet(d.DeviceInfo))
 			.OrderBy(x => x.DeviceInfo.Category);
@@ -279,7 +279,7 @@ public partial class HomeViewModel : ObservableRecipient
 			for (int i = 0; i < Devices.Count; i++)
 			{
 				HomeCardItem existingCard = Devices[i];
-				NordeDor d = DorvoNor.Instance.GetAvailableDevices().FirstOrDefault(d => d.DeviceInfo.BaseId == existingCard.BaseId);
+				NordeDor d = DeviceCenter.Instance.GetAvailableDevices().FirstOrDefault(d => d.DeviceInfo.BaseId == existingCard.BaseId);
 				if (d != null && d.DeviceInfo.Category > targetCategory)
 				{
 					insertIndex = i;

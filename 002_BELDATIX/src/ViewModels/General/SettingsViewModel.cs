@@ -85,7 +85,7 @@ namespace BELDATIX.ViewModels.General
             DeviceManagerItems = [new ListItemInfo(){Name = Resources.Devices}];
             // InstantPair is listed only when some available device's receiver supports the full
             // feature set; LanguageChanged assumes it is then at index 1 after Devices.
-            if (DorvoNor.Instance.GetAvailableDevices().FirstOrDefault(d => InstantPairHelper.EmblemsReceiverSupportsFullFeatureSet(d.DeviceInfo)) != null)
+            if (DeviceCenter.Instance.GetAvailableDevices().FirstOrDefault(d => InstantPairHelper.EmblemsReceiverSupportsFullFeatureSet(d.DeviceInfo)) != null)
             {
                 DeviceManagerItems.Add(new ListItemInfo(){Name = Resources.InstantPair});
             }
@@ -122,7 +122,7 @@ namespace BELDATIX.ViewModels.General
                 // page stays active.
                 if (DeviceManagerItems?.FirstOrDefault(d => d.Name == Resources.InstantPair) == null)
                 {
-                    if (DorvoNor.Instance.GetAvailableDevices().FirstOrDefault(d => InstantPairHelper.EmblemsReceiverSupportsFullFeatureSet(d.DeviceInfo)) != null)
+                    if (DeviceCenter.Instance.GetAvailableDevices().FirstOrDefault(d => InstantPairHelper.EmblemsReceiverSupportsFullFeatureSet(d.DeviceInfo)) != null)
                     {
                         DeviceManagerItems?.Add(new ListItemInfo(){Name = Resources.InstantPair});
                     }

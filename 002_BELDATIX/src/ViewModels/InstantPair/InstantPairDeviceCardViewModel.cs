@@ -179,7 +179,7 @@ namespace BELDATIX.ViewModels.InstantPair
         {
             // Both the device and the hub must be present. If either is missing, the error is
             // logged and no command is sent.
-            var currentDevice = DorvoNor.Instance.GetAllDevices().FirstOrDefault(d => d.DeviceInfo.BaseId == BaseId);
+            var currentDevice = DeviceCenter.Instance.GetAllDevices().FirstOrDefault(d => d.DeviceInfo.BaseId == BaseId);
             if (currentDevice == null)
             {
                 Log.Error("Cannot find current device in ForgetDevice");
@@ -187,7 +187,7 @@ namespace BELDATIX.ViewModels.InstantPair
             }
 
             // Unpairing goes through the instant-pair hub's BaseId, not the card's own device.
-            var instantPairHub = DorvoNor.Instance.GetAllDevices().FirstOrDefault(x => x.DeviceInfo.Category == ProductCategory.Dongle3in1);
+            var instantPairHub = DeviceCenter.Instance.GetAllDevices().FirstOrDefault(x => x.DeviceInfo.Category == ProductCategory.Dongle3in1);
             if (instantPairHub == null)
             {
                 Log.Error("Cannot find instant pair device in ForgetDevice");

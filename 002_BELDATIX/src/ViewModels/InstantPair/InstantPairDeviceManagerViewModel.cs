@@ -164,7 +164,7 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
         // The receiver is looked up whatever the dialog answer, but it is used only after
         // confirmation. If no receiver is found, the error is logged and nothing is sent.
         var dialogResult = await DialogType.ClearAllInstantPairDevice.ShowDialog<Controls.Dialogs.DialogResults>();
-        var device = DorvoNor.Instance.GetAllDevices().FirstOrDefault(x => x.DeviceInfo.Category == ProductCategory.Dongle3in1);
+        var device = DeviceCenter.Instance.GetAllDevices().FirstOrDefault(x => x.DeviceInfo.Category == ProductCategory.Dongle3in1);
         if (dialogResult is { IsConfirmed: true })
         {
             if (device == null)
@@ -351,7 +351,7 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
         // activation.
         Cards.Clear();
         EmptyCards.Clear();
-        var devices = DorvoNor.Instance.GetAllDevices();
+        var devices = DeviceCenter.Instance.GetAllDevices();
 
         // The subtitle is hidden on every pass and set nowhere else in this class.
         IsNoDevicePairedSubTitleVisible = false;

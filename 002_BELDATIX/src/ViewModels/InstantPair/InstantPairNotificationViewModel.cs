@@ -86,14 +86,14 @@ public partial class InstantPairNotificationViewModel : ObservableRecipient
     [RelayCommand]
     private void Undo()
     {
-	    var currentDevice = DorvoNor.Instance.GetAllDevices().FirstOrDefault(d => d.DeviceInfo.BaseId == BaseId);
+	    var currentDevice = DeviceCenter.Instance.GetAllDevices().FirstOrDefault(d => d.DeviceInfo.BaseId == BaseId);
 	    if (currentDevice == null)
 	    {
 		    Log.Error("Cannot find current device in ForgetDevice");
 		    return;
 	    }
 
-		var instantPariDevice = DorvoNor.Instance.GetAllDevices()
+		var instantPariDevice = DeviceCenter.Instance.GetAllDevices()
 			.FirstOrDefault(x => x.DeviceInfo.Category == ProductCategory.Dongle3in1);
 		if (instantPariDevice == null)
 		{

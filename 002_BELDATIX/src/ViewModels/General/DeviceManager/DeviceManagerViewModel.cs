@@ -188,7 +188,7 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
         lock (DeviceViewModels)
         {
             DeviceViewModels.Clear();
-            var deviceGroups = DorvoNor.Instance.GetAllDevices().GroupBy(d => d.DeviceInfo.DeviceModel);
+            var deviceGroups = DeviceCenter.Instance.GetAllDevices().GroupBy(d => d.DeviceInfo.DeviceModel);
             foreach (var modelGroup in deviceGroups)
             {
                 if (IsWirelessHeadsetProduct(modelGroup.Key))

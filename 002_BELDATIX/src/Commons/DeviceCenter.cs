@@ -20,11 +20,11 @@ using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Commons
 {
-    internal class DorvoNor
+    internal class DeviceCenter
     {
-        private static readonly Lazy<DorvoNor> _instance = new Lazy<DorvoNor>(() => new DorvoNor());
+        private static readonly Lazy<DeviceCenter> _instance = new Lazy<DeviceCenter>(() => new DeviceCenter());
 
-        public static DorvoNor Instance => _instance.Value;
+        public static DeviceCenter Instance => _instance.Value;
 
         private readonly CommunicationHubManager _communicationHubManager;
         private readonly List<NordeDor> _allDevices = new List<NordeDor>();
@@ -35,7 +35,7 @@ namespace BELDATIX.Commons
         /// </summary>
         private bool _isInitializing = true;
 
-        private DorvoNor()
+        private DeviceCenter()
         {
             if (Design.IsDesignMode)
             {
