@@ -46,7 +46,7 @@ public class LightingTests
     {
         // A keyboard whose lights offer Solid and Wave, as the virtual demo opens it.
         Assert.True(await TestEnvironment.Until(() => Lights.IsConnected));
-        var device = new NordeDor(new DeviceInformation(0x5EE15, 0, 0, ProductCategory.Keyboard, Products.Origins2_65,
+        var device = new Device(new DeviceInformation(0x5EE15, 0, 0, ProductCategory.Keyboard, Products.Origins2_65,
             CountryCode.KEY_104_US, SKUColor.BlackBlack, [ConfigFeature.Lights], isVirtualDevice: true));
         var window = new Window { Width = 1200, Height = 900, Content = device.ContentViewModel };
         window.Show();

@@ -27,7 +27,7 @@ namespace BELDATIX.Commons
         public static DeviceCenter Instance => _instance.Value;
 
         private readonly CommunicationHubManager _communicationHubManager;
-        private readonly List<NordeDor> _allDevices = new List<NordeDor>();
+        private readonly List<Device> _allDevices = new List<Device>();
 
         /// <summary>
         /// Stays true until the constructor finishes, which suppresses every added and removed
@@ -267,7 +267,7 @@ namespace BELDATIX.Commons
                     return;
                 }
 
-                NordeDor nordeDor = new NordeDor(targerDeviceInfo);
+                Device nordeDor = new Device(targerDeviceInfo);
                 _allDevices.Add(nordeDor);
 
                 bool isAvailableForDisplay = IsAvailableForDisplay(nordeDor);
@@ -319,7 +319,7 @@ namespace BELDATIX.Commons
         {
             lock (_allDevices)
             {
-                NordeDor removeTarget = _allDevices.FirstOrDefault(x => x.DeviceInfo.BaseId == targetBaseId);
+                Device removeTarget = _allDevices.FirstOrDefault(x => x.DeviceInfo.BaseId == targetBaseId);
                 if (removeTarget is not null)
                 {
                     // The device is disposed before it leaves the list and before listeners get
@@ -357,7 +357,7 @@ namespace BELDATIX.Commons
             }
         }
 
-        private void UpdateWirelessInformation(NordeDor device, bool rfDongleConnected)
+        private void UpdateWirelessInformation(Device device, bool rfDongleConnected)
         {
             if (!device.DeviceInfo.IsWirelessProduct)
             {
@@ -402,18 +402,18 @@ namespace BELDATIX.Commons
             }
         }
 
-        public List<NordeDor> GetAllDevices()
+        public List<Device> GetAllDevices()
         {
             // Returns the live list without locking or copying; callers should not enumerate it
             // while devices are being added or removed.
             return _allDevices;
         }
 
-        public List<NordeDor> GetAvailableDevices()
+        public List<Device> GetAvailableDevices()
         {
             lock (_allDevices)
             {
-                var availableDevices = new List<NordeDor>();
+                var availableDevices = new List<Device>();
 
                 // Groups by model, then by DeviceId inside each model, so one entry is shown per
                 // physical product.
@@ -426,7 +426,7 @@ namespace BELDATIX.Commons
                 {
                     int count = deviceGroup.Count();
 
-                    NordeDor selectedDevice = null;
+                    Device selectedDevice = null;
                     if (count > 0)
                     {
                         if (count == 1)
@@ -452,7 +452,7 @@ namespace BELDATIX.Commons
             }
         }
 
-        private bool IsAvailableForDisplay(NordeDor device)
+        private bool IsAvailableForDisplay(Device device)
         {
             // Every non-dock device is shown; a dock is shown only when it is a wireless dongle or
             // a wired product. A wireless dock that is not a dongle is always hidden.

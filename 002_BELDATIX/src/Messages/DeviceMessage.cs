@@ -6,4 +6,4 @@ namespace BELDATIX.Messages;
 /// <summary>
 /// Message class for sending altogether existing devices.
 /// </summary>
-internal class DeviceMessage : RequestMessage<NordeDor>;
+internal class DeviceMessage : RequestMessage<Device>;

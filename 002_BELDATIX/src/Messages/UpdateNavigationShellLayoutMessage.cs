@@ -10,5 +10,5 @@ public class UpdateNavigationShellLayoutMessage
     /// <summary>
     /// Required, so the layout update always names a device.
     /// </summary>
-    public required NordeDor Device { get; set; }
+    public required Device Device { get; set; }
 }

@@ -614,7 +614,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
     /// <summary>
     /// Devices not available for display are ignored entirely, including their sound entries.
     /// </summary>
-    private void Notify_DeviceAdded(NordeDor targetDevice, bool IsAvailableForDisplay)
+    private void Notify_DeviceAdded(Device targetDevice, bool IsAvailableForDisplay)
     {
         if (!IsAvailableForDisplay)
         {
@@ -652,7 +652,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
     /// drops its sound entries. The sound lists are copied with ToList before removing so the
     /// collection is not changed while being enumerated.
     /// </summary>
-    private void Notify_DeviceRemoved(NordeDor targetDevice)
+    private void Notify_DeviceRemoved(Device targetDevice)
     {
         CommonUtils.RunOnUIThread(() =>
         {
@@ -710,7 +710,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
     /// device with a higher category, or at the end. Duplicates by BaseId and devices without a
     /// navigation item are skipped.
     /// </summary>
-    private void InsertNavigationItemByCategory(NordeDor device)
+    private void InsertNavigationItemByCategory(Device device)
     {
         if (device.Navigation is null)
         {
@@ -745,7 +745,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
     /// <summary>
     /// Same category ordering as InsertNavigationItemByCategory, applied to the instant pair list.
     /// </summary>
-    private void InsertNavigationItemByCategoryForInstantPair(NordeDor device)
+    private void InsertNavigationItemByCategoryForInstantPair(Device device)
     {
         if (device.Navigation is null)
         {
@@ -782,7 +782,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
     /// Mic-only devices get only an input entry; other audio devices get both an output and an
     /// input entry.
     /// </summary>
-    private void InsertSoundDevicesItem(NordeDor device)
+    private void InsertSoundDevicesItem(Device device)
     {
         if (OutputSoundDevices.OfType<SoundDeviceItem>().Any(item => item.BaseId == device.DeviceInfo.BaseId) ||
             InputSoundDevices.OfType<SoundDeviceItem>().Any(item => item.BaseId == device.DeviceInfo.BaseId))
@@ -1071,7 +1071,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
     #endregion
     #region common display
 
-    private void InitVirtualStatusAndHeader(NordeDor device)
+    private void InitVirtualStatusAndHeader(Device device)
     {
         var deviceInfo = device.DeviceInfo;
         var productSKUs = deviceInfo.DeviceModel.GetGeneralConfiguration().SupportedSKUs();
@@ -1091,7 +1091,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
         HeaderViewModel = productName;
     }
 
-    private void UpdateAllPreviewImages(NordeDor device, SKUColor color)
+    private void UpdateAllPreviewImages(Device device, SKUColor color)
     {
         var contentView = device.ContentViewModel;
         if (contentView is null)

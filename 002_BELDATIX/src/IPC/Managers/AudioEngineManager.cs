@@ -115,7 +115,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
     /// Async void because it is invoked from a messenger callback. Every exception must be caught
     /// here, since nothing awaits this method.
     /// </summary>
-    private async void DorvoNorDeviceAdded(NordeDor device, bool isAvailableForDisplay)
+    private async void DorvoNorDeviceAdded(Device device, bool isAvailableForDisplay)
     {
         try
         {
@@ -137,7 +137,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
     /// Async void, called from a messenger callback. It takes the client lock so it cannot
     /// interleave with the setters or the connect loop that also hold it.
     /// </summary>
-    private async void DorvoNorDeviceRemoved(NordeDor device)
+    private async void DorvoNorDeviceRemoved(Device device)
     {
         // reset condition when disconnected.
         await _clientLock.WaitAsync();

@@ -8,4 +8,4 @@ namespace BELDATIX.Messages.General;
 /// Message indicating device add has completed.
 /// Value object is new device, indicator for going to home.
 /// </summary>
-internal class DeviceAddedMessage(ValueTuple<NordeDor, bool> value) : ValueChangedMessage<(NordeDor Device, bool goToHome)>(value);
+internal class DeviceAddedMessage(ValueTuple<Device, bool> value) : ValueChangedMessage<(Device Device, bool goToHome)>(value);

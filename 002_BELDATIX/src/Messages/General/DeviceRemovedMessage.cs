@@ -8,4 +8,4 @@ namespace BELDATIX.Messages.General;
 /// Message indicating device has removed.
 /// Value object is removed device.
 /// </summary>
-internal class DeviceRemovedMessage(NordeDor value) : ValueChangedMessage<NordeDor>(value);
+internal class DeviceRemovedMessage(Device value) : ValueChangedMessage<Device>(value);

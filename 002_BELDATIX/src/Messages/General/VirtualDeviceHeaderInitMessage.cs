@@ -11,5 +11,5 @@ internal class VirtualDeviceHeaderInitMessage
     /// <summary>
     /// Required, so the header is always reset for a named device.
     /// </summary>
-    public required NordeDor Device;
+    public required Device Device;
 }

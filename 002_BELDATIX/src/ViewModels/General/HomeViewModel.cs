@@ -243,7 +243,7 @@ public partial class HomeViewModel : ObservableRecipient
 		}
 	}
 
-	private void DeviceAdded(NordeDor targetDevice, bool IsAvailableForDisplay)
+	private void DeviceAdded(Device targetDevice, bool IsAvailableForDisplay)
 	{
 		// Devices not flagged for display are ignored before any UI work is posted.
 		if (!IsAvailableForDisplay)
@@ -279,7 +279,7 @@ public partial class HomeViewModel : ObservableRecipient
 			for (int i = 0; i < Devices.Count; i++)
 			{
 				HomeCardItem existingCard = Devices[i];
-				NordeDor d = DeviceCenter.Instance.GetAvailableDevices().FirstOrDefault(d => d.DeviceInfo.BaseId == existingCard.BaseId);
+				Device d = DeviceCenter.Instance.GetAvailableDevices().FirstOrDefault(d => d.DeviceInfo.BaseId == existingCard.BaseId);
 				if (d != null && d.DeviceInfo.Category > targetCategory)
 				{
 					insertIndex = i;
@@ -292,7 +292,7 @@ public partial class HomeViewModel : ObservableRecipient
 		});
 	}
 
-	private void DeviceRemoved(NordeDor targetDevice)
+	private void DeviceRemoved(Device targetDevice)
 	{
 		Dispatcher.UIThread.Post(() =>
 		{
@@ -305,7 +305,7 @@ public partial class HomeViewModel : ObservableRecipient
 		});
 	}
 
-	private HomeCardItem CreateHomeCardForDevice(NordeDor device)
+	private HomeCardItem CreateHomeCardForDevice(Device device)
 	{
 		var deviceStorageData = StorageCenter.Instance.GetDeviceStorage(device.DeviceInfo);
 		ulong baseId = device.DeviceInfo.BaseId;

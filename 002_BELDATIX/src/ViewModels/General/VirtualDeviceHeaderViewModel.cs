@@ -14,7 +14,7 @@ namespace BELDATIX.ViewModels.General
     public partial class VirtualDeviceHeaderViewModel : ObservableRecipient
     {
         [ObservableProperty]
-        private NordeDor _currentDevice;
+        private Device _currentDevice;
 
         [ObservableProperty]
         private CommunicationHub.Products _product;
@@ -84,7 +84,7 @@ namespace BELDATIX.ViewModels.General
             WeakReferenceMessenger.Default.Send(new VirtualDeviceSkuChangedMessage(CurrentDevice, newValue.SKU));
         }
 
-        public static VirtualDeviceHeaderViewModel Create(NordeDor device,
+        public static VirtualDeviceHeaderViewModel Create(Device device,
                                                           CommunicationHub.Products product,
                                                           ReadOnlyCollection<CommunicationHub.SKUColor> skuColors,
                                                           int defaultIndex)

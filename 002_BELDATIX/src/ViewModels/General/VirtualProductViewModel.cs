@@ -17,7 +17,7 @@ namespace BELDATIX.ViewModels.General
         private DeviceInformation _deviceInfo;
 
         [ObservableProperty]
-        private NordeDor _virtualDevice;
+        private Device _virtualDevice;
 
         [ObservableProperty]
         private object _contentViewModel;
@@ -50,7 +50,7 @@ namespace BELDATIX.ViewModels.General
                 await Task.Delay(500);
                 // An activation in the meantime may have built the device already: it is taken then.
                 var device = await Dispatcher.UIThread.InvokeAsync(() => WeakReferenceMessenger.Default.Send(new DeviceMessage(), info.BaseId) is { HasReceivedResponse: true } existing
-                    ? existing.Response : new NordeDor(info), DispatcherPriority.Background);
+                    ? existing.Response : new Device(info), DispatcherPriority.Background);
                 ApplyDevice(device);
             }
             catch (Exception)
@@ -58,7 +58,7 @@ namespace BELDATIX.ViewModels.General
             }
         }
 
-        private void ApplyDevice(NordeDor device)
+        private void ApplyDevice(Device device)
         {
             VirtualDevice = device;
             // The header is told about the device before ContentViewModel is set.

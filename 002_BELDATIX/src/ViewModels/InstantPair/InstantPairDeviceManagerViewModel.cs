@@ -199,7 +199,7 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
         }
     }
 
-    private void DeviceAdded(NordeDor device, bool IsAvailableForDisplay)
+    private void DeviceAdded(Device device, bool IsAvailableForDisplay)
     {
         // Only devices paired through the receiver get a card; other devices are ignored.
         if (device.DeviceInfo.IsThreeInOneChild)
@@ -208,7 +208,7 @@ public partial class InstantPairDeviceManagerViewModel : ObservableRecipient
         }
     }
 
-    private void DeviceRemoved(NordeDor device)
+    private void DeviceRemoved(Device device)
     {
         if (device.DeviceInfo.IsThreeInOneChild)
         {

@@ -122,7 +122,7 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
             }
         }
     }
-    private void DeviceRemoved(NordeDor device)
+    private void DeviceRemoved(Device device)
     {
         var existingList = _communicationHubManager.GetFirmwareUpdateSummary();
         if (existingList != null) 
@@ -142,7 +142,7 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
             InitDeviceInformation();
         });
     }
-    private void DeviceAdded(NordeDor device, bool IsAvailableForDisplay)
+    private void DeviceAdded(Device device, bool IsAvailableForDisplay)
     {
         var existingList = _communicationHubManager.GetFirmwareUpdateSummary();
         if (existingList != null)
@@ -327,7 +327,7 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
                 return false;
         }
     }
-    private void HandleStandardDevice(IGrouping<Products, NordeDor> modelGroup)
+    private void HandleStandardDevice(IGrouping<Products, Device> modelGroup)
     {
         foreach (var idGroup in modelGroup.GroupBy(x => x.DeviceInfo.DeviceId))
         {
@@ -349,10 +349,10 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
             }
         }
     }
-    private void HandleWirelessHeadsetDevice(IGrouping<Products, NordeDor> modelGroup)
+    private void HandleWirelessHeadsetDevice(IGrouping<Products, Device> modelGroup)
     {
-        var dongles = new List<NordeDor>();
-        var mainUnits = new List<NordeDor>();
+        var dongles = new List<Device>();
+        var mainUnits = new List<Device>();
         // Separate dongles from main units
         foreach (var device in modelGroup)
         {

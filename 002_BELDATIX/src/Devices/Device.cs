@@ -30,14 +30,14 @@ namespace BELDATIX.Devices {
 	/// Owns one device's navigation tree, content view model and light-engine lifetime; Dispose
 	/// unregisters every message handler and stops the engine.
 	/// </summary>
-	public class NordeDor : IDisposable {
+	public class Device : IDisposable {
 		private readonly LightEngineManager _lightEngineManager;
 
 		public DeviceInformation DeviceInfo { get; }
 		public DeviceNavigationItem Navigation { get; private set; }
 		public DeviceContentViewModel ContentViewModel { get; private set; }
 
-		public NordeDor(DeviceInformation deviceInfo) {
+		public Device(DeviceInformation deviceInfo) {
 			_lightEngineManager = AppLocator.Current.GetRequiredService<IServiceManager, LightEngineManager>();
 			DeviceInfo = deviceInfo;
 			var deviceStorage = StorageCenter.Instance.GetDeviceStorage(deviceInfo);
@@ -74,13 +74,13 @@ namespace BELDATIX.Devices {
 				var (manager, isConnected) = m.Value;
 				
 				if (manager is LightEngineManager && isConnected) {
-					Log.Information("Service: Light Engine restart detected. Restarting NordeDor.");
+					Log.Information("Service: Light Engine restart detected. Restarting device.");
 					InternalRestart(settingStorage?.IsHardwareMode ?? false);
 				} else if (manager is CommunicationHubManager && isConnected) {
-					Log.Information("Service: Communication Hub restart detected. Restarting NordeDor.");
+					Log.Information("Service: Communication Hub restart detected. Restarting device.");
 					InternalRestart(settingStorage?.IsHardwareMode ?? false);
 				} else if (manager is AudioEngineManager && isConnected) {
-					Log.Information("Service: Audio Engine restart detected. Restarting NordeDor.");
+					Log.Information("Service: Audio Engine restart detected. Restarting device.");
 					InternalRestart(settingStorage?.IsHardwareMode ?? false);
 				}
 			});
