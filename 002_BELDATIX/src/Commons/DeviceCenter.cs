@@ -267,10 +267,10 @@ namespace BELDATIX.Commons
                     return;
                 }
 
-                Device nordeDor = new Device(targerDeviceInfo);
-                _allDevices.Add(nordeDor);
+                Device device = new Device(targerDeviceInfo);
+                _allDevices.Add(device);
 
-                bool isAvailableForDisplay = IsAvailableForDisplay(nordeDor);
+                bool isAvailableForDisplay = IsAvailableForDisplay(device);
 
                 if (isAvailableForDisplay)
                 {
@@ -298,10 +298,10 @@ namespace BELDATIX.Commons
                             // Any other duplicate is kept in the list but not announced, except a
                             // wireless dongle dock, which is still announced as added; the early
                             // return skips the general announcement below.
-                            if (nordeDor.DeviceInfo.Category == CommunicationHub.ProductCategory.Dock && nordeDor.DeviceInfo.IsWirelessProduct &&
-                                nordeDor.DeviceInfo.IsDongle && !_isInitializing)
+                            if (device.DeviceInfo.Category == CommunicationHub.ProductCategory.Dock && device.DeviceInfo.IsWirelessProduct &&
+                                device.DeviceInfo.IsDongle && !_isInitializing)
                             {
-                                WeakReferenceMessenger.Default.Send(new DeviceAddedMessage((nordeDor, isAvailableForDisplay)));
+                                WeakReferenceMessenger.Default.Send(new DeviceAddedMessage((device, isAvailableForDisplay)));
                             }
                             return;
                         }
@@ -310,7 +310,7 @@ namespace BELDATIX.Commons
 
                 if (!_isInitializing)
                 {
-                    WeakReferenceMessenger.Default.Send(new DeviceAddedMessage((nordeDor, isAvailableForDisplay)));
+                    WeakReferenceMessenger.Default.Send(new DeviceAddedMessage((device, isAvailableForDisplay)));
                 }
             }
         }
