@@ -115,7 +115,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
     /// Async void because it is invoked from a messenger callback. Every exception must be caught
     /// here, since nothing awaits this method.
     /// </summary>
-    private async void DorvoNorDeviceAdded(Device device, bool isAvailableForDisplay)
+    private async void OnDeviceAdded(Device device, bool isAvailableForDisplay)
     {
         try
         {
@@ -137,7 +137,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
     /// Async void, called from a messenger callback. It takes the client lock so it cannot
     /// interleave with the setters or the connect loop that also hold it.
     /// </summary>
-    private async void DorvoNorDeviceRemoved(Device device)
+    private async void OnDeviceRemoved(Device device)
     {
         // reset condition when disconnected.
         await _clientLock.WaitAsync();
@@ -322,12 +322,12 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
         // StopAsync. This keeps them from firing while the manager is stopped.
         WeakReferenceMessenger.Default.Register<DeviceRemovedMessage>(this, (r, m) =>
         {
-            DorvoNorDeviceRemoved(m.Value);
+            OnDeviceRemoved(m.Value);
         });
 
         WeakReferenceMessenger.Default.Register<DeviceAddedMessage>(this, (r, m) =>
         {
-            DorvoNorDeviceAdded(m.Value.Item1, m.Value.Item2);
+            OnDeviceAdded(m.Value.Item1, m.Value.Item2);
         });
 
         // fire-and-forget
