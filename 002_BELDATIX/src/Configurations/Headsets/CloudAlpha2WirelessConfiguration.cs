@@ -127,7 +127,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
     CommunicationHub.CountryCode countryCode)
   {
     // One fill rate is shared by every segment, so changing it here rescales all of them together.
-    double num = 3.0;
+    double fillColorSizeRate = 3.0;
     return new ObservableCollection<LightElement>()
     {
       new LightElement()
@@ -138,7 +138,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
         // removing a segment means recomputing every angle and position.
         StartPosition = new Point(641.0, 1075.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed1, new Point(0.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 171.43
@@ -147,7 +147,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(527.0, 1043.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed2, new Point(1.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 154.29
@@ -156,7 +156,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(428.0, 973.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed3, new Point(2.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 137.14
@@ -165,7 +165,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(339.0, 869.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed4, new Point(3.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 120.0
@@ -174,7 +174,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(290.0, 747.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed5, new Point(4.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 102.86
@@ -183,7 +183,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(282.0, 619.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed6, new Point(5.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 85.71
@@ -192,7 +192,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(315.0, 499.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed7, new Point(6.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 68.57
@@ -201,7 +201,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(382.0, 395.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed8, new Point(7.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 51.43
@@ -210,7 +210,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(476.0, 312.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed9, new Point(8.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 34.29
@@ -219,7 +219,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(581.0, 265.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed10, new Point(9.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 17.14
@@ -228,7 +228,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(701.0, 250.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed11, new Point(10.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = 0.0
@@ -237,7 +237,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(824.0, 265.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed12, new Point(11.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -17.14
@@ -246,7 +246,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(938.0, 312.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed13, new Point(12.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -34.29
@@ -255,7 +255,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(1031.0, 395.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed14, new Point(13.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -51.43
@@ -264,7 +264,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(1097.0, 499.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed15, new Point(14.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -68.57
@@ -273,7 +273,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(1123.0, 619.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed16, new Point(15.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -85.71
@@ -282,7 +282,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(1116.0, 747.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed17, new Point(16.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -102.86
@@ -291,7 +291,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(1070.0, 869.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed18, new Point(17.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -120.0
@@ -300,7 +300,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(986.0, 973.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed19, new Point(18.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -137.14
@@ -309,7 +309,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(881.0, 1043.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed20, new Point(19.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -154.29
@@ -318,7 +318,7 @@ public partial class CloudAlpha2WirelessConfiguration : IAudioConfiguration, ILi
       {
         StartPosition = new Point(764.0, 1075.0),
         Size = new Size(100.0, 50.0),
-        FillColorSizeRate = num,
+        FillColorSizeRate = fillColorSizeRate,
         Context = new LightKeyCode(LedKeyCode.CustomLed21, new Point(20.0, 0.0)),
         GeometryPath = "M8.80017 1.13281H25.1996C29.176 1.13281 32.3998 4.35656 32.3998 8.33301C32.3997 12.3094 29.176 15.5332 25.1996 15.5332H8.80017C4.82379 15.5332 1.60008 12.3094 1.59998 8.33301C1.59998 4.35656 4.82372 1.13281 8.80017 1.13281Z",
         GeometryPathRotation = -171.43
