@@ -108,10 +108,10 @@ internal partial class DeviceInformationViewModel : ObservableRecipient
 
         // Relies on AddDetailComponent having added the host device first, which
         // OnDeviceInformationChanged does when DeviceInformation is set.
-        var uppupBaseIds = Components.Skip(1).Where(c => c.BaseId.HasValue).Select(c => c.BaseId!.Value).ToArray();
+        var clientBaseIds = Components.Skip(1).Where(c => c.BaseId.HasValue).Select(c => c.BaseId!.Value).ToArray();
         // Components[0] is the host device itself, so Skip(1) leaves only sub-devices; items
         // without a BaseId are dropped rather than sent.
-        var result = _communicationHubManager.StartFirmwareUpdate(DeviceInformation.BaseId, uppupBaseIds);
+        var result = _communicationHubManager.StartFirmwareUpdate(DeviceInformation.BaseId, clientBaseIds);
         if (!result)
         {
             // Only a failed start is reported here; success leaves UpdateState unchanged.
