@@ -16,7 +16,7 @@ namespace BELDATIX.Controls.Sliders;
 
 public partial class BalanceSlider : Slider
 {
-    private partial class XamlClosure_65
+    private partial class TemplateBuilder
     {
         /// <summary>
         /// Template priority sits below local values, so a value set directly on one of these parts
@@ -24,7 +24,7 @@ public partial class BalanceSlider : Slider
         /// </summary>
         private const BindingPriority TemplatePriority = BindingPriority.Template;
 
-        public static object Build_41(System.IServiceProvider serviceProvider)
+        public static object BuildTemplate(System.IServiceProvider serviceProvider)
         {
             // Names are registered here so the ElementName binding to "ProgressBar" can find its
             // target. Without a scope from the service provider, a fresh private scope is used

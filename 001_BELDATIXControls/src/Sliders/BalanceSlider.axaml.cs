@@ -118,7 +118,7 @@ public partial class BalanceSlider : Slider
         theme.Children.Add(CreateStyle(PseudoClass(":vertical"),
             new Setter(Layoutable.MinWidthProperty, 22d),
             new Setter(Layoutable.MinHeightProperty, 100d),
-            new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<BalanceSlider>((_, nameScope) => (Control)XamlClosure_65.Build_41(new NameScopeServiceProvider(nameScope))))));
+            new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<BalanceSlider>((_, nameScope) => (Control)TemplateBuilder.BuildTemplate(new NameScopeServiceProvider(nameScope))))));
 
         // A tick bar shows either for its own side or for Outside. With Outside, all four named
         // bars match, so ticks appear on both sides in either orientation.

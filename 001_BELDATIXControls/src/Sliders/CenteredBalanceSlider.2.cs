@@ -13,13 +13,13 @@ namespace BELDATIX.Controls.Sliders;
 
 public partial class CenteredBalanceSlider : Slider
 {
-    private partial class XamlClosure_66
+    private partial class ThemeBuilders
     {
         /// <summary>
         /// Each Build method returns a new object per call, so no brush or theme instance is shared
         /// between slider instances.
         /// </summary>
-        public static object Build_24(IServiceProvider serviceProvider)
+        public static object BuildNearBlackBrush(IServiceProvider serviceProvider)
         {
             return new SolidColorBrush
             {
@@ -27,7 +27,7 @@ public partial class CenteredBalanceSlider : Slider
             };
         }
 
-        public static object Build_25(IServiceProvider serviceProvider)
+        public static object BuildBrandBlackBrush(IServiceProvider serviceProvider)
         {
             // The Color is bound rather than assigned, so the brush follows the resource when the
             // theme or resource dictionary changes at runtime.
@@ -37,7 +37,7 @@ public partial class CenteredBalanceSlider : Slider
             return brush;
         }
 
-        public static object Build_26(IServiceProvider serviceProvider)
+        public static object BuildAccentTintBrush(IServiceProvider serviceProvider)
         {
             SolidColorBrush brush = new SolidColorBrush();
             var color = new DynamicResourceExtension("SystemAccentColor").ProvideValue(serviceProvider);
@@ -48,7 +48,7 @@ public partial class CenteredBalanceSlider : Slider
             return brush;
         }
 
-        public static object Build_27(IServiceProvider serviceProvider)
+        public static object BuildDarkGrayBrush(IServiceProvider serviceProvider)
         {
             return new SolidColorBrush
             {
@@ -56,7 +56,7 @@ public partial class CenteredBalanceSlider : Slider
             };
         }
 
-        public static object Build_28(IServiceProvider serviceProvider)
+        public static object BuildShadesBlack40TintBrush(IServiceProvider serviceProvider)
         {
             // Same pattern as the accent brush: a dynamic color binding with a fixed opacity of
             // 0.4.
@@ -67,14 +67,14 @@ public partial class CenteredBalanceSlider : Slider
             return brush;
         }
 
-        public static object Build_29(IServiceProvider serviceProvider)
+        public static object BuildLeftRepeatButtonTheme(IServiceProvider serviceProvider)
         {
             ControlTheme controlTheme = new ControlTheme
             {
                 TargetType = typeof(RepeatButton)
             };
             controlTheme.Setters.Add(new Setter(TemplatedControl.TemplateProperty,
-                new FuncControlTemplate((_, nameScope) => Build_30(nameScope))));
+                new FuncControlTemplate((_, nameScope) => BuildLeftRepeatButtonTemplate(nameScope))));
             return controlTheme;
         }
 
@@ -82,35 +82,35 @@ public partial class CenteredBalanceSlider : Slider
         /// The negative top and bottom margins let the focus target reach 10 units above and below
         /// the button, so the hit area exceeds the drawn track height.
         /// </summary>
-        public static Control Build_30(INameScope nameScope)
+        public static Control BuildLeftRepeatButtonTemplate(INameScope nameScope)
         {
             return BuildTrackButtonGrid(nameScope, new Thickness(0.0, -10.0, 0.0, -10.0));
         }
 
-        public static object Build_31(IServiceProvider serviceProvider)
+        public static object BuildRightRepeatButtonTheme(IServiceProvider serviceProvider)
         {
             ControlTheme controlTheme = new ControlTheme
             {
                 TargetType = typeof(RepeatButton)
             };
             controlTheme.Setters.Add(new Setter(TemplatedControl.TemplateProperty,
-                new FuncControlTemplate((_, nameScope) => Build_32(nameScope))));
+                new FuncControlTemplate((_, nameScope) => BuildRightRepeatButtonTemplate(nameScope))));
             return controlTheme;
         }
 
-        public static Control Build_32(INameScope nameScope)
+        public static Control BuildRightRepeatButtonTemplate(INameScope nameScope)
         {
             return BuildTrackButtonGrid(nameScope, new Thickness(0.0, -10.0, 0.0, -10.0));
         }
 
-        public static object Build_33(IServiceProvider serviceProvider)
+        public static object BuildTopRepeatButtonTheme(IServiceProvider serviceProvider)
         {
             ControlTheme controlTheme = new ControlTheme
             {
                 TargetType = typeof(RepeatButton)
             };
             controlTheme.Setters.Add(new Setter(TemplatedControl.TemplateProperty,
-                new FuncControlTemplate((_, nameScope) => Build_34(nameScope))));
+                new FuncControlTemplate((_, nameScope) => BuildTopRepeatButtonTemplate(nameScope))));
             return controlTheme;
         }
 
@@ -118,23 +118,23 @@ public partial class CenteredBalanceSlider : Slider
         /// A zero margin keeps this focus target at exactly the button's bounds, unlike the other
         /// two track-button templates.
         /// </summary>
-        public static Control Build_34(INameScope nameScope)
+        public static Control BuildTopRepeatButtonTemplate(INameScope nameScope)
         {
             return BuildTrackButtonGrid(nameScope, new Thickness(0.0, 0.0, 0.0, 0.0));
         }
 
-        public static object Build_35(IServiceProvider serviceProvider)
+        public static object BuildBottomRepeatButtonTheme(IServiceProvider serviceProvider)
         {
             ControlTheme controlTheme = new ControlTheme
             {
                 TargetType = typeof(RepeatButton)
             };
             controlTheme.Setters.Add(new Setter(TemplatedControl.TemplateProperty,
-                new FuncControlTemplate((_, nameScope) => Build_36(nameScope))));
+                new FuncControlTemplate((_, nameScope) => BuildBottomRepeatButtonTemplate(nameScope))));
             return controlTheme;
         }
 
-        public static Control Build_36(INameScope nameScope)
+        public static Control BuildBottomRepeatButtonTemplate(INameScope nameScope)
         {
             return BuildTrackButtonGrid(nameScope, new Thickness(0.0, 0.0, 0.0, 0.0));
         }
@@ -172,7 +172,7 @@ public partial class CenteredBalanceSlider : Slider
             return grid;
         }
 
-        public static object Build_37(IServiceProvider serviceProvider)
+        public static object BuildThumbTheme(IServiceProvider serviceProvider)
         {
             ControlTheme controlTheme = new ControlTheme
             {

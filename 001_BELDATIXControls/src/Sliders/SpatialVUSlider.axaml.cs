@@ -10,131 +10,131 @@ namespace BELDATIX.Controls.Sliders
 {
     public partial class SpatialVUSlider : Slider
     {
-        private partial class XamlClosure_71
+        private partial class ResourceBuilders
         {
             private const uint FadeEndColor = 402653183U;
 
-            public static object Build_1(IServiceProvider services)
+            public static object BuildLightSliderThumbOuterBorderBorderBrush(IServiceProvider services)
             {
                 // A fixed colour that does not change with the theme.
                 return new SolidColorBrush { Color = Color.FromUInt32(4289440683U) };
             }
 
-            public static object Build_2(IServiceProvider services)
+            public static object BuildLightSliderThumbInnerBorderBorderBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorBrandWhite");
             }
 
-            public static object Build_3(IServiceProvider services)
+            public static object BuildLightSliderThumbCoreBorderBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorShadesBlack40");
             }
 
-            public static object Build_4(IServiceProvider services)
+            public static object BuildLightSliderTrackBorderBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorShadesBlack20");
             }
 
-            public static object Build_5(IServiceProvider services)
+            public static object BuildLightSliderTrackBackgroundBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorBrandBlack", 0.08);
             }
 
-            public static object Build_6(IServiceProvider services)
+            public static object BuildLightSliderProgressBorderBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorShadesWhite20");
             }
 
-            public static object Build_7(IServiceProvider services)
+            public static object BuildLightSliderStyleBackgroundBrush(IServiceProvider services)
             {
                 // Horizontal fade: it starts at the left edge and ends at the right, both points
                 // at mid-height.
                 return CreateFadeBrush(services, new RelativePoint(0.0, 0.5, RelativeUnit.Relative), new RelativePoint(1.0, 0.5, RelativeUnit.Relative));
             }
 
-            public static object Build_8(IServiceProvider services)
+            public static object BuildLightVerticalSliderStyleBackgroundBrush(IServiceProvider services)
             {
                 // Vertical fade: it starts at the bottom and ends at the top, so the themed shade
                 // sits at the bottom.
                 return CreateFadeBrush(services, new RelativePoint(0.5, 1.0, RelativeUnit.Relative), new RelativePoint(0.5, 0.0, RelativeUnit.Relative));
             }
 
-            public static object Build_9(IServiceProvider services)
+            public static object BuildLightSliderThumbOuterBorderBorderDisabledBrush(IServiceProvider services)
             {
                 return new SolidColorBrush { Color = Color.FromUInt32(4292401367U) };
             }
 
-            public static object Build_10(IServiceProvider services)
+            public static object BuildLightSliderThumbOuterBorderBackgroundDisabledBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorBrandWhite");
             }
 
-            public static object Build_11(IServiceProvider services)
+            public static object BuildLightSliderThumbInnerBorderBackgroundDisabledBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "SystemAccentColor", 0.4);
             }
 
-            public static object Build_12(IServiceProvider services)
+            public static object BuildLightSliderThumbInnerBorderBorderDisabledBrush(IServiceProvider services)
             {
                 return new SolidColorBrush { Color = Color.FromUInt32(4293980400U) };
             }
 
-            public static object Build_13(IServiceProvider services)
+            public static object BuildLightSliderThumbCoreBorderDisabledBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorShadesBlack40", 0.4);
             }
 
-            public static object Build_14(IServiceProvider services)
+            public static object BuildLightSliderGainLabelForeground(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorNeutral500");
             }
 
-            public static object Build_15(IServiceProvider services)
+            public static object BuildDarkSliderThumbOuterBorderBorderBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorShadesBlack40");
             }
 
-            public static object Build_16(IServiceProvider services)
+            public static object BuildDarkSliderThumbInnerBorderBorderBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorBrandWhite");
             }
 
-            public static object Build_17(IServiceProvider services)
+            public static object BuildDarkSliderThumbCoreBorderBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorShadesBlack30");
             }
 
-            public static object Build_18(IServiceProvider services)
+            public static object BuildDarkSliderTrackBorderBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorShadesWhite20");
             }
 
-            public static object Build_19(IServiceProvider services)
+            public static object BuildDarkSliderTrackBackgroundBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorShadesWhite10");
             }
 
-            public static object Build_20(IServiceProvider services)
+            public static object BuildDarkSliderProgressBorderBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorShadesWhite20");
             }
 
-            public static object Build_21(IServiceProvider services)
+            public static object BuildDarkSliderStyleBackgroundBrush(IServiceProvider services)
             {
                 return CreateFadeBrush(services, new RelativePoint(0.0, 0.5, RelativeUnit.Relative), new RelativePoint(1.0, 0.5, RelativeUnit.Relative));
             }
 
-            public static object Build_22(IServiceProvider services)
+            public static object BuildDarkVerticalSliderStyleBackgroundBrush(IServiceProvider services)
             {
                 return CreateFadeBrush(services, new RelativePoint(0.5, 1.0, RelativeUnit.Relative), new RelativePoint(0.5, 0.0, RelativeUnit.Relative));
             }
 
-            public static object Build_23(IServiceProvider services)
+            public static object BuildDarkSliderThumbOuterBorderBorderDisabledBrush(IServiceProvider services)
             {
                 return new SolidColorBrush { Color = Color.FromUInt32(4279834905U) };
             }
 
-            public static object Build_24(IServiceProvider services)
+            public static object BuildDarkSliderThumbOuterBorderBackgroundDisabledBrush(IServiceProvider services)
             {
                 return CreateResourceBrush(services, "ColorBrandBlack");
             }

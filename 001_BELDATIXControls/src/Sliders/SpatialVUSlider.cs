@@ -64,7 +64,7 @@ public partial class SpatialVUSlider : Slider
         // control, including the one on the handle.
         Styles.Add(new Style(x => x.OfType<ToolTip>())
         {
-            Setters = { new Setter(TemplateProperty, CreateTemplate(XamlClosure_71.Build_39)) }
+            Setters = { new Setter(TemplateProperty, CreateTemplate(ResourceBuilders.BuildValuePopupTemplate)) }
         });
 
         Styles.Add(new Style(x => x.OfType<ContentPresenter>().Class("NotchText"))
@@ -103,40 +103,40 @@ public partial class SpatialVUSlider : Slider
         ((IThemeVariantProvider)light).Key = ThemeVariant.Light;
         // AddDeferred runs each builder only on the first lookup of its key, so unused brushes are
         // never created.
-        light.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => XamlClosure_71.Build_1(services));
-        light.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => XamlClosure_71.Build_2(services));
-        light.AddDeferred("SliderThumbCoreBorderBrush", _ => XamlClosure_71.Build_3(services));
-        light.AddDeferred("SliderTrackBorderBrush", _ => XamlClosure_71.Build_4(services));
-        light.AddDeferred("SliderTrackBackgroundBrush", _ => XamlClosure_71.Build_5(services));
-        light.AddDeferred("SliderProgressBorderBrush", _ => XamlClosure_71.Build_6(services));
-        light.AddDeferred("SliderStyleBackgroundBrush", _ => XamlClosure_71.Build_7(services));
-        light.AddDeferred("VerticalSliderStyleBackgroundBrush", _ => XamlClosure_71.Build_8(services));
-        light.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => XamlClosure_71.Build_9(services));
-        light.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", _ => XamlClosure_71.Build_10(services));
-        light.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", _ => XamlClosure_71.Build_11(services));
-        light.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => XamlClosure_71.Build_12(services));
-        light.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => XamlClosure_71.Build_13(services));
-        light.AddDeferred("SliderGainLabelForeground", _ => XamlClosure_71.Build_14(services));
+        light.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => ResourceBuilders.BuildLightSliderThumbOuterBorderBorderBrush(services));
+        light.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => ResourceBuilders.BuildLightSliderThumbInnerBorderBorderBrush(services));
+        light.AddDeferred("SliderThumbCoreBorderBrush", _ => ResourceBuilders.BuildLightSliderThumbCoreBorderBrush(services));
+        light.AddDeferred("SliderTrackBorderBrush", _ => ResourceBuilders.BuildLightSliderTrackBorderBrush(services));
+        light.AddDeferred("SliderTrackBackgroundBrush", _ => ResourceBuilders.BuildLightSliderTrackBackgroundBrush(services));
+        light.AddDeferred("SliderProgressBorderBrush", _ => ResourceBuilders.BuildLightSliderProgressBorderBrush(services));
+        light.AddDeferred("SliderStyleBackgroundBrush", _ => ResourceBuilders.BuildLightSliderStyleBackgroundBrush(services));
+        light.AddDeferred("VerticalSliderStyleBackgroundBrush", _ => ResourceBuilders.BuildLightVerticalSliderStyleBackgroundBrush(services));
+        light.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => ResourceBuilders.BuildLightSliderThumbOuterBorderBorderDisabledBrush(services));
+        light.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", _ => ResourceBuilders.BuildLightSliderThumbOuterBorderBackgroundDisabledBrush(services));
+        light.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", _ => ResourceBuilders.BuildLightSliderThumbInnerBorderBackgroundDisabledBrush(services));
+        light.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => ResourceBuilders.BuildLightSliderThumbInnerBorderBorderDisabledBrush(services));
+        light.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => ResourceBuilders.BuildLightSliderThumbCoreBorderDisabledBrush(services));
+        light.AddDeferred("SliderGainLabelForeground", _ => ResourceBuilders.BuildLightSliderGainLabelForeground(services));
         resources.ThemeDictionaries.Add(ThemeVariant.Light, light);
 
         var dark = new ResourceDictionary();
         ((IThemeVariantProvider)dark).Key = ThemeVariant.Dark;
         // The dark set must use the same keys as the light set, or a Dynamic lookup falls back
         // elsewhere when the theme flips.
-        dark.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => XamlClosure_71.Build_15(services));
-        dark.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => XamlClosure_71.Build_16(services));
-        dark.AddDeferred("SliderThumbCoreBorderBrush", _ => XamlClosure_71.Build_17(services));
-        dark.AddDeferred("SliderTrackBorderBrush", _ => XamlClosure_71.Build_18(services));
-        dark.AddDeferred("SliderTrackBackgroundBrush", _ => XamlClosure_71.Build_19(services));
-        dark.AddDeferred("SliderProgressBorderBrush", _ => XamlClosure_71.Build_20(services));
-        dark.AddDeferred("SliderStyleBackgroundBrush", _ => XamlClosure_71.Build_21(services));
-        dark.AddDeferred("VerticalSliderStyleBackgroundBrush", _ => XamlClosure_71.Build_22(services));
-        dark.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => XamlClosure_71.Build_23(services));
-        dark.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", _ => XamlClosure_71.Build_24(services));
-        dark.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", _ => XamlClosure_71.Build_25(services));
-        dark.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => XamlClosure_71.Build_26(services));
-        dark.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => XamlClosure_71.Build_27(services));
-        dark.AddDeferred("SliderGainLabelForeground", _ => XamlClosure_71.Build_28(services));
+        dark.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => ResourceBuilders.BuildDarkSliderThumbOuterBorderBorderBrush(services));
+        dark.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => ResourceBuilders.BuildDarkSliderThumbInnerBorderBorderBrush(services));
+        dark.AddDeferred("SliderThumbCoreBorderBrush", _ => ResourceBuilders.BuildDarkSliderThumbCoreBorderBrush(services));
+        dark.AddDeferred("SliderTrackBorderBrush", _ => ResourceBuilders.BuildDarkSliderTrackBorderBrush(services));
+        dark.AddDeferred("SliderTrackBackgroundBrush", _ => ResourceBuilders.BuildDarkSliderTrackBackgroundBrush(services));
+        dark.AddDeferred("SliderProgressBorderBrush", _ => ResourceBuilders.BuildDarkSliderProgressBorderBrush(services));
+        dark.AddDeferred("SliderStyleBackgroundBrush", _ => ResourceBuilders.BuildDarkSliderStyleBackgroundBrush(services));
+        dark.AddDeferred("VerticalSliderStyleBackgroundBrush", _ => ResourceBuilders.BuildDarkVerticalSliderStyleBackgroundBrush(services));
+        dark.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => ResourceBuilders.BuildDarkSliderThumbOuterBorderBorderDisabledBrush(services));
+        dark.AddDeferred("SliderThumbOuterBorderBackgroundDisabledBrush", _ => ResourceBuilders.BuildDarkSliderThumbOuterBorderBackgroundDisabledBrush(services));
+        dark.AddDeferred("SliderThumbInnerBorderBackgroundDisabledBrush", _ => ResourceBuilders.BuildDarkSliderThumbInnerBorderBackgroundDisabledBrush(services));
+        dark.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => ResourceBuilders.BuildDarkSliderThumbInnerBorderBorderDisabledBrush(services));
+        dark.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => ResourceBuilders.BuildDarkSliderThumbCoreBorderDisabledBrush(services));
+        dark.AddDeferred("SliderGainLabelForeground", _ => ResourceBuilders.BuildDarkSliderGainLabelForeground(services));
         resources.ThemeDictionaries.Add(ThemeVariant.Dark, dark);
 
         resources.Add("SliderTopHeaderMargin", new Thickness(0, 0, 0, 4));
@@ -154,11 +154,11 @@ public partial class SpatialVUSlider : Slider
         resources.Add("SliderVerticalThumbWidth", 22d);
         resources.Add("SliderVerticalThumbHeight", 22d);
 
-        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderLeftRepeatButton, _ => XamlClosure_71.Build_29(services));
-        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderRightRepeatButton, _ => XamlClosure_71.Build_31(services));
-        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderTopRepeatButton, _ => XamlClosure_71.Build_33(services));
-        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderBottomRepeatButton, _ => XamlClosure_71.Build_35(services));
-        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderThumbTheme, _ => XamlClosure_71.Build_37(services));
+        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderLeftRepeatButton, _ => ResourceBuilders.BuildLeftRepeatButtonTheme(services));
+        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderRightRepeatButton, _ => ResourceBuilders.BuildRightRepeatButtonTheme(services));
+        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderTopRepeatButton, _ => ResourceBuilders.BuildTopRepeatButtonTheme(services));
+        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderBottomRepeatButton, _ => ResourceBuilders.BuildBottomRepeatButtonTheme(services));
+        resources.AddDeferred(SpatialVUSliderPrivateSettings.HadoukenSliderThumbTheme, _ => ResourceBuilders.BuildThumbThemeResource(services));
 
         return resources;
     }

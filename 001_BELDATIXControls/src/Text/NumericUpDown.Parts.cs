@@ -9,16 +9,16 @@ using BELDATIX.Controls.Commons;
 namespace BELDATIX.Controls.Text;
 
 /// <summary>
-/// Joins the spin box's pieces: the spinner template built by XamlClosure_78.Build_36 and the
+/// Joins the spin box's pieces: the spinner template built by ButtonSpinnerTemplateBuilder.Build and the
 /// context object its builder reads the template's name scope and the target of each resource
 /// lookup from.
 /// </summary>
 public partial class NumericUpDown
 {
     private static Control BuildButtonSpinnerTemplate(ButtonSpinner spinner, INameScope scope) =>
-        (Control)XamlClosure_78.Build_36(new NameScopeServiceProvider(scope));
+        (Control)ButtonSpinnerTemplateBuilder.Build(new NameScopeServiceProvider(scope));
 
-    private partial class XamlClosure_78
+    private partial class ButtonSpinnerTemplateBuilder
     {
         private static BuildContext CreateContext(IServiceProvider parent) => new(parent);
 

@@ -21,7 +21,7 @@ using BELDATIX.Controls.Image;
 
 namespace BELDATIX.Controls.Text {
     public partial class NumericUpDown : Avalonia.Controls.NumericUpDown {
-        private partial class XamlClosure_78
+        private partial class ButtonSpinnerTemplateBuilder
         {
             /// <summary>
             /// Builds the control template tree: DataValidationErrors wrapping a bordered DockPanel
@@ -29,7 +29,7 @@ namespace BELDATIX.Controls.Text {
             /// here are the names the base NumericUpDown looks up in the template, so renaming any
             /// of them leaves that part unwired.
             /// </summary>
-            public static object Build_36(System.IServiceProvider param)
+            public static object Build(System.IServiceProvider param)
             {
                 var context = CreateContext(param);
                 INameScope nameScope = context.AvaloniaNameScope;

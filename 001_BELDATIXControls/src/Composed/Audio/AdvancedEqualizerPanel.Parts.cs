@@ -10,7 +10,7 @@ namespace BELDATIX.Controls.Composed.Audio;
 
 /// <summary>
 /// Joins the panel's layout code to its start: InitializeComponent builds the layout, and
-/// XamlClosure_13 hands the converter, brushes and templates of ResourceFactory to the layout code
+/// LayoutResources hands the converter, brushes and templates of ResourceFactory to the layout code
 /// in the form it takes them.
 /// </summary>
 public partial class AdvancedEqualizerPanel
@@ -70,18 +70,18 @@ public partial class AdvancedEqualizerPanel
             EqualizerBandsUpdatedCommand.Execute(EqualizerBands);
     }
 
-    private static class XamlClosure_13
+    private static class LayoutResources
     {
-        public static object Build_26(IServiceProvider? _) => ResourceFactory.CreateColorToBrushConverter();
+        public static object BuildColorToBrushConverter(IServiceProvider? _) => ResourceFactory.CreateColorToBrushConverter();
 
-        public static object Build_27(IServiceProvider? _) => ResourceFactory.CreateHitTestBrush();
+        public static object BuildHitTestBrush(IServiceProvider? _) => ResourceFactory.CreateHitTestBrush();
 
-        public static object Build_28(IServiceProvider _) => Template(ResourceFactory.CreateItemContainerContent);
+        public static object BuildItemContainerTemplate(IServiceProvider _) => Template(ResourceFactory.CreateItemContainerContent);
 
-        public static object Build_29(IServiceProvider _) =>
+        public static object BuildFilterTypeItemsPanel(IServiceProvider _) =>
             new TemplateResult<Control>(ResourceFactory.CreateItemsPanel(), new NameScope());
 
-        public static object Build_30(IServiceProvider _) =>
+        public static object BuildFilterTypeItemTemplate(IServiceProvider _) =>
             Template(scope => ResourceFactory.CreateFilterTypeContent(new NameScopeServiceProvider(scope), scope));
 
         private static TemplateResult<Control> Template(Func<INameScope, Control> build)

@@ -95,8 +95,8 @@ public partial class AdvancedEqualizerPanel : UserControl
 
         // Theme-independent entries; ToBrushConverter has to be here before the parameters border
         // looks it up by key below.
-        resources.AddDeferred("ToBrushConverter", XamlClosure_13.Build_26);
-        resources.AddDeferred("InteractTransparentBrush", XamlClosure_13.Build_27);
+        resources.AddDeferred("ToBrushConverter", LayoutResources.BuildColorToBrushConverter);
+        resources.AddDeferred("InteractTransparentBrush", LayoutResources.BuildHitTestBrush);
         // Resources are assigned before any FindResource call so the converter lookup for the
         // border can succeed.
         panel.Resources = resources;
@@ -192,7 +192,7 @@ public partial class AdvancedEqualizerPanel : UserControl
                     new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
                     {
                         TargetType = typeof(ListBoxItem),
-                        Content = (Func<IServiceProvider, object>)XamlClosure_13.Build_28,
+                        Content = (Func<IServiceProvider, object>)LayoutResources.BuildItemContainerTemplate,
                     }),
                 },
             },
@@ -306,7 +306,7 @@ public partial class AdvancedEqualizerPanel : UserControl
             Background = Brushes.Transparent,
             ItemsPanel = new ItemsPanelTemplate
             {
-                Content = (Func<IServiceProvider, object>)XamlClosure_13.Build_29,
+                Content = (Func<IServiceProvider, object>)LayoutResources.BuildFilterTypeItemsPanel,
             },
             ItemContainerTheme = new ControlTheme(typeof(ListBoxItem))
             {
@@ -316,7 +316,7 @@ public partial class AdvancedEqualizerPanel : UserControl
                     new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
                     {
                         TargetType = typeof(ListBoxItem),
-                        Content = (Func<IServiceProvider, object>)XamlClosure_13.Build_30,
+                        Content = (Func<IServiceProvider, object>)LayoutResources.BuildFilterTypeItemTemplate,
                     }),
                 },
                 Children =
