@@ -77,60 +77,60 @@ namespace BELDATIX.Controls.Sliders
             /// <summary>
             /// Solid brushes here use fixed ARGB values and do not follow resource changes.
             /// </summary>
-            public static IBrush CreateBrush1(IResourceHost host) => Solid(0xFFABABAB);
+            public static IBrush CreateLightSliderThumbOuterBorderBorderBrush(IResourceHost host) => Solid(0xFFABABAB);
 
-            public static IBrush CreateBrush2(IResourceHost host) => Dynamic(host, "ColorBrandWhite");
+            public static IBrush CreateLightSliderThumbInnerBorderBorderBrush(IResourceHost host) => Dynamic(host, "ColorBrandWhite");
 
-            public static IBrush CreateBrush3(IResourceHost host) => Dynamic(host, "ColorShadesBlack40");
+            public static IBrush CreateLightSliderThumbCoreBorderBrush(IResourceHost host) => Dynamic(host, "ColorShadesBlack40");
 
-            public static IBrush CreateBrush4(IResourceHost host) => Dynamic(host, "ColorShadesBlack20");
+            public static IBrush CreateLightBalanceSliderTrackBorderBrush(IResourceHost host) => Dynamic(host, "ColorShadesBlack20");
 
             /// <summary>
             /// An opacity of 0.08 scales the bound colour's own alpha rather than replacing it.
             /// </summary>
-            public static IBrush CreateBrush5(IResourceHost host) => Dynamic(host, "ColorBrandBlack", 0.08);
+            public static IBrush CreateLightBalanceSliderTrackBackgroundBrush(IResourceHost host) => Dynamic(host, "ColorBrandBlack", 0.08);
 
-            public static IBrush CreateBrush6(IResourceHost host) => Dynamic(host, "ColorShadesWhite20");
+            public static IBrush CreateLightBalanceSliderProgressBorderBrush(IResourceHost host) => Dynamic(host, "ColorShadesWhite20");
 
-            public static IBrush CreateBrush7(IResourceHost host) => HorizontalShade(host);
+            public static IBrush CreateLightBalanceSliderStyleBackgroundBrush(IResourceHost host) => HorizontalShade(host);
 
-            public static IBrush CreateBrush8(IResourceHost host) => VerticalShade(host);
+            public static IBrush CreateLightVerticalBalanceSliderStyleBackgroundBrush(IResourceHost host) => VerticalShade(host);
 
-            public static IBrush CreateBrush9(IResourceHost host) => Dynamic(host, "ColorShadesBlack20");
+            public static IBrush CreateLightBalanceSliderNotchBrush(IResourceHost host) => Dynamic(host, "ColorShadesBlack20");
 
-            public static IBrush CreateBrush10(IResourceHost host) => Solid(0xFFD8D8D7);
+            public static IBrush CreateLightSliderThumbOuterBorderBorderDisabledBrush(IResourceHost host) => Solid(0xFFD8D8D7);
 
-            public static IBrush CreateBrush11(IResourceHost host) => Dynamic(host, "ColorBrandWhite");
+            public static IBrush CreateLightBalanceSliderThumbOuterBorderBackgroundDisabledBrush(IResourceHost host) => Dynamic(host, "ColorBrandWhite");
 
-            public static IBrush CreateBrush12(IResourceHost host) => Dynamic(host, "SystemAccentColor", 0.4);
+            public static IBrush CreateLightBalanceSliderThumbInnerBorderBackgroundDisabledBrush(IResourceHost host) => Dynamic(host, "SystemAccentColor", 0.4);
 
-            public static IBrush CreateBrush13(IResourceHost host) => Solid(0xFFF0F0F0);
+            public static IBrush CreateLightSliderThumbInnerBorderBorderDisabledBrush(IResourceHost host) => Solid(0xFFF0F0F0);
 
-            public static IBrush CreateBrush14(IResourceHost host) => Dynamic(host, "ColorShadesBlack40", 0.4);
+            public static IBrush CreateLightSliderThumbCoreBorderDisabledBrush(IResourceHost host) => Dynamic(host, "ColorShadesBlack40", 0.4);
 
-            public static IBrush CreateBrush15(IResourceHost host) => Dynamic(host, "ColorShadesBlack40");
+            public static IBrush CreateDarkSliderThumbOuterBorderBorderBrush(IResourceHost host) => Dynamic(host, "ColorShadesBlack40");
 
-            public static IBrush CreateBrush16(IResourceHost host) => Dynamic(host, "ColorBrandWhite");
+            public static IBrush CreateDarkSliderThumbInnerBorderBorderBrush(IResourceHost host) => Dynamic(host, "ColorBrandWhite");
 
-            public static IBrush CreateBrush17(IResourceHost host) => Dynamic(host, "ColorShadesBlack30");
+            public static IBrush CreateDarkSliderThumbCoreBorderBrush(IResourceHost host) => Dynamic(host, "ColorShadesBlack30");
 
-            public static IBrush CreateBrush18(IResourceHost host) => Dynamic(host, "ColorShadesWhite20");
+            public static IBrush CreateDarkBalanceSliderTrackBorderBrush(IResourceHost host) => Dynamic(host, "ColorShadesWhite20");
 
-            public static IBrush CreateBrush19(IResourceHost host) => Dynamic(host, "ColorShadesWhite10");
+            public static IBrush CreateDarkBalanceSliderTrackBackgroundBrush(IResourceHost host) => Dynamic(host, "ColorShadesWhite10");
 
-            public static IBrush CreateBrush20(IResourceHost host) => Dynamic(host, "ColorShadesWhite20");
+            public static IBrush CreateDarkBalanceSliderProgressBorderBrush(IResourceHost host) => Dynamic(host, "ColorShadesWhite20");
 
-            public static IBrush CreateBrush21(IResourceHost host) => HorizontalShade(host);
+            public static IBrush CreateDarkBalanceSliderStyleBackgroundBrush(IResourceHost host) => HorizontalShade(host);
 
-            public static IBrush CreateBrush22(IResourceHost host) => VerticalShade(host);
+            public static IBrush CreateDarkVerticalBalanceSliderStyleBackgroundBrush(IResourceHost host) => VerticalShade(host);
 
-            public static IBrush CreateBrush23(IResourceHost host) => Dynamic(host, "ColorShadesWhite20");
+            public static IBrush CreateDarkBalanceSliderNotchBrush(IResourceHost host) => Dynamic(host, "ColorShadesWhite20");
 
-            public static IBrush CreateBrush24(IResourceHost host) => Solid(0xFF191919);
-            public static IBrush CreateBrush25(IResourceHost host) => Dynamic(host, "ColorBrandBlack");
-            public static IBrush CreateBrush26(IResourceHost host) => Dynamic(host, "SystemAccentColor", 0.4);
-            public static IBrush CreateBrush27(IResourceHost host) => Solid(0xFF787878);
-            public static IBrush CreateBrush28(IResourceHost host) => Solid(0xFF787878);
+            public static IBrush CreateDarkSliderThumbOuterBorderBorderDisabledBrush(IResourceHost host) => Solid(0xFF191919);
+            public static IBrush CreateDarkBalanceSliderThumbOuterBorderBackgroundDisabledBrush(IResourceHost host) => Dynamic(host, "ColorBrandBlack");
+            public static IBrush CreateDarkBalanceSliderThumbInnerBorderBackgroundDisabledBrush(IResourceHost host) => Dynamic(host, "SystemAccentColor", 0.4);
+            public static IBrush CreateDarkSliderThumbInnerBorderBorderDisabledBrush(IResourceHost host) => Solid(0xFF787878);
+            public static IBrush CreateDarkSliderThumbCoreBorderDisabledBrush(IResourceHost host) => Solid(0xFF787878);
         }
     }
 }

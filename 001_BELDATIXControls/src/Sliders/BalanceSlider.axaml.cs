@@ -33,41 +33,41 @@ public partial class BalanceSlider : Slider
         ((IThemeVariantProvider)light).Key = ThemeVariant.Light;
         // AddDeferred stores the factory instead of a brush, so each brush is only built the first
         // time its key is looked up.
-        light.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => ResourceBrushes.CreateBrush1(root));
-        light.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => ResourceBrushes.CreateBrush2(root));
-        light.AddDeferred("SliderThumbCoreBorderBrush", _ => ResourceBrushes.CreateBrush3(root));
-        light.AddDeferred("BalanceSliderTrackBorderBrush", _ => ResourceBrushes.CreateBrush4(root));
-        light.AddDeferred("BalanceSliderTrackBackgroundBrush", _ => ResourceBrushes.CreateBrush5(root));
-        light.AddDeferred("BalanceSliderProgressBorderBrush", _ => ResourceBrushes.CreateBrush6(root));
-        light.AddDeferred("BalanceSliderStyleBackgroundBrush", _ => ResourceBrushes.CreateBrush7(root));
-        light.AddDeferred("VerticalBalanceSliderStyleBackgroundBrush", _ => ResourceBrushes.CreateBrush8(root));
-        light.AddDeferred("BalanceSliderNotchBrush", _ => ResourceBrushes.CreateBrush9(root));
-        light.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => ResourceBrushes.CreateBrush10(root));
-        light.AddDeferred("BalanceSliderThumbOuterBorderBackgroundDisabledBrush", _ => ResourceBrushes.CreateBrush11(root));
-        light.AddDeferred("BalanceSliderThumbInnerBorderBackgroundDisabledBrush", _ => ResourceBrushes.CreateBrush12(root));
+        light.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => ResourceBrushes.CreateLightSliderThumbOuterBorderBorderBrush(root));
+        light.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => ResourceBrushes.CreateLightSliderThumbInnerBorderBorderBrush(root));
+        light.AddDeferred("SliderThumbCoreBorderBrush", _ => ResourceBrushes.CreateLightSliderThumbCoreBorderBrush(root));
+        light.AddDeferred("BalanceSliderTrackBorderBrush", _ => ResourceBrushes.CreateLightBalanceSliderTrackBorderBrush(root));
+        light.AddDeferred("BalanceSliderTrackBackgroundBrush", _ => ResourceBrushes.CreateLightBalanceSliderTrackBackgroundBrush(root));
+        light.AddDeferred("BalanceSliderProgressBorderBrush", _ => ResourceBrushes.CreateLightBalanceSliderProgressBorderBrush(root));
+        light.AddDeferred("BalanceSliderStyleBackgroundBrush", _ => ResourceBrushes.CreateLightBalanceSliderStyleBackgroundBrush(root));
+        light.AddDeferred("VerticalBalanceSliderStyleBackgroundBrush", _ => ResourceBrushes.CreateLightVerticalBalanceSliderStyleBackgroundBrush(root));
+        light.AddDeferred("BalanceSliderNotchBrush", _ => ResourceBrushes.CreateLightBalanceSliderNotchBrush(root));
+        light.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => ResourceBrushes.CreateLightSliderThumbOuterBorderBorderDisabledBrush(root));
+        light.AddDeferred("BalanceSliderThumbOuterBorderBackgroundDisabledBrush", _ => ResourceBrushes.CreateLightBalanceSliderThumbOuterBorderBackgroundDisabledBrush(root));
+        light.AddDeferred("BalanceSliderThumbInnerBorderBackgroundDisabledBrush", _ => ResourceBrushes.CreateLightBalanceSliderThumbInnerBorderBackgroundDisabledBrush(root));
         // Lookups must use this key exactly as spelled here, in both the light and dark
         // dictionaries, or they will not find the brush.
-        light.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => ResourceBrushes.CreateBrush13(root));
-        light.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => ResourceBrushes.CreateBrush14(root));
+        light.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => ResourceBrushes.CreateLightSliderThumbInnerBorderBorderDisabledBrush(root));
+        light.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => ResourceBrushes.CreateLightSliderThumbCoreBorderDisabledBrush(root));
         // Adding under ThemeVariant.Light must match the Key set on the dictionary above.
         resources.ThemeDictionaries.Add(ThemeVariant.Light, light);
 
         var dark = new ResourceDictionary();
         ((IThemeVariantProvider)dark).Key = ThemeVariant.Dark;
-        dark.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => ResourceBrushes.CreateBrush15(root));
-        dark.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => ResourceBrushes.CreateBrush16(root));
-        dark.AddDeferred("SliderThumbCoreBorderBrush", _ => ResourceBrushes.CreateBrush17(root));
-        dark.AddDeferred("BalanceSliderTrackBorderBrush", _ => ResourceBrushes.CreateBrush18(root));
-        dark.AddDeferred("BalanceSliderTrackBackgroundBrush", _ => ResourceBrushes.CreateBrush19(root));
-        dark.AddDeferred("BalanceSliderProgressBorderBrush", _ => ResourceBrushes.CreateBrush20(root));
-        dark.AddDeferred("BalanceSliderStyleBackgroundBrush", _ => ResourceBrushes.CreateBrush21(root));
-        dark.AddDeferred("VerticalBalanceSliderStyleBackgroundBrush", _ => ResourceBrushes.CreateBrush22(root));
-        dark.AddDeferred("BalanceSliderNotchBrush", _ => ResourceBrushes.CreateBrush23(root));
-        dark.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => ResourceBrushes.CreateBrush24(root));
-        dark.AddDeferred("BalanceSliderThumbOuterBorderBackgroundDisabledBrush", _ => ResourceBrushes.CreateBrush25(root));
-        dark.AddDeferred("BalanceSliderThumbInnerBorderBackgroundDisabledBrush", _ => ResourceBrushes.CreateBrush26(root));
-        dark.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => ResourceBrushes.CreateBrush27(root));
-        dark.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => ResourceBrushes.CreateBrush28(root));
+        dark.AddDeferred("SliderThumbOuterBorderBorderBrush", _ => ResourceBrushes.CreateDarkSliderThumbOuterBorderBorderBrush(root));
+        dark.AddDeferred("SliderThumbInnerBorderBorderBrush", _ => ResourceBrushes.CreateDarkSliderThumbInnerBorderBorderBrush(root));
+        dark.AddDeferred("SliderThumbCoreBorderBrush", _ => ResourceBrushes.CreateDarkSliderThumbCoreBorderBrush(root));
+        dark.AddDeferred("BalanceSliderTrackBorderBrush", _ => ResourceBrushes.CreateDarkBalanceSliderTrackBorderBrush(root));
+        dark.AddDeferred("BalanceSliderTrackBackgroundBrush", _ => ResourceBrushes.CreateDarkBalanceSliderTrackBackgroundBrush(root));
+        dark.AddDeferred("BalanceSliderProgressBorderBrush", _ => ResourceBrushes.CreateDarkBalanceSliderProgressBorderBrush(root));
+        dark.AddDeferred("BalanceSliderStyleBackgroundBrush", _ => ResourceBrushes.CreateDarkBalanceSliderStyleBackgroundBrush(root));
+        dark.AddDeferred("VerticalBalanceSliderStyleBackgroundBrush", _ => ResourceBrushes.CreateDarkVerticalBalanceSliderStyleBackgroundBrush(root));
+        dark.AddDeferred("BalanceSliderNotchBrush", _ => ResourceBrushes.CreateDarkBalanceSliderNotchBrush(root));
+        dark.AddDeferred("SliderThumbOuterBorderBorderDisabledBrush", _ => ResourceBrushes.CreateDarkSliderThumbOuterBorderBorderDisabledBrush(root));
+        dark.AddDeferred("BalanceSliderThumbOuterBorderBackgroundDisabledBrush", _ => ResourceBrushes.CreateDarkBalanceSliderThumbOuterBorderBackgroundDisabledBrush(root));
+        dark.AddDeferred("BalanceSliderThumbInnerBorderBackgroundDisabledBrush", _ => ResourceBrushes.CreateDarkBalanceSliderThumbInnerBorderBackgroundDisabledBrush(root));
+        dark.AddDeferred("SliderThumbInnerBorderBordeDisabledrBrush", _ => ResourceBrushes.CreateDarkSliderThumbInnerBorderBorderDisabledBrush(root));
+        dark.AddDeferred("SliderThumbCoreBorderDisabledBrush", _ => ResourceBrushes.CreateDarkSliderThumbCoreBorderDisabledBrush(root));
         resources.ThemeDictionaries.Add(ThemeVariant.Dark, dark);
 
         // These values sit outside the theme dictionaries, so they are the same in light and dark.
