@@ -1,8 +1,0 @@
-using Avalonia.Controls;
-
-namespace BELDATIX.Controls.Sliders
-{
-    public partial class BalanceSlider : Slider
-    {
-    }
-}
