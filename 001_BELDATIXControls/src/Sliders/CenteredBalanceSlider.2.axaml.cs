@@ -1,7 +1,0 @@
-using Avalonia.Controls;
-
-namespace BELDATIX.Controls.Sliders;
-
-public partial class CenteredBalanceSlider : Slider
-{
-}
