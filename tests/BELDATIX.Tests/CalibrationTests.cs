@@ -17,9 +17,14 @@ using BELDATIX.IPC.Managers;
 using BELDATIX.Messages;
 using BELDATIX.ViewModels.Apps;
 using CommunityToolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging.Messages;
+using BELDATIX.Common.ClutchTachi;
+using BELDATIX.ViewModels.Calibration.ClutchTachi;
 using BELDATIX.Models.Keys;
 using BELDATIX.Models.Storages.Calibration;
 using BELDATIX.Models.Calibration;
+using BELDATIX.Models.Storages.Sensor;
+using BELDATIX.Models.Storages.Settings;
 using BELDATIX.Services.Launchers;
 using BELDATIX.ViewModels;
 using BELDATIX.ViewModels.Calibration;
@@ -47,9 +52,9 @@ public class CalibrationTests
 {
     private static async Task<(Window Window, DeviceContentViewModel Content, object Page)> Open(Products product, ConfigFeature feature)
     {
-        Assert.True(await TestEnvironment.Until(() => DorvoNor.Instance.GetAvailableDevices().Any(d => d.DeviceInfo.DeviceModel == product && d.ContentViewModel != null)),
+        Assert.True(await TestEnvironment.Until(() => DeviceCenter.Instance.GetAvailableDevices().Any(d => d.DeviceInfo.DeviceModel == product && d.ContentViewModel != null)),
             $"{product} not connected; logged:\n" + TestEnvironment.ErrorsLogged);
-        var content = DorvoNor.Instance.GetAvailableDevices().First(d => d.DeviceInfo.DeviceModel == product).ContentViewModel;
+        var content = DeviceCenter.Instance.GetAvailableDevices().First(d => d.DeviceInfo.DeviceModel == product).ContentViewModel;
         var window = new Window { Width = 1400, Height = 900, Content = new DeviceContentView { DataContext = content } };
         window.Show();
         content.CurrentTab = content.TabItems.Single(t => t.FeatureType == feature);
@@ -129,6 +134,25 @@ public class CalibrationTests
     }
 
     [AvaloniaFact]
+    public async Task Sensor_AModelOnProfileOneWithAngleTune_SendsBothWhenItsPageIsBuilt()
+    {
+        // A mouse model whose settings live in profile 1 and that tunes the angle, on the hub's
+        // simulated mouse 1012, with the stored angle at its default of 0.
+        var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
+        Assert.True(await TestEnvironment.Until(() => hub.IsConnected));
+        var info = new BELDATIX.Common.Device.DeviceInformation(1012, 0, 0, ProductCategory.Mouse, Products.PulsefireHaste3Wireless,
+            CountryCode.Unknown, SKUColor.BlackBlack, [ConfigFeature.Sensor]);
+        var storage = new SensorStorageData();
+        storage.Init(info);
+        SensorControlViewModel.Create(info, storage, new DeviceSettingsStorageData());
+
+        Assert.Equal(1u, HubGet(1012, CommandData.DPISettingsInformationResponse).CommandDataAsDPISettingsInformationResponse().Profile);
+        var extra = HubGet(1012, CommandData.SensorAdditionalCustomizationResponse).CommandDataAsSensorAdditionalCustomizationResponse();
+        Assert.Equal(1u, extra.Profile);
+        Assert.True(extra.AngleTuneEnable);
+    }
+
+    [AvaloniaFact]
     public async Task KeyboardCalibration_NewPresetWithActuationAndSOCDPair_IsSavedAndSentToTheHub()
     {
         var (window, content, page) = await Open(Products.Origins2Pro65, ConfigFeature.Calibration);
@@ -178,6 +202,77 @@ public class CalibrationTests
     }
 
     [AvaloniaFact]
+    public async Task KeyboardCalibration_APresetDeletedWhileAnotherIsCurrent_LeavesTheStorage()
+    {
+        var (window, _, page) = await Open(Products.Origins2Pro65, ConfigFeature.Calibration);
+        try
+        {
+            var control = Assert.IsType<CalibrationControlViewModel>(page);
+            var spare = new CalibrationStoragePreset { Name = "Spare" };
+            var kept = new CalibrationStoragePreset { Name = "Kept" };
+            control.Presets.Add(spare);
+            control.Presets.Add(kept);
+            // Each selection stores the list, so both are stored with Kept selected.
+            control.CurrentPreset = spare;
+            control.CurrentPreset = kept;
+
+            control.DeletePresetCommand.Execute(spare);
+            Assert.DoesNotContain(spare, control.StorageData!.StoragePresets);
+            Assert.Equal(control.Presets.IndexOf(kept), control.StorageData.SelectedIndex);
+            control.DeletePresetCommand.Execute(kept);
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public void RapidTrigger_SwitchedOffAndUnsynced_SoAreTheSelectedKeys()
+    {
+        const ulong baseId = 0x5EE30;
+        var key = new CalibrationElement { Context = new UnifiedKey(GamePadDestinationKeyCode.A), IsSelected = true };
+        var config = new CalibrationPreviewConfig { KeyLayouts = [key] };
+        var preview = new object();
+        WeakReferenceMessenger.Default.Register<RequestMessage<CalibrationPreviewConfig>, ulong>(preview, baseId, (_, m) => m.Reply(config));
+        var rapidTrigger = CalibrationRapidTriggerViewModel.Create(baseId);
+        try
+        {
+            rapidTrigger.IsActive = true;
+            rapidTrigger.IsRapidTriggerEnabled = false;
+            Assert.False(key.IsRapidTriggerEnabled);
+            rapidTrigger.SyncReleasePress = false;
+            Assert.False(key.SyncRapidTriggerPressRelease);
+        }
+        finally
+        {
+            rapidTrigger.IsActive = false;
+            WeakReferenceMessenger.Default.UnregisterAll(preview);
+        }
+    }
+
+    [AvaloniaFact]
+    public void ClutchTachiCalibrationPages_OpenAndFollowTheSelection_WithNoPreviewToAnswer()
+    {
+        const ulong baseId = 0x5EE31;
+        var actuation = CalibrationActuationPointViewModel.Create(baseId);
+        var rapidTrigger = CalibrationRapidTriggerViewModel.Create(baseId);
+        try
+        {
+            actuation.IsActive = true;
+            rapidTrigger.IsActive = true;
+            WeakReferenceMessenger.Default.Send(new ValueChangedMessage<CalibrationSelectionAction>(CalibrationSelectionAction.Free), baseId);
+            Assert.False(actuation.IsButtonsAvailable);
+            Assert.False(rapidTrigger.IsButtonsAvailable);
+        }
+        finally
+        {
+            actuation.IsActive = false;
+            rapidTrigger.IsActive = false;
+        }
+    }
+
+    [AvaloniaFact]
     public async Task GamepadCalibration_EditedCurveAndDeadZone_KeepThePresetsModeAndReachTheHubOnSave()
     {
         var headers = new List<object?>();
@@ -215,6 +310,36 @@ public class CalibrationTests
         {
             WeakReferenceMessenger.Default.UnregisterAll(recipient);
             window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task GamepadPreset_WithoutCurvePointsOutsideCustomizeMode_StillSendsItsVibration()
+    {
+        Assert.True(await TestEnvironment.Until(() => DeviceCenter.Instance.GetAvailableDevices().Any(d => d.DeviceInfo.DeviceModel == Products.ClutchTalon)));
+        var baseId = DeviceCenter.Instance.GetAvailableDevices().First(d => d.DeviceInfo.DeviceModel == Products.ClutchTalon).DeviceInfo.BaseId;
+        var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
+        var manager = new CalibrationHardwareManager(baseId);
+        manager.GetPresetFromHardware();
+        var was = manager.CurrentState;
+        // A stored preset that never had a custom curve has no curve points.
+        var preset = new GamepadInputStoragePreset
+        {
+            Thumbstick = new ThumbstickPair
+            {
+                Left = new Thumbstick { Mode = ThumbstickMode.Normal, CustomizePoints = null! },
+                Right = new Thumbstick { Mode = ThumbstickMode.Normal, CustomizePoints = null! },
+            },
+            VibrationMotors = new VibrationMotorLevels { LeftMain = (byte)(was.VibrationMotors.LeftMain == 40 ? 60 : 40) },
+        };
+        try
+        {
+            manager.SetPresetToHardware(preset);
+            Assert.Equal(preset.VibrationMotors.LeftMain, hub.GetVibrationLevelResponse(baseId, 1)!.Value.LeftMainMotorLevel);
+        }
+        finally
+        {
+            manager.SetPresetToHardware(new GamepadInputStoragePreset { Thumbstick = was.Thumbstick, VibrationMotors = was.VibrationMotors, TriggerDeadzones = was.TriggerDeadzones });
         }
     }
 

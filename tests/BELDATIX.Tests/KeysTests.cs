@@ -169,6 +169,29 @@ public class KeysTests
     }
 
     [AvaloniaFact]
+    public void ClutchTachiButton_DisabledFromTheMenu_IsSavedAsDisabled()
+    {
+        var info = new DeviceInformation(0x7AC41, 1008, 2241, ProductCategory.Gamepad, Products.ClutchTachi, CountryCode.Unknown, SKUColor.BlackBlack,
+            [BELDATIX.Common.Device.Enums.ConfigFeature.Buttons]);
+        var preview = BELDATIX.ViewModels.Buttons.ClutchTachi.ButtonPreviewViewModel.Create(info);
+        FunctionAssignmentSaveMessage? saved = null;
+        var recipient = new object();
+        WeakReferenceMessenger.Default.Register<FunctionAssignmentSaveMessage, ulong>(recipient, info.BaseId, (_, m) => saved = m);
+        try
+        {
+            var button = preview.Config!.KeyLayouts.First(k => k.Context is KeyAssignment);
+            Press(preview.Config, KeyPressAction.Disable, ((KeyAssignment)button.Context).OriginalKey.Target);
+
+            Assert.True(button.IsDisable);
+            Assert.True(Assert.Single(saved!.StorageAssignments).IsDisable);
+        }
+        finally
+        {
+            WeakReferenceMessenger.Default.UnregisterAll(recipient);
+        }
+    }
+
+    [AvaloniaFact]
     public async Task TheKeyboardsMacroPanel_RecordsKeyPresses_AndKeepsThemInTheMacro()
     {
         var (_, info) = await Device(Keyboard);
@@ -214,5 +237,24 @@ public class KeysTests
         {
             window.Close();
         }
+    }
+
+    [AvaloniaFact]
+    public void AMacroEditedAfterAStoredOneFailedToLoad_IsSavedOverItsOwnEntry()
+    {
+        // The first stored macro names a key type this build does not know, so it is not shown.
+        var unreadable = new MacroStorageConfig
+        {
+            Id = Guid.NewGuid(), Name = "Unreadable",
+            Actions = [new() { Key = new KeyStorageUnifiedKey { TargetType = "No.Such.KeyType", Target = 1 } }],
+        };
+        var shown = new MacroStorageConfig { Id = Guid.NewGuid(), Name = "Shown" };
+        var stored = new System.Collections.ObjectModel.ObservableCollection<MacroStorageConfig> { unreadable, shown };
+        var macros = new AssignMacroViewModel(Keyboard, stored);
+        macros.CurrentPreset = Assert.Single(macros.Presets);
+
+        macros.CurrentPreset.Name = "Renamed";
+        Assert.Equal([unreadable.Id, shown.Id], stored.Select(m => m.Id));
+        Assert.Equal("Renamed", stored[1].Name);
     }
 }

@@ -202,6 +202,14 @@ public partial class NavigationShellViewModel : ObservableRecipient
     /// </summary>
     private void CurrentStorage_CurrentProfileChanged(ProfileStorage oldProfile, ProfileStorage newProfile)
     {
+        // The game-link timer switches profiles on its own thread; the bound items are updated on
+        // the UI thread.
+        if (!Dispatcher.UIThread.CheckAccess())
+        {
+            Dispatcher.UIThread.Invoke(() => CurrentStorage_CurrentProfileChanged(oldProfile, newProfile));
+            return;
+        }
+
         // Unsubscribe from old profile
         if (oldProfile != null)
         {
@@ -516,7 +524,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
         // Devices already present when the shell activates are added here; later ones come through
         // DeviceAddedMessage. Standard products go to the device list, other products only to the
         // instant pair list and only when they support the full feature set.
-        var availableDevices = DorvoNor.Instance.GetAvailableDevices();
+        var availableDevices = DeviceCenter.Instance.GetAvailableDevices();
 
         foreach (var device in availableDevices)
         {
@@ -580,13 +588,13 @@ public partial class NavigationShellViewModel : ObservableRecipient
             // Only the FirstConnectionViaUniAA status of a three-in-one child is acted on; it
             // opens the instant pair notification for the first matching child device, or does
             // nothing if none is found.
-            Message message = Message.GetRootAsMessage(new Google.FlatBuffers.ByteBuffer((byte[])payload));
+            Message message = Message.GetRootAsMessage(new Google.FlatBuffers.ByteBuffer(payload));
             ThreeInOneDongleConnectionStatusNotification TIOConnectionStatus = message.ActionAsIncomingNotification().NotificationAsThreeInOneDongleConnectionStatusNotification();
             if (TIOConnectionStatus.ConnectionType == ThreeInOneConnectionType.FirstConnectionViaUniAA)
             {
                 Log.Debug($"Received FirstConnectionViaUniAA");
 
-                var device = DorvoNor.Instance.GetAllDevices().FirstOrDefault(d => d.DeviceInfo.IsThreeInOneChild && d.DeviceInfo.DeviceModel == TIOConnectionStatus.Product);
+                var device = DeviceCenter.Instance.GetAllDevices().FirstOrDefault(d => d.DeviceInfo.IsThreeInOneChild && d.DeviceInfo.DeviceModel == TIOConnectionStatus.Product);
                 if (device is null)
                 {
                     return;
@@ -606,7 +614,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
     /// <summary>
     /// Devices not available for display are ignored entirely, including their sound entries.
     /// </summary>
-    private void Notify_DeviceAdded(NordeDor targetDevice, bool IsAvailableForDisplay)
+    private void Notify_DeviceAdded(Device targetDevice, bool IsAvailableForDisplay)
     {
         if (!IsAvailableForDisplay)
         {
@@ -644,7 +652,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
     /// drops its sound entries. The sound lists are copied with ToList before removing so the
     /// collection is not changed while being enumerated.
     /// </summary>
-    private void Notify_DeviceRemoved(NordeDor targetDevice)
+    private void Notify_DeviceRemoved(Device targetDevice)
     {
         CommonUtils.RunOnUIThread(() =>
         {
@@ -702,7 +710,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
     /// device with a higher category, or at the end. Duplicates by BaseId and devices without a
     /// navigation item are skipped.
     /// </summary>
-    private void InsertNavigationItemByCategory(NordeDor device)
+    private void InsertNavigationItemByCategory(Device device)
     {
         if (device.Navigation is null)
         {
@@ -714,7 +722,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
             return;
         }
 
-        var allDevices = DorvoNor.Instance.GetAvailableDevices().ToDictionary(d => d.DeviceInfo.BaseId);
+        var allDevices = DeviceCenter.Instance.GetAvailableDevices().ToDictionary(d => d.DeviceInfo.BaseId);
 
         // 找到第一个比当前设备 Category 大的设备
         var indexToInsert = NavigationDevices
@@ -737,7 +745,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
     /// <summary>
     /// Same category ordering as InsertNavigationItemByCategory, applied to the instant pair list.
     /// </summary>
-    private void InsertNavigationItemByCategoryForInstantPair(NordeDor device)
+    private void InsertNavigationItemByCategoryForInstantPair(Device device)
     {
         if (device.Navigation is null)
         {
@@ -749,7 +757,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
             return;
         }
 
-        var allDevices = DorvoNor.Instance.GetAvailableDevices().ToDictionary(d => d.DeviceInfo.BaseId);
+        var allDevices = DeviceCenter.Instance.GetAvailableDevices().ToDictionary(d => d.DeviceInfo.BaseId);
 
         // 找到第一个比当前设备 Category 大的设备
         var indexToInsert = InstantPairDevices
@@ -774,7 +782,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
     /// Mic-only devices get only an input entry; other audio devices get both an output and an
     /// input entry.
     /// </summary>
-    private void InsertSoundDevicesItem(NordeDor device)
+    private void InsertSoundDevicesItem(Device device)
     {
         if (OutputSoundDevices.OfType<SoundDeviceItem>().Any(item => item.BaseId == device.DeviceInfo.BaseId) ||
             InputSoundDevices.OfType<SoundDeviceItem>().Any(item => item.BaseId == device.DeviceInfo.BaseId))
@@ -1063,7 +1071,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
     #endregion
     #region common display
 
-    private void InitVirtualStatusAndHeader(NordeDor device)
+    private void InitVirtualStatusAndHeader(Device device)
     {
         var deviceInfo = device.DeviceInfo;
         var productSKUs = deviceInfo.DeviceModel.GetGeneralConfiguration().SupportedSKUs();
@@ -1083,7 +1091,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
         HeaderViewModel = productName;
     }
 
-    private void UpdateAllPreviewImages(NordeDor device, SKUColor color)
+    private void UpdateAllPreviewImages(Device device, SKUColor color)
     {
         var contentView = device.ContentViewModel;
         if (contentView is null)

@@ -87,7 +87,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
     /// </summary>
     private async Task TrySwitchToSoleAudioDeviceAsync()
     {
-        var soleAudioDevices = DorvoNor.Instance.GetAvailableDevices()
+        var soleAudioDevices = DeviceCenter.Instance.GetAvailableDevices()
             .Where(d => d.DeviceInfo.SupportedFeatures.Contains(BELDATIX.Common.Device.Enums.ConfigFeature.Audios))
             .ToList();
 
@@ -115,7 +115,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
     /// Async void because it is invoked from a messenger callback. Every exception must be caught
     /// here, since nothing awaits this method.
     /// </summary>
-    private async void DorvoNorDeviceAdded(NordeDor device, bool isAvailableForDisplay)
+    private async void OnDeviceAdded(Device device, bool isAvailableForDisplay)
     {
         try
         {
@@ -137,7 +137,7 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
     /// Async void, called from a messenger callback. It takes the client lock so it cannot
     /// interleave with the setters or the connect loop that also hold it.
     /// </summary>
-    private async void DorvoNorDeviceRemoved(NordeDor device)
+    private async void OnDeviceRemoved(Device device)
     {
         // reset condition when disconnected.
         await _clientLock.WaitAsync();
@@ -164,6 +164,10 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                 }
                 
             }
+        }
+        catch (Exception ex)
+        {
+            Log.Error(ex, "Failed to handle device removed");
         }
         finally
         {
@@ -318,12 +322,12 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
         // StopAsync. This keeps them from firing while the manager is stopped.
         WeakReferenceMessenger.Default.Register<DeviceRemovedMessage>(this, (r, m) =>
         {
-            DorvoNorDeviceRemoved(m.Value);
+            OnDeviceRemoved(m.Value);
         });
 
         WeakReferenceMessenger.Default.Register<DeviceAddedMessage>(this, (r, m) =>
         {
-            DorvoNorDeviceAdded(m.Value.Item1, m.Value.Item2);
+            OnDeviceAdded(m.Value.Item1, m.Value.Item2);
         });
 
         // fire-and-forget
@@ -374,8 +378,9 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
                         if (isSubscriberConnected)
                         {
                             // This subscribes the handler once per successful subscriber connect.
-                            // A repeated connect on the same subscriber instance would attach it
-                            // again.
+                            // Any earlier attachment is removed first, so a repeated connect on the
+                            // same subscriber instance leaves a single handler.
+                            _ipcSubscriber.OnMessageReceived -= OnIPCSubscriberMessageReceived;
                             _ipcSubscriber.OnMessageReceived += OnIPCSubscriberMessageReceived;
                             _ipcSubscriber.Subscribe(AppConstants.AUDIO_ENGINE_RESPONSE_TOPIC);
                         }
@@ -510,10 +515,18 @@ internal partial class AudioEngineManager : ObservableObject, IServiceManager, I
             // Start the manager again.
             await StartAsync();
             
-            // Restarted is set after StartAsync has set Started. The IsConnected setter turns it
-            // back into Started when the background loop connects, which also makes the base ID
-            // setters usable again.
-            ServiceStatus = ServiceStatus.Restarted;
+            // Restarted is set after StartAsync has set Started, and only while the background loop
+            // has not yet connected. The IsConnected setter turns it back into Started when the
+            // background loop connects, which also makes the base ID setters usable again.
+            await _clientLock.WaitAsync();
+            try
+            {
+                if (!_isConnected) ServiceStatus = ServiceStatus.Restarted;
+            }
+            finally
+            {
+                _clientLock.Release();
+            }
         }
     }
     

@@ -54,42 +54,51 @@ public partial class HomeViewModel : ObservableRecipient
 	{
 		base.OnActivated();
 
-		// This handler and the next two update card properties on the thread that sent the
-		// message. Every card with a matching BaseId is updated, not just the first.
+		// This handler and the next two update card properties on the UI thread. Every card
+		// with a matching BaseId is updated, not just the first.
 		WeakReferenceMessenger.Default.Register<WirelessDeviceConnectedMessage>(this, (recipient, message) =>
 		{
 			var (baseId, isConnected) = message.Value;
-			foreach (var card in Devices)
+			CommonUtils.RunOnUIThread(() =>
 			{
-				if (card.BaseId == baseId)
+				foreach (var card in Devices)
 				{
-					card.IsConnected = isConnected;
+					if (card.BaseId == baseId)
+					{
+						card.IsConnected = isConnected;
+					}
 				}
-			}
+			});
 		});
 
 		WeakReferenceMessenger.Default.Register<WirelessDeviceBatteryLevelMessage>(this, (recipient, message) =>
 		{
 			var (baseId, batteryLevel) = message.Value;
-			foreach (var card in Devices)
+			CommonUtils.RunOnUIThread(() =>
 			{
-				if (card.BaseId == baseId)
+				foreach (var card in Devices)
 				{
-					card.BatteryLevel = batteryLevel;
+					if (card.BaseId == baseId)
+					{
+						card.BatteryLevel = batteryLevel;
+					}
 				}
-			}
+			});
 		});
 
 		WeakReferenceMessenger.Default.Register<WirelessDeviceChargingMessage>(this, (recipient, message) =>
 		{
 			var (baseId, isCharging) = message.Value;
-			foreach (var card in Devices)
+			CommonUtils.RunOnUIThread(() =>
 			{
-				if (card.BaseId == baseId)
+				foreach (var card in Devices)
 				{
-					card.IsBatteryCharging = isCharging;
+					if (card.BaseId == baseId)
+					{
+						card.IsBatteryCharging = isCharging;
+					}
 				}
-			}
+			});
 		});
 
 		// Registered on the "HomeViewModel" channel, so only name changes sent with that token
@@ -119,7 +128,7 @@ public partial class HomeViewModel : ObservableRecipient
 		// Dongles are never shown as cards. Only standard products, or Emblems devices with the
 		// full feature set, are listed, ordered by category so that later inserts can keep that
 		// order.
-		var availableDevices = DorvoNor.Instance.GetAvailableDevices()
+		var availableDevices = DeviceCenter.Instance.GetAvailableDevices()
 			.Where(c => c.DeviceInfo.Category != ProductCategory.Dongle3in1)
 			.Where(d => InstantPairHelper.IsStandardProduct(d.DeviceInfo) || InstantPairHelper.EmblemsDeviceSupportsFullFeatureSet(d.DeviceInfo))
 			.OrderBy(x => x.DeviceInfo.Category);
@@ -161,9 +170,9 @@ public partial class HomeViewModel : ObservableRecipient
 		WeakReferenceMessenger.Default.Unregister<WirelessDeviceConnectedMessage>(this);
 		WeakReferenceMessenger.Default.Unregister<WirelessDeviceBatteryLevelMessage>(this);
 		WeakReferenceMessenger.Default.Unregister<WirelessDeviceChargingMessage>(this);
-		// Unregister without a token removes this recipient from every channel, including
-		// "HomeViewModel".
-		WeakReferenceMessenger.Default.Unregister<DeviceNameChangedMessage>(this);
+		// The name handler was registered on the "HomeViewModel" channel, so it is removed with
+		// that token.
+		WeakReferenceMessenger.Default.Unregister<DeviceNameChangedMessage, string>(this, "HomeViewModel");
 		WeakReferenceMessenger.Default.Unregister<DeviceAddedMessage>(this);
 		WeakReferenceMessenger.Default.Unregister<DeviceRemovedMessage>(this);
 
@@ -234,7 +243,7 @@ public partial class HomeViewModel : ObservableRecipient
 		}
 	}
 
-	private void DeviceAdded(NordeDor targetDevice, bool IsAvailableForDisplay)
+	private void DeviceAdded(Device targetDevice, bool IsAvailableForDisplay)
 	{
 		// Devices not flagged for display are ignored before any UI work is posted.
 		if (!IsAvailableForDisplay)
@@ -270,7 +279,7 @@ public partial class HomeViewModel : ObservableRecipient
 			for (int i = 0; i < Devices.Count; i++)
 			{
 				HomeCardItem existingCard = Devices[i];
-				NordeDor d = DorvoNor.Instance.GetAvailableDevices().FirstOrDefault(d => d.DeviceInfo.BaseId == existingCard.BaseId);
+				Device d = DeviceCenter.Instance.GetAvailableDevices().FirstOrDefault(d => d.DeviceInfo.BaseId == existingCard.BaseId);
 				if (d != null && d.DeviceInfo.Category > targetCategory)
 				{
 					insertIndex = i;
@@ -283,7 +292,7 @@ public partial class HomeViewModel : ObservableRecipient
 		});
 	}
 
-	private void DeviceRemoved(NordeDor targetDevice)
+	private void DeviceRemoved(Device targetDevice)
 	{
 		Dispatcher.UIThread.Post(() =>
 		{
@@ -296,7 +305,7 @@ public partial class HomeViewModel : ObservableRecipient
 		});
 	}
 
-	private HomeCardItem CreateHomeCardForDevice(NordeDor device)
+	private HomeCardItem CreateHomeCardForDevice(Device device)
 	{
 		var deviceStorageData = StorageCenter.Instance.GetDeviceStorage(device.DeviceInfo);
 		ulong baseId = device.DeviceInfo.BaseId;

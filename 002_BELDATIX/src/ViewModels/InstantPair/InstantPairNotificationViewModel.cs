@@ -86,14 +86,14 @@ public partial class InstantPairNotificationViewModel : ObservableRecipient
     [RelayCommand]
     private void Undo()
     {
-	    var currentDevice = DorvoNor.Instance.GetAllDevices().FirstOrDefault(d => d.DeviceInfo.BaseId == BaseId);
+	    var currentDevice = DeviceCenter.Instance.GetAllDevices().FirstOrDefault(d => d.DeviceInfo.BaseId == BaseId);
 	    if (currentDevice == null)
 	    {
 		    Log.Error("Cannot find current device in ForgetDevice");
 		    return;
 	    }
 
-		var instantPariDevice = DorvoNor.Instance.GetAllDevices()
+		var instantPariDevice = DeviceCenter.Instance.GetAllDevices()
 			.FirstOrDefault(x => x.DeviceInfo.Category == ProductCategory.Dongle3in1);
 		if (instantPariDevice == null)
 		{
@@ -118,8 +118,15 @@ public partial class InstantPairNotificationViewModel : ObservableRecipient
 			}
 
 			// The clear command takes a one-based slot number, so index 0 becomes slot 1.
-			_communicationHubManager.SetThreeInOneDongleClearParingInfo(
-				instantPariDevice.DeviceInfo.BaseId, (byte)(clientIndex + 1));
+			if (clientIndex < statusResult.Value.ClientDeviceInfoLength)
+			{
+				_communicationHubManager.SetThreeInOneDongleClearParingInfo(
+					instantPariDevice.DeviceInfo.BaseId, (byte)(clientIndex + 1));
+			}
+			else
+			{
+				Log.Error("Cannot find matching client slot in ForgetDevice");
+			}
 		}
 
 		// Closes the overlay on every path that reaches here, whether or not a slot was cleared.

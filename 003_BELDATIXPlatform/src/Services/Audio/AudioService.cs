@@ -316,7 +316,7 @@ namespace BELDATIX.Platform.Services.Audio
             };
             // The argument order is muted first, then volume. The volume is truncated to a
             // percent, e.g. 0.999 gives 99.
-            OnEndpointVolumeChanged?.Invoke(audioEndpoint, muted, (int)(volume * 100), triggerBySystem);
+            OnEndpointVolumeChanged?.Invoke(audioEndpoint, muted, (int)(volume * ENDPOINT_VOLUME_MULTIPLIER), triggerBySystem);
         }
 
         /// <summary>
@@ -534,9 +534,10 @@ namespace BELDATIX.Platform.Services.Audio
 
                     foreach (var removedId in removedDevices)
                     {
+                        if (!_endpointCache.TryGetValue(removedId, out var removedDevice)) continue;
                         Log.Warning("Device {Id} no longer exists, removing from cache", removedId);
-                        _endpointCache[removedId].AudioVolumeChanged -= EndpointAudioVolumeChanged;
-                        _endpointCache[removedId].Dispose();
+                        removedDevice.AudioVolumeChanged -= EndpointAudioVolumeChanged;
+                        removedDevice.Dispose();
                         _endpointCache.Remove(removedId);
                         needNotify = true;
                     }

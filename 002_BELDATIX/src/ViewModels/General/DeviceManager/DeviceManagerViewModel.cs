@@ -51,17 +51,17 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
         WeakReferenceMessenger.Default.Register<WirelessDeviceConnectedMessage>(this, (recipient, message) =>
         {
             var DeviceId = message.Value.deviceId;
-            UpdateBatteryInfo(DeviceId);
+            CommonUtils.RunOnUIThread(() => UpdateBatteryInfo(DeviceId));
         });
         WeakReferenceMessenger.Default.Register<WirelessDeviceBatteryLevelMessage>(this, (recipient, message) =>
         {
             var DeviceId = message.Value.deviceId;
-            UpdateBatteryInfo(DeviceId);
+            CommonUtils.RunOnUIThread(() => UpdateBatteryInfo(DeviceId));
         });
         WeakReferenceMessenger.Default.Register<WirelessDeviceChargingMessage>(this, (recipient, message) =>
         {
             var DeviceId = message.Value.deviceId;
-            UpdateBatteryInfo(DeviceId);
+            CommonUtils.RunOnUIThread(() => UpdateBatteryInfo(DeviceId));
         });
         // Runs after the handlers are registered, so a device arriving during the first build
         // still triggers another rebuild.
@@ -122,7 +122,7 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
             }
         }
     }
-    private void DeviceRemoved(NordeDor device)
+    private void DeviceRemoved(Device device)
     {
         var existingList = _communicationHubManager.GetFirmwareUpdateSummary();
         if (existingList != null) 
@@ -142,7 +142,7 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
             InitDeviceInformation();
         });
     }
-    private void DeviceAdded(NordeDor device, bool IsAvailableForDisplay)
+    private void DeviceAdded(Device device, bool IsAvailableForDisplay)
     {
         var existingList = _communicationHubManager.GetFirmwareUpdateSummary();
         if (existingList != null)
@@ -188,7 +188,7 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
         lock (DeviceViewModels)
         {
             DeviceViewModels.Clear();
-            var deviceGroups = DorvoNor.Instance.GetAllDevices().GroupBy(d => d.DeviceInfo.DeviceModel);
+            var deviceGroups = DeviceCenter.Instance.GetAllDevices().GroupBy(d => d.DeviceInfo.DeviceModel);
             foreach (var modelGroup in deviceGroups)
             {
                 if (IsWirelessHeadsetProduct(modelGroup.Key))
@@ -327,7 +327,7 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
                 return false;
         }
     }
-    private void HandleStandardDevice(IGrouping<Products, NordeDor> modelGroup)
+    private void HandleStandardDevice(IGrouping<Products, Device> modelGroup)
     {
         foreach (var idGroup in modelGroup.GroupBy(x => x.DeviceInfo.DeviceId))
         {
@@ -349,10 +349,10 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
             }
         }
     }
-    private void HandleWirelessHeadsetDevice(IGrouping<Products, NordeDor> modelGroup)
+    private void HandleWirelessHeadsetDevice(IGrouping<Products, Device> modelGroup)
     {
-        var dongles = new List<NordeDor>();
-        var mainUnits = new List<NordeDor>();
+        var dongles = new List<Device>();
+        var mainUnits = new List<Device>();
         // Separate dongles from main units
         foreach (var device in modelGroup)
         {
@@ -375,6 +375,11 @@ internal partial class DeviceManagerViewModel : ObservableRecipient
             {
                 deviceItem.AddDetailComponent(mainUnits[i].DeviceInfo);
             }
+        }
+        // Main units without a matching dongle are listed on their own
+        for (int i = dongles.Count; i < mainUnits.Count; i++)
+        {
+            DeviceViewModels.Add(new DeviceInformationViewModel { DeviceInformation = mainUnits[i].DeviceInfo });
         }
     }
 }

@@ -122,12 +122,10 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
         {
             return;
         }
-        ushort? productId = endpoint.ProductId;
-        var obj = ((productId.HasValue) ? new int?(productId.GetValueOrDefault()) : null);
-        int audioInputEndpointProductId = _audioConfiguration.AudioInputEndpointProductId;
+        int endpointProductId = endpoint.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Output ? _audioConfiguration.AudioOutputEndpointProductId : _audioConfiguration.AudioInputEndpointProductId;
         
         // Endpoints that have no product id give null here and never match, so they are ignored.
-        if (!(obj == audioInputEndpointProductId))
+        if (endpoint.ProductId != endpointProductId)
         {
             return;
         }
@@ -265,11 +263,11 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
     /// </summary>
     public static int ParseSidetoneToIndex(byte sidetoneByte)
     {
-        if (sidetoneByte < 250)
+        if (sidetoneByte < SIDETONE_MIN)
         {
             return sidetoneByte + 6;
         }
-        return sidetoneByte - 250;
+        return sidetoneByte - SIDETONE_MIN;
     }
 
     /// <summary>
@@ -278,7 +276,7 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
     /// </summary>
     public static byte ParseIndexToSidetone(int index)
     {
-        return (byte)((250 + index) % 256);
+        return (byte)((SIDETONE_MIN + index) % 256);
     }
 
     // ReSharper disable once AsyncVoidMethod
@@ -314,7 +312,7 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
         // Virtual devices have no system audio endpoint, so the volume sliders keep whatever value
         // they had.
         if (BELDATIX.Commons.CommonUtils.IsVirtualDevice(BaseId)) return;
-        var allEndpoints = _audioService.GetAudioEndpoints().FindAll(x => x.ProductId == _audioConfiguration.AudioOutputEndpointProductId);
+        var allEndpoints = _audioService.GetAudioEndpoints().FindAll(x => x.ProductId == (x.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Input ? _audioConfiguration.AudioInputEndpointProductId : _audioConfiguration.AudioOutputEndpointProductId));
         lock (_endpointSnapshotGuard)
         {
             // Both snapshots are cleared first, so an endpoint that has disappeared does not stay
@@ -393,10 +391,7 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
             if (BELDATIX.Commons.CommonUtils.IsVirtualDevice(BaseId)) return;
             var snapshot = _audioService?.GetAudioEndpoints().Find(d =>
             {
-                ushort? productId = d.ProductId;
-                var obj = ((productId.HasValue) ? new int?(productId.GetValueOrDefault()) : null);
-                int audioOutputEndpointProductId = _audioConfiguration.AudioOutputEndpointProductId;
-                return obj == audioOutputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Output;
+                return d.ProductId == _audioConfiguration.AudioOutputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Output;
             });
             if (snapshot == null) return;
             if (string.IsNullOrEmpty(snapshot.Id) == false) _audioService.SetVolume(snapshot.Id, newValue);
@@ -414,10 +409,7 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
             if (BELDATIX.Commons.CommonUtils.IsVirtualDevice(BaseId)) return;
             var snapshot = _audioService?.GetAudioEndpoints().Find(d =>
             {
-                ushort? productId = d.ProductId;
-                var obj = ((productId.HasValue) ? new int?(productId.GetValueOrDefault()) : null);
-                int audioInputEndpointProductId = _audioConfiguration.AudioInputEndpointProductId;
-                return obj == audioInputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Input;
+                return d.ProductId == _audioConfiguration.AudioInputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Input;
             });
             if (snapshot == null) return;
             if (string.IsNullOrEmpty(snapshot.Id) == false) _audioService.SetVolume(snapshot.Id, newValue);
@@ -457,10 +449,7 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
         if (BELDATIX.Commons.CommonUtils.IsVirtualDevice(BaseId)) return;
         var snapshot = _audioService?.GetAudioEndpoints().Find(d =>
         {
-                ushort? productId = d.ProductId;
-                var obj = ((productId.HasValue) ? new int?(productId.GetValueOrDefault()) : null);
-                int audioOutputEndpointProductId = _audioConfiguration.AudioOutputEndpointProductId;
-                return obj == audioOutputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Output;
+                return d.ProductId == _audioConfiguration.AudioOutputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Output;
             });
         if (snapshot == null) return;
         if (string.IsNullOrEmpty(snapshot.Id) == false) _audioService.SetMuteState(snapshot.Id, newValue);
@@ -472,10 +461,7 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
         if (BELDATIX.Commons.CommonUtils.IsVirtualDevice(BaseId)) return;
         var snapshot = _audioService?.GetAudioEndpoints().Find(d =>
         {
-                ushort? productId = d.ProductId;
-                var obj = ((productId.HasValue) ? new int?(productId.GetValueOrDefault()) : null);
-                int audioInputEndpointProductId = _audioConfiguration.AudioInputEndpointProductId;
-                return obj == audioInputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Input;
+                return d.ProductId == _audioConfiguration.AudioInputEndpointProductId && d.Type == BELDATIX.Platform.Services.Audio.AudioEndpointType.Input;
             });
         if (snapshot == null) return;
         if (string.IsNullOrEmpty(snapshot.Id) == false) _audioService.SetMuteState(snapshot.Id, newValue);

@@ -51,12 +51,12 @@ public partial class SoloCast2ProAudioPreviewViewModel : PreviewViewModelBase
     }
 
     /// <summary>
-    /// Unlike the volume change, only input endpoints affect InputMuted here. The endpoint's
-    /// product id is not checked.
+    /// Unlike the volume change, only input endpoints affect InputMuted here. Only endpoints with
+    /// the fixed product id count, and virtual devices keep their last known state.
     /// </summary>
     private void AudioServiceOnEndpointVolumeChanged(AudioEndpoint endpoint, bool muted, int volume, bool triggerBySystem)
     {
-        if (endpoint.Type == AudioEndpointType.Input)
+        if (endpoint.Type == AudioEndpointType.Input && endpoint.ProductId == AUDIO_DECIVE_PID && !CommonUtils.IsVirtualDevice(BaseId))
         {
             InputMuted = muted;
         }
@@ -130,17 +130,22 @@ public partial class SoloCast2ProAudioPreviewViewModel : PreviewViewModelBase
         if (frameBuffer.Length > 0 && PreviewConfig is not null)
         {
             var frames = CommonUtils.ConvertFrames(frameBuffer);
+            var keyLayouts = PreviewConfig.KeyLayouts;
 
-            foreach (var keyElement in PreviewConfig.KeyLayouts)
+            // Frames arrive off the UI thread, while the key colours are bound to the view.
+            CommonUtils.RunOnUIThread(() =>
             {
-                if (keyElement.Context is LightKeyCode lightKeyCode && frames.TryGetValue(lightKeyCode.Position, out var color))
+                foreach (var keyElement in keyLayouts)
                 {
-                    // The percentage is mapped onto alpha. For example, 50 gives 255 * 50 / 100 =
-                    // 127.5, which rounds to 128.
-                    var opacity = (byte)Math.Round(255d * globalBrightness / 100d);
-                    keyElement.FillColor = new Color(opacity, color.R, color.G, color.B);
+                    if (keyElement.Context is LightKeyCode lightKeyCode && frames.TryGetValue(lightKeyCode.Position, out var color))
+                    {
+                        // The percentage is mapped onto alpha. For example, 50 gives 255 * 50 / 100 =
+                        // 127.5, which rounds to 128.
+                        var opacity = (byte)Math.Round(255d * globalBrightness / 100d);
+                        keyElement.FillColor = new Color(opacity, color.R, color.G, color.B);
+                    }
                 }
-            }
+            });
         }
     }
 

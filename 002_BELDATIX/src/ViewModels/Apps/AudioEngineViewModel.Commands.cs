@@ -227,8 +227,8 @@ public partial class AudioEngineViewModel : ObservableRecipient
 
         IsInstallationRunning = false;
 
-        IsEnableAll = true;
-        IsEngineStarted = true;
+        IsEngineStarted = _audioEngineManager.IsConnected;
+        IsEnableAll = IsDriverInstalled && IsEngineStarted;
 
         Log.Information("InstallDriver() ended");
     }
@@ -462,11 +462,18 @@ public partial class AudioEngineViewModel : ObservableRecipient
         {
             CommonUtils.RunOnUIThread(async () =>
             {
-                await _audioEngineManager!.SetOutputEqualizerGainsAsync(OutputEqualizerGains.ToArray(), 10);
+                try
+                {
+                    await _audioEngineManager!.SetOutputEqualizerGainsAsync(OutputEqualizerGains.ToArray(), 10);
 
-                // Any manual gain edit clears the selected preset, because the gains no longer
-                // match it.
-                SelectedOutputEqPreset = null;
+                    // Any manual gain edit clears the selected preset, because the gains no longer
+                    // match it.
+                    SelectedOutputEqPreset = null;
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(ex, "An error occurred while OutputEqualizerValuesCollectionChanged()");
+                }
             });
         });
     }
