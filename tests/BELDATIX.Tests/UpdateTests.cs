@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Reflection;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Interactivity;
@@ -8,7 +9,9 @@ using Avalonia.VisualTree;
 using CommunityToolkit.Mvvm.Messaging;
 using BELDATIX.Commons;
 using BELDATIX.Messages;
+using BELDATIX.Services;
 using BELDATIX.Services.Containers;
+using BELDATIX.Services.Drivers;
 using BELDATIX.ViewModels;
 using BELDATIX.ViewModels.General;
 using BELDATIX.Views;
@@ -57,6 +60,27 @@ public class UpdateTests
         main.ContentViewModel = null;
         Dispatcher.UIThread.RunJobs();
         window.Close();
+    }
+
+    /// <summary>
+    /// The driver service where the driver is found (a Windows registry read): its status is known
+    /// only once its refresh has run to the end.
+    /// </summary>
+    private sealed class FoundDriver : IDriverService
+    {
+        public DriverStatus Status { get; private set; } = DriverStatus.NotInstalled;
+        public ServiceStatus ServiceStatus => ServiceStatus.Started;
+
+        public async Task<bool> RefreshStatusAsync()
+        {
+            await Task.Yield();
+            Status = DriverStatus.Installed;
+            return true;
+        }
+
+        public Task<bool> StartAsync() => Task.FromResult(true);
+        public Task<bool> StopAsync() => Task.FromResult(true);
+        public void Dispose() { }
     }
 
     private static void SetAutomaticUpdate(bool on)
@@ -185,6 +209,38 @@ public class UpdateTests
         finally
         {
             Close(window, main);
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task DriverPage_WithTheDriverFound_RemovesIt_AndRetryAfterAFailedRemovalRemovesAgain()
+    {
+        var driver = new DriverInstallationViewModel();
+        typeof(DriverInstallationViewModel).GetField("_audioEngineDriverService", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(driver, new FoundDriver());
+        var window = new Window { Content = driver };
+        window.Show();
+        try
+        {
+            // The uninstaller is a Windows program: here the removal fails and the page says so.
+            Assert.True(await TestEnvironment.Until(() => driver.InstallationState == Controls.Composed.Audio.AudioDriverInstallationState.Failed && !driver.IsInstallationRunning));
+            Assert.Equal(Assets.Languages.Resources.DriverInstallationUninstallingInfo, driver.InstallationInfoText);
+
+            var infoTexts = new List<string>();
+            driver.PropertyChanged += (_, e) =>
+            {
+                if (e.PropertyName == nameof(DriverInstallationViewModel.InstallationInfoText))
+                    infoTexts.Add(driver.InstallationInfoText);
+            };
+            var retry = window.GetVisualDescendants().OfType<Button>().Single(b => b.Command == driver.RertyInstallationCommand && b.IsEffectivelyVisible);
+            retry.Command!.Execute(null);
+
+            Assert.True(await TestEnvironment.Until(() => !driver.RertyInstallationCommand.IsRunning));
+            Assert.Equal([Assets.Languages.Resources.DriverInstallationPreparingInfo, Assets.Languages.Resources.DriverInstallationUninstallingInfo], infoTexts);
+            Assert.Equal(Controls.Composed.Audio.AudioDriverInstallationState.Failed, driver.InstallationState);
+        }
+        finally
+        {
+            window.Close();
         }
     }
 

@@ -43,11 +43,13 @@ namespace BELDATIX.ViewModels.General
         private readonly IDriverService _audioEngineDriverService;
         private readonly IServiceManager _audioEngineManager;
         private readonly ILauncherService _audioEngineServiceLauncher;
+        // The direction chosen on activation, which a retry takes again.
+        private bool _isUninstallation;
 
         [RelayCommand]
         public async Task RertyInstallation()
         {
-            await InstallAudioEngineDriverAsync();
+            await (_isUninstallation ? UninstallAudioEngineDriverAsync() : InstallAudioEngineDriverAsync());
         }
 
         [RelayCommand]
@@ -90,10 +92,9 @@ namespace BELDATIX.ViewModels.General
         protected override async void OnActivated()
         {
             base.OnActivated();
-            // The refresh is not awaited, so the Status checked next can still hold the value from
-            // before this refresh.
-            _ = _audioEngineDriverService.RefreshStatusAsync();
-            if (_audioEngineDriverService.Status == DriverStatus.NotInstalled)
+            await _audioEngineDriverService.RefreshStatusAsync();
+            _isUninstallation = _audioEngineDriverService.Status != DriverStatus.NotInstalled;
+            if (!_isUninstallation)
             {
                 await InstallAudioEngineDriverAsync();
             }
