@@ -171,6 +171,33 @@ public class ControlTests
         }
     }
 
+    [AvaloniaFact]
+    public void HeaderedOverlay_HeaderEditedThenEscaped_KeepsTheHeaderItHadBefore()
+    {
+        var overlay = new BELDATIX.Controls.Containers.HeaderedOverlay { Header = "Preset 1" };
+        var window = new Window { Width = 800, Height = 600, Content = overlay };
+        try
+        {
+            window.Show();
+            Dispatcher.UIThread.RunJobs();
+            var label = overlay.GetVisualDescendants().OfType<StackPanel>().Single(p => p.Name == "PART_HeaderLabel");
+            label.RaiseEvent(new TappedEventArgs(InputElement.DoubleTappedEvent, null!));
+            var editor = overlay.GetVisualDescendants().OfType<TextBox>().Single(t => t.Name == "PART_HeaderText");
+            Dispatcher.UIThread.RunJobs();
+            editor.Focus();
+            editor.SelectAll();
+            window.KeyTextInput("Renamed");
+            window.KeyReleaseQwerty(PhysicalKey.Escape, RawInputModifiers.None);
+
+            Assert.False(editor.IsVisible);
+            Assert.Equal("Preset 1", overlay.Header);
+        }
+        finally
+        {
+            window.Close();
+        }
+    }
+
     private static KeysPreviewControl ShowKeysPreview(Window window, KeyElement key)
     {
         var config = new KeysPreviewConfig { Image = new WriteableBitmap(new PixelSize(200, 100), new Vector(96, 96), PixelFormat.Bgra8888, AlphaFormat.Premul) };

@@ -96,6 +96,7 @@ public class HeaderedOverlay : ContentControl
     private StackPanel _PART_HeaderLabel;
     private ActionIcon _PART_HeaderEdit;
     private BELDATIX.Controls.Text.TinyTextBox _PART_SearchBox;
+    private string _headerBeforeEdit;
 
     public HeaderedOverlay()
     {
@@ -123,12 +124,14 @@ public class HeaderedOverlay : ContentControl
 
         _PART_HeaderEdit.Click += (s, b) =>
         {
+            _headerBeforeEdit = Header;
             _PART_HeaderText.Text = Header;
             SetHeaderEditMode(true);
         };
 
         _PART_HeaderLabel.DoubleTapped += (s, c) =>
         {
+            _headerBeforeEdit = Header;
             _PART_HeaderText.Text = Header;
             SetHeaderEditMode(true);
         };
@@ -172,6 +175,7 @@ public class HeaderedOverlay : ContentControl
             }
             if (o.Key == Key.Escape)
             {
+                Header = _headerBeforeEdit;
                 SetHeaderEditMode(false);
             }
         };
