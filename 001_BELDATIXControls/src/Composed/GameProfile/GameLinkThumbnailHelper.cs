@@ -437,7 +437,6 @@ namespace BELDATIX.Controls.Composed.GameProfile {
             if (cgImage != IntPtr.Zero)
             {
                 Commons.NativeMacOSAPIs.CGContextDrawImage(context, new Commons.NativeMacOSAPIs.CGRect(0, 0, w, h), cgImage);
-                Commons.NativeMacOSAPIs.CGImageRelease(cgImage);
             }
             
             // Create SKBitmap from buffer
@@ -449,7 +448,6 @@ namespace BELDATIX.Controls.Composed.GameProfile {
             // Cleanup
             Commons.NativeMacOSAPIs.CGContextRelease(context);
             Commons.NativeMacOSAPIs.CGColorSpaceRelease(colorSpace);
-            Commons.NativeMacOSAPIs.objc_msgSend(nsUrl, Commons.NativeMacOSAPIs.sel("release"));
             
             // Resize and encode
             var result = CreateResizedThumbnail(skBitmap);
@@ -463,8 +461,6 @@ namespace BELDATIX.Controls.Composed.GameProfile {
             var NSURL = Commons.NativeMacOSAPIs.cls("NSURL");
             var fileURLWithPath = Commons.NativeMacOSAPIs.sel("fileURLWithPath:");
             var url = Commons.NativeMacOSAPIs.IntPtr_objc_msgSend_IntPtr(NSURL, fileURLWithPath, nsString);
-            // The NSString is released once the NSURL has been created from it.
-            Commons.NativeMacOSAPIs.objc_msgSend(nsString, Commons.NativeMacOSAPIs.sel("release"));
             return url;
         }
         /// <summary>
