@@ -1,3 +1,4 @@
+using System.Reflection;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Headless;
@@ -15,6 +16,7 @@ using BELDATIX.Models.Audio;
 using BELDATIX.Models.Storages.Audios;
 using BELDATIX.ViewModels;
 using BELDATIX.ViewModels.Audios;
+using BELDATIX.ViewModels.Audios.Controls.Devices;
 using BELDATIX.Views;
 using BELDATIX.Views.Audios;
 using BELDATIX.Views.Audios.Controls;
@@ -275,6 +277,36 @@ public class AudioTests
         finally
         {
             window.Close();
+        }
+    }
+
+    /// <summary>A headset's sidetone notification from the hub, as the hub manager hands it on.</summary>
+    private static void NotifySidetone(object panel, ulong baseId, bool isOn)
+    {
+        var builder = new Google.FlatBuffers.FlatBufferBuilder(64);
+        var sidetone = CommunicationHub.SidetoneMuteStateChangedNotification.CreateSidetoneMuteStateChangedNotification(builder, isOn);
+        var notification = CommunicationHub.IncomingNotification.CreateIncomingNotification(builder, CommunicationHub.Notification.SidetoneMuteStateChangedNotification, sidetone.Value);
+        CommunicationHub.Message.StartMessage(builder);
+        CommunicationHub.Message.AddBaseId(builder, baseId);
+        CommunicationHub.Message.AddAction(builder, notification.Value);
+        CommunicationHub.Message.AddActionType(builder, CommunicationHub.Action.IncomingNotification);
+        CommunicationHub.Message.FinishMessageBuffer(builder, CommunicationHub.Message.EndMessage(builder));
+        panel.GetType().GetMethod("OnReceivedDeviceNotificationMessage", BindingFlags.NonPublic | BindingFlags.Instance)!
+            .Invoke(panel, [CommunicationHub.Notification.SidetoneMuteStateChangedNotification, builder.SizedByteArray()]);
+    }
+
+    [AvaloniaFact]
+    public void SidetoneNotification_IsOn_ShowsSidetoneOnForEveryHeadset()
+    {
+        var instantPair = new Cloud3SWirelessAudioViewModel { BaseId = 1, IsInstantPair = true };
+        var wireless = Cloud3WirelessAudioViewModel.Create(new BELDATIX.Common.Device.DeviceInformation(2, 0, 0, CommunicationHub.ProductCategory.Headset,
+            CommunicationHub.Products.CloudIIIWireless, CommunicationHub.CountryCode.Unknown, CommunicationHub.SKUColor.BlackBlack, [ConfigFeature.Audios]), new AudioStorageData());
+        foreach (var isOn in new[] { true, false })
+        {
+            NotifySidetone(instantPair, 1, isOn);
+            NotifySidetone(wireless, 2, isOn);
+            Assert.Equal(!isOn, instantPair.SidetoneMuted);
+            Assert.Equal(isOn, wireless.SidetoneEnabled);
         }
     }
 }

@@ -164,11 +164,9 @@ public partial class Cloud3SWirelessAudioViewModel : CommunityToolkit.Mvvm.Compo
             case CommunicationHub.Notification.SidetoneMuteStateChangedNotification:
                 {
                     CommunicationHub.SidetoneMuteStateChangedNotification notif = message.ActionAsIncomingNotification().NotificationAsSidetoneMuteStateChangedNotification();
-                    // The notification flag has opposite sense on the two pairing paths. For an
-                    // instant-pair child, IsOn is taken as muted; otherwise IsOn is taken as
-                    // enabled. This matches the inversions used in GetBasicInfo and
-                    // OnSidetoneMutedChanged.
-                    UpdateSidetoneMutedSilently(IsInstantPair ? notif.IsOn : !notif.IsOn);
+                    // IsOn is taken as enabled on both pairing paths, so it is inverted, as in
+                    // GetBasicInfo and OnSidetoneMutedChanged.
+                    UpdateSidetoneMutedSilently(!notif.IsOn);
                     break;
                 }
             case CommunicationHub.Notification.WirelessRFDongleStatusNotification:

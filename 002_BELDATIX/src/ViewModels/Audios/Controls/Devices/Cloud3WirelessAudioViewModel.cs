@@ -72,9 +72,8 @@ internal partial class Cloud3WirelessAudioViewModel : ObservableRecipient, IDevi
             {
                 var sidetoneNotification = message.ActionAsIncomingNotification()
                     .NotificationAsSidetoneMuteStateChangedNotification();
-                // The notification reports a mute state, so it is inverted: IsOn == true means
-                // sidetone is muted, giving SidetoneEnabled = false.
-                UpdateSidetoneEnabledSilently(!sidetoneNotification.IsOn);
+                // IsOn reports whether sidetone is on, as GetBasicInfo reads it.
+                UpdateSidetoneEnabledSilently(sidetoneNotification.IsOn);
                 break;
             }
             case CommunicationHub.Notification.WirelessRFDongleStatusNotification:
