@@ -33,7 +33,7 @@ namespace BELDATIX.Tests;
 /// </summary>
 public class AudioTests
 {
-    private const ulong CloudIII = 1003, QuadCast2S = 1004;
+    private const ulong CloudIII = 1003, QuadCast2S = 1004, SoloCast2Pro = 1006;
 
     private static CommunicationHubManager Hub => AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
 
@@ -307,6 +307,29 @@ public class AudioTests
             NotifySidetone(wireless, 2, isOn);
             Assert.Equal(!isOn, instantPair.SidetoneMuted);
             Assert.Equal(isOn, wireless.SidetoneEnabled);
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task FlipCastBalance_WrittenBySlider_IsReadBackTheSame()
+    {
+        // The hub stand-in's SoloCast 2 Pro answers the generic audio settings that a FlipCast reads and writes.
+        var device = new BELDATIX.Common.Device.DeviceInformation(SoloCast2Pro, 0, 0, CommunicationHub.ProductCategory.Microphone,
+            CommunicationHub.Products.FlipCast, CommunicationHub.CountryCode.Unknown, CommunicationHub.SKUColor.BlackBlack, [ConfigFeature.Audios]);
+        Assert.True(await TestEnvironment.Until(() => Hub.IsConnected));
+        FlipCastAudioViewModel.Create(device, new AudioStorageData()).BalanceVolume = 4;
+        Assert.Equal(4, Hub.GetGenericAudioSettingsConfiguration(SoloCast2Pro)!.Value.BalanceLevel);
+
+        var reopened = FlipCastAudioViewModel.Create(device, new AudioStorageData());
+        reopened.IsActive = true;
+        try
+        {
+            Assert.True(await TestEnvironment.Until(() => reopened.BalanceVolume != 6), "the balance was not read");
+            Assert.Equal(4, reopened.BalanceVolume);
+        }
+        finally
+        {
+            reopened.IsActive = false;
         }
     }
 }

@@ -248,10 +248,9 @@ public partial class FlipCastAudioViewModel : ObservableRecipient, IDeviceTabVie
             var audioConfigurationOption = _communicationHubManager.GetGenericAudioSettingsConfiguration(BaseId);
             if (audioConfigurationOption != null)
             {
-                // The settings report the balance level one lower than the stored BalanceVolume,
-                // so one is added here; for example a stored level of 5 shows as 6. Convert.ToByte
-                // throws when the sum falls outside 0 to 255.
-                UpdateIsBalanceVolumeChangedSilently(Convert.ToByte(audioConfigurationOption.Value.BalanceLevel + 1));
+                // The settings report the balance level as BalanceVolume holds it, as the
+                // notification and the write take it.
+                UpdateIsBalanceVolumeChangedSilently(Convert.ToByte(audioConfigurationOption.Value.BalanceLevel));
             }
         });
     }
@@ -399,8 +398,7 @@ public partial class FlipCastAudioViewModel : ObservableRecipient, IDeviceTabVie
     partial void OnBalanceVolumeChanged(byte oldValue, byte newValue)
     {
         if (_ignoreIsBalanceVolumeUpdate) return;
-        // The value is written back without subtracting the one added on read, so a read followed
-        // by a write does not restore the same stored level.
+        // The value is written as read, so a read followed by a write keeps the stored level.
         _communicationHubManager.SetGenericAudioSettingsConfiguration(BaseId, new CommunicationHubManager.AudioConfiguration()
         {
             BalanceLevel = newValue
