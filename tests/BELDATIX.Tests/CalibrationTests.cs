@@ -344,6 +344,22 @@ public class CalibrationTests
     }
 
     [AvaloniaFact]
+    public void Thumbsticks_AModeWithNoShapeOfItsOwn_IsKeptWhenAnotherValueIsEdited()
+    {
+        // A new preset's mode (Normal) and a device's Unknown show as a curve the list offers.
+        var preset = new GamepadInputStoragePreset { Thumbstick = new ThumbstickPair { Right = new Thumbstick { Mode = ThumbstickMode.Unknown } } };
+        var thumbsticks = ThumbsticksViewModel.Create(1, preset);
+        thumbsticks.LeftMin = 12;
+        thumbsticks.RightMax = 90;
+        Assert.Equal(ThumbstickMode.Normal, preset.Thumbstick.Left.Mode);
+        Assert.Equal(ThumbstickMode.Unknown, preset.Thumbstick.Right.Mode);
+
+        // A shape picked in the list still sets its own mode.
+        thumbsticks.LeftShape = SensitivityShape.Smooth;
+        Assert.Equal(ThumbstickMode.NonLinearTwo, preset.Thumbstick.Left.Mode);
+    }
+
+    [AvaloniaFact]
     public void Triggers_AStartAboveTheEndIsNotTaken()
     {
         var preset = new GamepadInputStoragePreset();

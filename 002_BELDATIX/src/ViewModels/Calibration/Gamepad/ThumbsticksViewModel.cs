@@ -114,9 +114,10 @@ public partial class ThumbsticksViewModel : ObservableRecipient, IGamepadCalibra
 
     /// <summary>
     /// Unknown shapes map to Unknown here, while unknown modes map to the second curve in
-    /// ToSensitivityShape, so Unknown loaded from a device shows as that curve.
+    /// ToSensitivityShape, so Unknown loaded from a device shows as that curve. A shape that still
+    /// shows the current mode keeps it, so such a mode is not saved as that curve.
     /// </summary>
-    private static ThumbstickMode ToThumbstickMode(SensitivityShape mode) => mode switch
+    private static ThumbstickMode ToThumbstickMode(SensitivityShape mode, ThumbstickMode? current) => current is { } kept && ToSensitivityShape(kept) == mode ? kept : mode switch
     {
         SensitivityShape.Smooth => ThumbstickMode.NonLinearTwo,
         SensitivityShape.Aggressive => ThumbstickMode.NonLinearThree,
@@ -135,14 +136,14 @@ public partial class ThumbsticksViewModel : ObservableRecipient, IGamepadCalibra
                 {
                     Deadzone = (byte)LeftMin,
                     Outerzone = (byte)LeftMax,
-                    Mode = ToThumbstickMode(LeftShape),
+                    Mode = ToThumbstickMode(LeftShape, CurrentPreset?.Thumbstick.Left.Mode),
                     CustomizePoints = LeftCustomPoints
                 },
                 Right = new Thumbstick
                 {
                     Deadzone = (byte)RightMin,
                     Outerzone = (byte)RightMax,
-                    Mode = ToThumbstickMode(RightShape),
+                    Mode = ToThumbstickMode(RightShape, CurrentPreset?.Thumbstick.Right.Mode),
                     CustomizePoints = RightCustomPoints
                 },
             },
