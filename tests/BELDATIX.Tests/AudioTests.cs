@@ -1,3 +1,4 @@
+using System.Reflection;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Headless;
@@ -15,6 +16,7 @@ using BELDATIX.Models.Audio;
 using BELDATIX.Models.Storages.Audios;
 using BELDATIX.ViewModels;
 using BELDATIX.ViewModels.Audios;
+using BELDATIX.ViewModels.Audios.Controls.Devices;
 using BELDATIX.Views;
 using BELDATIX.Views.Audios;
 using BELDATIX.Views.Audios.Controls;
@@ -31,7 +33,7 @@ namespace BELDATIX.Tests;
 /// </summary>
 public class AudioTests
 {
-    private const ulong CloudIII = 1003, QuadCast2S = 1004;
+    private const ulong CloudIII = 1003, QuadCast2S = 1004, SoloCast2Pro = 1006;
 
     private static CommunicationHubManager Hub => AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
 
@@ -275,6 +277,59 @@ public class AudioTests
         finally
         {
             window.Close();
+        }
+    }
+
+    /// <summary>A headset's sidetone notification from the hub, as the hub manager hands it on.</summary>
+    private static void NotifySidetone(object panel, ulong baseId, bool isOn)
+    {
+        var builder = new Google.FlatBuffers.FlatBufferBuilder(64);
+        var sidetone = CommunicationHub.SidetoneMuteStateChangedNotification.CreateSidetoneMuteStateChangedNotification(builder, isOn);
+        var notification = CommunicationHub.IncomingNotification.CreateIncomingNotification(builder, CommunicationHub.Notification.SidetoneMuteStateChangedNotification, sidetone.Value);
+        CommunicationHub.Message.StartMessage(builder);
+        CommunicationHub.Message.AddBaseId(builder, baseId);
+        CommunicationHub.Message.AddAction(builder, notification.Value);
+        CommunicationHub.Message.AddActionType(builder, CommunicationHub.Action.IncomingNotification);
+        CommunicationHub.Message.FinishMessageBuffer(builder, CommunicationHub.Message.EndMessage(builder));
+        panel.GetType().GetMethod("OnReceivedDeviceNotificationMessage", BindingFlags.NonPublic | BindingFlags.Instance)!
+            .Invoke(panel, [CommunicationHub.Notification.SidetoneMuteStateChangedNotification, builder.SizedByteArray()]);
+    }
+
+    [AvaloniaFact]
+    public void SidetoneNotification_IsOn_ShowsSidetoneOnForEveryHeadset()
+    {
+        var instantPair = new Cloud3SWirelessAudioViewModel { BaseId = 1, IsInstantPair = true };
+        var wireless = Cloud3WirelessAudioViewModel.Create(new BELDATIX.Common.Device.DeviceInformation(2, 0, 0, CommunicationHub.ProductCategory.Headset,
+            CommunicationHub.Products.CloudIIIWireless, CommunicationHub.CountryCode.Unknown, CommunicationHub.SKUColor.BlackBlack, [ConfigFeature.Audios]), new AudioStorageData());
+        foreach (var isOn in new[] { true, false })
+        {
+            NotifySidetone(instantPair, 1, isOn);
+            NotifySidetone(wireless, 2, isOn);
+            Assert.Equal(!isOn, instantPair.SidetoneMuted);
+            Assert.Equal(isOn, wireless.SidetoneEnabled);
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task FlipCastBalance_WrittenBySlider_IsReadBackTheSame()
+    {
+        // The hub stand-in's SoloCast 2 Pro answers the generic audio settings that a FlipCast reads and writes.
+        var device = new BELDATIX.Common.Device.DeviceInformation(SoloCast2Pro, 0, 0, CommunicationHub.ProductCategory.Microphone,
+            CommunicationHub.Products.FlipCast, CommunicationHub.CountryCode.Unknown, CommunicationHub.SKUColor.BlackBlack, [ConfigFeature.Audios]);
+        Assert.True(await TestEnvironment.Until(() => Hub.IsConnected));
+        FlipCastAudioViewModel.Create(device, new AudioStorageData()).BalanceVolume = 4;
+        Assert.Equal(4, Hub.GetGenericAudioSettingsConfiguration(SoloCast2Pro)!.Value.BalanceLevel);
+
+        var reopened = FlipCastAudioViewModel.Create(device, new AudioStorageData());
+        reopened.IsActive = true;
+        try
+        {
+            Assert.True(await TestEnvironment.Until(() => reopened.BalanceVolume != 6), "the balance was not read");
+            Assert.Equal(4, reopened.BalanceVolume);
+        }
+        finally
+        {
+            reopened.IsActive = false;
         }
     }
 }
