@@ -19,11 +19,14 @@ using BELDATIX.Controls.Previews.Models;
 using BELDATIX.Devices;
 using BELDATIX.IPC.Managers;
 using BELDATIX.Models.Storages.Lights;
+using BELDATIX.Platform.Services.Gamepad;
 using BELDATIX.ViewModels.Effects;
 using BELDATIX.ViewModels.Lights;
 using BELDATIX.ViewModels.Lights.Controls;
 using Common;
 using CommunicationHub;
+using CommunityToolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging.Messages;
 using Google.FlatBuffers;
 using Splat;
 using Xunit;
@@ -35,7 +38,8 @@ namespace BELDATIX.Tests;
 
 /// <summary>
 /// Lighting as a user works it: software presets and effects on a keyboard's Lights tab, the
-/// per-key selection of the preview, and a device's hardware effects, against the stand-ins.
+/// per-key selection of the preview, and a device's hardware effects, against the stand-ins; the
+/// effect a gamepad reports, on its Lights tab.
 /// </summary>
 public class LightingTests
 {
@@ -174,6 +178,26 @@ public class LightingTests
             window.Close();
             Lights.UnregisterFrameHandler(baseId, frames.Add);
             Lights.StopLightEngine(baseId);
+        }
+    }
+
+    [AvaloniaFact]
+    public void GamepadLightsTab_OpenedBeforeItsDeviceIsKnown_ShowsTheEffectTheDeviceThenReports()
+    {
+        const ulong baseId = 0x5EE16;
+        var info = new DeviceInformation(baseId, 0, 0, ProductCategory.Gamepad, Products.ClutchTachi, CountryCode.Unknown, SKUColor.BlackBlack, [ConfigFeature.Lights]);
+        var tab = BELDATIX.ViewModels.Lights.ClutchTachi.LightsControlViewModel.Create(info);
+        tab.IsActive = true;
+        try
+        {
+            Assert.Null(tab.CurrentEffect);
+            var profile = new GIPDeviceProfile { LightEffect = { Mode = GIPLightEffectMode.Breathe }, IsLightEffectUpdated = true };
+            WeakReferenceMessenger.Default.Send(new ValueChangedMessage<GIPDeviceProfile>(profile), baseId);
+            Assert.IsType<BELDATIX.ViewModels.Effects.ClutchTachi.BreathingViewModel>(tab.CurrentEffect?.Content);
+        }
+        finally
+        {
+            tab.IsActive = false;
         }
     }
 

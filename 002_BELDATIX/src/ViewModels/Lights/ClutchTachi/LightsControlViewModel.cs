@@ -105,8 +105,11 @@ internal partial class LightsControlViewModel : ObservableRecipient, IDeviceTabV
         _deviceProfile = deviceProfile;
         _updatingFromDevice = true;
         // Brightness is set under the guard so OnBrightnessChanged only updates the light engine
-        // instead of sending a change command. This assumes a profile is present.
-        Brightness = deviceProfile.Brightness;
+        // instead of sending a change command. Without a profile it keeps its value.
+        if (deviceProfile != null)
+        {
+            Brightness = deviceProfile.Brightness;
+        }
         _updatingFromDevice = false;
 
         // Effects are built after BaseId is known because each effect view model copies it, and
@@ -119,8 +122,8 @@ internal partial class LightsControlViewModel : ObservableRecipient, IDeviceTabV
                 if (msg.Value.IsLightEffectUpdated)
                 {
                     // Device updates can arrive off the UI thread, so bound properties are only
-                    // changed on it.
-                    CommonUtils.RunOnUIThread(() => { UpdateEffect(); });
+                    // changed on it. The message's profile holds the new effect.
+                    CommonUtils.RunOnUIThread(() => { _deviceProfile = msg.Value; UpdateEffect(); });
                 }
 
                 if (msg.Value.IsBrightnessUpdated)
@@ -159,6 +162,11 @@ internal partial class LightsControlViewModel : ObservableRecipient, IDeviceTabV
     private void UpdateEffect()
     {
         var profile = _deviceProfile;
+        if (profile == null)
+        {
+            return;
+        }
+
         var effectViewModel = Effects?.Where(o =>
         {
             // Any mode not listed here, Solid included, maps to the solid effect entry.
