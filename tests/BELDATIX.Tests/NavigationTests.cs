@@ -2,12 +2,15 @@ using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
+using BELDATIX.Common;
 using BELDATIX.Common.Device.Enums;
 using BELDATIX.Common.Items;
 using BELDATIX.IPC.Managers;
+using BELDATIX.Messages;
 using BELDATIX.ViewModels;
 using BELDATIX.ViewModels.General;
 using BELDATIX.Views;
+using CommunityToolkit.Mvvm.Messaging;
 using Splat;
 using Xunit;
 
@@ -15,7 +18,8 @@ namespace BELDATIX.Tests;
 
 /// <summary>
 /// The real App, MainWindow and view models, walked as a user does: home, settings, the virtual
-/// demo products and one device page of each kind from a virtual product.
+/// demo products and one device page of each kind from a virtual product; a device marked in the
+/// pane by a toast.
 /// </summary>
 public class NavigationTests
 {
@@ -84,6 +88,31 @@ public class NavigationTests
         finally
         {
             Dispatcher.UIThread.UnhandledException -= OnError;
+            window.Close();
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task ADeviceAddedToast_MarksItsDeviceInThePane_AndNoOther()
+    {
+        var main = TestEnvironment.NewMainWindowViewModel();
+        var window = new MainWindow { DataContext = main };
+        try
+        {
+            window.Show();
+            var shell = Assert.IsType<NavigationShellViewModel>(main.ContentViewModel);
+            Assert.True(await TestEnvironment.Until(() => shell.NavigationDevices.OfType<DeviceNavigationItem>().Count() > 1), "fewer than two devices in the pane");
+            var devices = shell.NavigationDevices.OfType<DeviceNavigationItem>().ToList();
+
+            WeakReferenceMessenger.Default.Send(new AddDeviceToastMessage
+            {
+                Toast = new ToastMessage(ToastPriority.DeviceAdded, "Added"),
+                BaseId = devices[1].BaseId
+            });
+            Assert.Equal([false, true], devices.Take(2).Select(d => d.IsAttentionNeeded));
+        }
+        finally
+        {
             window.Close();
         }
     }

@@ -11,4 +11,9 @@ public class AddDeviceToastMessage
     /// Toast
     /// </summary>
     public ToastMessage Toast { get; set; }
+
+    /// <summary>
+    /// The device the toast is about
+    /// </summary>
+    public ulong BaseId { get; set; }
 }

@@ -1051,7 +1051,7 @@ public partial class NavigationShellViewModel : ObservableRecipient
                     foreach (var navItem in NavigationDevices)
                     {
                         if (navItem is DeviceNavigationItem deviceNavItem &&
-                            deviceNavItem.BaseId == (ulong)recipient)
+                            deviceNavItem.BaseId == message.BaseId)
                         {
                             deviceNavItem.IsAttentionNeeded = true;
                             break;
