@@ -1,23 +1,33 @@
 using System.Diagnostics;
+using System.Reflection;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
+using BELDATIX.Common.Device.Enums;
 using BELDATIX.Common.Items;
+using BELDATIX.Controls.Previews.Models;
 using BELDATIX.IPC.Managers;
+using BELDATIX.Messages.Keys;
 using BELDATIX.Messages.Services;
+using BELDATIX.Models.Buttons;
+using BELDATIX.Models.Keys;
+using BELDATIX.Models.Storages.Keys;
 using BELDATIX.ViewModels;
+using BELDATIX.ViewModels.Keys;
 using BELDATIX.Views;
+using CommunicationHub;
 using CommunityToolkit.Mvvm.Messaging;
 using Splat;
 using Xunit;
+using DeviceInformation = BELDATIX.Common.Device.DeviceInformation;
 
 namespace BELDATIX.Tests;
 
 /// <summary>
-/// A device page as the program builds it from the pane, and the hub manager across a relaunch of
-/// the hub.
+/// A device page as the program builds it from the pane, a mouse's keys page as it opens, and the
+/// hub manager across a relaunch of the hub.
 /// </summary>
 public class DevicePageTests
 {
@@ -58,6 +68,40 @@ public class DevicePageTests
         {
             window.Close();
         }
+    }
+
+    [AvaloniaFact]
+    public async Task AMouseKeysPage_OpenedWithNoStoredAssignment_ClearsTheOneLeftOnTheMouse()
+    {
+        const ulong mouse = 1002;
+        var hub = AppLocator.Current.GetRequiredService<IServiceManager, CommunicationHubManager>();
+        Assert.True(await TestEnvironment.Until(() => hub.IsConnected));
+        // A model whose key assignments are reset on the mouse before they are sent.
+        var info = new DeviceInformation(mouse, 0, 0, ProductCategory.Mouse, Products.PulsefireHaste3, CountryCode.Unknown, SKUColor.BlackBlack, [ConfigFeature.Keys]);
+        KeyPreviewViewModel Open()
+        {
+            var storage = new KeyStorageData();
+            storage.Init(info);
+            return KeyPreviewViewModel.Create(info, storage);
+        }
+        IReadOnlyList<HardwareState> OnTheMouse()
+        {
+            var reader = new KeyAssignedHardwareManager(mouse, [SwitchLayer.Base]);
+            reader.GetAssignedKeyFromHardware(1);
+            return reader.CurrentStates;
+        }
+
+        var preview = Open();
+        preview.IsActive = true;
+        typeof(KeysPreviewConfig).GetMethod("RaiseKeyPressed", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(preview.PreviewConfig,
+            [KeyPressAction.Select, preview.PreviewConfig.KeyLayouts.First(k => k.Context is KeyAssignment a && a.OriginalKey.Target.Equals(MouseKeyCode.LeftButton))]);
+        WeakReferenceMessenger.Default.Send(new KeyAssignmentMessage(new UnifiedKey(MouseKeyCode.RightButton)), mouse);
+        preview.IsActive = false;
+        Assert.NotEmpty(OnTheMouse());
+
+        // Opened again where nothing is stored, as under a new profile: the mouse keeps no remap.
+        Open();
+        Assert.Empty(OnTheMouse());
     }
 
     [AvaloniaFact]

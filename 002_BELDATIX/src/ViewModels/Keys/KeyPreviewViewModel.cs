@@ -952,10 +952,10 @@ public partial class KeyPreviewViewModel : PreviewViewModelBase
         {
             BaseId = deviceInfo.BaseId,
             _currentProfileIndex = profileIndex,
+            _resetMcu = configuration.ResetMcu,
             PreviewConfig = context,
             DisplayLayers = new ObservableCollection<string>(layers),
             SelectedLayerIndex = 0,
-            _resetMcu = configuration.ResetMcu,
             _product = deviceInfo.DeviceModel
         };
     }
