@@ -257,4 +257,12 @@ public class KeysTests
         Assert.Equal([unreadable.Id, shown.Id], stored.Select(m => m.Id));
         Assert.Equal("Renamed", stored[1].Name);
     }
+
+    [Fact]
+    public void TheIsoBackslashKey_AndTheNonUsBackslashCode_MapToEachOther_AndYenIsNotTakenForIt()
+    {
+        Assert.Equal(PhysicalKey.IntlBackslash, CommonUtils.ConvertKeyboardKeyCodeToPhysicalKey(KeyboardKeyCode.NonUsBackslash));
+        Assert.Equal(KeyboardKeyCode.NonUsBackslash, CommonUtils.ConvertPhysicalKeyToKeyboardKeyCode(PhysicalKey.IntlBackslash));
+        Assert.NotEqual(KeyboardKeyCode.NonUsBackslash, CommonUtils.ConvertPhysicalKeyToKeyboardKeyCode(PhysicalKey.IntlYen));
+    }
 }
