@@ -1,4 +1,6 @@
+using Avalonia;
 using Avalonia.Headless.XUnit;
+using BELDATIX.Common.Lights;
 using BELDATIX.Configurations;
 using BELDATIX.Configurations.Gamepads;
 using BELDATIX.Configurations.Headsets;
@@ -44,5 +46,17 @@ public class ConfigurationTests
         Assert.Throws<NotImplementedException>(() => Products.Unknown.GetDeviceAudioConfiguration());
         // A model in a shared audio class that the class does not know is refused by the class itself.
         Assert.Throws<NotSupportedException>(() => new Cloud3Configuration(Products.CloudIIIWireless));
+    }
+
+    [AvaloniaFact]
+    public void TheJapaneseHenkanLight_IsAddressedInTheBottomRow()
+    {
+        foreach (var product in new[] { Products.AlloyRise75Wireless, Products.Origins2_1800 })
+        {
+            var country = product == Products.AlloyRise75Wireless ? CountryCode.KEY_91_JP : CountryCode.KEY_101_JP;
+            var henkan = product.GetDeviceLightConfiguration().GetLightKeyLayout(country)
+                .Select(e => e.Context).OfType<LightKeyCode>().Single(k => k.KeyCode == global::Common.LedKeyCode.K132);
+            Assert.Equal(new Point(9, 5), henkan.Position);
+        }
     }
 }

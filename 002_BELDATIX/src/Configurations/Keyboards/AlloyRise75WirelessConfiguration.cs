@@ -263,9 +263,8 @@ internal partial class AlloyRise75WirelessConfiguration : ILightConfiguration, I
             // One light covers the whole Japanese space bar. The FillColorSizeRate value is set
             // only on this element in the row.
             lightData.Add(new LightElement { StartPosition = new Point(710, 481), Size = new Size(251, 62), Context = new LightKeyCode(LedKeyCode.SpaceCenter, new Point(7, 5)), FillColorSizeRate = 1.4 }); // (7, 5) - KEY_SPACE
-            // This Henkan light is given matrix cell (9, 9), while every other key light uses rows
-            // 0 to 5.
-            lightData.Add(new LightElement { StartPosition = new Point(1019, 481), Size = new Size(59, 60), Context = new LightKeyCode(LedKeyCode.K132, new Point(9, 9)) }); // (9, 9) - KEY_HENKAN
+            // Henkan takes column 9 of the bottom row, between the space bar and Katakana/Hiragana.
+            lightData.Add(new LightElement { StartPosition = new Point(1019, 481), Size = new Size(59, 60), Context = new LightKeyCode(LedKeyCode.K132, new Point(9, 5)) }); // (9, 5) - KEY_HENKAN
             // On the Japanese layout, column 10 is Katakana/Hiragana. On the others, column 10 is
             // the right space segment and column 11 is right Alt, so Japanese has no light at
             // column 11.

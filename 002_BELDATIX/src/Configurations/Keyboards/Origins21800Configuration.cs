@@ -320,7 +320,7 @@ namespace BELDATIX.Configurations.Keyboards
                 layout.Add(new LightElement { StartPosition = new Point(147, 275.5), Size = new Size(45, 35), Context = new LightKeyCode(LedKeyCode.LeftAlt, new Point(4, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(206, 275.5), Size = new Size(33, 35), Context = new LightKeyCode(LedKeyCode.K131, new Point(5, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(252, 275.5), Size = new Size(185, 35), Context = new LightKeyCode(LedKeyCode.SpaceCenter, new Point(7, 5)), FillColorSizeRate = 1.55 });
-                layout.Add(new LightElement { StartPosition = new Point(451, 275.5), Size = new Size(33, 35), Context = new LightKeyCode(LedKeyCode.K132, new Point(9, 9)), FillColorSizeRate = 1.55 });
+                layout.Add(new LightElement { StartPosition = new Point(451, 275.5), Size = new Size(33, 35), Context = new LightKeyCode(LedKeyCode.K132, new Point(9, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(498, 275.5), Size = new Size(45, 35), Context = new LightKeyCode(LedKeyCode.K133, new Point(10, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(557, 275.5), Size = new Size(45, 35), Context = new LightKeyCode(LedKeyCode.RightWin, new Point(12, 5)), FillColorSizeRate = 1.55 });
                 layout.Add(new LightElement { StartPosition = new Point(639, 275.5), Size = new Size(33, 35), Context = new LightKeyCode(LedKeyCode.Left, new Point(14, 5)), FillColorSizeRate = 1.55 });
