@@ -59,4 +59,12 @@ public class ConfigurationTests
             Assert.Equal(new Point(9, 5), henkan.Position);
         }
     }
+
+    [AvaloniaFact]
+    public void TheNorwegianEve1800_TakesTheIsoKeyRows()
+    {
+        var eve = Products.Eve1800.GetDeviceKeyConfiguration();
+        Assert.Equal(eve.GetKeyLayout(CountryCode.KEY_98_DE).Select(k => (k.StartPosition, k.Size)),
+            eve.GetKeyLayout(CountryCode.KEY_98_NO).Select(k => (k.StartPosition, k.Size)));
+    }
 }

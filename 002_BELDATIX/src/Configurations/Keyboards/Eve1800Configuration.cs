@@ -842,17 +842,15 @@ namespace BELDATIX.Configurations.Keyboards
         }
 
         /// <summary>
-        /// Norway is listed here, so a NO layout uses the one-row Return and short-shift rows, yet
-        /// GetLightLayoutImage gives NO a LIGHT_98 image. RU and CN are listed here but fall to the
-        /// default US image there. Changing either list changes which rows and which image go
-        /// together.
+        /// RU and CN are listed here but fall to the default US image in GetLightLayoutImage.
+        /// Changing either list changes which rows and which image go together.
         /// </summary>
         private static bool Is97Keys(CountryCode countryCode)
         {
             return countryCode switch
             {
                 CountryCode.KEY_97_US or CountryCode.KEY_97_RU
-                or CountryCode.KEY_98_NO or CountryCode.KEY_97_KO
+                or CountryCode.KEY_97_KO
                 or CountryCode.KEY_97_TW or CountryCode.CN
                 or CountryCode.KEY_97_TH or CountryCode.KEY_97_AE => true,
                 _ => false
