@@ -67,4 +67,13 @@ public class ConfigurationTests
         Assert.Equal(eve.GetKeyLayout(CountryCode.KEY_98_DE).Select(k => (k.StartPosition, k.Size)),
             eve.GetKeyLayout(CountryCode.KEY_98_NO).Select(k => (k.StartPosition, k.Size)));
     }
+
+    [AvaloniaFact]
+    public void TheOrigins2Pro65_ShowsItsSpanishLightImage()
+    {
+        var origins = Products.Origins2Pro65.GetDeviceLightConfiguration();
+        var spanish = origins.GetLightLayoutImage(CountryCode.KEY_68_ES, SKUColor.BlackBlack);
+        Assert.NotNull(spanish);
+        Assert.Equal(origins.GetLightLayoutImage(CountryCode.KEY_68_DE, SKUColor.BlackBlack)!.PixelSize, spanish.PixelSize);
+    }
 }

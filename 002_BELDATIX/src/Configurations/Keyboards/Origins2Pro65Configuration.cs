@@ -118,7 +118,7 @@ internal class Origins2Pro65Configuration : ILightConfiguration,
          CountryCode.KEY_68_FR => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_FR.png"),
          CountryCode.KEY_68_SWISS => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_SW.png"),
          CountryCode.KEY_68_TU => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_TU.png"),
-         CountryCode.KEY_68_ES => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro5/LIGHT_68_ES.png"),
+         CountryCode.KEY_68_ES => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_ES.png"),
          CountryCode.KEY_68_PT => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_68_PT.png"),
          CountryCode.KEY_71_JP => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_71_JP.png"),
          _ => new Uri("avares://BELDATIX.Assets/Keyboards/Origins2Pro65/LIGHT_67_US.png")
