@@ -76,4 +76,23 @@ public class ConfigurationTests
         Assert.NotNull(spanish);
         Assert.Equal(origins.GetLightLayoutImage(CountryCode.KEY_68_DE, SKUColor.BlackBlack)!.PixelSize, spanish.PixelSize);
     }
+
+    [AvaloniaFact]
+    public void TheHaste3MiceLightZone_IsTheHaste2ZoneAtTheirImagesScale()
+    {
+        var haste2 = Products.PulsefireHaste2.GetSensorConfiguration();
+        var zone2 = haste2.GetLightKeyLayout(CountryCode.KEY_104_US).Single();
+        var width2 = haste2.GetLightLayoutImage(CountryCode.KEY_104_US, SKUColor.BlackBlack).PixelSize.Width;
+
+        foreach (var product in new[] { Products.PulsefireHaste3, Products.PulsefireHaste3Pro, Products.PulsefireHaste3Wireless })
+        {
+            var config = product.GetSensorConfiguration();
+            var zone = config.GetLightKeyLayout(CountryCode.KEY_104_US).Single();
+            var scale = (double)config.GetLightLayoutImage(CountryCode.KEY_104_US, SKUColor.BlackBlack).PixelSize.Width / width2;
+            Assert.Equal(zone2.StartPosition.X * scale, zone.StartPosition.X, 2.0);
+            Assert.Equal(zone2.StartPosition.Y * scale, zone.StartPosition.Y, 2.0);
+            Assert.Equal(zone2.Size.Width * scale, zone.Size.Width, 2.0);
+            Assert.Equal(zone2.Size.Height * scale, zone.Size.Height, 2.0);
+        }
+    }
 }

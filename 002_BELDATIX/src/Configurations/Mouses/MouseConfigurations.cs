@@ -39,9 +39,11 @@ namespace BELDATIX.Configurations.Mouses
         public ObservableCollection<LightElement> GetLightKeyLayout(CountryCode countryCode)
         {
             // This is the only lighting zone, the scroll wheel. No ILightConfiguration is
-            // implemented, so this layout serves only the key view's positioning.
+            // implemented, so this layout serves only the key view's positioning. It is the Haste 2
+            // zone at this model's scale, whose image and key layout are the Haste 2 ones enlarged
+            // about 2.21 times.
             return [
-                new LightElement(){StartPosition = new Point(612, 90), Size=new Size(61,144),Context = new LightKeyCode(LedKeyCode.Scroll,new Point(0,0))}
+                new LightElement(){StartPosition = new Point(1352, 199), Size=new Size(135,318),Context = new LightKeyCode(LedKeyCode.Scroll,new Point(0,0))}
                 ];
         }
 

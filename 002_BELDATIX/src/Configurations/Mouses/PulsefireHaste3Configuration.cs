@@ -50,16 +50,16 @@ internal class PulsefireHaste3Configuration
     #region ILightConfiguration
 
     /// <summary>
-    /// The country code is unused. The zone rectangle (612, 90, 61x144) uses the Haste 2 scale, not
-    /// this model's larger layout.
+    /// The country code is unused. The zone rectangle is the Haste 2 zone (612, 90, 61x144) at this
+    /// model's scale: its image and key layout are the Haste 2 ones enlarged about 2.21 times.
     /// </summary>
     public ObservableCollection<LightElement> GetLightKeyLayout(CommunicationHub.CountryCode countryCode) =>
         [
             new LightElement
             {
                 Context = new LightKeyCode(LedKeyCode.CustomLed1, new Point(0, 0)),
-                StartPosition = new Point(612, 90),
-                Size = new Size(61, 144),
+                StartPosition = new Point(1352, 199),
+                Size = new Size(135, 318),
             },
         ];
 

@@ -42,16 +42,17 @@ internal class PulsefireHaste3ProConfiguration
     #region ILightConfiguration
 
     /// <summary>
-    /// The country code is ignored. Every region gets one battery-indicator zone at (612, 90) with
-    /// size 61x144.
+    /// The country code is ignored. Every region gets one battery-indicator zone at (747, 110) with
+    /// size 74x176: the Haste 2 zone (612, 90, 61x144) at this model's scale, as its image and key
+    /// layout are the Haste 2 ones enlarged about 1.22 times.
     /// </summary>
     public ObservableCollection<LightElement> GetLightKeyLayout(CommunicationHub.CountryCode countryCode) =>
         [
             new LightElement
             {
                 Context = new LightKeyCode(LedKeyCode.CustomLed1, new Point(0, 0)),
-                StartPosition = new Point(612, 90),
-                Size = new Size(61, 144),
+                StartPosition = new Point(747, 110),
+                Size = new Size(74, 176),
             },
         ];
 
