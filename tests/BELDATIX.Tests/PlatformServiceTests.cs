@@ -80,6 +80,35 @@ public class GipServiceTests
     }
 
     [Fact]
+    public void VirtualGamepad_AWaveApplied_ShowsItsKeyInTheWavesRedToOrangeStretch()
+    {
+        IGIPService gip = new GIPServiceImpl();
+        var keys = new ObservableCollection<LightElement>
+        {
+            new() { Context = new LightKeyCode(LedKeyCode.LeftCtrl, new Point(0, 0)) },
+        };
+        var frames = new BlockingCollection<byte[]>();
+        gip.Start();
+        try
+        {
+            // The slowest wave (30 s a cycle) puts a lone key just past the orange stop, red 255, blue 0.
+            Assert.True(gip.StartLightEngine(IGIPService.GIP_VIRTUAL_DEVICE, keys));
+            Assert.True(gip.ApplyEffects(IGIPService.GIP_VIRTUAL_DEVICE, new GIPLightEffect { Mode = GIPLightEffectMode.Wave, Speed = 124 }));
+            Assert.True(gip.RegisterFrameHandler(IGIPService.GIP_VIRTUAL_DEVICE, frames.Add));
+            Assert.True(frames.TryTake(out var frame, TimeSpan.FromSeconds(5)));
+
+            var color = LightEngine.Message.GetRootAsMessage(new ByteBuffer(frame)).ActionAsFramesData().PositionColor(0)!.Value.Color!.Value;
+            Assert.InRange(color.R, 250, 255);
+            Assert.InRange(color.B, 0, 5);
+        }
+        finally
+        {
+            gip.StopLightEngine(IGIPService.GIP_VIRTUAL_DEVICE);
+            gip.Stop();
+        }
+    }
+
+    [Fact]
     public void VirtualGamepad_LightEngineStartedAgainAfterAServiceRestart_SendsFrames()
     {
         IGIPService gip = new GIPServiceImpl();

@@ -250,13 +250,13 @@ namespace BELDATIX.Platform.Services.Gamepad.Effects
                 builder.PutUshort((ushort)context.Position.X);
 
                 PositionColorMap.AddPosition(builder, new Offset<LightEngine.Position>(builder.Offset));    // Arg 2: Offset of the position struct
-                // Color is an inline three-byte struct. Its bytes are put here before AddColor
-                // takes the current offset.
+                // Color is an inline three-byte struct, written in reverse order like Position:
+                // B, G and then R. Its bytes are put here before AddColor takes the current offset.
                 builder.Prep(size: 1, additionalBytes: 3);
 
-                builder.PutByte(rgb.R);
-                builder.PutByte(rgb.G);
                 builder.PutByte(rgb.B);
+                builder.PutByte(rgb.G);
+                builder.PutByte(rgb.R);
 
                 PositionColorMap.AddColor(builder, new Offset<global::Common.Color>(builder.Offset));           // Arg 3: Offset of the color struct
 
